@@ -1,0 +1,254 @@
+using DryIoc;
+using Prism;
+using Prism.DryIoc;
+using MelviRix.PushNotification;
+using MelviRix.ViewModels;
+using MelviRix.Views;
+using Xamarin.Forms;
+
+using Microsoft.AppCenter;
+using Microsoft.AppCenter.Analytics;
+using Microsoft.AppCenter.Crashes;
+using MelviRix.Common.Settings;
+using System.Collections.Generic;
+using Prism.Navigation;
+using System;
+
+namespace MelviRix
+{
+    public partial class App : PrismApplication
+    {
+        private const string LogTag = "SOLTAZO Seafarer Mobile App";
+        const string androidKey = "<android-app-secret>";
+        const string iosKey = "<ios-app-secret>";
+        const bool trackAnalytics = true;
+
+        public static DryIoc.IContainer AppContainer = null;
+        public static INavigationService _navigationService;
+
+        public App(IPlatformInitializer initializer) : base(initializer)
+        {
+            // Handlers are attached in the constructor so they are in place before AppCenter.Start
+            // runs in OnStart.
+            Crashes.SendingErrorReport += SendingErrorReportHandler;
+            Crashes.SentErrorReport += SentErrorReportHandler;
+            Crashes.FailedToSendErrorReport += FailedToSendErrorReportHandler;
+
+            // Always send data to server about crashes
+            Crashes.NotifyUserConfirmation(UserConfirmation.Send);
+        }
+
+        protected override void OnInitialized()
+        {
+            InitializeComponent();
+            // Kept in a static field so that the static GoBack can navigate without an instance.
+            _navigationService = NavigationService;
+
+            NavigationParameters parameters = new NavigationParameters();
+            parameters.Add("FirstLoad", true);
+
+            // The absolute path "/SplashScreen" resets the navigation stack, and FirstLoad tells
+            // the splash view model that this is a cold start.
+            NavigationService.NavigateAsync("/SplashScreen", parameters, null, true);
+        }
+
+
+        public static void GoBack()
+        {
+            // This throws if it is called before OnInitialized has set the navigation service.
+            _navigationService.GoBackAsync(null, null, false);
+        }
+
+        protected override void RegisterTypes()
+        {
+            // Stored statically so that GetMobileInformation can resolve services outside of Prism
+            // injection.
+            AppContainer = this.Container;
+
+            Container.RegisterTypeForNavigation<NavigationPage>();
+
+            Container.RegisterTypeForNavigation<SplashScreen, SplashScreenViewModel>();
+        }
+
+        protected override void OnStart()
+        {
+            // Start AppCenter analytics here without getting config values
+            AppCenter.Start("android="+androidKey +";ios="+iosKey,
+                typeof(Analytics), typeof(Crashes));
+
+            // Verbose level is needed for the AppCenterLog.Verbose calls in the handlers to
+            // appear.
+            AppCenter.LogLevel = Microsoft.AppCenter.LogLevel.Verbose;
+
+            // Check if we should send bug reports for past sessions
+            Crashes.ShouldProcessErrorReport = ShouldProcess;
+
+            // Start analytics tracking (don't wait for network)
+            Analytics.SetEnabledAsync(trackAnalytics);
+        }
+
+        protected override void OnSleep()
+        {
+        }
+
+        protected override async void OnResume()
+        {
+            try
+            {
+                // Subscribers to "AppResume" on App react to the resume; an exception from a
+                // subscriber is caught here so it does not escape the async void method.
+                MessagingCenter.Send<App>(this, "AppResume");
+            }
+            catch (Exception ex)
+            {
+                string test = ex.Message;
+            }
+        }
+
+        bool ShouldProcess(ErrorReport report)
+        {
+            AppCenterLog.Info(LogTag, "Determining whether to process error report");
+            // return false to not process this error
+            return true;
+        }
+
+        void SendingErrorReportHandler(object sender, SendingErrorReportEventArgs e)
+        {
+            AppCenterLog.Info(LogTag, "Sending error report");
+            // The "as" cast yields null if the arguments are not an ErrorReportEventArgs, and the
+            // next line would then throw.
+            var args = e as ErrorReportEventArgs;
+            var report = args.Report;
+
+            var message = "";
+            if (report.Exception != null)
+            {
+                Exception innerException = report.Exception.InnerException;
+                message = report.Exception.Message + report.Exception.StackTrace;
+                // Each inner exception's message and stack trace is appended in order from the
+                // outermost exception inward, with no separator between them.
+                while (innerException != null)
+                {
+                    message = message + innerException.Message + innerException.StackTrace;
+                    innerException = innerException.InnerException;
+                }
+                AppCenterLog.Verbose(LogTag, message, report.Exception);
+
+            }
+            else
+                AppCenterLog.Verbose(LogTag, "No system exception was found");
+
+            // Only one platform's details are logged; Android is checked first.
+            if (report.AndroidDetails != null)
+            {
+                AppCenterLog.Verbose(LogTag,report.AndroidDetails.ThreadName);
+            }
+            else if (report.iOSDetails != null)
+            {
+                AppCenterLog.Verbose(LogTag,report.iOSDetails.ExceptionName);
+            }
+        }
+
+        void SentErrorReportHandler(object sender, SentErrorReportEventArgs e)
+        {
+            AppCenterLog.Info(LogTag, "Sent error report");
+            var args = e as ErrorReportEventArgs;
+            var report = args.Report;
+            
+            var message = "";
+            if (report.Exception != null)
+            {
+                Exception innerException = report.Exception.InnerException;
+                message = report.Exception.Message + report.Exception.StackTrace;
+                while (innerException != null)
+                {
+                    message = message + innerException.Message + innerException.StackTrace;
+                    innerException = innerException.InnerException;
+                }
+                AppCenterLog.Verbose(LogTag, message, report.Exception);
+                IDictionary<string, string> properties = GetMobileInformation();
+                // Re-tracking the exception after a report is sent records it as a separate
+                // handled error carrying the crew identifier and applicant status.
+                Crashes.TrackError(report.Exception, properties);
+            }
+            else
+                AppCenterLog.Verbose(LogTag, "No system exception was found");
+
+            if (report.AndroidDetails != null)
+            {
+                AppCenterLog.Verbose(LogTag, report.AndroidDetails.ThreadName);
+            }
+
+            // Unlike the sending handler, both platform checks here are independent, so both would
+            // be logged if both were present.
+            if (report.iOSDetails != null)
+            {
+                AppCenterLog.Verbose(LogTag, report.iOSDetails.ExceptionName);
+            }
+
+        }
+
+        void FailedToSendErrorReportHandler(object sender, FailedToSendErrorReportEventArgs e)
+        {
+            AppCenterLog.Info(LogTag, "Failed to send error report");
+            var args = e as ErrorReportEventArgs;
+            var report = args.Report;
+
+            var message = "";
+            if (report.Exception != null)
+            {
+                Exception innerException = report.Exception.InnerException;
+                message = report.Exception.Message + report.Exception.StackTrace;
+                while (innerException != null)
+                {
+                    message = message + innerException.Message + innerException.StackTrace;
+                    innerException = innerException.InnerException;
+                }
+                AppCenterLog.Verbose(LogTag, message, report.Exception);
+                IDictionary<string, string> properties = GetMobileInformation();
+                // On a failed send, the same exception is re-tracked with crew properties so it
+                // can still reach the server on a later upload.
+                Crashes.TrackError(report.Exception, properties);
+            }
+            else
+                AppCenterLog.Verbose(LogTag, "No system exception was found");
+
+            if (report.AndroidDetails != null)
+            {
+                AppCenterLog.Verbose(LogTag, report.AndroidDetails.ThreadName);
+            }
+            else if (report.iOSDetails != null)
+            {
+                AppCenterLog.Verbose(LogTag, report.iOSDetails.ExceptionName);
+            }
+            // This is the exception that caused the failed upload, which is separate from the
+            // crashed exception held in the report.
+            if (e.Exception != null)
+            {
+                AppCenterLog.Verbose(LogTag, "There is an exception associated with the failure");
+            }
+        }
+
+        public IDictionary<string, string> GetMobileInformation()
+        {
+            var properties = new Dictionary<string, string>();
+            // Resolves from the static container captured in RegisterTypes, so this must only run
+            // after registration has completed.
+            var settings = DryIoc.Resolver.Resolve<ISettings>(App.AppContainer);
+            // If no settings are resolved, the dictionary comes back empty and the error is
+            // tracked with no crew properties.
+            if (settings != null)
+            {
+                // Dictionary.Add throws on a duplicate key; the keys here are fixed and each is
+                // added once per call.
+                properties.Add("ID", settings.GetValue("SeafarerID"));
+                bool isApplicant;
+                // A missing or unparseable "IsApplicant" value leaves isApplicant false, so the
+                // property reads "False" rather than being left out.
+                bool.TryParse(settings.GetValue("IsApplicant"), out isApplicant);
+                properties.Add("IsApplicant", isApplicant.ToString());
+            }
+            return properties;
+        }
+    }
+}

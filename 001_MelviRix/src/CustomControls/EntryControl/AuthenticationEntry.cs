@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+
+namespace MelviRix.CustomControls.EntryControl
+{
+    /// <summary>
+    /// Adds nothing to Entry; its own type is what distinguishes it.
+    /// </summary>
+    public class AuthenticationEntry : Entry
+    {
+        public AuthenticationEntry()
+        {
+        }
+    }
+}

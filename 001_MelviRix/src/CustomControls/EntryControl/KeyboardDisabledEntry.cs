@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+
+namespace MelviRix.CustomControls.EntryControl
+{
+    /// <summary>
+    /// Adds nothing to Entry; keyboard behaviour comes from its platform renderer.
+    /// </summary>
+    public class KeyboardDisabledEntry : Entry
+    {
+        public KeyboardDisabledEntry()
+        {
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+
+namespace MelviRix.CustomControls.FrameCustom
+{
+    /// <summary>
+    /// Adds nothing to Frame; its own type is what distinguishes it.
+    /// </summary>
+    public class iOSFrameMaterial : Frame
+    {
+        public iOSFrameMaterial()
+        {
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+
+namespace MelviRix.CustomControls.ListViewRenderer
+{
+    /// <summary>
+    /// Adds nothing to ListView; its own type is what distinguishes it.
+    /// </summary>
+    public class ListViewCustomRenderer : ListView
+    {
+        public ListViewCustomRenderer()
+        {
+        }
+    }
+}

@@ -1,0 +1,610 @@
+using System;
+using Prism.Navigation;
+using Xamarin.Forms;
+
+using MelviRix.Repository.Applicant.Job;
+using Realms;
+using Xamarin.Forms.Xaml;
+using MelviRix.CustomControls.ListViewRenderer;
+using MelviRix.CustomControls.IconRenderer;
+using MelviRix.CustomControls.CustomLabel;
+using MelviRix.CustomControls.FrameCustom;
+using PushNotification.Plugin;
+using Device = Xamarin.Forms.Device;
+using MelviRix.Repository;
+
+using MelviRix.Repository.Notification;
+using Newtonsoft.Json;
+using MelviRix.Common;
+using System.Linq;
+using Rg.Plugins.Popup.Extensions;
+using Rg.Plugins.Popup.Services;
+using Rg.Plugins.Popup.Pages;
+using System.Threading.Tasks;
+using MelviRix.Entities;
+using MelviRix.Entities.Notification;
+using MelviRix.Entities.Applicant.Quiz;
+using System.Reactive.Linq;
+
+namespace MelviRix.Views.Applicant.Job
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class JobDetail : ContentPage
+    {
+        private JobDetailRepository _repository = new JobDetailRepository();
+
+        private Icon Bookmark;
+        private Label lblRank;
+        private Label lblExperience;
+        private Icon VesselTypeIcon;
+        private Icon NationalityIcon;
+        private Icon Requirements;
+        private Icon Edit;
+        private Icon Clock;
+        private Icon Status;
+        private Icon information_Circle;
+
+        public JobDetail()
+        {
+           
+            InitializeComponent();
+           
+            // The Realm instance is opened on the constructing thread and handed to the repository
+            // before the page binds to it.
+            _repository.InitNetwork(Realm.GetInstance(App.RealmDBConfiguration));
+            NavigationPage.SetHasBackButton(this, false);
+            BindingContext = _repository;
+
+            // The subscriptions are made once per page instance in the constructor, and this page
+            // never unsubscribes them.
+            MessagingCenter.Subscribe<ApplyParam>(this, Constant.MESSAGING_CENTER_APPLY_JOBS, ApplyParam =>
+            {
+                // Apply messages are ignored unless the repository says the job is still in the
+                // apply state, so a stray message after applying opens no popup.
+                if (_repository.IsApplyStatus == false)
+                    return;
+
+                var dbQuizRequiredDocuments = _repository.ListOfJobRequiredDocuments.Where(y => y.IsUploaded == false && y.IsQuiz == true && y.IsVerified == false).ToList();
+
+                // A quiz item that is neither uploaded nor verified blocks applying before any
+                // document check, so the quiz popup wins when both kinds of gap exist.
+                if (dbQuizRequiredDocuments.Count > 0)
+                {
+                    Navigation.PushPopupAsync(new NotificationConfirmationPopup(UIHelpers.GetTranslation("no_quiz_title"), 
+                        UIHelpers.GetTranslation("no_quiz_description"), UIHelpers.GetTranslation("no_quiz_ok"))); 
+                    return;
+                }
+                // Missing uploads only block when the requirements section is shown; with it
+                // hidden, unuploaded documents do not stop the apply flow.
+                if (_repository.IsDocumentRequirementsVisible && _repository.ListOfJobRequiredDocuments.Where(y => y.IsUploaded == false).ToList().Count > 0)
+                {
+                    // One rejected document is enough to pick the rejection wording; otherwise the
+                    // text asks the user to wait for verification.
+                    if (_repository.ListOfJobRequiredDocuments.Any(x => x.Status == (int)DocumentStatusEnum.Rejected))
+                        Navigation.PushPopupAsync(new NotificationConfirmationPopup(UIHelpers.GetTranslation("missing_or_unverified_footer"),
+                            UIHelpers.GetTranslation("missing_or_unverified_description"), UIHelpers.GetTranslation("missing_or_unverified_header")));
+                    else
+                        Navigation.PushPopupAsync(new NotificationConfirmationPopup(UIHelpers.GetTranslation("missing_or_unverified_footer"),
+                            UIHelpers.GetTranslation("missing_or_unverified_description_verification"), UIHelpers.GetTranslation("missing_or_unverified_header")));
+                    return;
+                }
+
+                var applyNow = new  ApplyConfirmationPopup("applyNow", _repository.Title, UIHelpers.GetTranslation("apply_footer_now"));
+                applyNow.connection += (object sender, EventArgs e) => {
+
+                    // The popup reports its choice through the sender argument, cast to a
+                    // ConfirmationPopupResult.
+                    var result = (ConfirmationPopupResult)sender;
+                    if (result == ConfirmationPopupResult.Cancel)
+                        return;
+
+                    // Connectivity is checked only after the user confirms, so the progress bar is
+                    // shown just for a request that will actually be sent.
+                    if (Connectivity.NetworkAccess == NetworkAccess.Internet)
+                    {
+                        _repository.IsProgressBarVisible = true;
+                        // The repository call runs on a worker thread; it is not awaited, so this
+                        // handler returns at once and the progress bar stays up until the
+                        // repository clears it.
+                        Task.Run(async () =>
+                        {
+                            _repository.ApplyApplicationForJob();
+                        });
+                    }
+                    else
+                    {
+                        // Hiding the progress bar here covers the case where an earlier request
+                        // left it visible.
+                        _repository.IsProgressBarVisible = false;
+                        UIHelpers.CreateErrorAlert(this, UIHelpers.GetTranslation("network_connectivity_error_title"), UIHelpers.GetTranslation("network_connectivity_error_description"));
+                        return;
+                    }
+                        
+                };
+                Navigation.PushPopupAsync(applyNow);
+            });
+
+            MessagingCenter.Subscribe<WithdrawParam>(this, Constant.MESSAGING_CENTER_WITHDRAW_JOBS, withdrawParam =>
+            {
+                // Mirror of the apply guard: withdraw only proceeds when the job is not in the
+                // apply state.
+                if (_repository.IsApplyStatus == true)
+                    return;
+
+                var applyNow = new ApplyConfirmationPopup("withdraw", _repository.Title, UIHelpers.GetTranslation("withdraw_now"));
+                applyNow.connection += (object sender, EventArgs e) => {
+
+                    var result = (ConfirmationPopupResult)sender;
+                    if (result == ConfirmationPopupResult.Cancel)
+                        return;
+
+                    if (Connectivity.NetworkAccess == NetworkAccess.Internet)
+                    {
+                        _repository.IsProgressBarVisible = true;
+                        
+                        Task.Run(async () =>
+                        {
+                            _repository.WithdrawApplicationForJob();
+                        });
+                    }
+                    else
+                    {
+                        _repository.IsProgressBarVisible = false;
+                        UIHelpers.CreateErrorAlert(this, UIHelpers.GetTranslation("network_connectivity_error_title"), UIHelpers.GetTranslation("network_connectivity_error_description"));
+                        return;
+                    }
+                };
+
+                Navigation.PushPopupAsync(applyNow);
+            });
+        }
+
+        private void InitializeComponent()
+        {
+            ControlTemplate = (Xamarin.Forms.ControlTemplate)Application.Current.Resources["NavigationBarTemplate"];
+
+            var noRecordLabel = new Label
+            {
+                HorizontalOptions = LayoutOptions.CenterAndExpand,
+                VerticalOptions = LayoutOptions.CenterAndExpand,
+                Text = "Job is not available",
+                TextColor = Color.Gray,
+                FontSize = 16
+            };
+            noRecordLabel.SetBinding(VisualElement.IsVisibleProperty, "IsNoRecordVisible");
+
+            var detailGrid = CreateAutoGrid(0, 11);
+            detailGrid.Padding = new Thickness(10, 15, 10, 0);
+            detailGrid.IsVisible = true;
+            detailGrid.VerticalOptions = LayoutOptions.FillAndExpand;
+            detailGrid.RowSpacing = 0;
+
+            var jobNameLabel = new Label { FontSize = 13, TextColor = Color.Black, FontAttributes = FontAttributes.Bold };
+            jobNameLabel.SetBinding(Label.TextProperty, "JobDetail.Name");
+            Grid.SetRow(jobNameLabel, 0);
+            detailGrid.Children.Add(jobNameLabel);
+
+            var summaryGrid = CreateAutoGrid(3, 5);
+            summaryGrid.Padding = new Thickness(0);
+            summaryGrid.Margin = new Thickness(0, 0, 0, 10);
+            summaryGrid.RowSpacing = 0;
+            summaryGrid.VerticalOptions = LayoutOptions.FillAndExpand;
+            summaryGrid.HorizontalOptions = LayoutOptions.FillAndExpand;
+            Grid.SetRow(summaryGrid, 1);
+
+            Bookmark = CreateIcon("", 14);
+            Grid.SetColumn(Bookmark, 0);
+            summaryGrid.Children.Add(Bookmark);
+
+            var rankLayout = CreateRowLayout(1, 0);
+            rankLayout.Children.Add(CreateCaption("Rank: "));
+            lblRank = new Label { FontSize = 13 };
+            lblRank.SetBinding(Label.TextProperty, "JobDetail.RankName");
+            lblRank.SetBinding(Label.TextColorProperty, "RankColor");
+            rankLayout.Children.Add(lblRank);
+            summaryGrid.Children.Add(rankLayout);
+
+            var experienceLayout = CreateRowLayout(1, 2);
+            experienceLayout.Children.Add(CreateCaption("Years of Experience: "));
+            lblExperience = new Label { FontSize = 13 };
+            lblExperience.SetBinding(Label.TextProperty, "JobDetail.Experience");
+            lblExperience.SetBinding(Label.TextColorProperty, "ExperienceColor");
+            experienceLayout.Children.Add(lblExperience);
+            summaryGrid.Children.Add(experienceLayout);
+
+            var vacancyLayout = CreateRowLayout(1, 4);
+            vacancyLayout.SetBinding(VisualElement.IsVisibleProperty, "IsVacancyVisible");
+            var vacancyCaption = CreateCaption("Vacancy: ");
+            vacancyCaption.SetBinding(VisualElement.IsVisibleProperty, "IsVacancyVisible");
+            vacancyLayout.Children.Add(vacancyCaption);
+            var vacancyLabel = new Label { TextColor = Color.Black, FontSize = 13 };
+            vacancyLabel.SetBinding(Label.TextProperty, "JobDetail.NoRequired");
+            vacancyLabel.SetBinding(VisualElement.IsVisibleProperty, "IsVacancyVisible");
+            vacancyLayout.Children.Add(vacancyLabel);
+            summaryGrid.Children.Add(vacancyLayout);
+            detailGrid.Children.Add(summaryGrid);
+
+            var vesselTypeGrid = CreateAutoGrid(2, 2);
+            vesselTypeGrid.Padding = new Thickness(0);
+            vesselTypeGrid.RowSpacing = 0;
+            vesselTypeGrid.VerticalOptions = LayoutOptions.FillAndExpand;
+            vesselTypeGrid.HorizontalOptions = LayoutOptions.FillAndExpand;
+            vesselTypeGrid.SetBinding(VisualElement.IsVisibleProperty, "IsCrewNationalityVisible");
+            Grid.SetRow(vesselTypeGrid, 2);
+
+            VesselTypeIcon = CreateIcon("\uF2F8", 14);
+            VesselTypeIcon.Style = (Style)Application.Current.Resources["ButtonWithIconStyle"];
+            Grid.SetColumn(VesselTypeIcon, 0);
+            Grid.SetRow(VesselTypeIcon, 0);
+            vesselTypeGrid.Children.Add(VesselTypeIcon);
+
+            var vesselTypeCaption = CreateCaption("Vessel Types:");
+            Grid.SetColumn(vesselTypeCaption, 1);
+            Grid.SetRow(vesselTypeCaption, 0);
+            vesselTypeGrid.Children.Add(vesselTypeCaption);
+
+            var vesselTypesLabel = new MultipleFormattedLabel();
+            vesselTypesLabel.SetBinding(MultipleFormattedLabel.ItemsSourceProperty, new Binding("formattedVesselTypes", BindingMode.TwoWay));
+            Grid.SetRow(vesselTypesLabel, 1);
+            Grid.SetColumn(vesselTypesLabel, 1);
+            vesselTypeGrid.Children.Add(vesselTypesLabel);
+            detailGrid.Children.Add(vesselTypeGrid);
+
+            var nationalityGrid = CreateAutoGrid(2, 2);
+            nationalityGrid.Margin = new Thickness(0);
+            nationalityGrid.Padding = new Thickness(0);
+            nationalityGrid.RowSpacing = 0;
+            nationalityGrid.VerticalOptions = LayoutOptions.FillAndExpand;
+            nationalityGrid.HorizontalOptions = LayoutOptions.FillAndExpand;
+            nationalityGrid.SetBinding(VisualElement.IsVisibleProperty, "IsCrewNationalityVisible");
+            Grid.SetRow(nationalityGrid, 3);
+
+            NationalityIcon = CreateIcon("\uF1F9", 14);
+            NationalityIcon.Style = (Style)Application.Current.Resources["ButtonWithIconStyle"];
+            Grid.SetColumn(NationalityIcon, 0);
+            Grid.SetRow(NationalityIcon, 0);
+            nationalityGrid.Children.Add(NationalityIcon);
+
+            var nationalityCaption = CreateCaption("Crew Nationality:");
+            Grid.SetColumn(nationalityCaption, 1);
+            Grid.SetRow(nationalityCaption, 0);
+            nationalityGrid.Children.Add(nationalityCaption);
+
+            var countriesLabel = new MultipleFormattedLabel();
+            countriesLabel.SetBinding(MultipleFormattedLabel.ItemsSourceProperty, new Binding("formattedCountries", BindingMode.TwoWay));
+            Grid.SetRow(countriesLabel, 1);
+            Grid.SetColumn(countriesLabel, 1);
+            nationalityGrid.Children.Add(countriesLabel);
+            detailGrid.Children.Add(nationalityGrid);
+
+            var requirementsGrid = CreateAutoGrid(2, 2);
+            requirementsGrid.Margin = new Thickness(0);
+            requirementsGrid.Padding = new Thickness(0);
+            requirementsGrid.RowSpacing = 0;
+            requirementsGrid.VerticalOptions = LayoutOptions.FillAndExpand;
+            requirementsGrid.HorizontalOptions = LayoutOptions.FillAndExpand;
+            requirementsGrid.SetBinding(VisualElement.IsVisibleProperty, "IsDocumentRequirementsVisible");
+            Grid.SetRow(requirementsGrid, 4);
+
+            Requirements = CreateIcon("", 14);
+            Grid.SetColumn(Requirements, 0);
+            Grid.SetRow(Requirements, 0);
+            requirementsGrid.Children.Add(Requirements);
+
+            var requirementsLayout = CreateRowLayout(1, 0);
+            var requirementsCaption = new Label { Text = "Document Requirements:", FontSize = 13, FontAttributes = FontAttributes.Bold };
+            requirementsCaption.SetBinding(Label.TextColorProperty, new Binding("lblDocumentRequirementsColor", BindingMode.TwoWay));
+            requirementsLayout.Children.Add(requirementsCaption);
+            requirementsGrid.Children.Add(requirementsLayout);
+
+            var requiredDocumentsList = new ListViewCustomRenderer
+            {
+                HasUnevenRows = true,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                SeparatorVisibility = SeparatorVisibility.None,
+                ItemTemplate = new DataTemplate(LoadDataTemplate)
+            };
+            requiredDocumentsList.SetBinding(ListView.ItemsSourceProperty, new Binding("ListOfJobRequiredDocuments", BindingMode.TwoWay));
+            requiredDocumentsList.SetBinding(VisualElement.HeightRequestProperty, "LVHeight");
+            Grid.SetColumn(requiredDocumentsList, 1);
+            Grid.SetRow(requiredDocumentsList, 1);
+            requirementsGrid.Children.Add(requiredDocumentsList);
+            detailGrid.Children.Add(requirementsGrid);
+
+            var descriptionGrid = CreateAutoGrid(2, 1);
+            descriptionGrid.Margin = new Thickness(0);
+            descriptionGrid.Padding = new Thickness(0);
+            descriptionGrid.RowSpacing = 0;
+            descriptionGrid.VerticalOptions = LayoutOptions.FillAndExpand;
+            descriptionGrid.HorizontalOptions = LayoutOptions.FillAndExpand;
+            Grid.SetRow(descriptionGrid, 5);
+
+            Edit = CreateIcon("", 14);
+            Grid.SetColumn(Edit, 0);
+            descriptionGrid.Children.Add(Edit);
+
+            var descriptionLayout = CreateRowLayout(1, 0);
+            descriptionLayout.Children.Add(CreateCaption("Description:"));
+            descriptionGrid.Children.Add(descriptionLayout);
+
+            var descriptionLabel = new Label { TextColor = Color.Black, FontSize = 13 };
+            descriptionLabel.SetBinding(Label.TextProperty, "JobDetail.Description");
+            Grid.SetRow(descriptionLabel, 1);
+            Grid.SetColumn(descriptionLabel, 1);
+            descriptionGrid.Children.Add(descriptionLabel);
+            detailGrid.Children.Add(descriptionGrid);
+
+            var deadlineGrid = CreateAutoGrid(2, 0);
+            deadlineGrid.VerticalOptions = LayoutOptions.FillAndExpand;
+            deadlineGrid.HorizontalOptions = LayoutOptions.FillAndExpand;
+            deadlineGrid.Margin = new Thickness(0, 10, 0, 0);
+            deadlineGrid.RowSpacing = 0;
+            Grid.SetRow(deadlineGrid, 6);
+
+            Clock = CreateIcon("", 14);
+            Grid.SetColumn(Clock, 0);
+            deadlineGrid.Children.Add(Clock);
+
+            var deadlineLayout = CreateRowLayout(1, 0);
+            deadlineLayout.Children.Add(CreateCaption("Application Deadline: "));
+            var deadlineLabel = new Label { TextColor = Color.Black, FontSize = 13 };
+            deadlineLabel.SetBinding(Label.TextProperty, "ApplicantDeadline");
+            deadlineLayout.Children.Add(deadlineLabel);
+            deadlineGrid.Children.Add(deadlineLayout);
+            detailGrid.Children.Add(deadlineGrid);
+
+            var statusGrid = CreateAutoGrid(2, 0);
+            statusGrid.VerticalOptions = LayoutOptions.FillAndExpand;
+            statusGrid.HorizontalOptions = LayoutOptions.FillAndExpand;
+            statusGrid.Margin = new Thickness(0, 10, 0, 0);
+            statusGrid.SetBinding(VisualElement.IsVisibleProperty, "IsFromApplicationJob");
+            Grid.SetRow(statusGrid, 7);
+
+            Status = CreateIcon("", 14);
+            Grid.SetColumn(Status, 0);
+            statusGrid.Children.Add(Status);
+
+            var statusLayout = CreateRowLayout(1, 0);
+            statusLayout.Children.Add(CreateCaption("Application Status: "));
+            var statusLabel = new Label { TextColor = Color.Black, FontSize = 13 };
+            statusLabel.SetBinding(Label.TextProperty, new Binding("JobDetail.Status", stringFormat: "{0:dd.MM.yyyy}"));
+            statusLayout.Children.Add(statusLabel);
+            statusGrid.Children.Add(statusLayout);
+            detailGrid.Children.Add(statusGrid);
+
+            var disclaimerGrid = CreateAutoGrid(2, 1);
+
+            information_Circle = new Icon
+            {
+                FontSize = 16,
+                Margin = new Thickness(0, 0, 5, 0),
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                TextColor = Color.FromHex("#B20000"),
+                HorizontalTextAlignment = TextAlignment.Start,
+                FontAttributes = FontAttributes.Bold,
+                Text = "",
+                BackgroundColor = Color.Transparent
+            };
+            Grid.SetColumn(information_Circle, 0);
+            Grid.SetRow(information_Circle, 0);
+            disclaimerGrid.Children.Add(information_Circle);
+
+            var disclaimerLabel = new MultiLineLabel
+            {
+                Text = "Your registered information does not meet the above requirements. Please update your information to apply this job post.",
+                LineBreakMode = LineBreakMode.CharacterWrap,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                TextColor = Color.FromHex("#B20000"),
+                FontSize = 12
+            };
+            Grid.SetColumn(disclaimerLabel, 1);
+            Grid.SetRow(disclaimerLabel, 0);
+            disclaimerGrid.Children.Add(disclaimerLabel);
+
+            var disclaimerFrame = new DroidFrameOutline
+            {
+                CornerRadius = 10f,
+                BackgroundColor = Color.Transparent,
+                OutlineColor = Color.FromHex("#B20000"),
+                HasShadow = false,
+                Padding = new Thickness(5),
+                Margin = new Thickness(0, 15, 0, 0),
+                Content = disclaimerGrid
+            };
+            disclaimerFrame.SetBinding(VisualElement.IsVisibleProperty, "CannotApplyDisclaimer");
+            Grid.SetRow(disclaimerFrame, 8);
+            detailGrid.Children.Add(disclaimerFrame);
+
+            detailGrid.Children.Add(CreateActionButton("Apply Now", "IsApplyButtonVisible", "ApplyCommand"));
+            detailGrid.Children.Add(CreateActionButton("Withdraw Application", "IsWithdrawButtonVisible", "WithdrawCommand"));
+
+            var bottomSpacer = new StackLayout { HeightRequest = 50 };
+            Grid.SetRow(bottomSpacer, 10);
+            detailGrid.Children.Add(bottomSpacer);
+
+            var scrollView = new ScrollView
+            {
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                Content = detailGrid
+            };
+            scrollView.SetBinding(VisualElement.IsVisibleProperty, "IsRecordVisible");
+
+            var rootGrid = new Grid();
+            rootGrid.Children.Add(noRecordLabel);
+            rootGrid.Children.Add(scrollView);
+            Content = rootGrid;
+        }
+
+        /// <summary>
+        /// Every column and row gets Auto size; passing 0 leaves that dimension undefined, so
+        /// children share the single implicit cell. Example: CreateAutoGrid(2, 0) gives two auto
+        /// columns and one implicit row.
+        /// </summary>
+        private static Grid CreateAutoGrid(int columns, int rows)
+        {
+            var grid = new Grid();
+            for (int i = 0; i < columns; i++)
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            for (int i = 0; i < rows; i++)
+                grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            return grid;
+        }
+
+        private static StackLayout CreateRowLayout(int column, int row)
+        {
+            var layout = new StackLayout
+            {
+                Orientation = StackOrientation.Horizontal,
+                HorizontalOptions = LayoutOptions.FillAndExpand
+            };
+            Grid.SetColumn(layout, column);
+            Grid.SetRow(layout, row);
+            return layout;
+        }
+
+        private static Label CreateCaption(string text)
+        {
+            return new Label
+            {
+                Text = text,
+                FontSize = 13,
+                TextColor = Color.Black,
+                FontAttributes = FontAttributes.Bold
+            };
+        }
+
+        private static Icon CreateIcon(string glyph, double fontSize)
+        {
+            return new Icon
+            {
+                Text = glyph,
+                BackgroundColor = Color.Transparent,
+                HorizontalOptions = LayoutOptions.Start,
+                FontSize = fontSize,
+                TextColor = Color.Black,
+                FontAttributes = FontAttributes.Bold
+            };
+        }
+
+        /// <summary>
+        /// Both action buttons go to row 9 of the detail grid, so their visibility bindings must
+        /// keep them from showing together.
+        /// </summary>
+        private static UXDivers.Artina.Shared.Button CreateActionButton(string text, string visibilityPath, string commandPath)
+        {
+            var button = new UXDivers.Artina.Shared.Button
+            {
+                HorizontalOptions = LayoutOptions.Center,
+                VerticalOptions = LayoutOptions.End,
+                FontFamily = "Calibri Regular",
+                FontSize = 16,
+                BorderRadius = 20,
+                IsEnabled = true,
+                Text = text,
+                Margin = new OnIdiom<Thickness>
+                {
+                    Tablet = new OnPlatform<Thickness>
+                    {
+                        iOS = new Thickness(0, 20, 0, 0),
+                        Android = new Thickness(0, 20, 0, 0),
+                        WinPhone = new Thickness(0, 0, 0, 0)
+                    },
+                    Phone = new OnPlatform<Thickness>
+                    {
+                        iOS = new Thickness(0, 10, 0, 0),
+                        Android = new Thickness(0, 10, 0, 0),
+                        WinPhone = new Thickness(0, 0, 0, 0)
+                    }
+                },
+                WidthRequest = new OnIdiom<double> { Phone = 320, Tablet = 420 }
+            };
+            button.SetBinding(VisualElement.IsVisibleProperty, visibilityPath);
+            button.SetBinding(Xamarin.Forms.Button.CommandProperty, commandPath);
+            // Two triggers on IsEnabled swap colours: disabled gives a darker blue background with
+            // pale text, enabled a bright blue with white text.
+            button.Triggers.Add(CreateEnabledTrigger(false, "#0046AD", "#638BC6"));
+            button.Triggers.Add(CreateEnabledTrigger(true, "#0076FF", "#FFFFFF"));
+            Grid.SetRow(button, 9);
+            return button;
+        }
+
+        private static Trigger CreateEnabledTrigger(bool isEnabled, string backgroundColor, string textColor)
+        {
+            var trigger = new Trigger(typeof(Xamarin.Forms.Button))
+            {
+                Property = VisualElement.IsEnabledProperty,
+                Value = isEnabled
+            };
+            trigger.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Color.FromHex(backgroundColor) });
+            trigger.Setters.Add(new Setter { Property = Xamarin.Forms.Button.TextColorProperty, Value = Color.FromHex(textColor) });
+            return trigger;
+        }
+
+    
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            HideNavigationBarSeperator();
+            if (Device.RuntimePlatform == Device.Android)
+                HideNavBar = true;
+
+            // Data is reloaded only on a fresh visit with nothing in flight; a return via the back
+            // button keeps the current lists.
+            if (_repository.IsDataStillProcessing == false && _repository.IsFromBackButtonClickEvent == false)
+            {
+                _repository.IsProgressBarVisible = false;
+                _repository.ClearList();
+                // The three loads run in this order on a worker thread, with the lists cleared
+                // first so stale rows do not mix with new ones.
+                Task.Run(async () =>
+                {
+                    _repository.GetDataList();
+                    _repository.GetRequiredDocumentList();
+                    _repository.IsApplicantRank();
+                });
+            }
+            else if (_repository.IsDataStillProcessing == true && _repository.IsFromBackButtonClickEvent == true)
+                _repository.IsProgressBarVisible = true;
+            else if(_repository.IsDataStillProcessing == true && _repository.IsFromBackButtonClickEvent == false)
+                _repository.IsProgressBarVisible = false;
+
+            // Reactive state is kept when coming back via back, and reset on any other appearance.
+            if (_repository.IsFromBackButtonClickEvent == false)
+                _repository.ClearReactiveProperty();
+
+            // The back flag is consumed here so the next appearance is treated as a fresh visit
+            // unless the back handler sets it again.
+            _repository.IsFromBackButtonClickEvent = false;
+            if(string.IsNullOrEmpty(_repository.Title))
+                Status.Text = UIHelpers.GetTranslation("detail_job_text");
+        }
+
+        protected override bool OnBackButtonPressed()
+        {
+            _repository.BreadCrumbText = ApplicantJob.TitleName;
+          
+            // Set before navigating so the following OnAppearing skips the reload.
+            _repository.IsFromBackButtonClickEvent = true;
+            _repository.Navigation.NavigateAsync("/NavigationPage/MasterPage/ApplicantList?screen=pop");
+            // Returning true stops the default back behaviour; navigation is done through the
+            // repository instead.
+            return true;
+        }
+        
+      
+        /// <summary>
+        /// Flips the required-info panel and sets its text from the translation each time.
+        /// </summary>
+        private void OnShowInformationCircle_Tapped(object sender, EventArgs args)
+        {
+            if(_repository.IsShowRequiredVisible)
+                _repository.IsShowRequiredVisible = false;
+            else
+                _repository.IsShowRequiredVisible = true;
+
+            ShowRequiredLabel.Text = UIHelpers.GetTranslation("have_required_vessel_experience");
+        }
+    }
+}

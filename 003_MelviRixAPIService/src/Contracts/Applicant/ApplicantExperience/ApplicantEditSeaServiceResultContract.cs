@@ -1,0 +1,9 @@
+namespace MelviRix.APIService.Contracts.Applicant.ApplicantExperience
+{
+    /// <summary>
+    /// No members of its own; the result is carried by BaseContract.
+    /// </summary>
+    public class ApplicantEditSeaServiceResultContract : BaseContract
+    {
+    }
+}

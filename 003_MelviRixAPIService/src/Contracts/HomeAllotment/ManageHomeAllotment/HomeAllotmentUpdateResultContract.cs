@@ -1,0 +1,11 @@
+using Newtonsoft.Json;
+
+namespace MelviRix.APIService.Contracts.HomeAllotment.ManageHomeAllotment
+{
+    /// <summary>
+    /// Update outcome; only BaseContract fields.
+    /// </summary>
+    public class HomeAllotmentUpdateResultContract : BaseContract
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace MelviRix.APIService.Contracts
+{
+    /// <summary>
+    /// Carries only the shared BaseContract result fields.
+    /// </summary>
+    public class InboxMessageMarkingResultContract : BaseContract
+    {
+    }
+}

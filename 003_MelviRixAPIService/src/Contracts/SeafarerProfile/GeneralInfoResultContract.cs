@@ -1,0 +1,9 @@
+namespace MelviRix.APIService.Contracts.SeafarerProfile
+{
+    /// <summary>
+    /// Carries only the shared BaseContract result fields.
+    /// </summary>
+    public class GeneralInfoResultContract : BaseContract
+    {
+    }
+}

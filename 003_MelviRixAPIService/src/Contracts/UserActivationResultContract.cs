@@ -1,0 +1,10 @@
+namespace MelviRix.APIService.Contracts
+{
+    /// <summary>
+    /// Carries only the shared BaseContract result fields.
+    /// </summary>
+    public class UserActivationResultContract : BaseContract
+    {
+
+    }
+}

@@ -1,0 +1,6 @@
+namespace MelviRix.Common.Constants
+{
+    class GeneralConstsEnum
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using AutoMapper;
+using MelviRix.APIService.Contracts.Applicant.ApplicantCreation;
+using MelviRix.Entities.Applicant.ApplicantCreation;
+
+namespace MelviRix.Common.Mapper.Applicant.ApplicantCreation
+{
+    public class EntityContractApplicantCreation : Profile
+    {
+        protected override void Configure()
+        {
+            CreateMap<ApplicantCreationResultEntity, ApplicantCreationResultContract>();
+            CreateMap<ApplicantCreationResultContract, ApplicantCreationResultEntity>();
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using AutoMapper;
+using MelviRix.APIService.Contracts;
+using MelviRix.Repository.DataObjects;
+
+namespace MelviRix.Common.Mapper.Profiles
+{
+    /// <summary>
+    /// Maps inbox messages between the server contract and the stored DTO.
+    /// </summary>
+    public class ContractDtoProfile : Profile
+    {
+        protected override void Configure()
+        {
+            this.CreateMap<InboxMessageContract, InboxMessageDto>();
+            this.CreateMap<InboxMessageDto, InboxMessageContract>();
+        }
+    }
+}

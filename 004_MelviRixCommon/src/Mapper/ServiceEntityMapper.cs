@@ -1,0 +1,61 @@
+using AutoMapper;
+using MelviRix.Common.Mapper.Applicant.ApplicantCreation;
+using MelviRix.Common.Mapper.Applicant.ApplicantExperience;
+using MelviRix.Common.Mapper.Applicant.ApplicantJob;
+using MelviRix.Common.Mapper.Applicant.ApplicantProfile;
+using MelviRix.Common.Mapper.CommonEntityContract;
+using MelviRix.Common.Mapper.HomeAllotment;
+using MelviRix.Common.Mapper.Profiles;
+using MelviRix.Common.Mapper.SeaService;
+
+namespace MelviRix.Common.Mapper
+{
+    public class ServiceEntityMapper : IServiceEntityMapper
+    {
+        /// <summary>
+        /// Mapper.Initialize sets up the static mapper, so building a second instance replaces the
+        /// configuration for the whole app.
+        /// </summary>
+        public ServiceEntityMapper()
+        {
+            AutoMapper.Mapper.Initialize(cfg =>
+            {
+                // A profile left out here means maps for its types fail at Map time.
+                cfg.AddProfile<EntityContractProfile>();
+                cfg.AddProfile<EntityDtoProfile>();
+                cfg.AddProfile<ContractDtoProfile >();
+                cfg.AddProfile<EntityContractSeaService>();
+                cfg.AddProfile<EntityContractCommon>();
+                cfg.AddProfile<EntityContractHomeAllotment>();
+                cfg.AddProfile<EntityProfile>();
+                cfg.AddProfile<EntityContractApplicantCreation>();
+                cfg.AddProfile<EntityContractApplicantProfile>();
+                cfg.AddProfile<EntityContractApplicantExperience>();
+                cfg.AddProfile<EntityContractApplicantJob>();
+            });
+
+            // The validity check result is swallowed, so unmapped members do not stop startup.
+            try
+            {
+                AutoMapper.Mapper.AssertConfigurationIsValid();
+            }
+            catch
+            {
+            }
+
+        }
+
+        public TDestination Map<TSource, TDestination>(TSource value)
+        {
+            return AutoMapper.Mapper.Map<TSource, TDestination>(value);
+        }
+
+        /// <summary>
+        /// The source type is taken from the runtime object rather than a generic argument.
+        /// </summary>
+        public TDestination Map<TDestination>(object value)
+        {
+            return AutoMapper.Mapper.Map<TDestination>(value);
+        }
+    }
+}

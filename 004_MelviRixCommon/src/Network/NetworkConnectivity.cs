@@ -1,0 +1,20 @@
+using Plugin.Connectivity;
+using Plugin.Connectivity.Abstractions;
+
+namespace MelviRix.Common.Network
+{
+    public class NetworkConnectivity : INetworkConnectivity
+    {
+        public NetworkConnectivity()
+        {
+        }
+
+        /// <summary>
+        /// Platforms without plugin support report offline instead of touching Current.
+        /// </summary>
+        public bool CheckConnection()
+        {
+            return CrossConnectivity.IsSupported && CrossConnectivity.Current.IsConnected;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace MelviRix.Common.Network
+{
+    public class NetworkMockConnectivity : INetworkConnectivity
+    {
+        /// <summary>
+        /// Always online, so code run against it never takes offline paths.
+        /// </summary>
+        public bool CheckConnection()
+        {
+            return true;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace MelviRix.Entities.Applicant.ApplicantExperience.ApplicantOnShoreExperience
+{
+    /// <summary>
+    /// Adds nothing, so the result is only what BaseEntity carries.
+    /// </summary>
+    public class ApplicantDeleteOnShoreExperienceResultEntity : BaseEntity
+    {
+    }
+}

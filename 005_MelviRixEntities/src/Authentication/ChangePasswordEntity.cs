@@ -1,0 +1,10 @@
+namespace MelviRix.Entities.Authentication
+{
+    /// <summary>
+    /// Carries no fields of its own; only BaseEntity's members are sent.
+    /// </summary>
+    public class ChangePasswordEntity : BaseEntity
+    {
+        
+    }
+}

@@ -1,0 +1,10 @@
+namespace MelviRix.Entities.Models
+{
+    /// <summary>
+    /// Common base for models sent on behalf of one user.
+    /// </summary>
+    public class BaseModel
+    {
+        public string Username { get; set; }
+    }
+}

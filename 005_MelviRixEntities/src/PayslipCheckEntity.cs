@@ -1,0 +1,7 @@
+namespace MelviRix.Entities
+{
+    public class PayslipCheckEntity : BaseEntity
+    {
+        public bool payslipCheck { get; set; }
+    }
+}
