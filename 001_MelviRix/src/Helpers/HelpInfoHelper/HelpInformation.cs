@@ -6,6 +6,8 @@ namespace MelviRix.Helpers.HelpInfoHelper
 {
     public partial class HelpInformation : IHelpInformation
     {
+        private List<HelpItems> HelpItem;
+
         public List<HelpItems> GetBankAccountHelp()
         {
             // Each call replaces the shared HelpItem field with a new list, so a list returned by

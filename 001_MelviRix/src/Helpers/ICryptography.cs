@@ -1,0 +1,7 @@
+namespace MelviRix.Helpers
+{
+    public interface ICryptography
+    {
+        string GenerateSHA256String(string inputString);
+    }
+}

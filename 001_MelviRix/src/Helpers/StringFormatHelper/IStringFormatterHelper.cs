@@ -1,0 +1,7 @@
+namespace MelviRix.Helpers.StringFormatHelper
+{
+    public interface IStringFormatterHelper
+    {
+        string FormatWithDecimalPlaces(double value);
+    }
+}
