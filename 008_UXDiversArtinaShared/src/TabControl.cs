@@ -453,9 +453,9 @@ namespace UXDivers.Artina.Shared
         public bool SingleDescriptionTabs
         {
             get { return (bool)GetValue(SingleDescriptionTabsProperty); }
-            // Only UpdateSingleDescriptionTabs sets this. OneWayToSource lets a binding read the
+            // XAML and UpdateSingleDescriptionTabs set this. OneWayToSource lets a binding read the
             // value out.
-            private set { SetValue(SingleDescriptionTabsProperty, value); }
+            set { SetValue(SingleDescriptionTabsProperty, value); }
         }
 
         /// <summary>

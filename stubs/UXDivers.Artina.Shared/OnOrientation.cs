@@ -1,0 +1,105 @@
+// Stand-in for UXDivers.Artina.Shared.OnOrientationInt/Bool/Double: markup extensions that give the value set for the device's idiom and orientation.
+namespace UXDivers.Artina.Shared
+{
+    using System;
+    using Xamarin.Forms;
+    using Xamarin.Forms.Xaml;
+
+    /// <summary>
+    /// Gives the value set for the current idiom (phone or tablet) and orientation: the most
+    /// specific one set among e.g. LandscapeTablet, Landscape and Default.
+    /// </summary>
+    public abstract class OnOrientation<T> : IMarkupExtension
+    {
+        private T _default, _portrait, _landscape, _portraitPhone, _landscapePhone, _portraitTablet, _landscapeTablet;
+        private bool _hasPortrait, _hasLandscape, _hasPortraitPhone, _hasLandscapePhone, _hasPortraitTablet, _hasLandscapeTablet;
+
+        public T Default
+        {
+            get { return _default; }
+            set { _default = value; }
+        }
+
+        public T Portrait
+        {
+            get { return _portrait; }
+            set { _portrait = value; _hasPortrait = true; }
+        }
+
+        public T Landscape
+        {
+            get { return _landscape; }
+            set { _landscape = value; _hasLandscape = true; }
+        }
+
+        public T PortraitPhone
+        {
+            get { return _portraitPhone; }
+            set { _portraitPhone = value; _hasPortraitPhone = true; }
+        }
+
+        public T LandscapePhone
+        {
+            get { return _landscapePhone; }
+            set { _landscapePhone = value; _hasLandscapePhone = true; }
+        }
+
+        public T PortraitTablet
+        {
+            get { return _portraitTablet; }
+            set { _portraitTablet = value; _hasPortraitTablet = true; }
+        }
+
+        public T LandscapeTablet
+        {
+            get { return _landscapeTablet; }
+            set { _landscapeTablet = value; _hasLandscapeTablet = true; }
+        }
+
+        public object ProvideValue(IServiceProvider serviceProvider)
+        {
+            var page = Application.Current?.MainPage;
+            bool landscape = page != null && page.Width > 0 && page.Height > 0 && page.Width > page.Height;
+            bool tablet = Device.Idiom == TargetIdiom.Tablet;
+
+            if (landscape)
+            {
+                if (tablet && _hasLandscapeTablet)
+                {
+                    return _landscapeTablet;
+                }
+
+                if (!tablet && _hasLandscapePhone)
+                {
+                    return _landscapePhone;
+                }
+
+                return _hasLandscape ? _landscape : _default;
+            }
+
+            if (tablet && _hasPortraitTablet)
+            {
+                return _portraitTablet;
+            }
+
+            if (!tablet && _hasPortraitPhone)
+            {
+                return _portraitPhone;
+            }
+
+            return _hasPortrait ? _portrait : _default;
+        }
+    }
+
+    public class OnOrientationInt : OnOrientation<int>
+    {
+    }
+
+    public class OnOrientationBool : OnOrientation<bool>
+    {
+    }
+
+    public class OnOrientationDouble : OnOrientation<double>
+    {
+    }
+}
