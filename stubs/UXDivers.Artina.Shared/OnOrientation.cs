@@ -2,6 +2,8 @@
 namespace UXDivers.Artina.Shared
 {
     using System;
+    using System.Globalization;
+    using System.Reflection;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 
@@ -56,7 +58,24 @@ namespace UXDivers.Artina.Shared
             set { _landscapeTablet = value; _hasLandscapeTablet = true; }
         }
 
+        /// <summary>
+        /// Gives the chosen value, converted to the type of the property it is set on.
+        /// </summary>
         public object ProvideValue(IServiceProvider serviceProvider)
+        {
+            object value = Choose();
+            var target = serviceProvider?.GetService(typeof(IProvideValueTarget)) as IProvideValueTarget;
+            var type = (target?.TargetProperty as BindableProperty)?.ReturnType
+                ?? (target?.TargetProperty as PropertyInfo)?.PropertyType;
+            if (type != null && type != typeof(T) && typeof(IConvertible).IsAssignableFrom(type))
+            {
+                return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+            }
+
+            return value;
+        }
+
+        private T Choose()
         {
             var page = Application.Current?.MainPage;
             bool landscape = page != null && page.Width > 0 && page.Height > 0 && page.Width > page.Height;
