@@ -1,8 +1,11 @@
-// Stand-in for FFImageLoading.Forms.CachedImage: an Image that keeps the caching settings the app sets; loads nothing itself.
+// Stand-in for FFImageLoading.Forms.CachedImage: an Image that keeps the caching settings the app sets and, when its Source changes, fetches it and reports Success or Error; it draws nothing.
 namespace FFImageLoading.Forms
 {
     using System;
     using System.Collections.Generic;
+    using System.IO;
+    using System.Net.Http;
+    using System.Threading.Tasks;
     using FFImageLoading.Work;
     using Xamarin.Forms;
 
@@ -68,6 +71,86 @@ namespace FFImageLoading.Forms
         {
             get { return (List<ITransformation>)GetValue(TransformationsProperty); }
             set { SetValue(TransformationsProperty, value); }
+        }
+
+        private int _loadVersion;
+
+        protected override void OnPropertyChanged(string propertyName = null)
+        {
+            base.OnPropertyChanged(propertyName);
+            if (propertyName == SourceProperty.PropertyName)
+            {
+                Load(Source);
+            }
+        }
+
+        /// <summary>
+        /// Fetches the source: a URI over HTTP, a file from disk, a stream from its source. Only
+        /// the last source set reports its outcome.
+        /// </summary>
+        private async void Load(ImageSource source)
+        {
+            int version = ++_loadVersion;
+            if (source == null)
+            {
+                SetValue(IsLoadingPropertyKey, false);
+                return;
+            }
+
+            SetValue(IsLoadingPropertyKey, true);
+            Exception error = null;
+            try
+            {
+                await Fetch(source);
+            }
+            catch (Exception e)
+            {
+                error = e;
+            }
+
+            if (version != _loadVersion)
+            {
+                return;
+            }
+
+            SetValue(IsLoadingPropertyKey, false);
+            if (error == null)
+            {
+                Success?.Invoke(this, new CachedImageEvents.SuccessEventArgs());
+            }
+            else
+            {
+                Error?.Invoke(this, new CachedImageEvents.ErrorEventArgs(error));
+            }
+        }
+
+        private static async Task Fetch(ImageSource source)
+        {
+            if (source is UriImageSource uriSource)
+            {
+                using (var client = new HttpClient())
+                using (var response = await client.GetAsync(uriSource.Uri))
+                {
+                    response.EnsureSuccessStatusCode();
+                }
+            }
+            else if (source is FileImageSource fileSource)
+            {
+                if (!File.Exists(fileSource.File))
+                {
+                    throw new FileNotFoundException("Image not found.", fileSource.File);
+                }
+            }
+            else if (source is IStreamImageSource streamSource)
+            {
+                using (var stream = await streamSource.GetStreamAsync())
+                {
+                    if (stream == null)
+                    {
+                        throw new InvalidDataException("The image stream is empty.");
+                    }
+                }
+            }
         }
 
         /// <summary>
