@@ -9,14 +9,9 @@ namespace Plugin.Multilingual
     public interface IMultilingual
     {
         /// <summary>
-        /// The culture the app shows; setting it makes it the current culture.
+        /// The culture the app shows (at first the device's); setting it makes it the current culture.
         /// </summary>
         CultureInfo CurrentCultureInfo { get; set; }
-
-        /// <summary>
-        /// The culture the device had when the app started.
-        /// </summary>
-        CultureInfo DeviceCultureInfo { get; }
 
         /// <summary>
         /// Every neutral culture (a language without a region).
@@ -51,11 +46,6 @@ namespace Plugin.Multilingual
                 Thread.CurrentThread.CurrentCulture = value;
                 Thread.CurrentThread.CurrentUICulture = value;
             }
-        }
-
-        public CultureInfo DeviceCultureInfo
-        {
-            get { return _deviceCulture; }
         }
 
         public IEnumerable<CultureInfo> NeutralCultureInfoList

@@ -13,7 +13,6 @@ namespace Plugin.Permissions.Abstractions
     public enum PermissionStatus
     {
         Unknown,
-        Denied,
         Granted
     }
 

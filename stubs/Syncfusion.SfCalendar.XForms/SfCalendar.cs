@@ -6,8 +6,7 @@ namespace Syncfusion.SfCalendar.XForms
 
     public enum ViewMode
     {
-        MonthView,
-        YearView
+        MonthView
     }
 
     public enum NavigationDirection
@@ -74,9 +73,9 @@ namespace Syncfusion.SfCalendar.XForms
 
     public class MonthChangedEventArgs : EventArgs
     {
-        public MonthChangedEventArgs(DateTime previousValue, DateTime currentValue)
+        public MonthChangedEventArgs(DateTime currentValue)
         {
-            args = new MonthChangedArgs(previousValue, currentValue);
+            args = new MonthChangedArgs(currentValue);
         }
 
         public MonthChangedArgs args { get; }
@@ -84,13 +83,10 @@ namespace Syncfusion.SfCalendar.XForms
 
     public class MonthChangedArgs
     {
-        public MonthChangedArgs(DateTime previousValue, DateTime currentValue)
+        public MonthChangedArgs(DateTime currentValue)
         {
-            PreviousValue = previousValue;
             CurrentValue = currentValue;
         }
-
-        public DateTime PreviousValue { get; }
 
         /// <summary>
         /// A date in the month now shown.

@@ -13,19 +13,13 @@ namespace UXDivers.Artina.Shared
     /// </summary>
     public abstract class OnOrientation<T> : IMarkupExtension
     {
-        private T _default, _portrait, _landscape, _portraitPhone, _landscapePhone, _portraitTablet, _landscapeTablet;
-        private bool _hasPortrait, _hasLandscape, _hasPortraitPhone, _hasLandscapePhone, _hasPortraitTablet, _hasLandscapeTablet;
+        private T _default, _landscape, _portraitPhone, _landscapePhone, _portraitTablet, _landscapeTablet;
+        private bool _hasLandscape, _hasPortraitPhone, _hasLandscapePhone, _hasPortraitTablet, _hasLandscapeTablet;
 
         public T Default
         {
             get { return _default; }
             set { _default = value; }
-        }
-
-        public T Portrait
-        {
-            get { return _portrait; }
-            set { _portrait = value; _hasPortrait = true; }
         }
 
         public T Landscape
@@ -106,7 +100,7 @@ namespace UXDivers.Artina.Shared
                 return _portraitPhone;
             }
 
-            return _hasPortrait ? _portrait : _default;
+            return _default;
         }
     }
 
