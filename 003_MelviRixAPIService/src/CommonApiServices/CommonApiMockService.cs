@@ -1,5 +1,17 @@
+using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using MelviRix.APIService.Contracts.CommonContracts;
+using MelviRix.APIService.Contracts.CommonContracts.Companies;
+using MelviRix.APIService.Contracts.CommonContracts.Flags;
+using MelviRix.APIService.Contracts.CommonContracts.OnShoreExperienceCategory;
+using MelviRix.APIService.Contracts.CommonContracts.PersonalIDTypes;
+using MelviRix.APIService.Contracts.CommonContracts.Rank;
+using MelviRix.APIService.Contracts.CommonContracts.VesselEngines;
+using MelviRix.APIService.Contracts.CommonContracts.VesselTypes;
+using MelviRix.APIService.Contracts.CommonContracts.Vessels;
+using MelviRix.APIService.Contracts.Institution;
+using MelviRix.APIService.Contracts.Office;
 using MelviRix.APIService.Contracts.SeafarerProfile;
 
 namespace MelviRix.APIService.CommonApiServices
@@ -30,5 +42,24 @@ namespace MelviRix.APIService.CommonApiServices
             // up in later calls.
             return countries;
         }
+
+        public async Task<CountriesContract> GetListCountries(string Username, int? CountryId)
+        {
+            return new CountriesContract { Countries = await GetCountries(Username, CountryId), StatusCode = 0 };
+        }
+
+        public Task<PersonalIDTypesContract> GetListPersonalIDTypes() { throw new NotSupportedException(); }
+        public Task<VesselsContract> GetListVessels() { throw new NotSupportedException(); }
+        public Task<FlagsContract> GetListFlags() { throw new NotSupportedException(); }
+        public Task<CompaniesContract> GetListCompanies() { throw new NotSupportedException(); }
+        public Task<VesselTypesContract> GetListVesselTypes() { throw new NotSupportedException(); }
+        public Task<VesselEnginesContract> GetListVesselEngines() { throw new NotSupportedException(); }
+        public Task<RanksContract> GetListRanks() { throw new NotSupportedException(); }
+        public Task<OnShoreCategoriesContract> GetListOnShoreCategory() { throw new NotSupportedException(); }
+        public Task<ProfilePictureContract> GetProfilePicture() { throw new NotSupportedException(); }
+        public Task<ProfilePictureContract> UploadProfilePicture(string ImageFilename, byte[] ImageData) { throw new NotSupportedException(); }
+        public Task<MaritalStatusesContract> GetMaritalStatuses() { throw new NotSupportedException(); }
+        public Task<OfficesContract> GetListOffices() { throw new NotSupportedException(); }
+        public Task<InstitutionsContract> GetListInstitutions() { throw new NotSupportedException(); }
     }
 }

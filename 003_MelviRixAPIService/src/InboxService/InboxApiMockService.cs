@@ -1,6 +1,5 @@
 using MelviRix.APIService.Base;
 using MelviRix.APIService.Contracts;
-using MelviRix.Entities.MessageService;
 using System;
 using System.Threading.Tasks;
 

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using MelviRix.APIService.Base;
-using MelviRix.APIService.Contracts.EproService;
 using MelviRix.APIService.Contracts.ProvidentFund;
 using System.Threading.Tasks;
 

@@ -30,6 +30,11 @@ namespace MelviRix.APIService.UserForgotPinService
 
         }
 
+        public Task<UserInformationEntity> IsValidSeafarerId(string SeafarerNo, string Position)
+        {
+            return IsValidSeafarerId(SeafarerNo, seafarerInfoEntity.Username, null);
+        }
+
         public async Task<UserOTPResultEntity> SendOTP(string UserName, string MobileNumber, string Position)
         {
             await Task.Delay(500);

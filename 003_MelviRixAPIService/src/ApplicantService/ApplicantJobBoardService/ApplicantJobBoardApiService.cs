@@ -1,8 +1,6 @@
 using Newtonsoft.Json;
 using MelviRix.APIService.Base;
 using MelviRix.APIService.Contracts.Applicant.ApplicantJob;
-using MelviRix.APIService.Contracts.Applicant.Profile;
-using MelviRix.APIService.Contracts.Common;
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;

@@ -5,6 +5,8 @@ using MelviRix.APIService.Contracts.CommonContracts.Bank;
 using MelviRix.APIService.Contracts.CommonContracts.Currency;
 using MelviRix.APIService.Contracts.HomeAllotment;
 using MelviRix.APIService.Contracts.HomeAllotment.AddHomeAllottee;
+using MelviRix.APIService.Contracts.HomeAllotment.ManageHomeAllotment;
+using MelviRix.APIService.Contracts.HomeAllotment.ManageHomeAllotment.UpdateHomeAllottee;
 using MelviRix.APIService.Contracts.SeafarerProfile;
 using MelviRix.Entities.Models.HomeAllotment;
 using System;
@@ -310,6 +312,23 @@ namespace MelviRix.APIService.PayrollService.HomeAllotmentService
             await Task.Delay(500);
 
             return this.HomeAllotmentAddResultContract;
+        }
+
+        public async Task<HomeAllotmentDeleteResultContract> DeleteAllottee(string Username, int allotteeID)
+        {
+            await Task.Delay(500);
+            return new HomeAllotmentDeleteResultContract { StatusCode = 0 };
+        }
+
+        public async Task<HomeAllotmentUpdateResultContract> UpdateAllottee(HomeAllotmentUpdateModel content)
+        {
+            await Task.Delay(500);
+            return new HomeAllotmentUpdateResultContract { StatusCode = 0 };
+        }
+
+        public Task<HomeAllotmentAllotteeItemContract> GetAllotteeItemsWithAllotteeID(string Username, int allotteeID)
+        {
+            throw new NotSupportedException();
         }
     }
 }
