@@ -1,5 +1,4 @@
 using SQLite;
-using Realms;
 namespace MelviRix.Repository.DataObjects
 {
     /// <summary>

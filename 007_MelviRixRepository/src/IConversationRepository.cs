@@ -1,0 +1,8 @@
+using MelviRix.Repository.DataObjects;
+
+namespace MelviRix.Repository
+{
+    public interface IConversationRepository : IRepository<ConversationDto>
+    {
+    }
+}
