@@ -36,5 +36,13 @@ namespace MelviRix.Entities.HomeAllotment.ManageHomeAllotment.UpdateHomeAllottee
         public List<CountryEntity> Countries { get; set; }
         public List<BankEntity> Banks { get; set; }
         public List<CurrencyEntity> Currencies { get; set; }
+
+        /// <summary>
+        /// -1 is the offline marker the manager sets when there is no connection.
+        /// </summary>
+        public enum HomeAllotmentAllotteeItemResult
+        {
+            ConnectionUnavailable = -1
+        }
     }
 }
