@@ -27,11 +27,11 @@ namespace MelviRix.APIService.InboxService
         {
             var inofResponse = new InboxMessagesContract();
 
-            // Each call replaces the shared httpClient with a new one pointed at the inbox host,
+            // Each call replaces the shared httpClient with a new one on the same API address,
             // so the base request helpers send to this address.
             httpClient = new HttpClient()
             {
-                BaseAddress = new Uri("https://inbox-api-staging.example/")
+                BaseAddress = httpClient.BaseAddress
             };
 
             httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
@@ -78,7 +78,7 @@ namespace MelviRix.APIService.InboxService
 
             httpClient = new HttpClient()
             {
-                BaseAddress = new Uri("https://inbox-api-staging.example/")
+                BaseAddress = httpClient.BaseAddress
             };
 
             httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
