@@ -43,6 +43,12 @@ namespace Realms
 
             public void Changed()
             {
+                lock (this)
+                    Report();
+            }
+
+            private void Report()
+            {
                 var current = _results.ToList();
                 var values = current.Select(ValuesOf).ToList();
                 var deleted = Enumerable.Range(0, _last.Count).Where(i => !current.Contains(_last[i])).ToArray();

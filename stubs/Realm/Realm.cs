@@ -18,15 +18,10 @@ namespace Realms
         private readonly Database _db;
         private int _writeDepth;
 
-        private Realm(Database db, RealmConfiguration config)
+        private Realm(Database db)
         {
             _db = db;
-            Config = config;
         }
-
-        public RealmConfiguration Config { get; }
-
-        public bool IsClosed { get; private set; }
 
         public static Realm GetInstance(RealmConfiguration config = null)
         {
@@ -35,7 +30,7 @@ namespace Realms
             {
                 if (!Databases.TryGetValue(config.DatabasePath, out var db))
                     Databases[config.DatabasePath] = db = new Database();
-                return new Realm(db, config);
+                return new Realm(db);
             }
         }
 
@@ -50,14 +45,6 @@ namespace Realms
         public IQueryable<T> All<T>() where T : RealmObject
         {
             return new LiveObjects<T>(_db).AsQueryable();
-        }
-
-        public T Find<T>(object primaryKey) where T : RealmObject
-        {
-            var key = PrimaryKeyOf(typeof(T));
-            if (key == null) throw new InvalidOperationException(typeof(T).Name + " has no primary key.");
-            lock (Database.Sync)
-                return _db.Objects(typeof(T)).Cast<T>().FirstOrDefault(o => Equals(key.GetValue(o), primaryKey));
         }
 
         public void Write(Action action)
@@ -110,9 +97,11 @@ namespace Realms
             }
         }
 
+        /// <summary>
+        /// Closing an instance keeps the database's objects for the next instance.
+        /// </summary>
         public void Dispose()
         {
-            IsClosed = true;
         }
 
         private void EnsureInWrite()
