@@ -16,8 +16,6 @@ namespace MelviRix
         public const int Error = 100;
         public const int NetworkError = 100;
         public const int GpsServerError = 100;
-        public const int NoInternet = 100;
-        public const int ApiError = 101;
         public const int Unauthorized = 401;
         public const int SessionExpired = 401;
     }
