@@ -11,6 +11,6 @@ namespace Realms
         /// <summary>
         /// Instances opened with the same path share the same objects.
         /// </summary>
-        public string DatabasePath { get; }
+        internal string DatabasePath { get; }
     }
 }

@@ -6,8 +6,8 @@ namespace Realms
         /// <summary>
         /// The Realm that stores this object, or null while it is not managed.
         /// </summary>
-        public Realm Realm { get; internal set; }
+        internal Realm Realm { get; set; }
 
-        public bool IsManaged => Realm != null;
+        internal bool IsManaged => Realm != null;
     }
 }
