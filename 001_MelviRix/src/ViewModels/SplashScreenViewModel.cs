@@ -14,6 +14,7 @@ using MelviRix.Helpers.DeviceHelper;
 using MelviRix.Helpers.PermissionsHelper;
 using MelviRix.Views.Profile;
 using MelviRix.Helpers;
+using MelviRix.Resources;
 using MelviRix.Common.LocalStorage;
 using MelviRix.Common.Toast;
 using ReactiveUI;

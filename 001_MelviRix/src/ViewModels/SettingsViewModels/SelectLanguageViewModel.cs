@@ -5,6 +5,7 @@ using Microsoft.AppCenter.Analytics;
 using MelviRix.Common.LocalStorage;
 using MelviRix.Common.Settings;
 using MelviRix.Helpers;
+using MelviRix.Resources;
 using Plugin.Multilingual;
 using Prism.Commands;
 using Prism.Navigation;
