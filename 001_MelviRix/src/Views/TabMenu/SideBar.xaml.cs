@@ -7,7 +7,7 @@ namespace MelviRix.Views.TabMenu
     public partial class SideBar : ContentPage
     {
         /// <summary>
-        /// Bindings use x:Reference SideBar, so the XAML x:Name must stay "SideBar".
+        /// Bindings use x:Reference sideBar, so the XAML x:Name must stay "sideBar".
         /// </summary>
         public SideBar()
         {
