@@ -17,6 +17,7 @@ using MelviRix.Managers.Notification;
 using MelviRix.Managers.Payroll.HomeAllotment;
 using MelviRix.Models.CommonModels;
 using MelviRix.PushNotification.Services;
+using MelviRix.ViewModels.Payroll.HomeAllotment;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
@@ -30,7 +31,7 @@ namespace MelviRix.ViewModels.PayrollViewModels.HomeAllotment
     /// This view model shows a single home allotment. It loads the detail on navigation, formats
     /// the phone numbers with dial codes, and offers edit, delete (non-primary only) and copy.
     /// </summary>
-    public class HomeAllotmentDetailedViewModel : BaseViewModel, INavigationAware
+    public class HomeAllotmentDetailedViewModel : BaseViewModel, INavigationAware, IHomeAllotmentDetailedViewModel
     {
         private IPinStorage _pinStorage;
         private IStringFormatterHelper _stringFormatterHelper;
