@@ -8,6 +8,7 @@ using Xamarin.Forms.Xaml;
 using MelviRix.CustomControls.ListViewRenderer;
 using MelviRix.CustomControls.IconRenderer;
 using MelviRix.CustomControls.CustomLabel;
+using MelviRix.CustomControls.CustomViewCell;
 using MelviRix.CustomControls.FrameCustom;
 using PushNotification.Plugin;
 using Device = Xamarin.Forms.Device;
@@ -302,7 +303,7 @@ namespace MelviRix.Views.Applicant.Job
                 HasUnevenRows = true,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 SeparatorVisibility = SeparatorVisibility.None,
-                ItemTemplate = new DataTemplate(LoadDataTemplate)
+                ItemTemplate = CreateDocumentTemplate()
             };
             requiredDocumentsList.SetBinding(ListView.ItemsSourceProperty, new Binding("ListOfJobRequiredDocuments", BindingMode.TwoWay));
             requiredDocumentsList.SetBinding(VisualElement.HeightRequestProperty, "LVHeight");
@@ -605,6 +606,58 @@ namespace MelviRix.Views.Applicant.Job
                 _repository.IsShowRequiredVisible = true;
 
             ShowRequiredLabel.Text = UIHelpers.GetTranslation("have_required_vessel_experience");
+        }
+
+        /// <summary>
+        /// Builds one cell per required document. Each bound item must expose DocumentName and
+        /// DocumentColor.
+        /// </summary>
+        DataTemplate CreateDocumentTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var bullet = new Label
+                {
+                    Text = "•",
+                    FontSize = 14,
+                    TextColor = Color.Black,
+                    HorizontalTextAlignment = TextAlignment.Start
+                };
+
+                var documentName = new MultiLineLabel
+                {
+                    FontSize = 13,
+                    LineBreakMode = LineBreakMode.WordWrap
+                };
+                documentName.SetBinding(Label.TextProperty, "DocumentName");
+                documentName.SetBinding(Label.TextColorProperty, "DocumentColor", BindingMode.TwoWay);
+
+                var documentLayout = new StackLayout
+                {
+                    Orientation = StackOrientation.Vertical
+                };
+                documentLayout.Children.Add(documentName);
+
+                // The bullet and the name sit in separate columns of a horizontal row, so a
+                // wrapped name stays indented under its first line. The right margin keeps the
+                // text from reaching the edge.
+                var row = new StackLayout
+                {
+                    Orientation = StackOrientation.Horizontal,
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    Padding = new Thickness(0),
+                    Margin = new Thickness(0, 0, 40, 0)
+                };
+                row.Children.Add(bullet);
+                row.Children.Add(documentLayout);
+
+                // Disabled so rows cannot be selected. The list only displays documents.
+                return new CustomViewCellRenderer
+                {
+                    IsEnabled = false,
+                    View = row
+                };
+            });
         }
     }
 }
