@@ -3,7 +3,6 @@ using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
 using System;
-using STRINGS = MelviRix.Strings;
 
 namespace MelviRix.ViewModels
 {

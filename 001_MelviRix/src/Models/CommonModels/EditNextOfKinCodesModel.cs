@@ -1,4 +1,3 @@
-using static MelviRix.Resources.RegistrationResource;
 namespace MelviRix.Models.CommonModels
 {
    /// <summary>

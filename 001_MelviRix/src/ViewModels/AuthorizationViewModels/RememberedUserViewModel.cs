@@ -26,7 +26,6 @@ using MelviRix.Entities.Announcement;
 using MelviRix.Entities.Conversation;
 using MelviRix.Managers.Conversation;
 using MelviRix.Managers.Utilities;
-using MelviRix.Helpers.Resources;
 using MelviRix.Managers.Notification;
 using MelviRix.Common;
 using Microsoft.AppCenter.Analytics;

@@ -11,7 +11,6 @@ using MelviRix.Managers;
 using MelviRix.Managers.Conversation;
 using MelviRix.Managers.Notification;
 using MelviRix.PushNotification.Services;
-using MelviRix.Resx;
 
 
 using Prism.Commands;

@@ -12,7 +12,6 @@ using MelviRix.Common.Logger;
 using MelviRix.Common.LocalStorage;
 using MelviRix.Common.Network;
 using MelviRix.Common.PageTimeoutService;
-using MelviRix.Common.Resources;
 using MelviRix.Common.Settings;
 using MelviRix.Entities.Applicant.ApplicantJob;
 using MelviRix.Entities.Applicant.ApplicantProfile.ApplicantOtherInformation;

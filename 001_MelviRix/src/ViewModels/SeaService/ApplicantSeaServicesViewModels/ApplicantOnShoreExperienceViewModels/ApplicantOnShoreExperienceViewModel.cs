@@ -25,7 +25,6 @@ using MelviRix.Common.Settings;
 using MelviRix.Static;
 using MelviRix.Common.FileServices;
 using Microsoft.AppCenter.Analytics;
-using MelviRix.Common.Resources;
 
 namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.ApplicantOnShoreExperienceViewModels
 {
