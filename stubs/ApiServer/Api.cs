@@ -1,0 +1,203 @@
+// Stands in for the company's back end: the plumbing every area's endpoints go through (paths, bodies, tokens, replies).
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading.Tasks;
+using MelviRix.APIService.Contracts;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Routing;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace ApiServer
+{
+    /// <summary>
+    /// One request as a handler sees it: the JSON body (an empty object for the client's ""
+    /// body), the query, the token and the user it belongs to.
+    /// </summary>
+    public class Call
+    {
+        public HttpContext Http { get; set; }
+        public Store Store { get; set; }
+        public JToken Json { get; set; }
+        public string Token { get; set; }
+        public User User { get; set; }
+
+        public JObject Body => Json as JObject ?? new JObject();
+
+        JToken Value(string name) => Body.GetValue(name, StringComparison.OrdinalIgnoreCase);
+
+        public string Str(string name)
+        {
+            var v = Value(name);
+            return v == null || v.Type == JTokenType.Null ? null : v.ToString();
+        }
+
+        public int? Int(string name)
+        {
+            var s = Str(name);
+            return int.TryParse(s, out var i) ? i : (int?)null;
+        }
+
+        public bool? Bool(string name)
+        {
+            var s = Str(name);
+            return bool.TryParse(s, out var b) ? b : (bool?)null;
+        }
+
+        /// <summary>The body read as a contract or entity of the client.</summary>
+        public T As<T>() => Body.ToObject<T>();
+
+        /// <summary>
+        /// The value of a one-value wrapper (the client's queue entities and key-value pair): the
+        /// first value of the body that is not null, read as text.
+        /// </summary>
+        public string Single()
+        {
+            var v = Body.Properties().Select(p => p.Value).FirstOrDefault(x => x.Type != JTokenType.Null && x.Type != JTokenType.Object && x.Type != JTokenType.Array);
+            return v?.ToString() ?? (Json?.Type == JTokenType.String ? (string)Json : null);
+        }
+
+        /// <summary>The first whole number of the body, for a wrapper whose one value is a number.</summary>
+        public int? SingleInt()
+        {
+            foreach (var p in Body.Properties())
+            {
+                if (int.TryParse(p.Value.Type == JTokenType.Null ? null : p.Value.ToString(), out var i))
+                {
+                    return i;
+                }
+            }
+            return null;
+        }
+
+        public string Query(string name) => Http.Request.Query[name].FirstOrDefault();
+    }
+
+    /// <summary>A reply that is not JSON: a file, a picture or plain text.</summary>
+    public class Raw
+    {
+        public byte[] Bytes { get; set; }
+        public string ContentType { get; set; }
+
+        public static Raw Text(string text) => new Raw { Bytes = Encoding.UTF8.GetBytes(text), ContentType = "text/plain; charset=utf-8" };
+    }
+
+    public static class Api
+    {
+        /// <summary>The reply to a call whose token the server does not know.</summary>
+        public static BaseContract Unauthorized() => new BaseContract { StatusCode = 401, Message = "Unauthorized" };
+
+        public static T Ok<T>(T contract) where T : BaseContract
+        {
+            contract.StatusCode = 0;
+            contract.Message = "OK";
+            return contract;
+        }
+
+        public static BaseContract Status(int code, string message) => new BaseContract { StatusCode = code, Message = message };
+
+        /// <summary>
+        /// Serves a path for GET and POST. With auth the call needs a token the server handed out,
+        /// else it gets StatusCode 401. Handlers run one at a time, so the state needs no other
+        /// lock.
+        /// </summary>
+        public static void Serve(this IEndpointRouteBuilder app, Store store, string path, bool auth, Func<Call, object> handler)
+        {
+            app.MapMethods(path, new[] { "GET", "POST" }, async context =>
+            {
+                var call = new Call { Http = context, Store = store, Json = await ReadBody(context.Request), Token = TokenOf(context.Request) };
+                object reply;
+                lock (store)
+                {
+                    call.User = store.UserOf(call.Token);
+                    reply = auth && call.User == null ? Unauthorized() : handler(call);
+                }
+                await Write(context.Response, reply);
+            });
+        }
+
+        static async Task<JToken> ReadBody(HttpRequest request)
+        {
+            using (var reader = new StreamReader(request.Body, Encoding.UTF8))
+            {
+                var text = await reader.ReadToEndAsync();
+                if (string.IsNullOrWhiteSpace(text))
+                {
+                    return new JObject();
+                }
+                try
+                {
+                    return JToken.Parse(text);
+                }
+                catch (JsonException)
+                {
+                    return new JObject();
+                }
+            }
+        }
+
+        /// <summary>
+        /// The token as the client may send it: the Authorization header (with or without
+        /// "Bearer "), a Token, AccessToken or X-Token header, the token query, or the at cookie of
+        /// the PDF viewer.
+        /// </summary>
+        static string TokenOf(HttpRequest request)
+        {
+            string token = request.Headers["Authorization"].FirstOrDefault();
+            if (!string.IsNullOrEmpty(token) && token.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase))
+            {
+                token = token.Substring(7);
+            }
+            foreach (var other in new[] { "Token", "AccessToken", "X-Token" })
+            {
+                if (string.IsNullOrWhiteSpace(token))
+                {
+                    token = request.Headers[other].FirstOrDefault();
+                }
+            }
+            if (string.IsNullOrWhiteSpace(token))
+            {
+                token = request.Query["token"].FirstOrDefault();
+            }
+            if (string.IsNullOrWhiteSpace(token))
+            {
+                token = request.Cookies["at"];
+            }
+            return string.IsNullOrWhiteSpace(token) ? null : token.Trim();
+        }
+
+        public static async Task Write(HttpResponse response, object reply)
+        {
+            response.StatusCode = 200;
+            if (reply is Raw raw)
+            {
+                response.ContentType = raw.ContentType;
+                await response.Body.WriteAsync(raw.Bytes, 0, raw.Bytes.Length);
+                return;
+            }
+            response.ContentType = "application/json; charset=utf-8";
+            await response.WriteAsync(JsonConvert.SerializeObject(reply));
+        }
+
+        /// <summary>
+        /// Mends the client's path quirks before routing: a trailing space
+        /// ("api/UpdateApplicantBasicInfo ") is dropped, and a value after '&amp;' inside the path
+        /// ("api/v1/GetUserProfile&amp;{id}") becomes the last path segment.
+        /// </summary>
+        public static Task MendPath(HttpContext context, Func<Task> next)
+        {
+            var path = context.Request.Path.Value ?? string.Empty;
+            path = path.Trim();
+            int amp = path.IndexOf('&');
+            if (amp >= 0)
+            {
+                path = path.Substring(0, amp).TrimEnd() + "/" + Uri.EscapeDataString(path.Substring(amp + 1).Trim());
+            }
+            context.Request.Path = new PathString(path);
+            return next();
+        }
+    }
+}
