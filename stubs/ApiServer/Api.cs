@@ -50,29 +50,6 @@ namespace ApiServer
         /// <summary>The body read as a contract or entity of the client.</summary>
         public T As<T>() => Body.ToObject<T>();
 
-        /// <summary>
-        /// The value of a one-value wrapper (the client's queue entities and key-value pair): the
-        /// first value of the body that is not null, read as text.
-        /// </summary>
-        public string Single()
-        {
-            var v = Body.Properties().Select(p => p.Value).FirstOrDefault(x => x.Type != JTokenType.Null && x.Type != JTokenType.Object && x.Type != JTokenType.Array);
-            return v?.ToString() ?? (Json?.Type == JTokenType.String ? (string)Json : null);
-        }
-
-        /// <summary>The first whole number of the body, for a wrapper whose one value is a number.</summary>
-        public int? SingleInt()
-        {
-            foreach (var p in Body.Properties())
-            {
-                if (int.TryParse(p.Value.Type == JTokenType.Null ? null : p.Value.ToString(), out var i))
-                {
-                    return i;
-                }
-            }
-            return null;
-        }
-
         public string Query(string name) => Http.Request.Query[name].FirstOrDefault();
     }
 

@@ -48,11 +48,11 @@ namespace ApiServer
                 };
             });
 
-            // Asked with the token held before (none on a cold start): the one value of the body
-            // is a login name, a seafarer number or an applicant number.
+            // Asked with the token held before (none on a cold start). The body wraps a login name
+            // (UserName), an applicant number (Number) or a seafarer number (Identifier).
             app.Serve(store, "api/isactive", false, c =>
             {
-                var user = store.Find(c.Single());
+                var user = store.Find(c.Str("UserName") ?? c.Str("Number") ?? c.Str("Identifier"));
                 if (user == null || user.Deactivated)
                 {
                     return new ActivationCheckResultEntity { StatusCode = 1, Message = "User is not active" };
@@ -88,7 +88,7 @@ namespace ApiServer
             // new one.
             app.Serve(store, "api/Renew", false, c =>
             {
-                var old = c.Single() ?? c.Token;
+                var old = c.Str("Token") ?? c.Token;
                 var user = store.UserOf(old);
                 if (user == null)
                 {

@@ -56,11 +56,10 @@ namespace ApiServer
                 result = store.Institutions
             }));
 
-            // Body: the one value of the client's key-value wrapper, a document type id; null
-            // asks for the documents of every type.
+            // Body {"Value":int?}: a document type id; null asks for the documents of every type.
             app.Serve(store, "api/GetDocumentsList", false, c =>
             {
-                var typeId = c.SingleInt();
+                var typeId = c.Int("Value");
                 return Api.Ok(new DocumentsContract
                 {
                     response = Api.Ok(new BaseContract()),
