@@ -1,6 +1,9 @@
 // Stands in for the company's back end: sign-in, tokens, activation and one-time codes (api.md 5.1-5.3, 5.18).
 using System;
+using System.Linq;
+using MelviRix.APIService.Contracts.Authentication;
 using MelviRix.Entities;
+using MelviRix.Entities.Authentication;
 using MelviRix.Entities.Utilities;
 using Microsoft.AspNetCore.Builder;
 
@@ -68,20 +71,7 @@ namespace ApiServer
                 {
                     return new UserInformationEntity { StatusCode = 1, Message = "Not a seafarer" };
                 }
-                return new UserInformationEntity
-                {
-                    FirstName = user.FirstName,
-                    LastName = user.LastName,
-                    SeafarerNo = user.SeafarerNo,
-                    Email = user.Email,
-                    MobileNumber = user.MobileNumber,
-                    CountryCode = store.Country(user.CountryId)?.CountryCode,
-                    Username = user.Username,
-                    MobileNumberCountryId = user.MobileNumberCountryId,
-                    Birthdate = user.Birthdate,
-                    StatusCode = 0,
-                    Message = "OK"
-                };
+                return Information(store, user);
             });
 
             // The body carries the token to renew (the header the same one); it is replaced by a
@@ -115,6 +105,139 @@ namespace ApiServer
                 user.Devices.Add(device);
                 return device;
             });
+
+            // The user a seafarer or applicant number names, for the one-time code; found by its
+            // position.
+            User Numbered(string number, string position)
+            {
+                return store.Users.FirstOrDefault(u => string.Equals(u.Position, position, StringComparison.OrdinalIgnoreCase)
+                    && !string.IsNullOrEmpty(number) && (u.SeafarerNo == number || u.ApplicantNo?.ToString() == number));
+            }
+
+            // Plain text: the mobile number as a JSON string, or the client's "empty" object.
+            app.Serve(store, "api/Getmobile", false, c =>
+            {
+                var user = Numbered(c.Query("id"), c.Query("position"));
+                if (user == null || string.IsNullOrEmpty(user.MobileNumber) || user.Deactivated)
+                {
+                    return new BaseEntity { Message = "OK", StatusCode = 100 };
+                }
+                return "+" + user.MobileNumber.TrimStart('+');
+            });
+
+            // Body SeafarerInfoEntity: the number must be the named user's.
+            app.Serve(store, "api/ValidateSeafarerNumber", false, c =>
+            {
+                var info = c.As<SeafarerInfoEntity>();
+                var user = store.Find(info.seafarernumber);
+                if (user == null || user.SeafarerNo != info.seafarernumber || (info.Username != null && store.Find(info.Username) != user))
+                {
+                    return new UserInformationEntity { StatusCode = 1, Message = "Seafarer number does not match" };
+                }
+                return Information(store, user);
+            });
+
+            // Sends a new code to the user's mobile (see Store.SendSms).
+            app.Serve(store, "api/SendSMSpin", false, c =>
+            {
+                var request = c.As<SMSPinEntity>();
+                var user = Numbered(request.SeafarerNumber ?? request.ApplicantId, request.Position);
+                if (user == null || string.IsNullOrEmpty(user.MobileNumber))
+                {
+                    return new UserOTPResultEntity { StatusCode = 1, Message = "No mobile number for this user" };
+                }
+                store.SendSms(user);
+                return new UserOTPResultEntity { Username = user.Username, StatusCode = 0, Message = "OK" };
+            });
+
+            // The code last sent, once; a right one hands out a token.
+            app.Serve(store, "api/ValidateSMSpin", false, c =>
+            {
+                var request = c.As<ValidateUserSMSEntity>();
+                var user = Numbered(request.SeafarerNumber ?? request.ApplicantId, request.Position);
+                if (user == null || !store.SmsCodes.TryGetValue(user.Username, out var code) || code != request.OTP?.Trim())
+                {
+                    return new UserOTPResultEntity { StatusCode = 1, Message = "Invalid code" };
+                }
+                store.SmsCodes.Remove(user.Username);
+                return new UserOTPResultEntity { Guid = store.NewToken(user), Username = user.Username, StatusCode = 0, Message = "OK" };
+            });
+
+            // The PIN of the token's user (the token of the one-time code when recovering).
+            app.Serve(store, "api/AssignPin", true, c =>
+            {
+                var update = c.As<UserPinUpdateEntity>();
+                if (string.IsNullOrEmpty(update.pin))
+                {
+                    return new UserPinUpdateEntity { Username = c.User.Username, StatusCode = 1, Message = "No PIN" };
+                }
+                c.User.Pin = update.pin;
+                return new UserPinUpdateEntity { Username = c.User.Username, pin = update.pin, StatusCode = 0, Message = "OK" };
+            });
+
+            app.Serve(store, "api/UserInformationRegistration", true, c =>
+            {
+                var registration = c.As<UserInformationRegistrationEntity>();
+                if (string.IsNullOrEmpty(registration.UserPin))
+                {
+                    return new UserInformationRegistrationEntity { StatusCode = 1, Message = "No PIN" };
+                }
+                c.User.Pin = registration.UserPin;
+                c.User.Device = registration.UserDevice;
+                return new UserInformationRegistrationEntity { UserName = c.User.Username, UserPin = registration.UserPin, UserDevice = registration.UserDevice, StatusCode = 0, Message = "OK" };
+            });
+
+            // Body {Password}: the token's user's new password.
+            app.Serve(store, "api/UpdatePassword", true, c =>
+            {
+                var password = c.Str("Password");
+                if (string.IsNullOrEmpty(password))
+                {
+                    return new ChangePasswordContract { StatusCode = 1, Message = "No password" };
+                }
+                c.User.Password = password;
+                return Api.Ok(new ChangePasswordContract());
+            });
+
+            // Body {userName, CountryId, userMobile, userEmail, Position}: the account gets its
+            // mobile and e-mail and is activated; 10 when another user has that e-mail.
+            app.Serve(store, "api/activateuser", false, c =>
+            {
+                var user = store.Find(c.Str("userName"));
+                var email = c.Str("userEmail")?.Trim();
+                var mobile = c.Str("userMobile")?.Trim().TrimStart('+');
+                if (user == null || user.Deactivated || string.IsNullOrEmpty(email) || string.IsNullOrEmpty(mobile))
+                {
+                    return new UserActivationResultEntity { StatusCode = 1, Message = "Activation failed" };
+                }
+                if (store.Users.Any(u => u != user && string.Equals(u.Email, email, StringComparison.OrdinalIgnoreCase)))
+                {
+                    return new UserActivationResultEntity { StatusCode = 10, Message = "E-mail already in use" };
+                }
+                user.Email = email;
+                user.MobileNumber = mobile;
+                user.MobileNumberCountryId = c.Int("CountryId") ?? user.MobileNumberCountryId;
+                user.Activated = true;
+                return new UserActivationResultEntity { StatusCode = 0, Message = "OK" };
+            });
+        }
+
+        public static UserInformationEntity Information(Store store, User user)
+        {
+            return new UserInformationEntity
+            {
+                FirstName = user.FirstName,
+                LastName = user.LastName,
+                SeafarerNo = user.SeafarerNo,
+                Email = user.Email,
+                MobileNumber = user.MobileNumber,
+                CountryCode = store.Country(user.CountryId)?.CountryCode,
+                Username = user.Username,
+                MobileNumberCountryId = user.MobileNumberCountryId,
+                Birthdate = user.Birthdate,
+                StatusCode = 0,
+                Message = "OK"
+            };
         }
     }
 }
