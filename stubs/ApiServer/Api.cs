@@ -1,5 +1,6 @@
 // Stands in for the company's back end: the plumbing every area's endpoints go through (paths, bodies, tokens, replies).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -72,6 +73,21 @@ namespace ApiServer
             contract.StatusCode = 0;
             contract.Message = "OK";
             return contract;
+        }
+
+        /// <summary>
+        /// A bare array whose items carry no StatusCode or Message: several calls tell an error
+        /// object from a list by the text "StatusCode".
+        /// </summary>
+        public static JArray Bare<T>(IEnumerable<T> items)
+        {
+            var array = JArray.FromObject(items);
+            foreach (var item in array.OfType<JObject>())
+            {
+                item.Remove("StatusCode");
+                item.Remove("Message");
+            }
+            return array;
         }
 
         public static BaseContract Status(int code, string message) => new BaseContract { StatusCode = code, Message = message };

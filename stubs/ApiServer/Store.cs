@@ -54,6 +54,8 @@ namespace ApiServer
         public string Pin { get; set; }
         public string Device { get; set; }
         public ProfilePictureContract Picture { get; set; }
+        /// <summary>The offices want the user to confirm the contacts and address (api/ForceUpdateContact).</summary>
+        public bool MustUpdateContacts { get; set; }
         public List<MobileUserDevicesEntity> Devices { get; set; } = new List<MobileUserDevicesEntity>();
     }
 
@@ -63,6 +65,29 @@ namespace ApiServer
         public int? CountryId { get; set; }
         public int? AirportId { get; set; }
         public string AirportName { get; set; }
+    }
+
+    /// <summary>
+    /// Someone at the company's offices a user can write to; Feedback holds the configuration keys
+    /// (FeedbackPayroll, FeedbackSupport) whose feedback this person takes.
+    /// </summary>
+    public class Staff
+    {
+        public int Id { get; set; }
+        public string Username { get; set; }
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
+        public List<string> Feedback { get; set; } = new List<string>();
+    }
+
+    /// <summary>A conversation: its participants' user names, its messages, and what each has read.</summary>
+    public class Conversation
+    {
+        public int ConversationId { get; set; }
+        public string Subject { get; set; }
+        public List<string> Participants { get; set; } = new List<string>();
+        public List<ConversationMessageContract> Messages { get; set; } = new List<ConversationMessageContract>();
+        public Dictionary<string, int> LastRead { get; set; } = new Dictionary<string, int>();
     }
 
     public class MinimumVersions
@@ -79,6 +104,9 @@ namespace ApiServer
     {
         public MinimumVersions MinimumVersions { get; set; } = new MinimumVersions();
         public List<User> Users { get; set; } = new List<User>();
+        public List<Staff> Staff { get; set; } = new List<Staff>();
+        public List<Conversation> Conversations { get; set; } = new List<Conversation>();
+        public List<AnnouncementContract> Announcements { get; set; } = new List<AnnouncementContract>();
 
         public List<CountryContract> Countries { get; set; } = new List<CountryContract>();
         public List<RankContract> Ranks { get; set; } = new List<RankContract>();
@@ -166,6 +194,18 @@ namespace ApiServer
             var token = Guid.NewGuid().ToString("N");
             Tokens[token] = user.Username;
             return token;
+        }
+
+        /// <summary>The full name of a user or of someone at the offices.</summary>
+        public string NameOf(string username)
+        {
+            var user = Users.FirstOrDefault(u => u.Username == username);
+            if (user != null)
+            {
+                return $"{user.FirstName} {user.LastName}";
+            }
+            var staff = Staff.FirstOrDefault(x => x.Username == username);
+            return staff != null ? $"{staff.FirstName} {staff.LastName}" : username;
         }
 
         public CountryContract Country(int? countryId) => Countries.FirstOrDefault(c => c.CountryId == countryId);

@@ -8,6 +8,9 @@ namespace ApiServer
     {
         public static void Map(WebApplication app, Store store)
         {
+            // Plain true when the offices want the token's user to confirm contacts and address.
+            app.Serve(store, "api/ForceUpdateContact", true, c => Raw.Text(c.User.MustUpdateContacts ? "true" : "false"));
+
             // The token's user's picture; the manager falls back to api/SeafarerPicture when it
             // has no data.
             app.Serve(store, "api/GetProfilePicture", true, c =>
