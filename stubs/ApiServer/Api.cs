@@ -24,6 +24,8 @@ namespace ApiServer
         public Store Store { get; set; }
         public JToken Json { get; set; }
         public string Token { get; set; }
+        /// <summary>The token came in a header: the app's own HTTP client, not the PDF viewer.</summary>
+        public bool TokenInHeader { get; set; }
         public User User { get; set; }
 
         public JObject Body => Json as JObject ?? new JObject();
@@ -90,6 +92,27 @@ namespace ApiServer
             return array;
         }
 
+        /// <summary>
+        /// A file of the documents host. The app's availability check (token in the header) gets
+        /// the check contract, StatusCode 0 when the record exists; the viewer (token in the query
+        /// or the at cookie) gets the PDF made from the record.
+        /// </summary>
+        public static object File(Call call, BaseContract check, string name, Func<string[]> lines)
+        {
+            if (lines == null)
+            {
+                check.StatusCode = 102;
+                check.Message = "File not found";
+                return check;
+            }
+            if (call.TokenInHeader)
+            {
+                return Ok(check);
+            }
+            call.Http.Response.Headers["Content-Disposition"] = $"inline; filename=\"{name}.pdf\"";
+            return new Raw { Bytes = Pdf.Make(lines()), ContentType = "application/pdf" };
+        }
+
         public static BaseContract Status(int code, string message) => new BaseContract { StatusCode = code, Message = message };
 
         /// <summary>
@@ -101,7 +124,7 @@ namespace ApiServer
         {
             app.MapMethods(path, new[] { "GET", "POST" }, async context =>
             {
-                var call = new Call { Http = context, Store = store, Json = await ReadBody(context.Request), Token = TokenOf(context.Request) };
+                var call = new Call { Http = context, Store = store, Json = await ReadBody(context.Request), Token = TokenOf(context.Request, out var inHeader), TokenInHeader = inHeader };
                 object reply;
                 lock (store)
                 {
@@ -137,7 +160,7 @@ namespace ApiServer
         /// "Bearer "), a Token, AccessToken or X-Token header, the token query, or the at cookie of
         /// the PDF viewer.
         /// </summary>
-        static string TokenOf(HttpRequest request)
+        static string TokenOf(HttpRequest request, out bool inHeader)
         {
             string token = request.Headers["Authorization"].FirstOrDefault();
             if (!string.IsNullOrEmpty(token) && token.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase))
@@ -151,6 +174,7 @@ namespace ApiServer
                     token = request.Headers[other].FirstOrDefault();
                 }
             }
+            inHeader = !string.IsNullOrWhiteSpace(token);
             if (string.IsNullOrWhiteSpace(token))
             {
                 token = request.Query["token"].FirstOrDefault();

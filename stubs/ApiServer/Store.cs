@@ -80,16 +80,6 @@ namespace ApiServer
         public List<string> Feedback { get; set; } = new List<string>();
     }
 
-    /// <summary>A conversation: its participants' user names, its messages, and what each has read.</summary>
-    public class Conversation
-    {
-        public int ConversationId { get; set; }
-        public string Subject { get; set; }
-        public List<string> Participants { get; set; } = new List<string>();
-        public List<ConversationMessageContract> Messages { get; set; } = new List<ConversationMessageContract>();
-        public Dictionary<string, int> LastRead { get; set; } = new Dictionary<string, int>();
-    }
-
     public class MinimumVersions
     {
         public string android { get; set; }
@@ -97,16 +87,14 @@ namespace ApiServer
     }
 
     /// <summary>
-    /// The whole state. Lists of lookups are held in the client's own contract types, in the JSON
+    /// The whole state; each area's file adds the records of its own (a part of this class). Lists of lookups are held in the client's own contract types, in the JSON
     /// shape the client reads; seed.json uses the same names.
     /// </summary>
-    public class Store
+    public partial class Store
     {
         public MinimumVersions MinimumVersions { get; set; } = new MinimumVersions();
         public List<User> Users { get; set; } = new List<User>();
         public List<Staff> Staff { get; set; } = new List<Staff>();
-        public List<Conversation> Conversations { get; set; } = new List<Conversation>();
-        public List<AnnouncementContract> Announcements { get; set; } = new List<AnnouncementContract>();
 
         public List<CountryContract> Countries { get; set; } = new List<CountryContract>();
         public List<RankContract> Ranks { get; set; } = new List<RankContract>();

@@ -1,5 +1,6 @@
 // Stands in for the company's back end: conversations between a user and the offices, and their messages (api.md 5.14).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using MelviRix.APIService.Contracts;
 using MelviRix.APIService.Contracts.User;
@@ -7,6 +8,21 @@ using Microsoft.AspNetCore.Builder;
 
 namespace ApiServer
 {
+    /// <summary>A conversation: its participants' user names, its messages, and what each has read.</summary>
+    public class Conversation
+    {
+        public int ConversationId { get; set; }
+        public string Subject { get; set; }
+        public List<string> Participants { get; set; } = new List<string>();
+        public List<ConversationMessageContract> Messages { get; set; } = new List<ConversationMessageContract>();
+        public Dictionary<string, int> LastRead { get; set; } = new Dictionary<string, int>();
+    }
+
+    public partial class Store
+    {
+        public List<Conversation> Conversations { get; set; } = new List<Conversation>();
+    }
+
     public static class Conversations
     {
         public static void Map(WebApplication app, Store store)

@@ -1,11 +1,17 @@
 // Stands in for the company's back end: the main menu's announcements and feedback recipients (api.md 5.16, 5.17).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using MelviRix.APIService.Contracts;
 using Microsoft.AspNetCore.Builder;
 
 namespace ApiServer
 {
+    public partial class Store
+    {
+        public List<AnnouncementContract> Announcements { get; set; } = new List<AnnouncementContract>();
+    }
+
     public static class Menu
     {
         public static void Map(WebApplication app, Store store)
