@@ -7,6 +7,7 @@ using MelviRix.APIService.Contracts;
 using MelviRix.APIService.Contracts.CalendarAppointment;
 using MelviRix.APIService.Contracts.CommonContracts;
 using MelviRix.APIService.Contracts.CommonContracts.Bank;
+using MelviRix.APIService.Contracts.CommonContracts.Certificate;
 using MelviRix.APIService.Contracts.CommonContracts.Companies;
 using MelviRix.APIService.Contracts.CommonContracts.Currency;
 using MelviRix.APIService.Contracts.CommonContracts.Flags;
@@ -26,7 +27,7 @@ using Newtonsoft.Json;
 namespace ApiServer
 {
     /// <summary>A user of the app: a seafarer or an applicant.</summary>
-    public class User
+    public partial class User
     {
         public int Id { get; set; }
         public string Username { get; set; }
@@ -195,6 +196,10 @@ namespace ApiServer
             var staff = Staff.FirstOrDefault(x => x.Username == username);
             return staff != null ? $"{staff.FirstName} {staff.LastName}" : username;
         }
+
+        /// <summary>The certificates: the documents of type 4.</summary>
+        public List<CertificateContract> Certificates() => Documents.Where(d => d.DocumentTypeId == 4)
+            .Select(d => new CertificateContract { CertificateId = d.DocumentId, CertificateName = d.DocumentTitle, StatusCode = 0 }).ToList();
 
         public CountryContract Country(int? countryId) => Countries.FirstOrDefault(c => c.CountryId == countryId);
 
