@@ -21,7 +21,6 @@ namespace ApiServer
     public class Call
     {
         public HttpContext Http { get; set; }
-        public Store Store { get; set; }
         public JToken Json { get; set; }
         public string Token { get; set; }
         /// <summary>The token came in a header: the app's own HTTP client, not the PDF viewer.</summary>
@@ -124,7 +123,7 @@ namespace ApiServer
         {
             app.MapMethods(path, new[] { "GET", "POST" }, async context =>
             {
-                var call = new Call { Http = context, Store = store, Json = await ReadBody(context.Request), Token = TokenOf(context.Request, out var inHeader), TokenInHeader = inHeader };
+                var call = new Call { Http = context, Json = await ReadBody(context.Request), Token = TokenOf(context.Request, out var inHeader), TokenInHeader = inHeader };
                 object reply;
                 lock (store)
                 {
