@@ -8,7 +8,7 @@ namespace MelviRix.Common.Mapper
     /// </summary>
     public class EntityDtoProfile : Profile
     {
-        protected override void Configure()
+        public EntityDtoProfile()
         {
             this.CreateMap<MelviRix.Repository.DataObjects.InboxMessageDto, MelviRix.Entities.InboxMessageEntity>();
             this.CreateMap<MelviRix.Entities.InboxMessageEntity, MelviRix.Repository.DataObjects.InboxMessageDto>();

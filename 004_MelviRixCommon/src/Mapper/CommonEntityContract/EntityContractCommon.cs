@@ -43,7 +43,7 @@ namespace MelviRix.Common.Mapper.CommonEntityContract
     /// </summary>
     public class EntityContractCommon : AutoMapper.Profile
     {
-        protected override void Configure()
+        public EntityContractCommon()
         {
             CreateMap<MaritalStatusEntity, MaritalStatusContract>().ReverseMap();
             // The wrapper's list of items converts only if the singular pair above is also

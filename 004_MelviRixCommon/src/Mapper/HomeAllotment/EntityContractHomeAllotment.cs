@@ -15,7 +15,7 @@ namespace MelviRix.Common.Mapper.HomeAllotment
     /// </summary>
     public class EntityContractHomeAllotment : AutoMapper.Profile
     {
-        protected override void Configure()
+        public EntityContractHomeAllotment()
         {
             // HomeAllotment
             CreateMap<HomeAllotmentRootEntity, HomeAllotmentRootContract>().ReverseMap();

@@ -9,7 +9,7 @@ namespace MelviRix.Common.Mapper.Profiles
     /// </summary>
     public class ContractDtoProfile : Profile
     {
-        protected override void Configure()
+        public ContractDtoProfile()
         {
             this.CreateMap<InboxMessageContract, InboxMessageDto>();
             this.CreateMap<InboxMessageDto, InboxMessageContract>();

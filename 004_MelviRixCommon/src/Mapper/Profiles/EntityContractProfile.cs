@@ -29,7 +29,7 @@ namespace MelviRix.Common.Mapper.Profiles
         /// member with no source of the same name keeps its default value unless a map configures
         /// it.
         /// </summary>
-        override protected void Configure()
+        public EntityContractProfile()
         {
             #region BaseModel
 

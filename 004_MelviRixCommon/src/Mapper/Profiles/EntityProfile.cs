@@ -8,7 +8,7 @@ namespace MelviRix.Common.Mapper.Profiles
     /// </summary>
     public class EntityProfile : AutoMapper.Profile
     {
-        protected override void Configure()
+        public EntityProfile()
         {
             //current
             CreateMap<BaseServiceReqEntity, CurrentServiceReqEntity>().ReverseMap();

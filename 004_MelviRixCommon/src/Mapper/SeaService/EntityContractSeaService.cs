@@ -13,7 +13,7 @@ namespace MelviRix.Common.Mapper.SeaService
     /// </summary>
     public class EntityContractSeaService : Profile
     {
-        protected override void Configure()
+        public EntityContractSeaService()
         {
             this.CreateMap<SeaServicesEntity, SeaServicesContract >();
             this.CreateMap<SeaServicesContract, SeaServicesEntity>();

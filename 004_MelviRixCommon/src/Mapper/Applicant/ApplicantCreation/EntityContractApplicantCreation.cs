@@ -6,7 +6,7 @@ namespace MelviRix.Common.Mapper.Applicant.ApplicantCreation
 {
     public class EntityContractApplicantCreation : Profile
     {
-        protected override void Configure()
+        public EntityContractApplicantCreation()
         {
             CreateMap<ApplicantCreationResultEntity, ApplicantCreationResultContract>();
             CreateMap<ApplicantCreationResultContract, ApplicantCreationResultEntity>();

@@ -8,7 +8,7 @@ namespace MelviRix.Common.Mapper.Applicant.ApplicantExperience
 {
     public class EntityContractApplicantExperience : Profile
     {
-        protected override void Configure()
+        public EntityContractApplicantExperience()
         {
             CreateMap<ApplicantSeaServiceBaseEntity, ApplicantSeaServiceBaseContract>();
             CreateMap<ApplicantSeaServiceBaseContract, ApplicantSeaServiceBaseEntity>();

@@ -6,7 +6,7 @@ namespace MelviRix.Common.Mapper.Applicant.ApplicantJob
 {
     public class EntityContractApplicantJob : Profile
     {
-        protected override void Configure()
+        public EntityContractApplicantJob()
         {
             CreateMap<JobListBoardEntity, JobListBoardContract>();
             CreateMap<JobListBoardContract, JobListBoardEntity>();

@@ -16,7 +16,7 @@ namespace MelviRix.Common.Mapper.Applicant.ApplicantProfile
     /// </summary>
     public class EntityContractApplicantProfile : AutoMapper.Profile
     {
-        protected override void Configure()
+        public EntityContractApplicantProfile()
         {
             CreateMap<ApplicantContactEntity, ApplicantContactContract>().ReverseMap();
             // Both the update entity and the read entity map onto the same logging value, so
