@@ -1,5 +1,3 @@
-using MelviRix.Entities.OperationEntities;
-
 namespace MelviRix.Common.Common.ApiResponse
 {
     /// <summary>
