@@ -1,4 +1,4 @@
-namespace MelviRix.Common
+namespace MelviRix
 {
     /// <summary>
     /// Texts the calendar booking page starts its pickers with and compares against to see an
