@@ -6,5 +6,12 @@ namespace MelviRix.Common.Network
     public interface INetworkConnectivity
     {
         bool CheckConnection();
+
+        /// <summary>
+        /// The same check as CheckConnection, read as a property by the managers.
+        /// </summary>
+        bool IsInternetAvailable { get; }
+
+        bool IsConnected();
     }
 }

@@ -16,5 +16,15 @@ namespace MelviRix.Common.Network
         {
             return CrossConnectivity.IsSupported && CrossConnectivity.Current.IsConnected;
         }
+
+        public bool IsInternetAvailable
+        {
+            get { return CheckConnection(); }
+        }
+
+        public bool IsConnected()
+        {
+            return CheckConnection();
+        }
     }
 }

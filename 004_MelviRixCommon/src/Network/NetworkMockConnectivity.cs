@@ -9,5 +9,15 @@ namespace MelviRix.Common.Network
         {
             return true;
         }
+
+        public bool IsInternetAvailable
+        {
+            get { return CheckConnection(); }
+        }
+
+        public bool IsConnected()
+        {
+            return CheckConnection();
+        }
     }
 }

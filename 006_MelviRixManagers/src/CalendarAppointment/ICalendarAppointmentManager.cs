@@ -1,5 +1,3 @@
-using MelviRix.APIService.CommonService.CalendarAppointmentService;
-using MelviRix.APIService.Contracts.Common.CalendarAppointment;
 using MelviRix.Common.Mapper;
 using MelviRix.Common.Network;
 using MelviRix.Entities;

@@ -6,7 +6,6 @@ using MelviRix.Entities.CommonEntities;
 using MelviRix.Entities.CommonEntities.Company;
 using MelviRix.Entities.CommonEntities.Flag;
 using MelviRix.Entities.CommonEntities.Institution;
-using MelviRix.Entities.CommonEntities.MaritalStatuses;
 using MelviRix.Entities.CommonEntities.Office;
 using MelviRix.Entities.CommonEntities.OnShoreExperienceCategory;
 using MelviRix.Entities.CommonEntities.PersonalIDTypes;

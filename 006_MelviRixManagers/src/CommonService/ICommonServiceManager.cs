@@ -1,6 +1,3 @@
-using MelviRix.APIService.CommonService.CaptchaService;
-using MelviRix.APIService.CommonService.CommonsService;
-using MelviRix.APIService.Mapper;
 using MelviRix.Common.Mapper;
 using MelviRix.Common.Network;
 using MelviRix.Entities;

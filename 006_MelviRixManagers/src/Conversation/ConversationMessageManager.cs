@@ -9,7 +9,6 @@ using MelviRix.APIService.Contracts;
 using MelviRix.APIService.ConversionService;
 using Realms;
 using MelviRix.Repository.DataObjects;
-using MelviRix.Common.Resx;
 
 namespace MelviRix.Managers.Conversation
 {

@@ -1,5 +1,4 @@
 using MelviRix.APIService.Contracts;
-using MelviRix.APIService.Contracts.Payslip;
 using MelviRix.APIService.PayrollService;
 using MelviRix.Common.Network;
 using MelviRix.Entities;

@@ -1,6 +1,5 @@
 using MelviRix.Entities;
 using MelviRix.Entities.Authentication;
-using MelviRix.Entities.Models.Authentication;
 using System.Threading.Tasks;
 
 namespace MelviRix.Managers.UserAuthentication

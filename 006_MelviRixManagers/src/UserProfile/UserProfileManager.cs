@@ -1,8 +1,6 @@
 using MelviRix.APIService;
 using MelviRix.APIService.CommonApiServices;
 using MelviRix.APIService.Contracts;
-using MelviRix.APIService.Contracts.Applicant.ApplicantAddress;
-using MelviRix.APIService.Contracts.Applicant.ApplicantContact;
 using MelviRix.APIService.Contracts.Applicant.ApplicantOtherInformation;
 using MelviRix.APIService.Contracts.Applicant.ApplicantProfile.ApplicantAddressInformation;
 using MelviRix.APIService.Contracts.Applicant.ApplicantProfile.ApplicantContactInformation;

@@ -1,6 +1,4 @@
 using MelviRix.APIService.ApplicantService.ApplicantJobBoardService;
-using MelviRix.APIService.Contracts.Applicant.ApplicantJobBoard;
-using MelviRix.APIService.Contracts.Common.JobBoard;
 using MelviRix.Common.Mapper;
 using MelviRix.Common.Network;
 using MelviRix.Entities.Applicant.ApplicantJob;

@@ -1,5 +1,3 @@
-using MelviRix.APIService.ApplicantService.ApplicantSeaServiceService;
-using MelviRix.APIService.Contracts.Applicant.ApplicantExperience.ApplicantSeaService;
 using MelviRix.Common.Mapper;
 using MelviRix.Common.Network;
 using MelviRix.Entities.Applicant.ApplicantExperience.ApplicantSeaService;

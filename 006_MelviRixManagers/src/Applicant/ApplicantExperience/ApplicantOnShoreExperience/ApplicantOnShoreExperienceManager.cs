@@ -1,18 +1,11 @@
 using MelviRix.APIService.CommonApiServices;
 using MelviRix.APIService.Contracts.Applicant.ApplicantExperience.ApplicantOnShoreExperience;
-using MelviRix.APIService.Contracts.compliment;
 using MelviRix.APIService.ApplicantService.ApplicantExperience.ApplicantOnShoreExperience;
-using MelviRix.APIService.Contracts.search;
-using MelviRix.Common.Helpers;
 using MelviRix.Common.Mapper;
 using MelviRix.Common.Network;
 using MelviRix.Entities;
 using MelviRix.Entities.Applicant.ApplicantExperience.ApplicantOnShoreExperience;
-using MelviRix.Entities.Employer;
-using MelviRix.Entities.icompliment;
 using MelviRix.Entities.Models.Logging.Applicant;
-using MelviRix.Entities.search;
-using MelviRix.Entities.Settings;
 using System;
 using System.Threading.Tasks;
 

@@ -1,5 +1,3 @@
-using MelviRix.APIService.ApplicantService.ApplicantOnShoreService;
-using MelviRix.APIService.Common;
 using MelviRix.APIService.Contracts.Applicant.ApplicantExperience.ApplicantOnShoreExperience;
 using MelviRix.Common.Mapper;
 using MelviRix.Common.Network;
