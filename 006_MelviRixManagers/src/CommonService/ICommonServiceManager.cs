@@ -25,12 +25,12 @@ namespace MelviRix.Managers.CommonService
         /// GetCountries returns a plain list, while GetListCountries returns a wrapping entity;
         /// both take the same arguments.
         /// </summary>
-        Task<List<Entities.SeafarerProfile.CountryEntity>> GetCountries(string Username, int? CountryId);
+        Task<List<Entities.SeafarerProfile.CountryEntity>> GetCountries(string Username, int? CountryId = null);
 
         /// <summary>
         /// CountryId is nullable, so the call can be made without a country selected.
         /// </summary>
-        Task<CountriesEntity> GetListCountries(string Username, int? CountryId);
+        Task<CountriesEntity> GetListCountries(string Username, int? CountryId = null);
 
         Task<Entities.CommonEntities.PersonalIDTypes.PersonalIDTypesEntity> GetPersonalIDTypes();
 

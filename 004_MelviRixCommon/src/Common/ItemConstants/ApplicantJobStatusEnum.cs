@@ -11,6 +11,9 @@ namespace MelviRix.Common.Common.ItemConstants
         RejectedPending = 4,
         RejectedApplicant = 5,
         Cancelled = 7,
-        PendingMoved = 8
+        PendingMoved = 8,
+        // The job pages' name for the pending status, the one an applicant may still withdraw
+        // from. It shares the last value, so the status labels, matched by position, keep theirs.
+        Potential = PendingMoved
     };
 }
