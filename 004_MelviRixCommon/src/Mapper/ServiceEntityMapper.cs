@@ -1,4 +1,8 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using AutoMapper;
+using AutoMapper.Configuration;
 using MelviRix.Common.Mapper.Applicant.ApplicantCreation;
 using MelviRix.Common.Mapper.Applicant.ApplicantExperience;
 using MelviRix.Common.Mapper.Applicant.ApplicantJob;
@@ -32,6 +36,7 @@ namespace MelviRix.Common.Mapper
                 cfg.AddProfile<EntityContractApplicantProfile>();
                 cfg.AddProfile<EntityContractApplicantExperience>();
                 cfg.AddProfile<EntityContractApplicantJob>();
+                SearchPublicLinqMethodsOnly(cfg);
             });
 
             // The validity check result is swallowed, so unmapped members do not stop startup.
@@ -43,6 +48,21 @@ namespace MelviRix.Common.Mapper
             {
             }
 
+        }
+
+        /// <summary>
+        /// Each profile searches LINQ's extension methods for source members. Newer runtimes also
+        /// declare non-public LINQ helpers as extension methods, whose type constraints make
+        /// AutoMapper fail when it builds them for a string member; only the public ones are kept.
+        /// </summary>
+        private static void SearchPublicLinqMethodsOnly(IMapperConfigurationExpression cfg)
+        {
+            var field = typeof(Profile).GetField("_sourceExtensionMethods", BindingFlags.NonPublic | BindingFlags.Instance);
+            var expression = (MapperConfigurationExpression)cfg;
+            foreach (var profile in expression.Profiles.OfType<Profile>().Concat(new Profile[] { expression }))
+            {
+                ((List<MethodInfo>)field.GetValue(profile)).RemoveAll(method => !method.IsPublic);
+            }
         }
 
         public TDestination Map<TSource, TDestination>(TSource value)
