@@ -94,17 +94,6 @@ namespace MelviRix
     }
 
     /// <summary>
-    /// Other sea service list: 4 nothing (more) to show, 3 the call threw, 2 offline.
-    /// </summary>
-    public enum CultureStatus
-    {
-        Error_NotFound = 2,
-        Error_Exception = 3,
-        Successful_NoRecord = 4,
-        Error_UnAuthorized = 401
-    }
-
-    /// <summary>
     /// Registered mobile number check.
     /// </summary>
     public static class ReturnStatus
@@ -166,15 +155,6 @@ namespace MelviRix
     public enum PageName
     {
         ConversationReceiptSearch
-    }
-
-    /// <summary>
-    /// Navigation parameter keys, used by name.
-    /// </summary>
-    public enum NavigationParameter
-    {
-        Requirement,
-        Status
     }
 
     /// <summary>
