@@ -1,5 +1,4 @@
 using System;
-using MelviRix.Common;
 using MelviRix.Common.Network;
 using MelviRix.Common.Mapper;
 using System.Threading.Tasks;
