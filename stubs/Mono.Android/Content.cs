@@ -1,0 +1,511 @@
+// Stand-in for Mono.Android's Android.Content: contexts, shared preferences kept as files in the
+// app's data folder, content values, intents and the clipboard.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+using Android.Content.PM;
+using Android.Content.Res;
+
+namespace Android.Content
+{
+    public enum FileCreationMode
+    {
+        Private = 0,
+        WorldReadable = 1,
+        WorldWriteable = 2,
+        Append = 32768
+    }
+
+    public class Context : Java.Lang.Object
+    {
+        public const string ClipboardService = "clipboard";
+        public const string InputMethodService = "input_method";
+        public const string NotificationService = "notification";
+
+        static readonly object Gate = new object();
+        static string _dataDirectory;
+        static readonly Dictionary<string, SharedPreferences> Preferences = new Dictionary<string, SharedPreferences>();
+        static readonly ClipboardManager Clipboard = new ClipboardManager();
+        static readonly ContentResolver Resolver = new ContentResolver();
+        static Resources _resources;
+
+        /// <summary>
+        /// The app's data folder: the environment variable MELVIRIX_DATA, else a new temporary
+        /// folder, which is then written back to MELVIRIX_DATA so every part of the process uses
+        /// the same one.
+        /// </summary>
+        public static string DataDirectory
+        {
+            get
+            {
+                lock (Gate)
+                {
+                    if (_dataDirectory == null)
+                    {
+                        var dir = Environment.GetEnvironmentVariable("MELVIRIX_DATA");
+                        if (string.IsNullOrEmpty(dir))
+                        {
+                            dir = Path.Combine(Path.GetTempPath(), "melvirix-" + Guid.NewGuid().ToString("N"));
+                            Environment.SetEnvironmentVariable("MELVIRIX_DATA", dir);
+                        }
+                        Directory.CreateDirectory(dir);
+                        _dataDirectory = dir;
+                    }
+                    return _dataDirectory;
+                }
+            }
+        }
+
+        public virtual Context ApplicationContext => this;
+
+        public virtual Java.IO.File FilesDir => Dir("files");
+
+        public virtual Java.IO.File CacheDir => Dir("cache");
+
+        public Java.IO.File GetDir(string name, FileCreationMode mode) => Dir("app_" + name);
+
+        static Java.IO.File Dir(string name)
+        {
+            var path = Path.Combine(DataDirectory, name);
+            Directory.CreateDirectory(path);
+            return new Java.IO.File(path);
+        }
+
+        public virtual string PackageName => PackageManager.AppAssembly.GetName().Name.ToLowerInvariant();
+
+        public virtual PackageManager PackageManager { get; } = new PackageManager();
+
+        public virtual ContentResolver ContentResolver => Resolver;
+
+        public virtual Resources Resources
+        {
+            get
+            {
+                lock (Gate)
+                    return _resources ?? (_resources = new Resources());
+            }
+        }
+
+        public virtual AssetManager Assets => Resources.Assets;
+
+        public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode)
+        {
+            lock (Gate)
+            {
+                if (!Preferences.TryGetValue(name, out var prefs))
+                {
+                    var dir = Path.Combine(DataDirectory, "shared_prefs");
+                    Directory.CreateDirectory(dir);
+                    prefs = new SharedPreferences(Path.Combine(dir, name + ".xml"));
+                    Preferences[name] = prefs;
+                }
+                return prefs;
+            }
+        }
+
+        public virtual object GetSystemService(string name)
+        {
+            switch (name)
+            {
+                case ClipboardService:
+                    return Clipboard;
+                default:
+                    return null;
+            }
+        }
+
+        public virtual void StartActivity(Intent intent) { }
+    }
+
+    public interface ISharedPreferences
+    {
+        string GetString(string key, string defValue);
+        bool GetBoolean(string key, bool defValue);
+        int GetInt(string key, int defValue);
+        bool Contains(string key);
+        IDictionary<string, object> All { get; }
+        ISharedPreferencesEditor Edit();
+    }
+
+    public interface ISharedPreferencesEditor
+    {
+        ISharedPreferencesEditor PutString(string key, string value);
+        ISharedPreferencesEditor PutBoolean(string key, bool value);
+        ISharedPreferencesEditor PutInt(string key, int value);
+        ISharedPreferencesEditor Remove(string key);
+        ISharedPreferencesEditor Clear();
+        bool Commit();
+        void Apply();
+    }
+
+    /// <summary>
+    /// One preferences file, kept as the XML map Android writes.
+    /// </summary>
+    class SharedPreferences : Java.Lang.Object, ISharedPreferences
+    {
+        readonly string _path;
+        readonly object _gate = new object();
+        Dictionary<string, object> _values;
+
+        public SharedPreferences(string path)
+        {
+            _path = path;
+        }
+
+        Dictionary<string, object> Values
+        {
+            get
+            {
+                if (_values == null)
+                {
+                    _values = new Dictionary<string, object>();
+                    if (File.Exists(_path))
+                    {
+                        foreach (var e in XDocument.Load(_path).Root.Elements())
+                        {
+                            var key = (string)e.Attribute("name");
+                            switch (e.Name.LocalName)
+                            {
+                                case "boolean": _values[key] = (bool)e.Attribute("value"); break;
+                                case "int": _values[key] = (int)e.Attribute("value"); break;
+                                default: _values[key] = e.Value; break;
+                            }
+                        }
+                    }
+                }
+                return _values;
+            }
+        }
+
+        public IDictionary<string, object> All
+        {
+            get { lock (_gate) return new Dictionary<string, object>(Values); }
+        }
+
+        public bool Contains(string key)
+        {
+            lock (_gate) return Values.ContainsKey(key);
+        }
+
+        public string GetString(string key, string defValue)
+        {
+            lock (_gate) return Values.TryGetValue(key, out var v) && v is string s ? s : defValue;
+        }
+
+        public bool GetBoolean(string key, bool defValue)
+        {
+            lock (_gate) return Values.TryGetValue(key, out var v) && v is bool b ? b : defValue;
+        }
+
+        public int GetInt(string key, int defValue)
+        {
+            lock (_gate) return Values.TryGetValue(key, out var v) && v is int i ? i : defValue;
+        }
+
+        public ISharedPreferencesEditor Edit() => new Editor(this);
+
+        bool Write(Dictionary<string, object> changes, HashSet<string> removed, bool clear)
+        {
+            lock (_gate)
+            {
+                if (clear)
+                    Values.Clear();
+                foreach (var key in removed)
+                    Values.Remove(key);
+                foreach (var pair in changes)
+                {
+                    if (pair.Value == null)
+                        Values.Remove(pair.Key);
+                    else
+                        Values[pair.Key] = pair.Value;
+                }
+                var root = new XElement("map", Values.Select(p =>
+                    p.Value is bool b ? new XElement("boolean", new XAttribute("name", p.Key), new XAttribute("value", b))
+                    : p.Value is int i ? new XElement("int", new XAttribute("name", p.Key), new XAttribute("value", i))
+                    : new XElement("string", new XAttribute("name", p.Key), p.Value.ToString())));
+                try
+                {
+                    var temp = _path + ".tmp";
+                    new XDocument(root).Save(temp);
+                    if (File.Exists(_path))
+                        File.Delete(_path);
+                    File.Move(temp, _path);
+                    return true;
+                }
+                catch (IOException)
+                {
+                    return false;
+                }
+            }
+        }
+
+        class Editor : Java.Lang.Object, ISharedPreferencesEditor
+        {
+            readonly SharedPreferences _owner;
+            readonly Dictionary<string, object> _changes = new Dictionary<string, object>();
+            readonly HashSet<string> _removed = new HashSet<string>();
+            bool _clear;
+
+            public Editor(SharedPreferences owner) { _owner = owner; }
+
+            public ISharedPreferencesEditor PutString(string key, string value) { _changes[key] = value; return this; }
+            public ISharedPreferencesEditor PutBoolean(string key, bool value) { _changes[key] = value; return this; }
+            public ISharedPreferencesEditor PutInt(string key, int value) { _changes[key] = value; return this; }
+            public ISharedPreferencesEditor Remove(string key) { _removed.Add(key); return this; }
+            public ISharedPreferencesEditor Clear() { _clear = true; return this; }
+            public bool Commit() => _owner.Write(_changes, _removed, _clear);
+            public void Apply() => Commit();
+        }
+    }
+
+    public class ContentValues : Java.Lang.Object
+    {
+        readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+
+        public void Put(string key, string value) => _values[key] = value;
+        public void Put(string key, int value) => _values[key] = (long)value;
+        public void Put(string key, long value) => _values[key] = value;
+        public void Put(string key, bool value) => _values[key] = value ? 1L : 0L;
+        public void Put(string key, double value) => _values[key] = value;
+
+        public object Get(string key) => _values.TryGetValue(key, out var v) ? v : null;
+
+        public ICollection<string> KeySet() => _values.Keys;
+
+        public int Size() => _values.Count;
+    }
+
+    public static class ContentUris
+    {
+        public static Android.Net.Uri.Builder AppendId(Android.Net.Uri.Builder builder, long id) => builder.AppendPath(id.ToString());
+
+        public static Android.Net.Uri WithAppendedId(Android.Net.Uri contentUri, long id) => AppendId(contentUri.BuildUpon(), id).Build();
+
+        public static long ParseId(Android.Net.Uri contentUri) => long.TryParse(contentUri.LastPathSegment, out var id) ? id : -1;
+    }
+
+    public class Intent : Java.Lang.Object
+    {
+        public Intent() { }
+
+        public Intent(string action) { Action = action; }
+
+        public string Action { get; set; }
+
+        /// <summary>
+        /// Null until something is put in the intent, as on Android.
+        /// </summary>
+        public Android.OS.Bundle Extras { get; private set; }
+
+        public Intent PutExtra(string name, string value)
+        {
+            if (Extras == null)
+                Extras = new Android.OS.Bundle();
+            Extras.PutString(name, value);
+            return this;
+        }
+
+        public string GetStringExtra(string name) => Extras?.GetString(name);
+    }
+
+    public class ClipData : Java.Lang.Object
+    {
+        readonly List<Item> _items = new List<Item>();
+
+        ClipData(string label) { Label = label; }
+
+        public string Label { get; }
+
+        public static ClipData NewPlainText(string label, string text)
+        {
+            var clip = new ClipData(label);
+            clip._items.Add(new Item(text));
+            return clip;
+        }
+
+        public int ItemCount => _items.Count;
+
+        public Item GetItemAt(int index) => _items[index];
+
+        public class Item : Java.Lang.Object
+        {
+            public Item(string text) { Text = text; }
+
+            public string Text { get; }
+        }
+    }
+
+    public class ClipboardManager : Java.Lang.Object
+    {
+        public ClipData PrimaryClip { get; set; }
+
+        public bool HasPrimaryClip => PrimaryClip != null;
+    }
+}
+
+namespace Android.Content.PM
+{
+    public enum LaunchMode
+    {
+        Multiple = 0,
+        SingleTop = 1,
+        SingleTask = 2,
+        SingleInstance = 3
+    }
+
+    [Flags]
+    public enum ConfigChanges
+    {
+        Mcc = 1,
+        Mnc = 2,
+        Locale = 4,
+        Touchscreen = 8,
+        Keyboard = 16,
+        KeyboardHidden = 32,
+        Navigation = 64,
+        Orientation = 128,
+        ScreenLayout = 256,
+        UiMode = 512,
+        ScreenSize = 1024,
+        SmallestScreenSize = 2048,
+        LayoutDirection = 8192,
+        FontScale = 1073741824
+    }
+
+    public enum ScreenOrientation
+    {
+        Unspecified = -1,
+        Landscape = 0,
+        Portrait = 1,
+        User = 2,
+        Behind = 3,
+        Sensor = 4,
+        Nosensor = 5,
+        SensorLandscape = 6,
+        SensorPortrait = 7,
+        ReverseLandscape = 8,
+        ReversePortrait = 9,
+        FullSensor = 10
+    }
+
+    public enum Permission
+    {
+        Granted = 0,
+        Denied = -1
+    }
+
+    public class PackageInfo : Java.Lang.Object
+    {
+        public string PackageName { get; set; }
+        public string VersionName { get; set; }
+        public int VersionCode { get; set; }
+    }
+
+    /// <summary>
+    /// The package is the app's assembly (the first that holds an activity): its version is the
+    /// package's version name, and its build number the version code.
+    /// </summary>
+    public class PackageManager : Java.Lang.Object
+    {
+        static Assembly _appAssembly;
+
+        /// <summary>
+        /// Set by the first activity made outside the stand-ins.
+        /// </summary>
+        internal static Assembly AppAssembly
+        {
+            get => _appAssembly ?? Assembly.GetEntryAssembly() ?? typeof(PackageManager).Assembly;
+            set { if (_appAssembly == null) _appAssembly = value; }
+        }
+
+        public PackageInfo GetPackageInfo(string packageName, int flags)
+        {
+            var version = AppAssembly.GetName().Version ?? new Version(1, 0);
+            var informational = AppAssembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>()?.InformationalVersion;
+            return new PackageInfo
+            {
+                PackageName = packageName,
+                VersionName = string.IsNullOrEmpty(informational) ? version.ToString(3) : informational.Split('+')[0],
+                VersionCode = Math.Max(version.Build, 1)
+            };
+        }
+
+        public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags) => GetPackageInfo(packageName, (int)flags);
+
+        public Permission CheckPermission(string permName, string packageName) => Permission.Granted;
+    }
+
+    [Flags]
+    public enum PackageInfoFlags
+    {
+        Activities = 1,
+        MetaData = 128
+    }
+}
+
+namespace Android.Content.Res
+{
+    public enum Orientation
+    {
+        Undefined = 0,
+        Portrait = 1,
+        Landscape = 2,
+        Square = 3
+    }
+
+    public class Configuration : Java.Lang.Object
+    {
+        public Configuration() { }
+
+        public Configuration(Configuration other)
+        {
+            Locale = other.Locale;
+            Orientation = other.Orientation;
+        }
+
+        public Java.Util.Locale Locale { get; set; } = Java.Util.Locale.Default;
+
+        public Orientation Orientation { get; set; } = Orientation.Portrait;
+    }
+
+    public class ColorStateList : Java.Lang.Object
+    {
+        ColorStateList(Android.Graphics.Color color) { DefaultColor = color; }
+
+        public Android.Graphics.Color DefaultColor { get; }
+
+        public static ColorStateList ValueOf(Android.Graphics.Color color) => new ColorStateList(color);
+    }
+
+    /// <summary>
+    /// The app's assets: files under an "Assets" folder beside the app's assemblies.
+    /// </summary>
+    public class AssetManager : Java.Lang.Object
+    {
+        public Stream Open(string fileName)
+        {
+            var baseDir = AppDomain.CurrentDomain.BaseDirectory;
+            return File.OpenRead(Path.Combine(baseDir, "Assets", fileName));
+        }
+
+        public string[] List(string path)
+        {
+            var dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Assets", path);
+            return Directory.Exists(dir) ? Directory.GetFileSystemEntries(dir).Select(Path.GetFileName).ToArray() : new string[0];
+        }
+    }
+
+    public class Resources : Java.Lang.Object
+    {
+        public Configuration Configuration { get; set; } = new Configuration();
+
+        public Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics();
+
+        public AssetManager Assets { get; } = new AssetManager();
+
+        public static Resources System { get; } = new Resources();
+    }
+}

@@ -1,0 +1,305 @@
+// Stand-in for Mono.Android's Android.Widget and Android.Webkit: text views, edit texts, buttons,
+// lists, video and web views that keep the state set on them, cookies in memory, and toasts
+// written to the console.
+using System;
+using System.Collections.Generic;
+using Android.Content;
+using Android.Graphics;
+using Android.Runtime;
+using Android.Text;
+using Android.Util;
+using Android.Views;
+
+namespace Android.Widget
+{
+    public class TextView : View
+    {
+        public enum BufferType
+        {
+            Normal = 0,
+            Spannable = 1,
+            Editable = 2
+        }
+
+        public TextView(Context context) : base(context) { }
+
+        public TextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public TextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public string Text { get; set; } = string.Empty;
+        public Java.Lang.ICharSequence TextFormatted { get; private set; }
+        public string Hint { get; set; }
+        public InputTypes InputType { get; set; } = InputTypes.ClassText;
+        public GravityFlags Gravity { get; set; } = GravityFlags.Top | GravityFlags.Start;
+        public Color CurrentTextColor { get; private set; } = Color.Black;
+        public Color CurrentHintTextColor { get; private set; } = Color.Gray;
+        public bool SingleLine { get; private set; }
+        public int MaxLines { get; private set; } = int.MaxValue;
+        public int Lines { get; private set; } = -1;
+        public bool AllCaps { get; private set; }
+        public Typeface Typeface { get; private set; }
+        public TextPaint Paint { get; } = new TextPaint();
+
+        public float TextSize
+        {
+            get => Paint.TextSize;
+            set => Paint.TextSize = value;
+        }
+
+        public void SetText(Java.Lang.ICharSequence text, BufferType type)
+        {
+            TextFormatted = text;
+            Text = text?.ToString() ?? string.Empty;
+        }
+
+        public void SetText(string text, BufferType type) => SetText(new Java.Lang.String(text), type);
+
+        public void SetTextColor(Color color) { CurrentTextColor = color; }
+
+        public void SetHintTextColor(Color color) { CurrentHintTextColor = color; }
+
+        public void SetSingleLine(bool singleLine)
+        {
+            SingleLine = singleLine;
+            MaxLines = singleLine ? 1 : int.MaxValue;
+        }
+
+        public void SetMaxLines(int maxLines) { MaxLines = maxLines; }
+
+        public void SetLines(int lines)
+        {
+            Lines = lines;
+            MaxLines = lines;
+        }
+
+        public void SetAllCaps(bool allCaps) { AllCaps = allCaps; }
+
+        public void SetTypeface(Typeface tf) { Typeface = tf; }
+
+        public void SetTextSize(ComplexUnitType unit, float size)
+        {
+            var density = Context?.Resources?.DisplayMetrics?.ScaledDensity ?? 1f;
+            TextSize = unit == ComplexUnitType.Px ? size : size * density;
+        }
+    }
+
+    public class TextPaint : Android.Graphics.Paint
+    {
+    }
+
+    public class EditText : TextView
+    {
+        public EditText(Context context) : base(context) { }
+
+        public EditText(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+    }
+
+    public class Button : TextView
+    {
+        public Button(Context context) : base(context) { }
+
+        public Button(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+    }
+
+    public interface IAdapter
+    {
+        int Count { get; }
+    }
+
+    public interface IListAdapter : IAdapter
+    {
+    }
+
+    public interface IWrapperListAdapter : IListAdapter
+    {
+        IListAdapter WrappedAdapter { get; }
+    }
+
+    public abstract class BaseAdapter : Java.Lang.Object, IListAdapter
+    {
+        public event EventHandler DataSetChanged;
+
+        public abstract int Count { get; }
+
+        public virtual void NotifyDataSetChanged() => DataSetChanged?.Invoke(this, EventArgs.Empty);
+    }
+
+    public class AdapterView : ViewGroup
+    {
+        public interface IOnItemLongClickListener
+        {
+            bool OnItemLongClick(AdapterView parent, View view, int position, long id);
+        }
+
+        public AdapterView(Context context) : base(context) { }
+
+        public IListAdapter Adapter { get; set; }
+
+        public IOnItemLongClickListener OnItemLongClickListener { get; set; }
+
+        /// <summary>
+        /// The position of the row that holds the view, or -1.
+        /// </summary>
+        public int GetPositionForView(View view)
+        {
+            for (var v = view; v != null; v = v.Parent as View)
+            {
+                if (v.Parent == this)
+                {
+                    for (var i = 0; i < ChildCount; i++)
+                        if (GetChildAt(i) == v)
+                            return i;
+                }
+            }
+            return -1;
+        }
+    }
+
+    public class ListView : AdapterView
+    {
+        public ListView(Context context) : base(context) { }
+    }
+
+    public class VideoView : View
+    {
+        public VideoView(Context context) : base(context) { }
+
+        public VideoView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public VideoView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public bool IsPlaying { get; private set; }
+
+        public int CurrentPosition { get; private set; }
+
+        public Android.Net.Uri VideoUri { get; private set; }
+
+        public void SetVideoURI(Android.Net.Uri uri) { VideoUri = uri; }
+
+        public virtual void Start() { IsPlaying = true; }
+
+        public virtual void Pause() { IsPlaying = false; }
+
+        public virtual void SeekTo(int msec) { CurrentPosition = msec; }
+
+        public void StopPlayback() { IsPlaying = false; CurrentPosition = 0; }
+    }
+
+    public enum ToastLength
+    {
+        Short = 0,
+        Long = 1
+    }
+
+    public class Toast : Java.Lang.Object
+    {
+        Toast(string text, ToastLength duration) { Text = text; Duration = duration; }
+
+        public string Text { get; }
+
+        public ToastLength Duration { get; }
+
+        public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text, duration);
+
+        /// <summary>
+        /// The toast goes to the console.
+        /// </summary>
+        public void Show() => Console.WriteLine("Toast (" + Duration + "): " + Text);
+    }
+}
+
+namespace Android.Webkit
+{
+    public class WebSettings : Java.Lang.Object
+    {
+        public bool AllowUniversalAccessFromFileURLs { get; set; }
+        public bool AllowFileAccessFromFileURLs { get; set; }
+        public bool JavaScriptEnabled { get; set; }
+        public bool BuiltInZoomControls { get; set; }
+        public bool DisplayZoomControls { get; set; } = true;
+        public bool DomStorageEnabled { get; set; }
+        public bool AppCacheEnabled { get; private set; }
+
+        public void SetAppCacheEnabled(bool flag) { AppCacheEnabled = flag; }
+    }
+
+    /// <summary>
+    /// Loads nothing over the network: it keeps the address it was asked for and how often it
+    /// reloaded.
+    /// </summary>
+    public class WebView : ViewGroup
+    {
+        public WebView(Context context) : base(context) { }
+
+        public WebSettings Settings { get; } = new WebSettings();
+
+        public string Url { get; private set; }
+
+        public int ReloadCount { get; private set; }
+
+        public string Data { get; private set; }
+
+        public virtual void LoadUrl(string url) { Url = url; }
+
+        public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl)
+        {
+            Url = baseUrl;
+            Data = data;
+        }
+
+        public void Reload() { ReloadCount++; }
+    }
+
+    public class CookieManager : Java.Lang.Object
+    {
+        readonly Dictionary<string, Dictionary<string, string>> _cookies = new Dictionary<string, Dictionary<string, string>>();
+
+        public static CookieManager Instance { get; } = new CookieManager();
+
+        public bool AcceptCookie { get; private set; } = true;
+
+        public void SetAcceptCookie(bool accept) { AcceptCookie = accept; }
+
+        public void RemoveAllCookie()
+        {
+            lock (_cookies)
+                _cookies.Clear();
+        }
+
+        static string Host(string url)
+        {
+            return Uri.TryCreate(url, UriKind.Absolute, out var u) ? u.Host : url;
+        }
+
+        /// <summary>
+        /// "name=value" for the URL's host; later attributes after ';' are not kept.
+        /// </summary>
+        public void SetCookie(string url, string value)
+        {
+            if (!AcceptCookie || string.IsNullOrEmpty(value))
+                return;
+            var pair = value.Split(';')[0];
+            var eq = pair.IndexOf('=');
+            var name = eq < 0 ? pair.Trim() : pair.Substring(0, eq).Trim();
+            var v = eq < 0 ? string.Empty : pair.Substring(eq + 1).Trim();
+            lock (_cookies)
+            {
+                var host = Host(url);
+                if (!_cookies.TryGetValue(host, out var jar))
+                    _cookies[host] = jar = new Dictionary<string, string>();
+                jar[name] = v;
+            }
+        }
+
+        public string GetCookie(string url)
+        {
+            lock (_cookies)
+            {
+                return _cookies.TryGetValue(Host(url), out var jar) && jar.Count > 0
+                    ? string.Join("; ", System.Linq.Enumerable.Select(jar, p => p.Key + "=" + p.Value))
+                    : null;
+            }
+        }
+    }
+}
