@@ -61,22 +61,30 @@ namespace Android.App
 
         public override Context ApplicationContext => Application.Context;
 
-        protected internal virtual void OnCreate(Bundle savedInstanceState) { }
+        protected virtual void OnCreate(Bundle savedInstanceState) { }
 
-        protected internal virtual void OnStart() { }
+        protected virtual void OnStart() { }
 
-        protected internal virtual void OnRestart() { }
+        protected virtual void OnRestart() { }
 
-        protected internal virtual void OnResume() { }
+        protected virtual void OnResume() { }
 
-        protected internal virtual void OnPause() { }
+        protected virtual void OnPause() { }
 
-        protected internal virtual void OnStop() { }
+        protected virtual void OnStop() { }
 
-        protected internal virtual void OnDestroy()
+        protected virtual void OnDestroy()
         {
             IsDestroyed = true;
         }
+
+        internal void PerformCreate(Bundle icicle) => OnCreate(icicle);
+        internal void PerformStart() => OnStart();
+        internal void PerformRestart() => OnRestart();
+        internal void PerformResume() => OnResume();
+        internal void PerformPause() => OnPause();
+        internal void PerformStop() => OnStop();
+        internal void PerformDestroy() => OnDestroy();
 
         public virtual void OnUserInteraction() { }
 
@@ -129,19 +137,19 @@ namespace Android.App
     /// </summary>
     public class Instrumentation : Java.Lang.Object
     {
-        public virtual void CallActivityOnCreate(Activity activity, Bundle icicle) => activity.OnCreate(icicle);
+        public virtual void CallActivityOnCreate(Activity activity, Bundle icicle) => activity.PerformCreate(icicle);
 
-        public virtual void CallActivityOnStart(Activity activity) => activity.OnStart();
+        public virtual void CallActivityOnStart(Activity activity) => activity.PerformStart();
 
-        public virtual void CallActivityOnRestart(Activity activity) => activity.OnRestart();
+        public virtual void CallActivityOnRestart(Activity activity) => activity.PerformRestart();
 
-        public virtual void CallActivityOnResume(Activity activity) => activity.OnResume();
+        public virtual void CallActivityOnResume(Activity activity) => activity.PerformResume();
 
-        public virtual void CallActivityOnPause(Activity activity) => activity.OnPause();
+        public virtual void CallActivityOnPause(Activity activity) => activity.PerformPause();
 
-        public virtual void CallActivityOnStop(Activity activity) => activity.OnStop();
+        public virtual void CallActivityOnStop(Activity activity) => activity.PerformStop();
 
-        public virtual void CallActivityOnDestroy(Activity activity) => activity.OnDestroy();
+        public virtual void CallActivityOnDestroy(Activity activity) => activity.PerformDestroy();
 
         public virtual void CallApplicationOnCreate(Application app)
         {
