@@ -33,6 +33,8 @@ namespace Xamarin.Forms
             Context = activity;
             if (IsInitialized)
                 return;
+            // Fixes the app's data folder (and MELVIRIX_DATA) before anything reads it.
+            GC.KeepAlive(global::Android.Content.Context.DataDirectory);
             Device.PlatformServices = new HeadlessPlatformServices();
             Device.Info = new HeadlessDeviceInfo(activity);
             var metrics = activity.Resources.DisplayMetrics;
