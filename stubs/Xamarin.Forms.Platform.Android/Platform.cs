@@ -344,10 +344,10 @@ namespace Xamarin.Forms.Platform.Android
         {
             var main = _application.MainPage;
             var below = main?.Navigation.ModalStack.LastOrDefault() ?? main;
+            // A popup leaves the pages below it shown; the popup library tells the popup itself
+            // that it appears.
             var chain = Chain(below).ToList();
             var popup = Popups.LastOrDefault();
-            if (popup != null)
-                chain.AddRange(Chain(popup));
             var top = popup != null ? Innermost(popup) : below != null ? Innermost(below) : null;
 
             var leaving = VisibleChain.Where(p => !chain.Contains(p)).Reverse().ToList();
