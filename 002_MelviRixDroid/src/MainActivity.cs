@@ -151,7 +151,7 @@ namespace MelviRix.Droid
         /// Only portrait and landscape are handled. Any other value leaves the requested
         /// orientation unchanged.
         /// </summary>
-        void LockRotation(Orientation orientation)
+        internal void LockRotation(Orientation orientation)
         {
             switch (orientation)
             {
