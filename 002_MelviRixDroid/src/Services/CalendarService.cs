@@ -1,13 +1,11 @@
 using System;
 using Android.Content;
-using Android.Graphics.Pdf;
 using Android.Net;
 using Android.OS;
 using Android.App;
 using Android.Provider;
 using DryIoc;
 using Java.Util;
-using Org.Json;
 using Xamarin.Forms;
 using MelviRix.Common.Settings;
 using MelviRix.Droid.Helpers.AndroidUtilities;

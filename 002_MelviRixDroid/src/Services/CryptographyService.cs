@@ -5,7 +5,6 @@ using Android.Content;
 using Android.OS;
 using Android.Runtime;
 using Android.Support.V4.Content;
-using Android.Support.V4.View;
 using Android.Views;
 using Android.Widget;
 using MelviRix.Helpers;

@@ -1,6 +1,5 @@
 using Android.App;
 using Android.Content;
-using Android.Preferences;
 using MelviRix.Common.Settings;
 
 namespace MelviRix.Droid.Settings

@@ -1,6 +1,5 @@
 using Android.Content;
 using Android.Views;
-using Android.Views.Animations;
 using MelviRix.CustomControls.CustomNavigation;
 using MelviRix.Droid.CustomRenderers.Navigation;
 using Xamarin.Forms;
