@@ -6,7 +6,7 @@ using Android.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using MelviRix.Droid.CustomRenderers.Picker;
-using PickerExtension = MelviRix.CustomControls.Picker;
+using PickerExtension = MelviRix.CustomControls.Picker.CustomPicker;
 
 [assembly: ExportRenderer(typeof(PickerExtension), typeof(CustomPickerRenderer))]
 

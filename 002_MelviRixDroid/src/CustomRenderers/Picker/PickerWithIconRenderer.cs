@@ -1,7 +1,7 @@
 using MelviRix.Droid.CustomRenderers.Picker;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
-using PickerWithIcon = MelviRix.CustomControls.Picker;
+using PickerWithIcon = MelviRix.CustomControls.Picker.PickerWithIcon;
 
 [assembly: ExportRenderer(typeof(PickerWithIcon), typeof(PickerWithIconRenderer))]
 namespace MelviRix.Droid.CustomRenderers.Picker

@@ -1,7 +1,7 @@
 using Android.Content;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
-using PickerExtentsion = MelviRix.CustomControls.Picker;
+using PickerExtentsion = MelviRix.CustomControls.Picker.PickerYear;
 
 [assembly: ExportRenderer(typeof(PickerExtentsion), typeof(MelviRix.Droid.CustomRenderers.Picker.PickerYearRenderer))]
 namespace MelviRix.Droid.CustomRenderers.Picker
