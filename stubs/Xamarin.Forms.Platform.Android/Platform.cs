@@ -181,9 +181,21 @@ namespace Xamarin.Forms.Platform.Android
 
         static void OnModalChanged(object sender, EventArgs e) => Sync();
 
-        static void OnDescendantAdded(object sender, ElementEventArgs e) => Sync();
+        // A subtree is added or removed one element at a time; the first element's sync covers
+        // the rest, which then already have (or no longer have) their renderers.
+        static void OnDescendantAdded(object sender, ElementEventArgs e)
+        {
+            if (e.Element is VisualElement visual && GetRenderer(visual) != null)
+                return;
+            Sync();
+        }
 
-        static void OnDescendantRemoved(object sender, ElementEventArgs e) => Sync();
+        static void OnDescendantRemoved(object sender, ElementEventArgs e)
+        {
+            if (e.Element is VisualElement visual && GetRenderer(visual) == null)
+                return;
+            Sync();
+        }
 
         static void OnContainerPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
@@ -209,6 +221,7 @@ namespace Xamarin.Forms.Platform.Android
         /// </summary>
         public static void Sync()
         {
+            var notifications = new List<Action>();
             lock (Gate)
             {
                 if (_application == null)
@@ -231,7 +244,7 @@ namespace Xamarin.Forms.Platform.Android
                             Unrender(gone);
                         foreach (var root in Roots())
                             LayoutPage(root);
-                        UpdateCurrentPage();
+                        UpdateCurrentPage(notifications);
                     }
                     while (_dirty);
                 }
@@ -240,6 +253,10 @@ namespace Xamarin.Forms.Platform.Android
                     _syncing = false;
                 }
             }
+            // Pages hear that they appear, and the host that a page is shown, outside the lock, so
+            // a handler that navigates starts a sync of its own.
+            foreach (var notify in notifications)
+                notify();
         }
 
         static void Render(Element element, ViewGroup parentView, HashSet<VisualElement> seen)
@@ -340,7 +357,7 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
-        static void UpdateCurrentPage()
+        static void UpdateCurrentPage(List<Action> notifications)
         {
             var main = _application.MainPage;
             var below = main?.Navigation.ModalStack.LastOrDefault() ?? main;
@@ -355,15 +372,15 @@ namespace Xamarin.Forms.Platform.Android
             VisibleChain.Clear();
             VisibleChain.AddRange(chain);
             foreach (var page in leaving)
-                ((IPageController)page).SendDisappearing();
+                notifications.Add(() => ((IPageController)page).SendDisappearing());
             foreach (var page in coming)
-                ((IPageController)page).SendAppearing();
+                notifications.Add(() => ((IPageController)page).SendAppearing());
 
             if (top != null && top != CurrentPage)
             {
                 CurrentPage = top;
                 Shown.Add(top);
-                PageShown?.Invoke(null, top);
+                notifications.Add(() => PageShown?.Invoke(null, top));
             }
             else if (top == null)
             {
