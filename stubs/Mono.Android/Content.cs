@@ -26,7 +26,6 @@ namespace Android.Content
         public const string NotificationService = "notification";
 
         static readonly object Gate = new object();
-        static string _dataDirectory;
         static readonly Dictionary<string, SharedPreferences> Preferences = new Dictionary<string, SharedPreferences>();
         static readonly ClipboardManager Clipboard = new ClipboardManager();
         static readonly ContentResolver Resolver = new ContentResolver();
@@ -34,8 +33,8 @@ namespace Android.Content
 
         /// <summary>
         /// The app's data folder: the environment variable MELVIRIX_DATA, else a new temporary
-        /// folder, which is then written back to MELVIRIX_DATA so every part of the process uses
-        /// the same one.
+        /// folder, which is then written to MELVIRIX_DATA so every part of the process uses the
+        /// same one. Read on every use, so a host may point it elsewhere between runs.
         /// </summary>
         public static string DataDirectory
         {
@@ -43,18 +42,14 @@ namespace Android.Content
             {
                 lock (Gate)
                 {
-                    if (_dataDirectory == null)
+                    var dir = Environment.GetEnvironmentVariable("MELVIRIX_DATA");
+                    if (string.IsNullOrEmpty(dir))
                     {
-                        var dir = Environment.GetEnvironmentVariable("MELVIRIX_DATA");
-                        if (string.IsNullOrEmpty(dir))
-                        {
-                            dir = Path.Combine(Path.GetTempPath(), "melvirix-" + Guid.NewGuid().ToString("N"));
-                            Environment.SetEnvironmentVariable("MELVIRIX_DATA", dir);
-                        }
-                        Directory.CreateDirectory(dir);
-                        _dataDirectory = dir;
+                        dir = Path.Combine(Path.GetTempPath(), "melvirix-" + Guid.NewGuid().ToString("N"));
+                        Environment.SetEnvironmentVariable("MELVIRIX_DATA", dir);
                     }
-                    return _dataDirectory;
+                    Directory.CreateDirectory(dir);
+                    return dir;
                 }
             }
         }
@@ -95,12 +90,13 @@ namespace Android.Content
         {
             lock (Gate)
             {
-                if (!Preferences.TryGetValue(name, out var prefs))
+                var dir = Path.Combine(DataDirectory, "shared_prefs");
+                var path = Path.Combine(dir, name + ".xml");
+                if (!Preferences.TryGetValue(path, out var prefs))
                 {
-                    var dir = Path.Combine(DataDirectory, "shared_prefs");
                     Directory.CreateDirectory(dir);
-                    prefs = new SharedPreferences(Path.Combine(dir, name + ".xml"));
-                    Preferences[name] = prefs;
+                    prefs = new SharedPreferences(path);
+                    Preferences[path] = prefs;
                 }
                 return prefs;
             }

@@ -126,6 +126,14 @@ namespace Xamarin.Forms.Platform.Android
                     _application.DescendantAdded -= OnDescendantAdded;
                     _application.DescendantRemoved -= OnDescendantRemoved;
                 }
+                // A new application starts with nothing shown.
+                foreach (var element in Rendered.ToList())
+                    Unrender(element);
+                CellRenderers.Clear();
+                Popups.Clear();
+                Shown.Clear();
+                VisibleChain.Clear();
+                CurrentPage = null;
                 _application = application;
                 _context = context;
                 if (_window == null)
