@@ -12,11 +12,8 @@ namespace Rg.Plugins.Popup
     {
         public static bool IsInitialized { get; private set; }
 
-        public static Context Context { get; private set; }
-
         public static void Init(Context context, Bundle bundle)
         {
-            Context = context;
             if (IsInitialized)
                 return;
             IsInitialized = true;

@@ -1,4 +1,4 @@
-// Stand-in for Mono.Android's Android.App: activities, the application, services and their
+// Stand-in for Mono.Android's Android.App: activities, the application context, services and their
 // manifest attributes; a host drives an activity's lifecycle through Instrumentation.
 using System;
 using Android.Content;
@@ -10,34 +10,10 @@ namespace Android.App
 {
     public class Application : Context
     {
-        static Application _current;
-        static readonly object Gate = new object();
-
-        public Application() { }
-
         /// <summary>
-        /// The application context. One is made on first use when the host has not made its own.
+        /// The application context.
         /// </summary>
-        public static Context Context
-        {
-            get
-            {
-                lock (Gate)
-                {
-                    if (_current == null)
-                        _current = new Application();
-                    return _current;
-                }
-            }
-        }
-
-        internal static void SetCurrent(Application application)
-        {
-            lock (Gate)
-                _current = application;
-        }
-
-        public virtual void OnCreate() { }
+        public static Context Context { get; } = new Application();
     }
 
     public class Activity : Context
@@ -55,11 +31,6 @@ namespace Android.App
 
         public bool IsFinishing { get; private set; }
 
-        public bool IsDestroyed { get; private set; }
-
-        public Application Application => (Application)ApplicationContext;
-
-        public override Context ApplicationContext => Application.Context;
 
         protected virtual void OnCreate(Bundle savedInstanceState) { }
 
@@ -73,10 +44,7 @@ namespace Android.App
 
         protected virtual void OnStop() { }
 
-        protected virtual void OnDestroy()
-        {
-            IsDestroyed = true;
-        }
+        protected virtual void OnDestroy() { }
 
         internal void PerformCreate(Bundle icicle) => OnCreate(icicle);
         internal void PerformStart() => OnStart();
@@ -103,13 +71,6 @@ namespace Android.App
 
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults) { }
 
-        public void RequestPermissions(string[] permissions, int requestCode)
-        {
-            // Every permission is granted on the headless device.
-            var results = new Permission[permissions.Length];
-            OnRequestPermissionsResult(requestCode, permissions, results);
-        }
-
         public virtual void Finish()
         {
             IsFinishing = true;
@@ -123,13 +84,10 @@ namespace Android.App
             OnPause();
             OnStop();
             OnDestroy();
-            IsDestroyed = false;
             OnCreate(null);
             OnStart();
             OnResume();
         }
-
-        public void RunOnUiThread(Action action) => action();
     }
 
     /// <summary>
@@ -150,19 +108,10 @@ namespace Android.App
         public virtual void CallActivityOnStop(Activity activity) => activity.PerformStop();
 
         public virtual void CallActivityOnDestroy(Activity activity) => activity.PerformDestroy();
-
-        public virtual void CallApplicationOnCreate(Application app)
-        {
-            Application.SetCurrent(app);
-            app.OnCreate();
-        }
     }
 
     public abstract class Service : Context
     {
-        public virtual void OnCreate() { }
-
-        public virtual void OnDestroy() { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -174,26 +123,11 @@ namespace Android.App
         public bool MainLauncher { get; set; }
         public LaunchMode LaunchMode { get; set; }
         public ConfigChanges ConfigurationChanges { get; set; }
-        public ScreenOrientation ScreenOrientation { get; set; }
-        public string Name { get; set; }
-        public bool NoHistory { get; set; }
-        public bool Exported { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ServiceAttribute : Attribute
     {
-        public string Name { get; set; }
-        public bool Exported { get; set; }
-        public bool Enabled { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ApplicationAttribute : Attribute
-    {
-        public string Label { get; set; }
-        public string Icon { get; set; }
-        public string Theme { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -202,9 +136,5 @@ namespace Android.App
         public IntentFilterAttribute(string[] actions) { Actions = actions; }
 
         public string[] Actions { get; }
-        public string[] Categories { get; set; }
-        public string DataScheme { get; set; }
-        public string DataHost { get; set; }
-        public int Priority { get; set; }
     }
 }

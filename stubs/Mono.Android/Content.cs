@@ -22,8 +22,6 @@ namespace Android.Content
     public class Context : Java.Lang.Object
     {
         public const string ClipboardService = "clipboard";
-        public const string InputMethodService = "input_method";
-        public const string NotificationService = "notification";
 
         static readonly object Gate = new object();
         static readonly Dictionary<string, SharedPreferences> Preferences = new Dictionary<string, SharedPreferences>();
@@ -54,13 +52,9 @@ namespace Android.Content
             }
         }
 
-        public virtual Context ApplicationContext => this;
-
         public virtual Java.IO.File FilesDir => Dir("files");
 
         public virtual Java.IO.File CacheDir => Dir("cache");
-
-        public Java.IO.File GetDir(string name, FileCreationMode mode) => Dir("app_" + name);
 
         static Java.IO.File Dir(string name)
         {
@@ -112,29 +106,18 @@ namespace Android.Content
                     return null;
             }
         }
-
-        public virtual void StartActivity(Intent intent) { }
     }
 
     public interface ISharedPreferences
     {
         string GetString(string key, string defValue);
-        bool GetBoolean(string key, bool defValue);
-        int GetInt(string key, int defValue);
-        bool Contains(string key);
-        IDictionary<string, object> All { get; }
         ISharedPreferencesEditor Edit();
     }
 
     public interface ISharedPreferencesEditor
     {
         ISharedPreferencesEditor PutString(string key, string value);
-        ISharedPreferencesEditor PutBoolean(string key, bool value);
-        ISharedPreferencesEditor PutInt(string key, int value);
-        ISharedPreferencesEditor Remove(string key);
-        ISharedPreferencesEditor Clear();
         bool Commit();
-        void Apply();
     }
 
     /// <summary>
@@ -144,73 +127,38 @@ namespace Android.Content
     {
         readonly string _path;
         readonly object _gate = new object();
-        Dictionary<string, object> _values;
+        Dictionary<string, string> _values;
 
         public SharedPreferences(string path)
         {
             _path = path;
         }
 
-        Dictionary<string, object> Values
+        Dictionary<string, string> Values
         {
             get
             {
                 if (_values == null)
                 {
-                    _values = new Dictionary<string, object>();
-                    if (File.Exists(_path))
-                    {
-                        foreach (var e in XDocument.Load(_path).Root.Elements())
-                        {
-                            var key = (string)e.Attribute("name");
-                            switch (e.Name.LocalName)
-                            {
-                                case "boolean": _values[key] = (bool)e.Attribute("value"); break;
-                                case "int": _values[key] = (int)e.Attribute("value"); break;
-                                default: _values[key] = e.Value; break;
-                            }
-                        }
-                    }
+                    _values = File.Exists(_path)
+                        ? XDocument.Load(_path).Root.Elements("string").ToDictionary(e => (string)e.Attribute("name"), e => e.Value)
+                        : new Dictionary<string, string>();
                 }
                 return _values;
             }
         }
 
-        public IDictionary<string, object> All
-        {
-            get { lock (_gate) return new Dictionary<string, object>(Values); }
-        }
-
-        public bool Contains(string key)
-        {
-            lock (_gate) return Values.ContainsKey(key);
-        }
-
         public string GetString(string key, string defValue)
         {
-            lock (_gate) return Values.TryGetValue(key, out var v) && v is string s ? s : defValue;
-        }
-
-        public bool GetBoolean(string key, bool defValue)
-        {
-            lock (_gate) return Values.TryGetValue(key, out var v) && v is bool b ? b : defValue;
-        }
-
-        public int GetInt(string key, int defValue)
-        {
-            lock (_gate) return Values.TryGetValue(key, out var v) && v is int i ? i : defValue;
+            lock (_gate) return Values.TryGetValue(key, out var v) ? v : defValue;
         }
 
         public ISharedPreferencesEditor Edit() => new Editor(this);
 
-        bool Write(Dictionary<string, object> changes, HashSet<string> removed, bool clear)
+        bool Write(Dictionary<string, string> changes)
         {
             lock (_gate)
             {
-                if (clear)
-                    Values.Clear();
-                foreach (var key in removed)
-                    Values.Remove(key);
                 foreach (var pair in changes)
                 {
                     if (pair.Value == null)
@@ -218,10 +166,7 @@ namespace Android.Content
                     else
                         Values[pair.Key] = pair.Value;
                 }
-                var root = new XElement("map", Values.Select(p =>
-                    p.Value is bool b ? new XElement("boolean", new XAttribute("name", p.Key), new XAttribute("value", b))
-                    : p.Value is int i ? new XElement("int", new XAttribute("name", p.Key), new XAttribute("value", i))
-                    : new XElement("string", new XAttribute("name", p.Key), p.Value.ToString())));
+                var root = new XElement("map", Values.Select(p => new XElement("string", new XAttribute("name", p.Key), p.Value)));
                 try
                 {
                     var temp = _path + ".tmp";
@@ -241,19 +186,12 @@ namespace Android.Content
         class Editor : Java.Lang.Object, ISharedPreferencesEditor
         {
             readonly SharedPreferences _owner;
-            readonly Dictionary<string, object> _changes = new Dictionary<string, object>();
-            readonly HashSet<string> _removed = new HashSet<string>();
-            bool _clear;
+            readonly Dictionary<string, string> _changes = new Dictionary<string, string>();
 
             public Editor(SharedPreferences owner) { _owner = owner; }
 
             public ISharedPreferencesEditor PutString(string key, string value) { _changes[key] = value; return this; }
-            public ISharedPreferencesEditor PutBoolean(string key, bool value) { _changes[key] = value; return this; }
-            public ISharedPreferencesEditor PutInt(string key, int value) { _changes[key] = value; return this; }
-            public ISharedPreferencesEditor Remove(string key) { _removed.Add(key); return this; }
-            public ISharedPreferencesEditor Clear() { _clear = true; return this; }
-            public bool Commit() => _owner.Write(_changes, _removed, _clear);
-            public void Apply() => Commit();
+            public bool Commit() => _owner.Write(_changes);
         }
     }
 
@@ -265,13 +203,10 @@ namespace Android.Content
         public void Put(string key, int value) => _values[key] = (long)value;
         public void Put(string key, long value) => _values[key] = value;
         public void Put(string key, bool value) => _values[key] = value ? 1L : 0L;
-        public void Put(string key, double value) => _values[key] = value;
 
         public object Get(string key) => _values.TryGetValue(key, out var v) ? v : null;
 
         public ICollection<string> KeySet() => _values.Keys;
-
-        public int Size() => _values.Count;
     }
 
     public static class ContentUris
@@ -279,17 +214,11 @@ namespace Android.Content
         public static Android.Net.Uri.Builder AppendId(Android.Net.Uri.Builder builder, long id) => builder.AppendPath(id.ToString());
 
         public static Android.Net.Uri WithAppendedId(Android.Net.Uri contentUri, long id) => AppendId(contentUri.BuildUpon(), id).Build();
-
-        public static long ParseId(Android.Net.Uri contentUri) => long.TryParse(contentUri.LastPathSegment, out var id) ? id : -1;
     }
 
     public class Intent : Java.Lang.Object
     {
         public Intent() { }
-
-        public Intent(string action) { Action = action; }
-
-        public string Action { get; set; }
 
         /// <summary>
         /// Null until something is put in the intent, as on Android.
@@ -303,26 +232,18 @@ namespace Android.Content
             Extras.PutString(name, value);
             return this;
         }
-
-        public string GetStringExtra(string name) => Extras?.GetString(name);
     }
 
     public class ClipData : Java.Lang.Object
     {
         readonly List<Item> _items = new List<Item>();
 
-        ClipData(string label) { Label = label; }
-
-        public string Label { get; }
-
         public static ClipData NewPlainText(string label, string text)
         {
-            var clip = new ClipData(label);
+            var clip = new ClipData();
             clip._items.Add(new Item(text));
             return clip;
         }
-
-        public int ItemCount => _items.Count;
 
         public Item GetItemAt(int index) => _items[index];
 
@@ -337,8 +258,6 @@ namespace Android.Content
     public class ClipboardManager : Java.Lang.Object
     {
         public ClipData PrimaryClip { get; set; }
-
-        public bool HasPrimaryClip => PrimaryClip != null;
     }
 }
 
@@ -347,44 +266,21 @@ namespace Android.Content.PM
     public enum LaunchMode
     {
         Multiple = 0,
-        SingleTop = 1,
-        SingleTask = 2,
-        SingleInstance = 3
+        SingleTop = 1
     }
 
     [Flags]
     public enum ConfigChanges
     {
-        Mcc = 1,
-        Mnc = 2,
-        Locale = 4,
-        Touchscreen = 8,
-        Keyboard = 16,
-        KeyboardHidden = 32,
-        Navigation = 64,
         Orientation = 128,
-        ScreenLayout = 256,
-        UiMode = 512,
-        ScreenSize = 1024,
-        SmallestScreenSize = 2048,
-        LayoutDirection = 8192,
-        FontScale = 1073741824
+        ScreenSize = 1024
     }
 
     public enum ScreenOrientation
     {
         Unspecified = -1,
         Landscape = 0,
-        Portrait = 1,
-        User = 2,
-        Behind = 3,
-        Sensor = 4,
-        Nosensor = 5,
-        SensorLandscape = 6,
-        SensorPortrait = 7,
-        ReverseLandscape = 8,
-        ReversePortrait = 9,
-        FullSensor = 10
+        Portrait = 1
     }
 
     public enum Permission
@@ -395,7 +291,6 @@ namespace Android.Content.PM
 
     public class PackageInfo : Java.Lang.Object
     {
-        public string PackageName { get; set; }
         public string VersionName { get; set; }
         public int VersionCode { get; set; }
     }
@@ -423,22 +318,10 @@ namespace Android.Content.PM
             var informational = AppAssembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>()?.InformationalVersion;
             return new PackageInfo
             {
-                PackageName = packageName,
                 VersionName = string.IsNullOrEmpty(informational) ? version.ToString(3) : informational.Split('+')[0],
                 VersionCode = Math.Max(version.Build, 1)
             };
         }
-
-        public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags) => GetPackageInfo(packageName, (int)flags);
-
-        public Permission CheckPermission(string permName, string packageName) => Permission.Granted;
-    }
-
-    [Flags]
-    public enum PackageInfoFlags
-    {
-        Activities = 1,
-        MetaData = 128
     }
 }
 
@@ -448,20 +331,11 @@ namespace Android.Content.Res
     {
         Undefined = 0,
         Portrait = 1,
-        Landscape = 2,
-        Square = 3
+        Landscape = 2
     }
 
     public class Configuration : Java.Lang.Object
     {
-        public Configuration() { }
-
-        public Configuration(Configuration other)
-        {
-            Locale = other.Locale;
-            Orientation = other.Orientation;
-        }
-
         public Java.Util.Locale Locale { get; set; } = Java.Util.Locale.Default;
 
         public Orientation Orientation { get; set; } = Orientation.Portrait;
@@ -477,21 +351,10 @@ namespace Android.Content.Res
     }
 
     /// <summary>
-    /// The app's assets: files under an "Assets" folder beside the app's assemblies.
+    /// The app's assets; a headless device opens none.
     /// </summary>
     public class AssetManager : Java.Lang.Object
     {
-        public Stream Open(string fileName)
-        {
-            var baseDir = AppDomain.CurrentDomain.BaseDirectory;
-            return File.OpenRead(Path.Combine(baseDir, "Assets", fileName));
-        }
-
-        public string[] List(string path)
-        {
-            var dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Assets", path);
-            return Directory.Exists(dir) ? Directory.GetFileSystemEntries(dir).Select(Path.GetFileName).ToArray() : new string[0];
-        }
     }
 
     public class Resources : Java.Lang.Object
@@ -501,7 +364,5 @@ namespace Android.Content.Res
         public Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics();
 
         public AssetManager Assets { get; } = new AssetManager();
-
-        public static Resources System { get; } = new Resources();
     }
 }

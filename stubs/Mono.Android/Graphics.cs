@@ -12,8 +12,6 @@ namespace Android.Graphics
 
         public Color(int argb) { _argb = argb; }
 
-        public Color(int r, int g, int b) : this(r, g, b, 255) { }
-
         public Color(int r, int g, int b, int a) { _argb = (a & 0xff) << 24 | (r & 0xff) << 16 | (g & 0xff) << 8 | (b & 0xff); }
 
         public byte A => (byte)(_argb >> 24);
@@ -21,13 +19,7 @@ namespace Android.Graphics
         public byte G => (byte)(_argb >> 8);
         public byte B => (byte)_argb;
 
-        public int ToArgb() => _argb;
-
         public static implicit operator int(Color color) => color._argb;
-
-        public static Color Argb(int a, int r, int g, int b) => new Color(r, g, b, a);
-
-        public static Color Rgb(int r, int g, int b) => new Color(r, g, b);
 
         /// <summary>
         /// "#RRGGBB" or "#AARRGGBB".
@@ -46,10 +38,6 @@ namespace Android.Graphics
         public static Color Black => new Color(unchecked((int)0xff000000));
         public static Color White => new Color(unchecked((int)0xffffffff));
         public static Color Gray => new Color(unchecked((int)0xff888888));
-        public static Color DarkGray => new Color(unchecked((int)0xff444444));
-        public static Color LightGray => new Color(unchecked((int)0xffcccccc));
-        public static Color Red => new Color(unchecked((int)0xffff0000));
-        public static Color Green => new Color(unchecked((int)0xff00ff00));
         public static Color Blue => new Color(unchecked((int)0xff0000ff));
 
         public bool Equals(Color other) => other._argb == _argb;
@@ -68,9 +56,7 @@ namespace Android.Graphics
 
             public string Name { get; }
 
-            public static TileMode Clamp { get; } = new TileMode("CLAMP");
             public static TileMode Mirror { get; } = new TileMode("MIRROR");
-            public static TileMode Repeat { get; } = new TileMode("REPEAT");
         }
     }
 
@@ -97,7 +83,6 @@ namespace Android.Graphics
 
             public static Style Fill { get; } = new Style("FILL");
             public static Style Stroke { get; } = new Style("STROKE");
-            public static Style FillAndStroke { get; } = new Style("FILL_AND_STROKE");
         }
 
         public Paint() { }
@@ -107,7 +92,6 @@ namespace Android.Graphics
         public bool Dither { get; set; }
         public bool AntiAlias { get; set; }
         public float TextSize { get; set; } = 12;
-        public Typeface Typeface { get; set; }
         public Shader Shader { get; private set; }
         public Style CurrentStyle { get; private set; } = Style.Fill;
 
@@ -129,8 +113,6 @@ namespace Android.Graphics
         }
 
         public float Left { get; set; } public float Top { get; set; } public float Right { get; set; } public float Bottom { get; set; }
-        public float Width() => Right - Left;
-        public float Height() => Bottom - Top;
     }
 
     /// <summary>
@@ -147,8 +129,6 @@ namespace Android.Graphics
 
         public void DrawPaint(Paint paint) { }
         public void DrawRoundRect(RectF rect, float rx, float ry, Paint paint) { }
-        public void DrawRect(RectF rect, Paint paint) { }
-        public void DrawColor(Color color) { }
     }
 
     public class Typeface : Java.Lang.Object
@@ -157,22 +137,10 @@ namespace Android.Graphics
 
         public string Name { get; }
 
-        public static Typeface Default { get; } = new Typeface("default");
-
         /// <summary>
         /// A headless device renders no glyphs; the face only records the asset it names.
         /// </summary>
         public static Typeface CreateFromAsset(Android.Content.Res.AssetManager mgr, string path) => new Typeface(path);
-
-        public static Typeface Create(string familyName, TypefaceStyle style) => new Typeface(familyName);
-    }
-
-    public enum TypefaceStyle
-    {
-        Normal = 0,
-        Bold = 1,
-        Italic = 2,
-        BoldItalic = 3
     }
 
     public class SurfaceTexture : Java.Lang.Object
@@ -211,10 +179,5 @@ namespace Android.Graphics.Drawables
         public void AddState(int[] stateSet, Drawable drawable) => _states.Add(new KeyValuePair<int[], Drawable>(stateSet, drawable));
 
         public int StateCount => _states.Count;
-
-        /// <summary>
-        /// The first state whose attributes are all in the given set.
-        /// </summary>
-        public Drawable GetDrawableFor(int[] state) => _states.Find(s => Array.TrueForAll(s.Key, a => Array.IndexOf(state, a) >= 0)).Value;
     }
 }

@@ -7,7 +7,6 @@ namespace Java.Lang
 {
     public interface ICharSequence
     {
-        int Length();
     }
 
     public class Object : IDisposable
@@ -26,17 +25,6 @@ namespace Java.Lang
 
         protected virtual void Dispose(bool disposing) { }
     }
-
-    public class String : Object, ICharSequence
-    {
-        readonly string _value;
-
-        public String(string value) { _value = value ?? string.Empty; }
-
-        public int Length() => _value.Length;
-
-        public override string ToString() => _value;
-    }
 }
 
 namespace Java.IO
@@ -45,13 +33,9 @@ namespace Java.IO
     {
         public File(string path) { Path = path; }
 
-        public File(File parent, string child) { Path = System.IO.Path.Combine(parent.Path, child); }
-
         public string Path { get; }
 
         public string AbsolutePath => System.IO.Path.GetFullPath(Path);
-
-        public bool Exists() => System.IO.File.Exists(Path) || System.IO.Directory.Exists(Path);
 
         public override string ToString() => Path;
     }
@@ -61,8 +45,6 @@ namespace Java.Util
 {
     public class Locale : Java.Lang.Object
     {
-        public Locale(string language) : this(language, string.Empty) { }
-
         public Locale(string language, string country)
         {
             Language = language ?? string.Empty;
@@ -110,23 +92,13 @@ namespace Java.Util
             }
             return new TimeZone { Info = info, ID = id };
         }
-
-        public static TimeZone Default => new TimeZone { Info = TimeZoneInfo.Local, ID = TimeZoneInfo.Local.Id };
     }
 
     public enum CalendarField
     {
-        Era = 0,
         Year = 1,
         Month = 2,
-        WeekOfYear = 3,
-        WeekOfMonth = 4,
-        Date = 5,
         DayOfMonth = 5,
-        DayOfYear = 6,
-        DayOfWeek = 7,
-        AmPm = 9,
-        Hour = 10,
         HourOfDay = 11,
         Minute = 12,
         Second = 13,
@@ -148,9 +120,7 @@ namespace Java.Util
             SetFrom(DateTimeOffset.UtcNow);
         }
 
-        public static Calendar GetInstance(TimeZone zone) => new Calendar(zone ?? TimeZone.Default);
-
-        public static Calendar Instance => new Calendar(TimeZone.Default);
+        public static Calendar GetInstance(TimeZone zone) => new Calendar(zone);
 
         void SetFrom(DateTimeOffset utc)
         {
@@ -166,12 +136,8 @@ namespace Java.Util
 
         public void Set(int field, int value)
         {
-            if (field == (int)CalendarField.Hour)
-                field = (int)CalendarField.HourOfDay;
             _fields[field] = value;
         }
-
-        public int Get(int field) => _fields.TryGetValue(field, out var v) ? v : 0;
 
         public long TimeInMillis
         {
@@ -187,7 +153,6 @@ namespace Java.Util
                 var utc = TimeZoneInfo.ConvertTimeToUtc(local, _zone.Info);
                 return new DateTimeOffset(utc, TimeSpan.Zero).ToUnixTimeMilliseconds();
             }
-            set { SetFrom(DateTimeOffset.FromUnixTimeMilliseconds(value)); }
         }
     }
 }

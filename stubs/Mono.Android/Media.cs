@@ -52,8 +52,6 @@ namespace Android.Media
             });
         }
 
-        public void Pause() { IsPlaying = false; }
-
         public void Stop() { IsPlaying = false; IsPrepared = false; }
 
         public void Release() { IsReleased = true; IsPlaying = false; }

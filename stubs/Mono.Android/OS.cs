@@ -24,9 +24,6 @@ namespace Android.OS
         {
             public static BuildVersionCodes SdkInt { get; set; } = BuildVersionCodes.P;
         }
-
-        public static string Manufacturer { get; set; } = "Headless";
-        public static string Model { get; set; } = "Headless Android";
     }
 
     public class Bundle : Java.Lang.Object
@@ -35,24 +32,8 @@ namespace Android.OS
 
         public ICollection<string> KeySet() => _values.Keys;
 
-        public bool ContainsKey(string key) => _values.ContainsKey(key);
-
         public void PutString(string key, string value) => _values[key] = value;
 
         public string GetString(string key) => _values.TryGetValue(key, out var v) ? v?.ToString() : null;
-
-        public string GetString(string key, string defaultValue) => _values.TryGetValue(key, out var v) ? v?.ToString() : defaultValue;
-
-        public void PutInt(string key, int value) => _values[key] = value;
-
-        public int GetInt(string key) => _values.TryGetValue(key, out var v) && v is int i ? i : 0;
-
-        public void PutBoolean(string key, bool value) => _values[key] = value;
-
-        public bool GetBoolean(string key) => _values.TryGetValue(key, out var v) && v is bool b && b;
-
-        public bool IsEmpty => _values.Count == 0;
-
-        public int Size() => _values.Count;
     }
 }

@@ -15,15 +15,6 @@ namespace Android.Net
 
         public static Uri Parse(string uriString) => new Uri(uriString);
 
-        public string Scheme
-        {
-            get
-            {
-                var i = _text.IndexOf(':');
-                return i < 0 ? null : _text.Substring(0, i);
-            }
-        }
-
         string PathPart
         {
             get
@@ -52,8 +43,6 @@ namespace Android.Net
                 return end < 0 ? rest : rest.Substring(0, end);
             }
         }
-
-        public string Path => PathPart;
 
         public IList<string> PathSegments => PathPart.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
 
@@ -86,22 +75,14 @@ namespace Android.Net
 
 namespace Android.Database
 {
-    public interface ICursor : IDisposable
+    public interface ICursor
     {
         int Count { get; }
-        int Position { get; }
-        int ColumnCount { get; }
-        bool MoveToFirst();
         bool MoveToNext();
         bool MoveToPosition(int position);
         int GetColumnIndex(string columnName);
-        string GetColumnName(int columnIndex);
-        string GetString(int columnIndex);
         int GetInt(int columnIndex);
         long GetLong(int columnIndex);
-        double GetDouble(int columnIndex);
-        bool IsNull(int columnIndex);
-        void Close();
     }
 
     /// <summary>
@@ -118,8 +99,6 @@ namespace Android.Database
 
         public int Count => _rows.Count;
         public int Position { get; private set; } = -1;
-        public int ColumnCount => _columns.Length;
-        public bool MoveToFirst() => MoveToPosition(0);
         public bool MoveToNext() => MoveToPosition(Position + 1);
 
         public bool MoveToPosition(int position)
@@ -129,7 +108,6 @@ namespace Android.Database
         }
 
         public int GetColumnIndex(string columnName) => Array.IndexOf(_columns, columnName);
-        public string GetColumnName(int columnIndex) => _columns[columnIndex];
 
         object Value(int columnIndex)
         {
@@ -138,12 +116,8 @@ namespace Android.Database
             return _rows[Position][columnIndex];
         }
 
-        public string GetString(int columnIndex) => Value(columnIndex)?.ToString();
         public int GetInt(int columnIndex) => Convert.ToInt32(Value(columnIndex) ?? 0);
         public long GetLong(int columnIndex) => Convert.ToInt64(Value(columnIndex) ?? 0L);
-        public double GetDouble(int columnIndex) => Convert.ToDouble(Value(columnIndex) ?? 0d);
-        public bool IsNull(int columnIndex) => Value(columnIndex) == null;
-        public void Close() { }
     }
 }
 
@@ -167,8 +141,7 @@ namespace Android.Content
             {
                 [CalendarContract.Calendars.InterfaceConsts.Id] = _nextId++,
                 [CalendarContract.Calendars.InterfaceConsts.CalendarDisplayName] = "Calendar",
-                [CalendarContract.Calendars.InterfaceConsts.AccountName] = "local",
-                [CalendarContract.Calendars.InterfaceConsts.Visible] = 1L
+                [CalendarContract.Calendars.InterfaceConsts.AccountName] = "local"
             });
         }
 
@@ -237,8 +210,7 @@ namespace Android.Content
                         .Select(e => new Dictionary<string, object>(e)
                         {
                             [CalendarContract.Instances.EventId] = e[CalendarContract.Events.InterfaceConsts.Id],
-                            [CalendarContract.Instances.Begin] = Get(e, CalendarContract.Events.InterfaceConsts.Dtstart),
-                            [CalendarContract.Instances.End] = Get(e, CalendarContract.Events.InterfaceConsts.Dtend)
+                            [CalendarContract.Instances.Begin] = Get(e, CalendarContract.Events.InterfaceConsts.Dtstart)
                         });
                 }
                 else
@@ -298,7 +270,6 @@ namespace Android.Provider
                 public const string Id = "_id";
                 public const string CalendarDisplayName = "calendar_displayName";
                 public const string AccountName = "account_name";
-                public const string Visible = "visible";
             }
         }
 
@@ -325,7 +296,6 @@ namespace Android.Provider
         {
             public const string EventId = "event_id";
             public const string Begin = "begin";
-            public const string End = "end";
 
             public static Android.Net.Uri ContentUri { get; } = Android.Net.Uri.Parse("content://com.android.calendar/instances/when");
         }
@@ -350,11 +320,7 @@ namespace Android
     {
         public static class Permission
         {
-            public const string ReadCalendar = "android.permission.READ_CALENDAR";
             public const string WriteCalendar = "android.permission.WRITE_CALENDAR";
-            public const string Camera = "android.permission.CAMERA";
-            public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
-            public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
         }
     }
 
@@ -363,8 +329,6 @@ namespace Android
         public static class Attribute
         {
             public const int StatePressed = 16842919;
-            public const int StateEnabled = 16842910;
-            public const int StateFocused = 16842908;
         }
     }
 }
@@ -384,8 +348,5 @@ namespace Android.Support.V4.App
 {
     public class FragmentTransaction : Java.Lang.Object
     {
-        public FragmentTransaction SetCustomAnimations(int enter, int exit) => this;
-
-        public int Commit() => 0;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Mono.Android's Android.Runtime: binding attributes and handle ownership.
+// Stand-in for Mono.Android's Android.Runtime: the binding attribute and handle ownership the app uses.
 using System;
 
 namespace Android.Runtime
@@ -13,29 +13,6 @@ namespace Android.Runtime
 
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
     public sealed class GeneratedEnumAttribute : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface | AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Constructor)]
-    public sealed class RegisterAttribute : Attribute
-    {
-        public RegisterAttribute(string name) { Name = name; }
-
-        public RegisterAttribute(string name, string signature, string connector) : this(name)
-        {
-            Signature = signature;
-            Connector = connector;
-        }
-
-        public string Name { get; }
-        public string Signature { get; set; }
-        public string Connector { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.All)]
-    public sealed class PreserveAttribute : Attribute
-    {
-        public bool AllMembers;
-        public bool Conditional;
-    }
 
     public static class ResourceIdManager
     {

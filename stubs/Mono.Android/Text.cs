@@ -9,24 +9,17 @@ namespace Android.Text
     [Flags]
     public enum InputTypes
     {
-        Null = 0,
         ClassText = 1,
         ClassNumber = 2,
-        ClassPhone = 3,
-        ClassDatetime = 4,
         TextVariationEmailAddress = 32,
-        TextVariationPassword = 128,
         NumberFlagSigned = 4096,
         NumberFlagDecimal = 8192,
-        TextFlagCapSentences = 16384,
-        TextFlagMultiLine = 131072,
         TextFlagNoSuggestions = 524288
     }
 
     public enum FromHtmlOptions
     {
-        ModeLegacy = 0,
-        ModeCompact = 63
+        ModeLegacy = 0
     }
 
     public interface ISpanned : Java.Lang.ICharSequence
@@ -38,8 +31,6 @@ namespace Android.Text
         readonly string _text;
 
         public SpannedString(string text) { _text = text ?? string.Empty; }
-
-        public int Length() => _text.Length;
 
         public override string ToString() => _text;
     }
@@ -69,15 +60,12 @@ namespace Android.Util
 {
     public interface IAttributeSet
     {
-        int AttributeCount { get; }
     }
 
     public enum ComplexUnitType
     {
         Px = 0,
-        Dip = 1,
-        Sp = 2,
-        Pt = 3
+        Sp = 2
     }
 
     public class DisplayMetrics : Java.Lang.Object
@@ -96,12 +84,7 @@ namespace Android.Util
             return 0;
         }
 
-        public static int Verbose(string tag, string msg) => Write("V", tag, msg);
         public static int Debug(string tag, string msg) => Write("D", tag, msg);
-        public static int Info(string tag, string msg) => Write("I", tag, msg);
         public static int Warn(string tag, string msg) => Write("W", tag, msg);
-        public static int Error(string tag, string msg) => Write("E", tag, msg);
-        public static int Error(string tag, string format, params object[] args) => Write("E", tag, string.Format(format, args));
-        public static int Debug(string tag, string format, params object[] args) => Write("D", tag, string.Format(format, args));
     }
 }

@@ -37,13 +37,6 @@ namespace Android.Views
         ViewEnd = 6
     }
 
-    public enum ViewStates
-    {
-        Visible = 0,
-        Invisible = 4,
-        Gone = 8
-    }
-
     public enum DragAction
     {
         Started = 1,
@@ -59,9 +52,6 @@ namespace Android.Views
     {
         Down = 0,
         Up = 1,
-        Move = 2,
-        Cancel = 3,
-        Outside = 4,
         Mask = 255
     }
 
@@ -111,11 +101,6 @@ namespace Android.Views
             bool OnTouch(View v, MotionEvent e);
         }
 
-        public interface IOnClickListener
-        {
-            void OnClick(View v);
-        }
-
         public class DragShadowBuilder : Java.Lang.Object
         {
             public DragShadowBuilder(View view) { View = view; }
@@ -151,9 +136,6 @@ namespace Android.Views
         public TextAlignment TextAlignment { get; set; } = TextAlignment.Gravity;
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
         public bool VerticalScrollBarEnabled { get; set; } = true;
-        public ViewStates Visibility { get; set; } = ViewStates.Visible;
-        public bool Enabled { get; set; } = true;
-        public float Alpha { get; set; } = 1f;
 
         public virtual void SetBackgroundColor(Color color) { Background = new ColorDrawable(color); }
 
@@ -192,14 +174,6 @@ namespace Android.Views
 
         public void SetOnDragListener(IOnDragListener l) { DragListener = l; }
 
-        public IOnTouchListener TouchListener { get; private set; }
-
-        public void SetOnTouchListener(IOnTouchListener l) { TouchListener = l; }
-
-        public IOnClickListener ClickListener { get; private set; }
-
-        public void SetOnClickListener(IOnClickListener l) { ClickListener = l; }
-
         /// <summary>
         /// A drag needs a touch screen; the headless device starts none.
         /// </summary>
@@ -234,10 +208,6 @@ namespace Android.Views
             IsAttachedToWindow = false;
             OnDetachedFromWindow();
         }
-
-        public void Invalidate() { }
-
-        public void RequestLayout() { }
     }
 
     public class ViewGroup : View, IViewParent
@@ -257,8 +227,6 @@ namespace Android.Views
 
         public class MarginLayoutParams : LayoutParams
         {
-            public MarginLayoutParams(int width, int height) : base(width, height) { }
-
             public MarginLayoutParams(LayoutParams source) : base(source) { }
 
             public int LeftMargin { get; set; }
@@ -275,8 +243,6 @@ namespace Android.Views
         readonly List<View> _children = new List<View>();
 
         public ViewGroup(Context context) : base(context) { }
-
-        public ViewGroup(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public int ChildCount => _children.Count;
 
@@ -334,8 +300,8 @@ namespace Android.Views
     }
 
     /// <summary>
-    /// Its surface texture becomes available when it is attached to the window, as on a device
-    /// once laid out, and is destroyed on detach.
+    /// Its surface texture becomes available once it is attached to the window and laid out with a
+    /// size, as on a device, and is destroyed on detach.
     /// </summary>
     public class TextureView : View
     {
@@ -355,11 +321,27 @@ namespace Android.Views
 
         public SurfaceTexture SurfaceTexture => _surface;
 
+        void MakeSurface()
+        {
+            if (_surface != null || !IsAttachedToWindow || Width <= 0 || Height <= 0)
+                return;
+            _surface = new SurfaceTexture(0);
+            SurfaceTextureListener?.OnSurfaceTextureAvailable(_surface, Width, Height);
+        }
+
         protected override void OnAttachedToWindow()
         {
             base.OnAttachedToWindow();
-            _surface = new SurfaceTexture(0);
-            SurfaceTextureListener?.OnSurfaceTextureAvailable(_surface, Width, Height);
+            MakeSurface();
+        }
+
+        protected override void OnLayout(bool changed, int left, int top, int right, int bottom)
+        {
+            base.OnLayout(changed, left, top, right, bottom);
+            if (_surface == null)
+                MakeSurface();
+            else if (changed)
+                SurfaceTextureListener?.OnSurfaceTextureSizeChanged(_surface, Width, Height);
         }
 
         protected override void OnDetachedFromWindow()

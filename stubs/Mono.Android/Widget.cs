@@ -17,15 +17,10 @@ namespace Android.Widget
         public enum BufferType
         {
             Normal = 0,
-            Spannable = 1,
-            Editable = 2
+            Spannable = 1
         }
 
         public TextView(Context context) : base(context) { }
-
-        public TextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-
-        public TextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public string Text { get; set; } = string.Empty;
         public Java.Lang.ICharSequence TextFormatted { get; private set; }
@@ -38,7 +33,6 @@ namespace Android.Widget
         public int MaxLines { get; private set; } = int.MaxValue;
         public int Lines { get; private set; } = -1;
         public bool AllCaps { get; private set; }
-        public Typeface Typeface { get; private set; }
         public TextPaint Paint { get; } = new TextPaint();
 
         public float TextSize
@@ -52,8 +46,6 @@ namespace Android.Widget
             TextFormatted = text;
             Text = text?.ToString() ?? string.Empty;
         }
-
-        public void SetText(string text, BufferType type) => SetText(new Java.Lang.String(text), type);
 
         public void SetTextColor(Color color) { CurrentTextColor = color; }
 
@@ -75,8 +67,6 @@ namespace Android.Widget
 
         public void SetAllCaps(bool allCaps) { AllCaps = allCaps; }
 
-        public void SetTypeface(Typeface tf) { Typeface = tf; }
-
         public void SetTextSize(ComplexUnitType unit, float size)
         {
             var density = Context?.Resources?.DisplayMetrics?.ScaledDensity ?? 1f;
@@ -91,15 +81,11 @@ namespace Android.Widget
     public class EditText : TextView
     {
         public EditText(Context context) : base(context) { }
-
-        public EditText(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
     }
 
     public class Button : TextView
     {
         public Button(Context context) : base(context) { }
-
-        public Button(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
     }
 
     public interface IAdapter
@@ -118,11 +104,12 @@ namespace Android.Widget
 
     public abstract class BaseAdapter : Java.Lang.Object, IListAdapter
     {
-        public event EventHandler DataSetChanged;
-
         public abstract int Count { get; }
 
-        public virtual void NotifyDataSetChanged() => DataSetChanged?.Invoke(this, EventArgs.Empty);
+        /// <summary>
+        /// Nothing is drawn, so there are no rows to redraw.
+        /// </summary>
+        public virtual void NotifyDataSetChanged() { }
     }
 
     public class AdapterView : ViewGroup
@@ -173,17 +160,11 @@ namespace Android.Widget
 
         public int CurrentPosition { get; private set; }
 
-        public Android.Net.Uri VideoUri { get; private set; }
-
-        public void SetVideoURI(Android.Net.Uri uri) { VideoUri = uri; }
-
         public virtual void Start() { IsPlaying = true; }
 
         public virtual void Pause() { IsPlaying = false; }
 
         public virtual void SeekTo(int msec) { CurrentPosition = msec; }
-
-        public void StopPlayback() { IsPlaying = false; CurrentPosition = 0; }
     }
 
     public enum ToastLength
@@ -218,7 +199,6 @@ namespace Android.Webkit
         public bool JavaScriptEnabled { get; set; }
         public bool BuiltInZoomControls { get; set; }
         public bool DisplayZoomControls { get; set; } = true;
-        public bool DomStorageEnabled { get; set; }
         public bool AppCacheEnabled { get; private set; }
 
         public void SetAppCacheEnabled(bool flag) { AppCacheEnabled = flag; }

@@ -66,7 +66,7 @@ namespace Xamarin.Forms.Platform.Android
                     {
                         continue;
                     }
-                    foreach (var attribute in attributes.Where(a => a is ExportRendererAttribute || a is ExportCellAttribute))
+                    foreach (var attribute in attributes.OfType<ExportRendererAttribute>())
                     {
                         // Xamarin.Forms keeps the element type as the attribute's HandlerType and
                         // the renderer as its TargetType (ExportRenderer(typeof(View), typeof(Renderer))).
@@ -322,16 +322,23 @@ namespace Xamarin.Forms.Platform.Android
             renderer.Dispose();
         }
 
-        static void LayoutPage(Page page)
+        /// <summary>
+        /// Each page on the way down to the innermost one takes the whole screen, as the renderers
+        /// of navigation, tabbed and flyout pages lay out the page they show.
+        /// </summary>
+        static void LayoutPage(Page root)
         {
             var size = Device.Info.ScaledScreenSize;
-            try
+            foreach (var page in Chain(root))
             {
-                page.Layout(new Rectangle(0, 0, size.Width, size.Height));
-            }
-            catch (Exception e)
-            {
-                Console.WriteLine("Layout of " + page.GetType().Name + " failed: " + e.Message);
+                try
+                {
+                    page.Layout(new Rectangle(0, 0, size.Width, size.Height));
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("Layout of " + page.GetType().Name + " failed: " + e.Message);
+                }
             }
         }
 

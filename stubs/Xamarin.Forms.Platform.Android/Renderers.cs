@@ -15,14 +15,6 @@ namespace Xamarin.Forms
     public sealed class ExportRendererAttribute : HandlerAttribute
     {
         public ExportRendererAttribute(Type handler, Type target) : base(handler, target) { }
-
-        public ExportRendererAttribute(Type handler, Type target, Type[] supportedVisuals) : base(handler, target, supportedVisuals) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
-    public sealed class ExportCellAttribute : HandlerAttribute
-    {
-        public ExportCellAttribute(Type handler, Type target) : base(handler, target) { }
     }
 }
 
@@ -41,24 +33,15 @@ namespace Xamarin.Forms.Platform.Android
         public TElement NewElement { get; }
     }
 
-    public class VisualElementChangedEventArgs : ElementChangedEventArgs<VisualElement>
-    {
-        public VisualElementChangedEventArgs(VisualElement oldElement, VisualElement newElement) : base(oldElement, newElement) { }
-    }
-
     public interface IVisualElementRenderer : IRegisterable, IDisposable
     {
         VisualElement Element { get; }
 
         AView View { get; }
 
-        event EventHandler<VisualElementChangedEventArgs> ElementChanged;
-
         SizeRequest GetDesiredSize(int widthConstraint, int heightConstraint);
 
         void SetElement(VisualElement element);
-
-        void UpdateLayout();
     }
 
     static class RendererExtensions
@@ -84,16 +67,6 @@ namespace Xamarin.Forms.Platform.Android
 
         AView IVisualElementRenderer.View => this;
 
-        public event EventHandler<ElementChangedEventArgs<TElement>> ElementChanged;
-
-        event EventHandler<VisualElementChangedEventArgs> IVisualElementRenderer.ElementChanged
-        {
-            add => _elementChanged += value;
-            remove => _elementChanged -= value;
-        }
-
-        EventHandler<VisualElementChangedEventArgs> _elementChanged;
-
         public void SetElement(TElement element)
         {
             var oldElement = Element;
@@ -107,9 +80,10 @@ namespace Xamarin.Forms.Platform.Android
             {
                 element.PropertyChanged += OnElementPropertyChanged;
                 element.SizeChanged += OnElementSizeChanged;
+                // An element with a renderer takes part in layout.
+                element.IsPlatformEnabled = true;
             }
             OnElementChanged(new ElementChangedEventArgs<TElement>(oldElement, element));
-            _elementChanged?.Invoke(this, new VisualElementChangedEventArgs(oldElement, element));
             if (element != null && element.Width > 0)
                 UpdateLayout();
         }
@@ -121,10 +95,7 @@ namespace Xamarin.Forms.Platform.Android
             SetElement((TElement)element);
         }
 
-        protected virtual void OnElementChanged(ElementChangedEventArgs<TElement> e)
-        {
-            ElementChanged?.Invoke(this, e);
-        }
+        protected virtual void OnElementChanged(ElementChangedEventArgs<TElement> e) { }
 
         protected virtual void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e) { }
 
@@ -164,6 +135,7 @@ namespace Xamarin.Forms.Platform.Android
             {
                 Element.PropertyChanged -= OnElementPropertyChanged;
                 Element.SizeChanged -= OnElementSizeChanged;
+                Element.IsPlatformEnabled = false;
             }
             base.Dispose(disposing);
         }
@@ -205,11 +177,6 @@ namespace Xamarin.Forms.Platform.Android
             }
             base.OnElementChanged(e);
         }
-    }
-
-    public class ViewRenderer : ViewRenderer<View, AView>
-    {
-        public ViewRenderer(Context context) : base(context) { }
     }
 
     public class LabelRenderer : ViewRenderer<Label, global::Android.Widget.TextView>
@@ -453,8 +420,6 @@ namespace Xamarin.Forms.Platform.Android
                 return global::Android.Graphics.Color.Black;
             return new global::Android.Graphics.Color((int)(self.R * 255), (int)(self.G * 255), (int)(self.B * 255), (int)(self.A * 255));
         }
-
-        public static Color ToColor(this global::Android.Graphics.Color color) => Color.FromRgba(color.R, color.G, color.B, color.A);
     }
 }
 
