@@ -16,7 +16,6 @@ using MelviRix.Common.PageTimeoutService;
 using MelviRix.Droid.Helpers.AndroidUtilities;
 using MelviRix.Helpers.FileHelper;
 using MelviRix.Managers;
-using MelviRix.Repository.Api;
 using MelviRix.Repository.Database;
 using DryIoc;
 using MelviRix.Common.CommonServices;
@@ -26,7 +25,6 @@ using MelviRix.Common.Toast;
 using MelviRix.Droid.Controls;
 using MelviRix.Droid.Database;
 using MelviRix.Droid.Helpers.FileHelper;
-using MelviRix.Droid.Managers;
 using MelviRix.Droid.Services;
 using MelviRix.Droid.Settings;
 using MelviRix.Helpers;
@@ -151,7 +149,7 @@ namespace MelviRix.Droid
         /// Only portrait and landscape are handled. Any other value leaves the requested
         /// orientation unchanged.
         /// </summary>
-        void LockRotation(Orientation orientation)
+        internal void LockRotation(Orientation orientation)
         {
             switch (orientation)
             {
