@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 namespace MelviRix.Views.Authorization
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views/Authorization/RememberedUser.xaml")]
     public partial class RememberedUser : ContentPage
     {
         public RememberedUser()
