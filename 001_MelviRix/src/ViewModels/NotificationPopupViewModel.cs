@@ -69,6 +69,7 @@ namespace MelviRix.ViewModels
         private DelegateCommand _closeCommand;
         private DelegateCommand<NotificationDto> navigateToDetailCommand;
         private string _firstName = string.Empty;
+        private List<Entities.list> _forSeenPopUp;
 
         public List<Entities.list> ForSeenPopUp
         {
