@@ -12,7 +12,7 @@ namespace MelviRix.Views.Authorization
             // Must run first, because ParentLayout is only assigned here.
             InitializeComponent();
             On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
             // Start fully transparent so FadeTo animates from invisible to opaque over 1000 ms.
             ParentLayout.Opacity = 0;
             ParentLayout.FadeTo(1, 1000);
