@@ -112,7 +112,7 @@ namespace DryIoc
         {
             if (serviceType == typeof(IContainer) || serviceType == typeof(IResolver) || serviceType == typeof(Container))
                 return this;
-            var registration = FindRegistration(serviceType, serviceKey);
+            var registration = FindRegistration(serviceType, serviceKey, true);
             if (registration == null)
             {
                 var key = serviceKey == null ? "" : $" with key \"{serviceKey}\"";
@@ -128,13 +128,14 @@ namespace DryIoc
             }
         }
 
-        private Registration FindRegistration(Type serviceType, object serviceKey)
+        // An unregistered concrete class can be resolved itself, but is no dependency of others.
+        private Registration FindRegistration(Type serviceType, object serviceKey, bool allowConcrete)
         {
             lock (_sync)
             {
                 if (_registrations.TryGetValue((serviceType, serviceKey), out var registration))
                     return registration;
-                if (serviceKey != null || !IsConcrete(serviceType))
+                if (serviceKey != null || !allowConcrete || !IsConcrete(serviceType))
                     return null;
                 // An unregistered concrete class is made new on each resolve.
                 if (!_concrete.TryGetValue(serviceType, out registration))
@@ -155,7 +156,7 @@ namespace DryIoc
                 return true;
             if (type == typeof(IContainer) || type == typeof(IResolver))
                 return true;
-            return FindRegistration(type, null) != null;
+            return FindRegistration(type, null, false) != null;
         }
 
         private object Create(Type implementation, object[] args)

@@ -7,7 +7,7 @@ using Xamarin.Forms;
 
 namespace Prism.AppModel
 {
-    public static class ApplicationProvider
+    internal static class ApplicationProvider
     {
         public static Application Application => Application.Current;
 

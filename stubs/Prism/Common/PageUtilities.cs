@@ -6,17 +6,17 @@ using Xamarin.Forms;
 
 namespace Prism.Common
 {
-    public static class PageUtilities
+    internal static class PageUtilities
     {
-        public static void OnNavigatingTo(Page page, NavigationParameters parameters)
+        public static void OnNavigatingTo(Page page, NavigationParameters parameters, ICollection<Page> shownSeparately = null)
         {
-            foreach (var target in Targets(page))
+            foreach (var target in Targets(page, shownSeparately))
                 (target as INavigatingAware)?.OnNavigatingTo(parameters);
         }
 
-        public static void OnNavigatedTo(Page page, NavigationParameters parameters)
+        public static void OnNavigatedTo(Page page, NavigationParameters parameters, ICollection<Page> shownSeparately = null)
         {
-            foreach (var target in Targets(page))
+            foreach (var target in Targets(page, shownSeparately))
                 (target as INavigatedAware)?.OnNavigatedTo(parameters);
         }
 
@@ -51,11 +51,11 @@ namespace Prism.Common
 
         // The page and its view model, then the shown child of a container page and its view
         // model, and so on down; each object once (a child sharing its parent's view model adds
-        // only itself).
-        private static IEnumerable<object> Targets(Page page)
+        // only itself). Children the same navigation shows as pages of their own are left to it.
+        private static IEnumerable<object> Targets(Page page, ICollection<Page> shownSeparately = null)
         {
             var seen = new HashSet<object>();
-            for (var p = page; p != null; p = ShownChild(p))
+            for (var p = page; p != null && (p == page || shownSeparately == null || !shownSeparately.Contains(p)); p = ShownChild(p))
             {
                 if (seen.Add(p))
                     yield return p;

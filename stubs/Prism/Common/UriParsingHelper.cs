@@ -5,13 +5,13 @@ using Prism.Navigation;
 
 namespace Prism.Common
 {
-    public class NavigationSegment
+    internal class NavigationSegment
     {
         public string Name { get; set; }
         public NavigationParameters Query { get; set; }
     }
 
-    public static class UriParsingHelper
+    internal static class UriParsingHelper
     {
         /// <summary>Whether the path starts a new stack ("/A").</summary>
         public static bool IsAbsolute(string path) => path.StartsWith("/", StringComparison.Ordinal);

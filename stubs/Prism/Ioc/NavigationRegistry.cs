@@ -6,7 +6,7 @@ using Xamarin.Forms;
 
 namespace Prism.Ioc
 {
-    public static class NavigationRegistry
+    internal static class NavigationRegistry
     {
         public static void Register(IContainer container, Type viewType, Type viewModelType, string name)
         {

@@ -3,12 +3,12 @@ using System;
 
 namespace Prism.Logging
 {
-    public interface ILoggerFacade
+    internal interface ILoggerFacade
     {
         void Log(string message);
     }
 
-    public class ConsoleLogger : ILoggerFacade
+    internal class ConsoleLogger : ILoggerFacade
     {
         public void Log(string message)
         {

@@ -3,7 +3,7 @@ using Xamarin.Forms;
 
 namespace Prism.Navigation.Xaml
 {
-    public static class ElementNavigation
+    internal static class ElementNavigation
     {
         /// <summary>The page the element is, or is placed in; null while it is in none.</summary>
         public static Page GetPage(Element element)

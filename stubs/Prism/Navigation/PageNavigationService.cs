@@ -97,8 +97,9 @@ namespace Prism.Navigation
             var previous = ApplicationProvider.CurrentPage;
             var replaced = new List<Page>();
 
+            var shown = pages.Select(p => p.Page).ToList();
             foreach (var (page, pageParameters) in pages)
-                PageUtilities.OnNavigatingTo(page, pageParameters);
+                PageUtilities.OnNavigatingTo(page, pageParameters, shown);
 
             if (absolute)
             {
@@ -115,7 +116,7 @@ namespace Prism.Navigation
             if (previous != null)
                 PageUtilities.OnNavigatedFrom(previous, pages[0].Parameters);
             foreach (var (page, pageParameters) in pages)
-                PageUtilities.OnNavigatedTo(page, pageParameters);
+                PageUtilities.OnNavigatedTo(page, pageParameters, shown);
             foreach (var page in replaced)
                 PageUtilities.Destroy(page);
         }

@@ -1,9 +1,7 @@
 // Stand-in for Prism.Services.IPageDialogService and PageDialogService: alerts and action sheets shown through the current page.
 using System;
-using System.Linq;
 using System.Threading.Tasks;
 using Prism.AppModel;
-using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
 namespace Prism.Services
@@ -20,7 +18,7 @@ namespace Prism.Services
     }
 
     /// <summary>
-    /// Shows each dialog with Xamarin.Forms' own page alert (answered by the platform). With no page
+    /// Shows each dialog with Xamarin.Forms' own page alert on the main page (answered by the platform). With no page
     /// shown yet, the dialog goes to the console and is answered with its cancel button.
     /// </summary>
     public class PageDialogService : IPageDialogService
@@ -52,7 +50,7 @@ namespace Prism.Services
             return page.DisplayActionSheet(title, cancelButton, destroyButton, otherButtons);
         }
 
-        // The top popup when one is open, else the page the user sees.
-        private static Page DialogPage => (Page)PopupNavigation.Instance.PopupStack.LastOrDefault() ?? ApplicationProvider.CurrentPage;
+        // Alerts belong to the application's window, so they go through its main page.
+        private static Page DialogPage => ApplicationProvider.MainPage;
     }
 }
