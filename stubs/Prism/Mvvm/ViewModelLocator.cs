@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
+using System.Reflection;
 using Xamarin.Forms;
 
 namespace Prism.Mvvm
@@ -44,7 +45,10 @@ namespace Prism.Mvvm
             var exact = assembly.GetType(fullName);
             if (exact != null)
                 return exact;
-            var candidates = assembly.GetTypes()
+            Type[] types;
+            try { types = assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+            var candidates = types
                 .Where(t => t.Name == name && t.Namespace != null && t.Namespace.Contains("ViewModels") && !t.IsAbstract)
                 .ToList();
             return candidates.Count == 1 ? candidates[0] : null;
