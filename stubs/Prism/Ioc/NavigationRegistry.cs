@@ -2,6 +2,7 @@
 using System;
 using DryIoc;
 using Prism.Mvvm;
+using Prism.Navigation;
 using Xamarin.Forms;
 
 namespace Prism.Ioc
@@ -19,10 +20,10 @@ namespace Prism.Ioc
         public static Page CreatePage(IContainer container, string name)
         {
             if (!container.IsRegistered(typeof(object), name))
-                throw new InvalidOperationException($"No page is registered for navigation under the name \"{name}\".");
+                throw new NavigationException($"No page is registered for navigation under the name \"{name}\".");
             var page = container.Resolve(typeof(object), (object)name) as Page;
             if (page == null)
-                throw new InvalidOperationException($"The type registered for navigation under \"{name}\" is not a page.");
+                throw new NavigationException($"The type registered for navigation under \"{name}\" is not a page.");
             return page;
         }
     }

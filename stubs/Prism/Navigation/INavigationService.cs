@@ -22,6 +22,12 @@ namespace Prism.Navigation
         Exception Exception { get; }
     }
 
+    /// <summary>A navigation that cannot be done as asked (unknown name, nothing to go back to).</summary>
+    internal class NavigationException : Exception
+    {
+        public NavigationException(string message) : base(message) { }
+    }
+
     internal class NavigationResult : INavigationResult
     {
         public static readonly NavigationResult Succeeded = new NavigationResult(null);

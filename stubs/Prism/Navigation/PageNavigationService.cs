@@ -46,7 +46,7 @@ namespace Prism.Navigation
             }
             catch (Exception e)
             {
-                Logger.Log($"NavigateAsync(\"{name}\") failed: {e}");
+                Logger.Log($"NavigateAsync(\"{name}\")", e);
                 return new NavigationResult(e);
             }
         }
@@ -60,7 +60,7 @@ namespace Prism.Navigation
             }
             catch (Exception e)
             {
-                Logger.Log($"GoBackAsync failed: {e}");
+                Logger.Log("GoBackAsync", e);
                 return new NavigationResult(e);
             }
         }
@@ -143,7 +143,7 @@ namespace Prism.Navigation
         private async Task GoBack(NavigationParameters parameters, bool? useModalNavigation, bool animated)
         {
             if (OwnerPage is PopupPage)
-                throw new InvalidOperationException("A popup page is closed with PopupGoBackAsync, not GoBackAsync.");
+                throw new NavigationException("A popup page is closed with PopupGoBackAsync, not GoBackAsync.");
             var top = ApplicationProvider.TopPage;
             var current = top == null ? null : PageUtilities.GetCurrentPage(top);
             var navigation = current?.Parent as NavigationPage;
@@ -165,7 +165,7 @@ namespace Prism.Navigation
             }
             else
             {
-                throw new InvalidOperationException("There is no page to go back to.");
+                throw new NavigationException("There is no page to go back to.");
             }
 
             var backParameters = Parameters(parameters, null, NavigationMode.Back);

@@ -1,6 +1,7 @@
 // Stand-in for Prism.Plugin.Popups' INavigationService extensions PushPopupPageAsync and PopupGoBackAsync.
 using System;
 using System.Threading.Tasks;
+using Prism.Logging;
 using Prism.Plugin.Popups;
 
 namespace Prism.Navigation
@@ -17,7 +18,7 @@ namespace Prism.Navigation
             }
             catch (Exception e)
             {
-                PageNavigationService.Logger.Log($"PushPopupPageAsync(\"{name}\") failed: {e}");
+                PageNavigationService.Logger.Log($"PushPopupPageAsync(\"{name}\")", e);
                 return new NavigationResult(e);
             }
         }
@@ -35,7 +36,7 @@ namespace Prism.Navigation
             }
             catch (Exception e)
             {
-                PageNavigationService.Logger.Log($"PopupGoBackAsync failed: {e}");
+                PageNavigationService.Logger.Log("PopupGoBackAsync", e);
                 return new NavigationResult(e);
             }
         }

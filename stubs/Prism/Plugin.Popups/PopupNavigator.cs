@@ -21,7 +21,7 @@ namespace Prism.Plugin.Popups
             var segment = UriParsingHelper.GetSegments(name).Single();
             var page = service.CreatePage(segment.Name) as PopupPage;
             if (page == null)
-                throw new InvalidOperationException($"\"{segment.Name}\" is not a popup page.");
+                throw new NavigationException($"\"{segment.Name}\" is not a popup page.");
             var newParameters = PageNavigationService.Parameters(parameters, segment.Query, NavigationMode.New);
             var under = Current;
             PageUtilities.OnNavigatingTo(page, newParameters);
@@ -35,7 +35,7 @@ namespace Prism.Plugin.Popups
         {
             var stack = PopupNavigation.Instance.PopupStack;
             if (stack.Count == 0)
-                throw new InvalidOperationException("There is no popup to close.");
+                throw new NavigationException("There is no popup to close.");
             var popup = stack[stack.Count - 1];
             var backParameters = PageNavigationService.Parameters(parameters, null, NavigationMode.Back);
             await PopupNavigation.Instance.RemovePageAsync(popup, animated);
