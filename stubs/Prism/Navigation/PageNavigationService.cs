@@ -46,7 +46,7 @@ namespace Prism.Navigation
             }
             catch (Exception e)
             {
-                Logger.Log($"NavigateAsync(\"{name}\") failed: {e}");
+                Logger.Log($"NavigateAsync(\"{name}\")", e);
                 return new NavigationResult(e);
             }
         }
@@ -60,7 +60,7 @@ namespace Prism.Navigation
             }
             catch (Exception e)
             {
-                Logger.Log($"GoBackAsync failed: {e}");
+                Logger.Log("GoBackAsync", e);
                 return new NavigationResult(e);
             }
         }
@@ -97,8 +97,9 @@ namespace Prism.Navigation
             var previous = ApplicationProvider.CurrentPage;
             var replaced = new List<Page>();
 
+            var shown = pages.Select(p => p.Page).ToList();
             foreach (var (page, pageParameters) in pages)
-                PageUtilities.OnNavigatingTo(page, pageParameters);
+                PageUtilities.OnNavigatingTo(page, pageParameters, shown);
 
             if (absolute)
             {
@@ -115,7 +116,7 @@ namespace Prism.Navigation
             if (previous != null)
                 PageUtilities.OnNavigatedFrom(previous, pages[0].Parameters);
             foreach (var (page, pageParameters) in pages)
-                PageUtilities.OnNavigatedTo(page, pageParameters);
+                PageUtilities.OnNavigatedTo(page, pageParameters, shown);
             foreach (var page in replaced)
                 PageUtilities.Destroy(page);
         }
@@ -142,7 +143,7 @@ namespace Prism.Navigation
         private async Task GoBack(NavigationParameters parameters, bool? useModalNavigation, bool animated)
         {
             if (OwnerPage is PopupPage)
-                throw new InvalidOperationException("A popup page is closed with PopupGoBackAsync, not GoBackAsync.");
+                throw new NavigationException("A popup page is closed with PopupGoBackAsync, not GoBackAsync.");
             var top = ApplicationProvider.TopPage;
             var current = top == null ? null : PageUtilities.GetCurrentPage(top);
             var navigation = current?.Parent as NavigationPage;
@@ -164,7 +165,7 @@ namespace Prism.Navigation
             }
             else
             {
-                throw new InvalidOperationException("There is no page to go back to.");
+                throw new NavigationException("There is no page to go back to.");
             }
 
             var backParameters = Parameters(parameters, null, NavigationMode.Back);
