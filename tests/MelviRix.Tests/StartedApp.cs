@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Android.App;
+using DryIoc;
+using MelviRix.Droid;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+namespace MelviRix.Tests
+{
+    /// <summary>
+    /// The app started as the Android host starts it: the server stand-in running, a data folder
+    /// (a fresh one unless given), MainActivity taken through OnCreate, OnStart and OnResume. Gives
+    /// the page shown and waits for the pages the app moves to. One app runs at a time; starting
+    /// another stops the one before, as a new process would.
+    /// </summary>
+    public sealed class StartedApp
+    {
+        static readonly TimeSpan DefaultTimeout = TimeSpan.FromSeconds(30);
+        static StartedApp running;
+
+        readonly Instrumentation instrumentation = new Instrumentation();
+
+        StartedApp(string dataFolder)
+        {
+            DataFolder = dataFolder;
+            Activity = new MainActivity();
+        }
+
+        public MainActivity Activity { get; }
+
+        public string DataFolder { get; }
+
+        /// <summary>The container the app registered its pages and services in.</summary>
+        public IContainer Container => MainActivity.PlatformInitializer.Container;
+
+        /// <summary>The page on top (a popup when one is shown).</summary>
+        public Page CurrentPage => Platform.CurrentPage;
+
+        /// <summary>Every page that has been on top since this start, in order.</summary>
+        public IReadOnlyList<Page> ShownPages => Platform.ShownPages;
+
+        public static StartedApp Start(string dataFolder = null)
+        {
+            _ = TestServer.Address;
+            if (dataFolder == null)
+                dataFolder = TestServer.NewDataFolder();
+            else
+                Environment.SetEnvironmentVariable("MELVIRIX_DATA", dataFolder);
+
+            running?.Stop();
+            var app = new StartedApp(dataFolder);
+            running = app;
+            app.instrumentation.CallActivityOnCreate(app.Activity, null);
+            app.instrumentation.CallActivityOnStart(app.Activity);
+            app.instrumentation.CallActivityOnResume(app.Activity);
+            return app;
+        }
+
+        /// <summary>Waits until a page of type TPage is on top, and gives it.</summary>
+        public TPage WaitFor<TPage>(TimeSpan? timeout = null) where TPage : Page
+        {
+            return (TPage)WaitFor(page => page is TPage, typeof(TPage).Name, timeout);
+        }
+
+        /// <summary>Waits until the page on top is one the condition accepts, and gives it.</summary>
+        public Page WaitFor(Func<Page, bool> condition, string what, TimeSpan? timeout = null)
+        {
+            var deadline = DateTime.UtcNow + (timeout ?? DefaultTimeout);
+            while (true)
+            {
+                var page = CurrentPage;
+                if (page != null && condition(page))
+                    return page;
+                if (DateTime.UtcNow > deadline)
+                    throw new TimeoutException($"{what} was not shown; shown: {string.Join(" > ", ShownPages.Select(p => p.GetType().Name))}.");
+                Thread.Sleep(20);
+            }
+        }
+
+        /// <summary>The view model of the page on top.</summary>
+        public TViewModel ViewModel<TViewModel>() where TViewModel : class
+        {
+            return (TViewModel)CurrentPage?.BindingContext;
+        }
+
+        /// <summary>The visual elements of a page (itself, its content and the views of its list cells).</summary>
+        public static IEnumerable<VisualElement> VisualElements(Element root)
+        {
+            if (root is VisualElement visual)
+                yield return visual;
+            foreach (var child in ((IElementController)root).LogicalChildren.ToList())
+                foreach (var element in VisualElements(child))
+                    yield return element;
+            if (root is ITemplatedItemsView<Cell> items)
+                foreach (var cell in items.TemplatedItems.OfType<ViewCell>().Where(c => c.View != null).ToList())
+                    foreach (var element in VisualElements(cell.View))
+                        yield return element;
+        }
+
+        void Stop()
+        {
+            instrumentation.CallActivityOnPause(Activity);
+            instrumentation.CallActivityOnStop(Activity);
+            instrumentation.CallActivityOnDestroy(Activity);
+            // The popup stack belongs to the process, which a new start would not share.
+            foreach (var popup in PopupNavigation.Instance.PopupStack.Reverse())
+                PopupNavigation.Instance.RemovePageAsync(popup, false).Wait();
+        }
+    }
+}
