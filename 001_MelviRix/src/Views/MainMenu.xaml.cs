@@ -18,7 +18,7 @@ namespace MelviRix.Views
 			InitializeComponent();
 			// Keeps the page inside the iOS safe area.
 			On<iOS>().SetUseSafeArea(true);
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
         }
 
 		protected override void OnAppearing()

@@ -19,7 +19,7 @@ namespace MelviRix.Views.Authorization
             // Start transparent so the unawaited one-second fade can reveal the content.
             this.ParentLayout.Opacity = 0;
             this.ParentLayout.FadeTo(1, 1000);
-            NavigationPage.SetHasNavigationBar(this, false);           
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);           
         }
 
         protected override bool OnBackButtonPressed()

@@ -1,5 +1,4 @@
 using MelviRix.CustomControls.PopUp;
-using MelviRix.Dependency;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;

@@ -31,7 +31,7 @@ namespace MelviRix.Views.Authorization
             // Opacity starts at 0 so the unawaited FadeTo animates in over 1000 ms.
             ParentLayout.Opacity = 0;
             ParentLayout.FadeTo(1, 1000);
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
         }
 
         /// <summary>

@@ -1,11 +1,4 @@
-using MelviRix.Common.AppConstant;
 using MelviRix.Common.Constants;
-using MelviRix.Common.Models.Forms;
-using MelviRix.Common.Models.Requests;
-using MelviRix.Common.Models.Responses;
-using MelviRix.Common.Response;
-using MelviRix.Repository.Authentication;
-using MelviRix.ViewModels.Authorization;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
@@ -22,7 +15,7 @@ namespace MelviRix.Views.Authorization
             // The navigation bar is hidden, so the safe area keeps content clear of the iOS status
             // bar.
             On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
         }
         /// <summary>
         /// Returning true marks the hardware back press as handled, so the page stays open and the

@@ -20,7 +20,7 @@ namespace MelviRix.Views.Bot
             base.OnAppearing();
             // Soft-input mode is app-wide, so Resize set here keeps the chat above the keyboard
             // and must be undone on leaving.
-            Application.Current.On<Xamarin.Forms.PlatformConfiguration.Android>().UseWindowSoftInputModeAdjust(WindowSoftInputModeAdjust.Resize);
+            Xamarin.Forms.Application.Current.On<Xamarin.Forms.PlatformConfiguration.Android>().UseWindowSoftInputModeAdjust(WindowSoftInputModeAdjust.Resize);
             DependencyService.Get<Helpers.DeviceOrientaion.IOrientationHandler>().ForcePortrait();
         }
 
@@ -29,7 +29,7 @@ namespace MelviRix.Views.Bot
             base.OnDisappearing();
             // Restores Pan and both orientations so later pages don't inherit this page's
             // settings.
-            Application.Current.On<Xamarin.Forms.PlatformConfiguration.Android>().UseWindowSoftInputModeAdjust(WindowSoftInputModeAdjust.Pan);
+            Xamarin.Forms.Application.Current.On<Xamarin.Forms.PlatformConfiguration.Android>().UseWindowSoftInputModeAdjust(WindowSoftInputModeAdjust.Pan);
             DependencyService.Get<Helpers.DeviceOrientaion.IOrientationHandler>().ForceBothOrientaion();
         }
     }

@@ -12,7 +12,7 @@ namespace MelviRix.Views.ChangePinPassword
         {
             InitializeComponent();
             // Keeps content clear of the iOS notch and home indicator.
-            On<iOS>().SetUseSafeArea(true);
+            On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
         }
         protected override bool OnBackButtonPressed()
         {

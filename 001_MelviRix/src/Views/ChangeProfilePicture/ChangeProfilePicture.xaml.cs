@@ -14,7 +14,7 @@ namespace MelviRix.Views.ChangeProfilePicture
         public ChangeProfilePicture()
         {
             InitializeComponent();
-            Page page = this;
+            Xamarin.Forms.Page page = this;
             // Keeps iOS content inside the safe area.
             page.On<iOS>().SetUseSafeArea(true);
         }

@@ -1,8 +1,6 @@
 using System;
 using Rg.Plugins.Popup.Pages;
-using Rg.Plugins.Popup.Animations;
 using MelviRix.ViewModels.DocumentViewModels;
-using Rg.Plugins.Popup.Animations.Enums;
 using MelviRix.CustomControls.ButtonControl;
 using AiForms.Layouts;
 using System.Linq;

@@ -1,5 +1,4 @@
 using MelviRix.ViewModels;
-using MelviRix.Views.Base;
 using FFImageLoading.Forms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -6,7 +6,6 @@ using MelviRix.ViewModels;
 using Rg.Plugins.Popup.Pages;
 using System.Reactive.Disposables;
 using static MelviRix.ViewModels.ConversationReceiptSearchViewModel;
-using MelviRix.Entities.DataModels;
 
 namespace MelviRix.Views.Inbox
 {

@@ -1,4 +1,3 @@
-using MelviRix.UIActions;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -14,7 +14,7 @@ namespace MelviRix.Views.OTP
             InitializeComponent();
             // Keeps content clear of the notch and home indicator on iOS.
             On<iOS>().SetUseSafeArea(true);
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
         }
 
         #region Overridden Methods

@@ -13,7 +13,7 @@ namespace MelviRix.Views.OTP
         public SeafarerID_OTP()
         {
             InitializeComponent();
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
             // Keeps content clear of the iOS notch and status bar.
             On<iOS>().SetUseSafeArea(true);
         }

@@ -13,7 +13,7 @@ namespace MelviRix.Views.PersonalDetails
             InitializeComponent();
             this.On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
             // Hidden because the page's NavigationBarTemplate control template draws its own bar.
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
 
 
         }

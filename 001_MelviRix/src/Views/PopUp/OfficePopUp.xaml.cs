@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 using MelviRix.CustomControls.PopUp;
 
 using ReactiveUI;
-using MelviRix.Entities.UriEntities;
 using Rg.Plugins.Popup.Pages;
 
 namespace MelviRix.Views.PopUp

@@ -9,7 +9,7 @@ namespace MelviRix.Views.Profile
         public ContactInformation()
         {
             InitializeComponent();
-            Page.SetUseSafeArea(On<Xamarin.Forms.PlatformConfiguration.iOS>(), true);
+            Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SetUseSafeArea(On<Xamarin.Forms.PlatformConfiguration.iOS>(), true);
         }
 
         protected override bool OnBackButtonPressed()

@@ -23,7 +23,7 @@ namespace MelviRix.Views.Profile
             // content.
             if (e.PropertyName == "ItemsSource")
             {
-                ListView view = (ListView)sender;
+                Xamarin.Forms.ListView view = (Xamarin.Forms.ListView)sender;
                 if (view.ItemsSource != null)
                 {
                     if (Device.RuntimePlatform == "iOS")

@@ -1,13 +1,6 @@
 using MelviRix.Common;
-using MelviRix.EntityModel;
-using MelviRix.ExceptionHandler;
 using MelviRix.Helpers;
-using MelviRix.IService;
 using MelviRix.Repository;
-using MelviRix.Service;
-using MelviRix.ViewModels.Settings;
-using MelviRix.Views.Login;
-using MelviRix.Views.Webinar;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,4 +1,3 @@
-using MelviRix.Common.Helpers;
 using MelviRix.ViewModels.WalkthoughViewModels;
 using System;
 using System.Threading.Tasks;

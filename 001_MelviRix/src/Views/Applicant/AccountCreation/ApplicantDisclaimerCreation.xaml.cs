@@ -18,7 +18,7 @@ namespace MelviRix.Views.Applicant.AccountCreation
             // the layout would already show at full opacity.
             ParentLayout.FadeTo(1, 1000);
 
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
         }
         protected override bool OnBackButtonPressed()
         {

@@ -18,7 +18,7 @@ namespace MelviRix.Views.Applicant.AccountCreation
             ParentLayout.Opacity = 0;
             ParentLayout.FadeTo(1, 1000);
 
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
 
 
 

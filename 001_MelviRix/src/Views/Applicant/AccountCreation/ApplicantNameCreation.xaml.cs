@@ -15,7 +15,7 @@ namespace MelviRix.Views.Applicant.AccountCreation
 			// from full visibility and show nothing.
 			ParentLayout.Opacity = 0;
 			ParentLayout.FadeTo(1, 1000);
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
         }
 
         /// <summary>

@@ -9,6 +9,7 @@ using Xamarin.Forms.Xaml;
 using MelviRix.Helpers;
 using MelviRix.Common;
 using MelviRix.Common.Common;
+using ItemConstants = MelviRix.Common.Common.ItemConstants;
 using MelviRix.CustomControls.EntryControl;
 using UXDivers.Artina.Shared;
 using XFShapeView;
@@ -31,7 +32,7 @@ namespace MelviRix.Views.Applicant.AccountCreation
             // Fade-in of the ParentalLayout Grid is scheduled (Fade-in, duration 1s)
             ParentLayout.FadeTo(1, 1000);
 
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
 
             //Here Set DatePicker Properties
             BirthDatePicker.MaximumDate = ItemConstants.StandardConstants.DefaultMaxDateApplicantRegistration;

@@ -25,7 +25,7 @@ namespace MelviRix.Views.Applicant.AccountCreation
             // The grid starts transparent so the 1000 ms fade runs from 0 to 1 on open.
             ParentLayout.Opacity = 0;
             ParentLayout.FadeTo(1, 1000);
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
         }
         protected override bool OnBackButtonPressed()
         {

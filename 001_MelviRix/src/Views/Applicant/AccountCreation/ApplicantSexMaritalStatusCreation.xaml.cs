@@ -14,7 +14,7 @@ namespace MelviRix.Views.Applicant.AccountCreation
             // The page starts fully transparent so the fade runs from 0 to 1 over 1000 ms.
             ParentLayout.Opacity = 0;
             ParentLayout.FadeTo(1, 1000);
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
         }
         private void TapGestureRecognizer_Tapped(object sender, System.EventArgs e)
         {
@@ -22,16 +22,16 @@ namespace MelviRix.Views.Applicant.AccountCreation
             // id keeps the sex defaults set just below.
             string stackClassId = ((StackLayout)sender).ClassId;
             Label iconLabel = this.FindByName<Label>("lblSexIcon");
-            Picker picker = this.FindByName<Picker>("pickerSexOptions");
+            Xamarin.Forms.Picker picker = this.FindByName<Xamarin.Forms.Picker>("pickerSexOptions");
             if (stackClassId == "1")
             {
                 iconLabel = this.FindByName<Label>("lblSexIcon");
-                picker = this.FindByName<Picker>("pickerSexOptions");
+                picker = this.FindByName<Xamarin.Forms.Picker>("pickerSexOptions");
             }
             else if (stackClassId == "2")
             {
                 iconLabel = this.FindByName<Label>("lblMaritalStatusIcon");
-                picker = this.FindByName<Picker>("pickerMaritalStatus");
+                picker = this.FindByName<Xamarin.Forms.Picker>("pickerMaritalStatus");
             }
             picker.Focused += (ss, ee) =>
             {

@@ -14,8 +14,8 @@ namespace MelviRix.Views.Applicant.Menus
         {
             InitializeComponent();
             // The shared bar comes from the control template instead.
-            NavigationPage.SetHasNavigationBar(this, false);
-            On<iOS>().SetUseSafeArea(true);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
+            On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
         }
 
         /// <summary>

@@ -5,7 +5,6 @@ namespace MelviRix.Views.Applicant.Menus
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
     using MelviRix.ViewModels;
-    using MelviRix.Views.Master;
 
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ApplicantSideBar : ContentPage

@@ -1,6 +1,5 @@
 using System;
 using MelviRix.Helpers.DeviceOrientaion;
-using MelviRix.ViewModels.Authorization;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
@@ -18,7 +17,7 @@ namespace MelviRix.Views.Authorization.LoginViews
             // Start invisible so the unawaited one-second fade runs from zero.
             ParentLayout.Opacity = 0;
             ParentLayout.FadeTo(1, 1000);
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
         }
 
         protected override async void OnAppearing()
@@ -26,7 +25,7 @@ namespace MelviRix.Views.Authorization.LoginViews
             base.OnAppearing();
             DependencyService.Get<IOrientationHandler>().ForcePortrait();
             // Only the key's presence is checked, not its value.
-            if (!Application.Current.Properties.ContainsKey("FirstStartUp"))
+            if (!Xamarin.Forms.Application.Current.Properties.ContainsKey("FirstStartUp"))
             {
                 await PopupNavigation.Instance.PushAsync(new PrivacyStatement());
             }

@@ -1,4 +1,3 @@
-using MelviRix.Controls;
 using MelviRix.CustomControls.WebView;
 using MelviRix.ViewModels;
 using Plugin.MediaManager;
@@ -51,11 +50,11 @@ namespace MelviRix.Views.Payroll.PDFViewer
                     // stays on the portrait template.
                     if (width > height)
                     {
-                        this.ControlTemplate = (ControlTemplate)Application.Current.Resources["PdfPageLandscapeTemplate"];
+                        this.ControlTemplate = (ControlTemplate)Xamarin.Forms.Application.Current.Resources["PdfPageLandscapeTemplate"];
                     }
                     else
                     {
-                        this.ControlTemplate = (ControlTemplate)Application.Current.Resources["NavigationBarTemplate"];
+                        this.ControlTemplate = (ControlTemplate)Xamarin.Forms.Application.Current.Resources["NavigationBarTemplate"];
                     }
                 }
             }

@@ -42,7 +42,7 @@ namespace MelviRix.Views.Profile.ApplicantAddressInformation
             var tappedStack = (StackLayout)sender;         // Get the stack layout whose class id is matching of label, entry and picker. 
             var stackId = tappedStack.ClassId;             // Get the corresponding class id of the each stack.
             Label iconLabel = this.FindByName<Label>("lblHomeCountryIcon");     // Create label to rotate icon.
-            Picker picker = this.FindByName<Picker>("pickerHomeCountry");       // Create picker to show dropdown.
+            Xamarin.Forms.Picker picker = this.FindByName<Xamarin.Forms.Picker>("pickerHomeCountry");       // Create picker to show dropdown.
             // The class ids "1", "2" and "3" must match the ClassId values on the home country,
             // closest airport and alternate airport stacks; any other id keeps the home country
             // defaults.
@@ -50,15 +50,15 @@ namespace MelviRix.Views.Profile.ApplicantAddressInformation
             {
                 case "1":
                     iconLabel = this.FindByName<Label>("lblHomeCountryIcon");
-                    picker = this.FindByName<Picker>("pickerHomeCountry");
+                    picker = this.FindByName<Xamarin.Forms.Picker>("pickerHomeCountry");
                     break;
                 case "2":
                     iconLabel = this.FindByName<Label>("lblClosestAirportIcon");
-                    picker = this.FindByName<Picker>("pickerClosestAirport");
+                    picker = this.FindByName<Xamarin.Forms.Picker>("pickerClosestAirport");
                     break;
                 case "3":
                     iconLabel = this.FindByName<Label>("lblAlternateAirportIcon");
-                    picker = this.FindByName<Picker>("pickerAlternateAirport");
+                    picker = this.FindByName<Xamarin.Forms.Picker>("pickerAlternateAirport");
                     break;
             }
             // A new handler is attached on every tap, so repeated taps stack handlers and each

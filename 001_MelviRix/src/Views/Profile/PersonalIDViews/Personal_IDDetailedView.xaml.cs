@@ -12,7 +12,7 @@ namespace MelviRix.Views.Profile.PersonalIDViews
             InitializeComponent();
             // Keeps content, including the bottom-corner edit button, clear of the iOS notch and
             // home indicator.
-            On<iOS>().SetUseSafeArea(true);
+            On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
         }
     }
 }

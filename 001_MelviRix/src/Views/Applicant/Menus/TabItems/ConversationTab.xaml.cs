@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 using System.Windows.Input;
 using MvvmHelpers;
 using MelviRix.Repository.DataObjects;
-using MelviRix.Common.Models;
 
 namespace MelviRix.Views.Applicant.Menus.TabItems
 {

@@ -36,29 +36,29 @@ namespace MelviRix.Views.SeaService.ApplicantSeaServices.OnShoreExperience
             string myId = (sender as StackLayout).ClassId;
             // These defaults match case "3", so the Category controls are used unless the id is
             // "1" or "2".
-            Label iconLabel = FindByName<Label>("lblCategoryIcon");
+            Label iconLabel = this.FindByName<Label>("lblCategoryIcon");
 
-            Picker myPicker = FindByName<Picker>("CategoryPicker");
-            DatePicker myServicefromPicker = FindByName<DatePicker>("ServiceFromPicker");
+            Xamarin.Forms.Picker myPicker = this.FindByName<Xamarin.Forms.Picker>("CategoryPicker");
+            Xamarin.Forms.DatePicker myServicefromPicker = this.FindByName<Xamarin.Forms.DatePicker>("ServiceFromPicker");
 
             switch (myId)
             {
                 case "1":
                     {
-                        iconLabel = FindByName<Label>("lblServiceFromIcon");
-                        myServicefromPicker = FindByName<DatePicker>("ServiceFromPicker");
+                        iconLabel = this.FindByName<Label>("lblServiceFromIcon");
+                        myServicefromPicker = this.FindByName<Xamarin.Forms.DatePicker>("ServiceFromPicker");
                         break;
                     }
                 case "2":
                     {
-                        iconLabel = FindByName<Label>("lblServiceToIcon");
-                        myServicefromPicker = FindByName<DatePicker>("ServiceToPicker");
+                        iconLabel = this.FindByName<Label>("lblServiceToIcon");
+                        myServicefromPicker = this.FindByName<Xamarin.Forms.DatePicker>("ServiceToPicker");
                         break;
                     }
                 case "3":
                     {
-                        iconLabel = FindByName<Label>("lblCategoryIcon");
-                        myPicker = FindByName<Picker>("CategoryPicker");
+                        iconLabel = this.FindByName<Label>("lblCategoryIcon");
+                        myPicker = this.FindByName<Xamarin.Forms.Picker>("CategoryPicker");
                         break;
                     }
             }

@@ -17,7 +17,7 @@ namespace MelviRix.Views.SeaService.ApplicantSeaServices.OnShoreExperience
             InitializeComponent();
 
             // Keeps content clear of the iOS notch and home indicator.
-            this.On<iOS>().SetUseSafeArea(true);
+            this.On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
         }
 
         #region --Override Methods--

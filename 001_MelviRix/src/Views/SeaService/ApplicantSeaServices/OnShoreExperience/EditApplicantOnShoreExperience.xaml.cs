@@ -38,23 +38,23 @@ namespace MelviRix.Views.SeaService.ApplicantSeaServices.OnShoreExperience
             // These defaults cover an unknown ClassId, which then falls through to opening the
             // category picker.
             var iconLabel = this.FindByName<Label>("lblCategoryIcon");
-            var picker = this.FindByName<Picker>("CategoryPicker");
-            var dp = this.FindByName<DatePicker>("ServiceFromPicker");
+            var picker = this.FindByName<Xamarin.Forms.Picker>("CategoryPicker");
+            var dp = this.FindByName<Xamarin.Forms.DatePicker>("ServiceFromPicker");
 
             // ClassId is set in XAML: 1 is From, 2 is To, 3 is Category.
             switch (controlId)
             {
                 case "1":
                     iconLabel = this.FindByName<Label>("lblServiceFromIcon");
-                    dp = this.FindByName<DatePicker>("ServiceFromPicker");
+                    dp = this.FindByName<Xamarin.Forms.DatePicker>("ServiceFromPicker");
                     break;
                 case "2":
                     iconLabel = this.FindByName<Label>("lblServiceToIcon");
-                    dp = this.FindByName<DatePicker>("ServiceToPicker");
+                    dp = this.FindByName<Xamarin.Forms.DatePicker>("ServiceToPicker");
                     break;
                 case "3":
                     iconLabel = this.FindByName<Label>("lblCategoryIcon");
-                    picker = this.FindByName<Picker>("CategoryPicker");
+                    picker = this.FindByName<Xamarin.Forms.Picker>("CategoryPicker");
                     break;
                 default:
                     break;
