@@ -1,15 +1,12 @@
 using System;
 using System.Threading.Tasks;
 using Microsoft.AppCenter.Analytics;
-using MelviRix.Common.FeedbackModule;
 using MelviRix.Common.LocalStorage;
-using MelviRix.Common.LogoutModule;
 using MelviRix.Common.Network;
 using MelviRix.Common.PageTimeoutService;
 using MelviRix.Common.FileServices;
 using MelviRix.Common.Settings;
 using MelviRix.Entities;
-using MelviRix.Entities.Common;
 using MelviRix.Entities.User;
 using MelviRix.Helpers;
 using MelviRix.Managers;

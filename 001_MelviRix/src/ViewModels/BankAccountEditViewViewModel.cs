@@ -6,7 +6,6 @@ using MelviRix.Common.FileServices;
 using MelviRix.Common.LocalStorage;
 using MelviRix.Common.Network;
 using MelviRix.Common.PageTimeoutService;
-using MelviRix.Common.ResponseService;
 using MelviRix.Common.Settings;
 using MelviRix.Entities;
 using MelviRix.Helpers;

@@ -5,7 +5,6 @@ using MelviRix.Common.Network;
 using MelviRix.Common.Settings;
 using MelviRix.Entities.User;
 using MelviRix.Helpers;
-using MelviRix.Helpers.Chat;
 using MelviRix.Managers.Conversation;
 using Prism.Commands;
 using Prism.Navigation;

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MelviRix.Entities.Report;
-using MelviRix.Models.Report;
 using Prism.Navigation;
 using Prism.Services;
 using MelviRix.Helpers;

@@ -30,7 +30,6 @@ using MelviRix.Managers.Conversation;
 using MelviRix.Views.TabMenu;
 using MelviRix.Managers.CalendarAppointment;
 using MelviRix.Common.FileServices;
-using MelviRix.Repository.DataObjects.CommonDataObjects.CalendarAppointment;
 using MelviRix.Entities.CommonEntities.CalendarAppointment;
 using MelviRix.Common.Common;
 

@@ -1,17 +1,13 @@
 using System;
 using System.Collections.Generic;
 using MelviRix.Events;
-using MelviRix.Constants;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Navigation;
 using MelviRix.Helpers;
-using MelviRix.Repository.Interfaces;
 using MelviRix.Entities;
 using MelviRix.Models;
-using MelviRix.Models.TabbedParameter;
 using MelviRix.Views;
-using UXDivers.Artina.Shared.Tab;
 using MelviRix.APIService;
 using Xamarin.Forms;
 using System.Threading.Tasks;

@@ -9,8 +9,6 @@ using MelviRix.Managers.SeafarerSeaService;
 using MelviRix.Entities;
 using MelviRix.Common.LocalStorage;
 using MelviRix.Entities.SeafarerSeaService;
-using MelviRix.Constants;
-using MelviRix.Enum;
 using MelviRix.Managers.Conversation;
 using MelviRix.Common.Settings;
 using MelviRix.PushNotification.Services;

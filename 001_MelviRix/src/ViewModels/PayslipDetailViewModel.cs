@@ -4,7 +4,6 @@ using Prism.Commands;
 using Prism.Mvvm;
 using Prism.Navigation;
 using MelviRix.Managers.Payroll;
-using MelviRix.Managers.Seafarer;
 using MelviRix.Entities;
 
 namespace MelviRix.ViewModels

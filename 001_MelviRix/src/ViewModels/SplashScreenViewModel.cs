@@ -9,7 +9,6 @@ using Plugin.Media.Abstractions;
 using Plugin.FilePicker.Abstractions;
 using MelviRix.Views;
 using MelviRix.ViewModels;
-using MelviRix.Managers.ChangeProfilePicture;
 using MelviRix.Helpers.DeviceHelper;
 using MelviRix.Helpers.PermissionsHelper;
 using MelviRix.Views.Profile;

@@ -5,7 +5,6 @@ using MelviRix.Common.LocalStorage;
 using MelviRix.Common.Network;
 using MelviRix.Common.PageTimeoutService;
 using MelviRix.Common.Settings;
-using MelviRix.Constants;
 using MelviRix.Entities.CommonEntities;
 using MelviRix.Entities.CommonEntities.Institution;
 using MelviRix.Entities.CommonEntities.Office;

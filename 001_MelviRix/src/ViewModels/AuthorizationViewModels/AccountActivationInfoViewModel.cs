@@ -1,7 +1,6 @@
 using System;
 using Prism.Navigation;
 using MelviRix.Entities.SeafarerProfile;
-using MelviRix.Entities.UpdateProfile;
 using System.Threading.Tasks;
 using MelviRix.Managers.UserProfile;
 using MelviRix.Helpers;

@@ -1,7 +1,6 @@
 using MelviRix.Common.Network;
 using MelviRix.Helpers;
 using MelviRix.Managers.Notification;
-using MelviRix.ViewModels.BaseViewModels;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;

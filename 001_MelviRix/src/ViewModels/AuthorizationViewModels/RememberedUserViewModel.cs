@@ -22,8 +22,6 @@ using Prism.Common;
 using MelviRix.Common.Utilities.DeviceUtilities;
 using MelviRix.Common.Settings;
 using MelviRix.Common.Network;
-using MelviRix.Entities.Announcement;
-using MelviRix.Entities.Conversation;
 using MelviRix.Managers.Conversation;
 using MelviRix.Managers.Utilities;
 using MelviRix.Managers.Notification;
@@ -31,7 +29,6 @@ using MelviRix.Common;
 using Microsoft.AppCenter.Analytics;
 using MelviRix.Common.Utilities;
 using MelviRix.Managers;
-using MelviRix.Common.UserRepository;
 using MelviRix.Helpers.DeviceHelper;
 using MelviRix.Common.FileServices;
 

@@ -10,8 +10,6 @@ using MelviRix.Managers.UserAuthentication;
 using MelviRix.Managers.UserForgotPin;
 using MelviRix.Managers.UserProfile;
 using MelviRix.Models.Applicant.ApplicantCreation;
-using MelviRix.Models.UserForgotPinModels;
-using MelviRix.Views.AuthorizationViews;
 using Prism.Commands;
 using Prism.Navigation;
 using Xamarin.Forms;
@@ -19,10 +17,6 @@ using Microsoft.AppCenter.Analytics;
 using System;
 using System.Threading.Tasks;
 using Prism.Services;
-using MelviRix.Utilities.ConnectionState;
-using MelviRix.Utilities.Logger;
-using MelviRix.Helpers.StringHelpers;
-using MelviRix.Helpers.Dims;
 using MelviRix.Managers.Notification;
 
 namespace MelviRix.ViewModels.AuthorizationViewModels

@@ -13,7 +13,6 @@ using MelviRix.Managers.Document;
 using MelviRix.Managers.Notification;
 using MelviRix.Managers.SeafarerSeaService;
 using MelviRix.PushNotification.Services;
-using MelviRix.Repository.SeaService.RealmClasses;
 using ObjectModel = System.Collections.ObjectModel;
 using Prism.Commands;
 using Prism.Logging;

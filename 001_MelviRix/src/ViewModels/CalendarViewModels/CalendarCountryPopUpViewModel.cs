@@ -5,7 +5,6 @@ using MelviRix.Common.PageTimeoutService;
 using MelviRix.Common.Settings;
 using MelviRix.Entities;
 using MelviRix.Entities.CommonEntities.CalendarAppointment;
-using MelviRix.Entities.CommonEntities.Conversation;
 using MelviRix.Helpers;
 using MelviRix.Managers;
 using MelviRix.Managers.Conversation;

@@ -1,12 +1,9 @@
-using MelviRix.APIService.Models.Response.AppointmentDetail;
 using MelviRix.Common.Common;
 using MelviRix.Common.FileServices;
 using MelviRix.Common.LocalStorage;
 using MelviRix.Common.Network;
 using MelviRix.Common.PageTimeoutService;
 using MelviRix.Common.Settings;
-using MelviRix.Entities.CommonEntities.Announcement;
-using MelviRix.Entities.CommonEntities.Announcement.SelectableFilters;
 using MelviRix.Entities.CommonEntities.CalendarAppointment;
 using MelviRix.Entities.Document;
 using MelviRix.Entities.SeafarerSeaService;
@@ -19,8 +16,6 @@ using MelviRix.Managers.Document;
 using MelviRix.Managers.Notification;
 using MelviRix.Managers.SeafarerSeaService;
 using MelviRix.PushNotification.Services;
-using MelviRix.PushNotification.Services.Interface;
-using MelviRix.ViewModels.Announcement;
 using Plugin.Permissions.Abstractions;
 using Prism.Commands;
 using Prism.Navigation;
@@ -30,7 +25,6 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using UXDivers.Artina.Shared.Utils;
 using Xamarin.Forms;
 namespace MelviRix.ViewModels.CalendarViewModels
 {

@@ -1,7 +1,6 @@
 using System;
 using Prism.Commands;
 using Prism.Navigation;
-using MelviRix.APIService.ServiceAgent.Common;
 using MelviRix.Entities.CommonEntities;
 using MelviRix.Helpers;
 using MelviRix.Managers.Notification;
@@ -10,7 +9,6 @@ using Prism.Services;
 using MelviRix.Common.FileServices;
 using Plugin.Media.Abstractions;
 using MelviRix.Managers.CommonService;
-using MelviRix.Entities.Extensions;
 using MelviRix.Common.Utilities;
 using MelviRix.Common.Network;
 using Plugin.Media;

@@ -8,8 +8,6 @@ using MelviRix.Managers.Notification;
 using MelviRix.Models;
 using Prism.Commands;
 using Prism.Navigation;
-using MelviRix.Views.Shared;
-using MelviRix.Views.Conversation;
 using Prism.Services;
 using System.Threading;
 using MelviRix.PushNotification.Services;
@@ -24,8 +22,6 @@ using MelviRix.Entities;
 using MelviRix.Entities.User;
 using Microsoft.AppCenter.Analytics;
 using MelviRix.Managers.Feedback;
-using MelviRix.Views.Walkthrough;
-using MelviRix.Constants;
 
 namespace MelviRix.ViewModels.MainMenuViewModels
 {

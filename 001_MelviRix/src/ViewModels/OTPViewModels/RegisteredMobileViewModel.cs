@@ -8,8 +8,6 @@ using MelviRix.Helpers;
 using MelviRix.Managers.CommonService;
 using MelviRix.Managers.UserForgotPin;
 using MelviRix.Models.CommonModels;
-using MelviRix.Utilities;
-using MelviRix.Views.OTPViews;
 using Microsoft.AppCenter.Analytics;
 using Prism.Commands;
 using Prism.Navigation;

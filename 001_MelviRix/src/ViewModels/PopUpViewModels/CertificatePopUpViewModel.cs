@@ -4,7 +4,6 @@ using MelviRix.Common.CommonServices.ObservableCollectionService;
 using MelviRix.Common.FileServices;
 using MelviRix.Common.LocalStorage;
 using MelviRix.Common.PageTimeoutService;
-using MelviRix.Common.PageTimeoutService.Attributes;
 using MelviRix.Common.Settings;
 using MelviRix.Entities.CommonEntities.Certificates;
 using MelviRix.Helpers;

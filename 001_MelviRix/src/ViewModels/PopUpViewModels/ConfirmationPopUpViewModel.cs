@@ -1,7 +1,6 @@
 using MelviRix.Common.FileServices;
 using MelviRix.Common.LocalStorage;
 using MelviRix.Common.PageTimeoutService;
-using MelviRix.Common.PageTimeoutService.Attributes;
 using MelviRix.Common.Settings;
 using MelviRix.Helpers;
 using MelviRix.Managers;

@@ -1,8 +1,6 @@
 using MelviRix.Common.CommonServices;
-using MelviRix.Common.CommonServices.Permissions;
 using MelviRix.Common.CommonServices.PhoneMessaging;
 using MelviRix.Common.Toast;
-using MelviRix.Entities.Responses.Messages;
 using MelviRix.Helpers;
 using MelviRix.Managers.Notification;
 using Prism.Commands;

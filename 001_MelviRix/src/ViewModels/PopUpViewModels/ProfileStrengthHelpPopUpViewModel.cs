@@ -1,5 +1,4 @@
 using Microsoft.AppCenter.Analytics;
-using MelviRix.Common.Messages;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;

@@ -5,7 +5,6 @@ using MelviRix.Common.LocalStorage;
 using MelviRix.Common.Network;
 using MelviRix.Common.PageTimeoutService;
 using MelviRix.Common.Settings;
-using MelviRix.Common.Helpers;
 using MelviRix.Entities;
 using MelviRix.Entities.Applicant.ApplicantProfile.ApplicantContactInformation;
 using MelviRix.Entities.SeafarerProfile;

@@ -9,7 +9,6 @@ using MelviRix.Common.PageTimeoutService;
 using MelviRix.Common.Settings;
 using MelviRix.Entities.SeafarerProfile;
 using MelviRix.Entities.SeafarerProfile.NextOfKin;
-using MelviRix.Extensions;
 using MelviRix.Helpers;
 using MelviRix.Managers;
 using MelviRix.Managers.CommonService;

@@ -1,5 +1,4 @@
 using MelviRix.Common.CommonServices.Finder.Country;
-using MelviRix.Common.Extensions;
 using MelviRix.Common.LocalStorage;
 using MelviRix.Common.Network;
 using MelviRix.Common.PageTimeoutService;

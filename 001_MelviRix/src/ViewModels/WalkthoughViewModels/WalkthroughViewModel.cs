@@ -5,7 +5,6 @@ using Prism.Navigation;
 using System;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
-using XFShapeView.CustomControls;
 using Xamarin.Forms;
 using MelviRix.Common.Settings;
 using MelviRix.Common.Common;

@@ -1,6 +1,4 @@
-using MelviRix.AnalyticsService;
 using MelviRix.Helpers;
-using MelviRix.Logger;
 using PCLAppConfig;
 using Prism.AppModel;
 using Prism.Commands;

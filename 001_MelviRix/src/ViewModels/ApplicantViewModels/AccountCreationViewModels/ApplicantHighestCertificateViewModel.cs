@@ -1,11 +1,8 @@
-using MelviRix.AnalyticsService;
 using MelviRix.Entities.Document;
 using MelviRix.Entities.SeafarerProfile;
 using MelviRix.Helpers;
-using MelviRix.Logger;
 using MelviRix.Managers.Document;
 using MelviRix.Models.Applicant.ApplicantCreation;
-using MelviRix.Models.Provider;
 using PCLAppConfig;
 using Prism.Commands;
 using Prism.Navigation;

@@ -8,7 +8,6 @@ using Microsoft.AppCenter.Analytics;
 using MelviRix.Common.Common.ItemConstants;
 using MelviRix.Common.CommonServices.ObservableCollectionService;
 using MelviRix.Common.FileServices;
-using MelviRix.Common.Logger;
 using MelviRix.Common.LocalStorage;
 using MelviRix.Common.Network;
 using MelviRix.Common.PageTimeoutService;

@@ -4,10 +4,6 @@ using System.Reactive;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.AppCenter.Analytics;
-using MelviRix.APIService.ApiServiceClient;
-using MelviRix.APIService.ApiServicePoint;
-using MelviRix.APIService.HelperService;
-using MelviRix.Common.DependencyServices;
 using MelviRix.Common.LocalStorage;
 using MelviRix.Common.Network;
 using MelviRix.Common.PageTimeoutService;
@@ -20,10 +16,8 @@ using MelviRix.Managers;
 using MelviRix.Managers.Conversation;
 using MelviRix.Managers.Notification;
 using MelviRix.Models;
-using MelviRix.Models.CrewModels;
 using MelviRix.Models.EventModels;
 using MelviRix.PushNotification.Services;
-using MelviRix.Utils.Util;
 using MelviRix.Views;
 using Plugin.FilePicker;
 using Plugin.FilePicker.Abstractions;
@@ -36,7 +30,6 @@ using Prism.Navigation;
 using Prism.Services;
 using MelviRix.Common.FileServices;
 using MelviRix.Managers.Feedback;
-using MelviRix.APIService.Helper;
 
 namespace MelviRix.ViewModels.ApplicantViewModels.MenusViewModels
 {

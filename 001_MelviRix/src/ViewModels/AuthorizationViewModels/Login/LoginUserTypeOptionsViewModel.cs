@@ -3,8 +3,6 @@ using Microsoft.AppCenter.Analytics;
 using MelviRix.Common.LocalStorage;
 using MelviRix.Helpers;
 using MelviRix.Resources;
-using MelviRix.Views.AuthorizationViews.Login;
-using MelviRix.Views.AuthorizationViews.RegisteringViews;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;

@@ -6,7 +6,6 @@ using MelviRix.Common.LocalStorage;
 using MelviRix.Common.Network;
 using MelviRix.Common.PageTimeoutService;
 using MelviRix.Common.Settings;
-using MelviRix.Entities.Announcement;
 using MelviRix.Entities.HomeAllotment;
 using MelviRix.Helpers;
 using MelviRix.Helpers.StringFormatHelper;

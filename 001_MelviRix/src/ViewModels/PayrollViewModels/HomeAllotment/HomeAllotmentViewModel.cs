@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
-using MelviRix.Views.HomeAllotment;
 using MelviRix.Managers.Payroll.HomeAllotment;
 using MelviRix.Entities.HomeAllotment;
 using MelviRix.Models.HomeAllotment;

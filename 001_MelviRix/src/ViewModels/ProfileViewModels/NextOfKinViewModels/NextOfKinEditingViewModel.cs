@@ -20,7 +20,6 @@ using MelviRix.Entities.SeafarerProfile;
 using MelviRix.Entities.CommonEntities;
 using MelviRix.Entities.SeafarerProfile.NextOfKin;
 using MelviRix.Managers.CommonService;
-using static MelviRix.Helpers.ValueHelper;
 using MelviRix.Common.Utilities;
 using MelviRix.Models.CommonModels;
 

@@ -1,6 +1,5 @@
 using AutoMapper;
 using Microsoft.AppCenter.Analytics;
-using MelviRix.Common.DateTimeHelper;
 using MelviRix.Common.Network;
 using MelviRix.Entities.Applicant.ApplicantProfile.ApplicantOtherInformation;
 using MelviRix.Entities.CommonEntities.Certificates;
@@ -9,7 +8,6 @@ using MelviRix.Entities.Models.Logging.Applicant;
 using MelviRix.Helpers;
 using MelviRix.Managers.Notification;
 using MelviRix.Managers.UserProfile;
-using MelviRix.ViewModels.LoginViewModel;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;

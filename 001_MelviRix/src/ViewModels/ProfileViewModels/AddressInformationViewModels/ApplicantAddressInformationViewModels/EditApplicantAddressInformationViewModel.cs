@@ -7,7 +7,6 @@ using Prism.Navigation;
 using Prism.Services;
 
 using MelviRix.Common.LocalStorage;
-using MelviRix.Common.Logging;
 using MelviRix.Common.Network;
 using MelviRix.Common.Settings;
 using MelviRix.Entities;

@@ -7,8 +7,6 @@ using MelviRix.Common.CommonServices.ObservableCollectionService;
 using MelviRix.Common.PageTimeoutService;
 using MelviRix.Entities;
 using MelviRix.Entities.Applicant.ApplicantExperience.ApplicantOnShoreExperience;
-using MelviRix.Entities.Applicant.ApplicantExperience.AppliedVesselInformation;
-using MelviRix.Entities.Applicant.ApplicantSeaService;
 using MelviRix.Helpers;
 using MelviRix.Managers;
 using MelviRix.Managers.Applicant.ApplicantExperience.ApplicantOnShoreExperience;
@@ -22,7 +20,6 @@ using Prism.Navigation;
 using Prism.Services;
 using MelviRix.Common.LocalStorage;
 using MelviRix.Common.Settings;
-using MelviRix.Static;
 using MelviRix.Common.FileServices;
 using Microsoft.AppCenter.Analytics;
 

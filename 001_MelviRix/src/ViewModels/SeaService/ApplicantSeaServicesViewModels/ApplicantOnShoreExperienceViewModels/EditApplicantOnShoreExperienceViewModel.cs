@@ -1,17 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MelviRix.Common.CommonEntities.OnShoreExperienceCategory;
 using MelviRix.Common.CommonServices.Finder.OnShoreCategories;
 using MelviRix.Common.FileServices;
 using MelviRix.Common.LocalStorage;
-using MelviRix.Common.Logging;
 using MelviRix.Common.Network;
-using MelviRix.Common.Provider;
 using MelviRix.Common.Settings;
 using MelviRix.Entities.Applicant.ApplicantExperience.ApplicantOnShoreExperience;
 using MelviRix.Entities.CommonEntities.OnShoreExperienceCategory;
-using MelviRix.Entities.Logging;
 using MelviRix.Entities.Models.Logging.Applicant;
 using MelviRix.Helpers;
 using MelviRix.Managers;
