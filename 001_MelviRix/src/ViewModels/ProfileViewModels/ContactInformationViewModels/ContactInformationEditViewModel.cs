@@ -633,6 +633,58 @@ namespace MelviRix.ViewModels.ProfileViewModels.ContactInformationViewModels
             get { return _lblEmail1ErrorIsVisible; }
             set { SetProperty(ref _lblEmail1ErrorIsVisible, value); }
         }
+
+        /// <summary>
+        /// Called by the page as Email1 is typed: an edit clears the error shown for the old
+        /// address.
+        /// </summary>
+        public void OnEmail1TextChange(string oldValue, string newValue)
+        {
+            if (oldValue != newValue)
+            {
+                lineEmail1Color = Color.FromHex("#8E8E8E");
+                lblEmail1Error = string.Empty;
+                lblEmail1ErrorIsVisible = false;
+            }
+        }
+
+        /// <summary>
+        /// Called by the page when Email1 loses focus. Save stops without a message on a missing
+        /// or invalid Email1, so the field says why here.
+        /// </summary>
+        public void OnEmail1EntryUnfocused()
+        {
+            if (string.IsNullOrWhiteSpace(ContactInfo?.Email1))
+            {
+                lblEmail1Error = "Please enter an E-mail.";
+            }
+            else if (!_validateService.ValidateEmail(ContactInfo.Email1))
+            {
+                lblEmail1Error = "Please enter a valid E-mail.";
+            }
+            else
+            {
+                return;
+            }
+            lineEmail1Color = Color.Red;
+            lblEmail1ErrorIsVisible = true;
+        }
+
+        /// <summary>
+        /// Called by the page as Email2 is typed. Email2's line and error label are not bound to
+        /// this view model, so there is no state to update; save checks Email2 itself.
+        /// </summary>
+        public void OnEmail2TextChange(string oldValue, string newValue)
+        {
+        }
+
+        /// <summary>
+        /// Called by the page when Email2 loses focus; as with OnEmail2TextChange, nothing here is
+        /// shown for Email2.
+        /// </summary>
+        public void OnEmail2EntryUnfocused()
+        {
+        }
         private DialCodesList _DialCodesList;
         public DialCodesList DialCodesList
         {

@@ -9,7 +9,7 @@ using Prism.Navigation;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using MelviRix.Pickers;
-using MelviRix.ViewModels.Profile;
+using MelviRix.ViewModels.ProfileViewModels.ContactInformationViewModels;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using MelviRix.Services.DiagnosticsService;
@@ -447,7 +447,7 @@ namespace MelviRix.Views.Profile.ContactInformationViews
             // page.
             try
             {
-                (BindingContext as EditContactInformationViewModel)?.OnEmail1TextChange(e.OldTextValue, e.NewTextValue);
+                (BindingContext as ContactInformationEditViewModel)?.OnEmail1TextChange(e.OldTextValue, e.NewTextValue);
 
             }
             catch (Exception ex)
@@ -460,7 +460,7 @@ namespace MelviRix.Views.Profile.ContactInformationViews
         {
             try
             {
-                (BindingContext as EditContactInformationViewModel)?.OnEmail2TextChange(e.OldTextValue, e.NewTextValue);
+                (BindingContext as ContactInformationEditViewModel)?.OnEmail2TextChange(e.OldTextValue, e.NewTextValue);
             }
             catch (Exception ex)
             {
@@ -472,7 +472,7 @@ namespace MelviRix.Views.Profile.ContactInformationViews
         {
             try
             {
-                (BindingContext as EditContactInformationViewModel)?.OnEmail1EntryUnfocused();
+                (BindingContext as ContactInformationEditViewModel)?.OnEmail1EntryUnfocused();
             }
             catch (Exception ex)
             {
@@ -484,7 +484,7 @@ namespace MelviRix.Views.Profile.ContactInformationViews
         {
             try
             {
-                (BindingContext as EditContactInformationViewModel)?.OnEmail2EntryUnfocused();
+                (BindingContext as ContactInformationEditViewModel)?.OnEmail2EntryUnfocused();
             }
             catch (Exception ex)
             {
