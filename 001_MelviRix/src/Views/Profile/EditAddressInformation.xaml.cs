@@ -15,6 +15,27 @@ namespace MelviRix.Views.Profile
 		/// </summary>
 		private const string SelectionIcon = "\uF110";
 
+		private StackLayout stackHomeCountry;
+		private Label lblHomeCountry;
+		private Label lblHomeCountryIcon;
+		private StackLayout stackClosestAirportCountry;
+		private Label lblClosestAirportCountry;
+		private Label lblClosestAirportCountryIcon;
+		private StackLayout stackClosestAirport;
+		private Label lblClosestAirport;
+		private Label lblClosestAirportIcon;
+		private StackLayout stackAlternateAirportCountry;
+		private Label lblAlternateAirportCountry;
+		private Label lblAlternateAirportCountryIcon;
+		private StackLayout stackAlternateAirport;
+		private Label lblAlternateAirport;
+		private Label lblAlternateAirportIcon;
+
+		public EditAddressInformation()
+		{
+			InitializeComponent();
+		}
+
 		/// <summary>
 		/// Builds the layout in code. Fields appear in the order they are added to formStack, and
 		/// all bindings resolve once a BindingContext is assigned.
