@@ -40,7 +40,7 @@ namespace MelviRix.Views.Payroll.HomeAllotment
         /// </summary>
         private void Picker_Tapped(object sender, EventArgs e)
         {
-            var picker = this.FindByName<Picker>(((View)sender).ClassId);
+            var picker = this.FindByName<Xamarin.Forms.Picker>(((View)sender).ClassId);
             if (picker != null && picker.IsEnabled)
             {
                 picker.Focus();

@@ -1,7 +1,6 @@
 using System;
 using MelviRix.ViewModels.ProfileViewModels.OtherInformationViewModels;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 using MelviRix.Entities;
 using MelviRix.Managers;
@@ -26,6 +25,7 @@ namespace MelviRix.Views.Profile.OtherInformationViews
         private Label WorkExperienceIcon;
         private Label CertificateIcon;
         private Label COCIssueDateIcon;
+        private Label lblCOCIssueDate;
         #endregion
 
         public EditOtherInformation()
@@ -36,7 +36,7 @@ namespace MelviRix.Views.Profile.OtherInformationViews
             editOtherInformationModel = (BindingContext as EditOtherInformationViewModel);
             // Keeps the page content inside the iOS safe area so it stays clear of the status bar
             // and screen edges.
-            this.On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
+            Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SetUseSafeArea(this.On<Xamarin.Forms.PlatformConfiguration.iOS>(), true);
         }
         protected override bool OnBackButtonPressed()
         {
@@ -553,7 +553,7 @@ namespace MelviRix.Views.Profile.OtherInformationViews
             Content = rootGrid;
 
             // The rows' tap handler finds its pickers and icons by name.
-            var names = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.INameScope names = new Xamarin.Forms.Internals.NameScope();
             Xamarin.Forms.Internals.NameScope.SetNameScope(this, names);
             names.RegisterName(nameof(AvailabilityPicker), AvailabilityPicker);
             names.RegisterName(nameof(COCIssueDatePicker), COCIssueDatePicker);
