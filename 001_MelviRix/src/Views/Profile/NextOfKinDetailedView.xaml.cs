@@ -12,7 +12,7 @@ namespace MelviRix.Views.Profile
         {
             InitializeComponent();
             // Keeps page content inside the iOS safe area.
-            Page.SetUseSafeArea(On<iOS>(), true);
+            Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SetUseSafeArea(On<iOS>(), true);
         }
         protected override bool OnBackButtonPressed()
         {

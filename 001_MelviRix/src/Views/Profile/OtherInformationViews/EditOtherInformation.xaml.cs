@@ -125,7 +125,7 @@ namespace MelviRix.Views.Profile.OtherInformationViews
         /// </summary>
         private void Back()
         {
-            editOtherInformationModel?.BackCommand?.Execute(null);
+            editOtherInformationModel?.BackCommand?.Execute();
         } 
 
         #region -- Layout --
