@@ -33,7 +33,7 @@ namespace MelviRix.Views.SeaService.ApplicantSeaServices.SeaService
         private void Item_Tapped(object sender, EventArgs e)
         {
             string myId = (sender as StackLayout).ClassId;
-            DatePicker myDatePicker = myId.Equals("2") ? ServiceToPicker : ServiceFromPicker;
+            Xamarin.Forms.DatePicker myDatePicker = myId.Equals("2") ? ServiceToPicker : ServiceFromPicker;
             myDatePicker.Focus();
         }
     }
