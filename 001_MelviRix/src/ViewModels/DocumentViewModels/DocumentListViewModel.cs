@@ -267,200 +267,21 @@ namespace MelviRix.ViewModels.DocumentViewModels
         /// The popup command is enabled only while CanPopup is true. ObservesCanExecute
         /// re-evaluates it whenever CanPopup raises a change.
         /// </summary>
-        public DelegateCommand<string> PopUpCommand => _popUpCommand ?? (_popUpCommand = new DelegateCommand<string>(ExecutePopUpCommand).ObservesCanExecute(() => CanPopup));
-
-        private async void ExecutePopUpCommand(string page)
-        {
-            await NavigationService.NavigateAsync(page);
-        }
+        public DelegateCommand<string> PopUpCommand => _popUpCommand ?? (_popUpCommand = new DelegateCommand<string>(OpenPopupPage).ObservesCanExecute(() => CanPopup));
 
         private DelegateCommand<SeafarerDocumentStatusEntity> _navigateToDetail;
         public DelegateCommand<SeafarerDocumentStatusEntity> NavigateToDetail =>
             _navigateToDetail ?? (_navigateToDetail = new DelegateCommand<SeafarerDocumentStatusEntity>
-                        (ExecuteNavigateToDetail));
+                        (SelectedDocumentCommandExecute));
 
-        public async void ExecuteNavigateToDetail(SeafarerDocumentStatusEntity obj)
-        {
-            // Details need a connection. When offline, the user is sent to NoInternetConnection
-            // instead of a detail page built from cached data.
-            if (_networkConnectivity.IsConnected())
-            {
-                string SortType = obj.SortType;
-                // Only the preparation sort type opens PreparationDetail, carrying profile and
-                // display data. Every other sort type opens DocumentDetail with the status record.
-                if (SortType == TblSeafarerDocument.PREPARATION)
-                {
-                    // The current and planned requirements passed on are the ones loaded in
-                    // OnNavigatedTo, or null if loading has not yet completed.
-                    TblRequirements requirements = new TblRequirements()
-                    {
-                        Id = obj.Id,
-                        Type = SortType,
-                        PageCategory = SortType,
-                        CurrentServiceReq = CurrentServiceReqEntity,
-                        PlannedServiceReq = PlannedServiceReqEntity,
-                        ProfileImage = ProfileImage,
-                        CountryCode = CountryCode,
-                        UserNameLocal = UserNameLocal,
-                        DisplayID = DisplayID
-                    };
-
-                    // The event name begins with the sort type, so each type is reported as a
-                    // separate analytics event.
-                    Analytics.TrackEvent(SortType + " details of document has been selected.");
-                    await NavigationService.NavigateAsync(nameof(PreparationDetail),
-                                            new NavigationParameters
-                                            {
-                                                {NavigationParameter.Requirement.ToString(),requirements}
-                                            });
-                }
-                else
-                {
-                    TblStatuses statuses = new TblStatuses()
-                    {
-                        Id = obj.Id,
-                        Status = SortType,
-                        PageCategory = SortType,
-                        CurrentServiceReq = CurrentServiceReqEntity,
-                        PlannedServiceReq = PlannedServiceReqEntity
-                    };
-
-                    Analytics.TrackEvent(SortType + " details of document has been selected.");
-                    await NavigationService.NavigateAsync(nameof(DocumentDetail),
-                                                           new NavigationParameters
-                                                           {
-                                                                {NavigationParameter.Status.ToString(),statuses}
-                                                           });
-                }
-            }
-            else
-            {
-                await NavigationService.NavigateAsync(nameof(NoInternetConnection));
-            }
-
-        }
         private DelegateCommand _helpCommand;
         #endregion
 
-        /// <summary>
-        /// No extra cleanup runs here, and the Messaging registration made in OnNavigatedTo stays
-        /// in place.
-        /// </summary>
         public override void OnNavigatedFrom(NavigationParameters parameters)
         {
             base.OnNavigatedFrom(parameters);
 
         }
-        public override async void OnNavigatedTo(NavigationParameters parameters)
-        {
-
-            // The profile picture name is prepared before any list data, and every navigation to
-            // this page awaits it.
-            await CreateProfilePictureName(_pinStorage);
-
-            //Maintaining the Created, Sent and Rejected status on pop events
-            if (TotalRecords == 0)
-            {
-                // This requests page "1" with at most 10 records, newest date first, and with no
-                // search filter. The same request object feeds both the flat and the grouped
-                // lists.
-                GetAllDocumentRequirements objDocument = new GetAllDocumentRequirements()
-                {
-                    facility = Infrastructure.Default.Facility,
-                    hideWNA = false,
-                    mode = MasterDataResources.AllReord,
-                    userId = _pinStorage.Get_UserID(),
-                    page = "1",
-                    max = 10,
-                    sortColumn = SortColumn.Date,
-                    sortOrder = SortOrder.Descending,
-                    searchColumn = "",
-                    searchValue = "",
-                    displayId = ""
-                };
-
-                #region Check internet connectivity
-                if (_networkConnectivity.IsConnected())
-                {
-                    DocumentStatuses = new SmartObservableCollection<SeafarerDocumentStatusEntity>(await _serviceMapper.GetDocuments(objDocument));
-                    // Physical paths are resolved one item at a time, awaiting each before the
-                    // next, so a large list lengthens the page load linearly.
-                    foreach (var item in DocumentStatuses)
-                    {
-                        await GetPhysicalPath(item);
-                    }
-                    // The grouped view is fetched separately from the flat list, so the two come
-                    // from two service calls made with identical criteria.
-                    GroupedDocumentStatuses = new SmartObservableCollection<GroupedDocumentsEntity>(await _serviceMapper.GetGroupedDocument(objDocument));
-
-                    // The current requirement uses the current-record mode. The planned
-                    // requirement below uses the all-record mode with the same user and workflow
-                    // state.
-                    CurrentServiceReqEntity = await _documentManager.GetDocumentRequirement(new GetSeaFarerDocumentRequirements()
-                    {
-                        facility = Infrastructure.Default.Facility,
-                        mode = MasterDataResources.CurrentRecord,
-                        userId = _pinStorage.Get_UserID(),
-                        workFlowState = Infrastructure.Default.WorkFlowState
-                    });
-
-                    PlannedServiceReqEntity = await _documentManager.GetPlannedRequirement(new GetSeaFarerDocumentRequirements()
-                    {
-                        facility = Infrastructure.Default.Facility,
-                        mode = MasterDataResources.AllReord,
-                        userId = _pinStorage.Get_UserID(),
-                        workFlowState = Infrastructure.Default.WorkFlowState
-                    });
-                    // SortNumber is the count of preparation items in the loaded list. It replaces
-                    // the initial value of 4 on every load.
-                    SortNumber = DocumentStatuses.Where(e => e.SortType == TblSeafarerDocument.PREPARATION).Count();
-                    // The cached list is read here, before Save_DocumentStatuses below overwrites
-                    // it. OfflineCer therefore receives the previous offline copy alongside the
-                    // freshly loaded data. Moving the save above this call would hand OfflineCer
-                    // the new list twice.
-                    await OfflineCer(_pinStorage.Get_DocumentStatuses(), DocumentStatuses, GroupedDocumentStatuses, PlannedServiceReqEntity, CurrentServiceReqEntity);
-                    // Every online load replaces the stored statuses and both requirement
-                    // entities, so the offline branch always shows the last successful online
-                    // result.
-                    _pinStorage.Save_DocumentStatuses(DocumentStatuses);
-                    _pinStorage.SaveCurrentServiceReq(CurrentServiceReqEntity);
-                    _pinStorage.SavePlannedServiceReq(PlannedServiceReqEntity);
-                    // Offlinedocumentlist is cleared only after the new data has been saved, so it
-                    // does not carry entries into the next load.
-                    Offlinedocumentlist.Clear();
-                    
-                }
-                else
-                {
-                    var activeDoc = _pinStorage.Get_DocumentStatuses();
-                    // Offline, the list shows only the newest cached items, ordered by Date and
-                    // capped at Infrastructure.Default.PageSize. For example, 25 cached documents
-                    // with a page size of 10 show the 10 most recent.
-                    DocumentStatuses = new SmartObservableCollection<SeafarerDocumentStatusEntity>(activeDoc.OrderByDescending(x => x.Date).Take(Infrastructure.Default.PageSize));
-                    // Grouping uses the full cached list rather than the trimmed page, so group
-                    // contents can include documents not shown in DocumentStatuses.
-                    GroupedDocumentStatuses = new SmartObservableCollection<GroupedDocumentsEntity>(GetDocumenStatusGroup(activeDoc));
-                    CurrentServiceReqEntity = _pinStorage.Get_CurrentServiceReq();
-                    PlannedServiceReqEntity = _pinStorage.Get_PlannedServiceReq();
-                    // This is computed the same way as online, but over the trimmed offline page
-                    // only.
-                    SortNumber = DocumentStatuses.Where(e => e.SortType == TblSeafarerDocument.PREPARATION).Count();
-                }
-                #endregion
-            }
-            // This runs on every visit, whether or not the document list was reloaded.
-            await GetConversationChannel();
-            // A HideDocument message from DocumentListPage opens DocumentPreference. The
-            // navigation is not awaited, so its failures are not observed here.
-            Messaging.Default.Register<DocumentListPage>(this, Messaging.MessageMaskFlag.HideDocument, (sender) =>
-            {
-                NavigationService.NavigateAsync(nameof(DocumentPreference));
-            });
-            // Help is made visible both while navigating to the page and again after loading
-            // finishes.
-            HelpVisibility = true;
-        }
-
         public override void OnNavigatingTo(NavigationParameters parameters)
         {
             base.OnNavigatingTo(parameters);
@@ -1140,23 +961,8 @@ namespace MelviRix.ViewModels.DocumentViewModels
         /// The command is built once and stays disabled while CanPopup2 is false.
         /// </summary>
         public DelegateCommand HelpCommand =>
-            _helpCommand ?? (_helpCommand = new DelegateCommand(ExecuteHelpCommand).ObservesCanExecute(() => CanPopup2));
+            _helpCommand ?? (_helpCommand = new DelegateCommand(CrewingLoopInfoCommandExecute).ObservesCanExecute(() => CanPopup2));
 
-        async void ExecuteHelpCommand()
-        {
-            var page = ApplicationHelper.DocumentListManualName;
-
-            if (page != null)
-            {
-                await PopupNavigation.PushAsync(new PopUp2(page));
-            }
-            else
-            {
-                // With no manual page name, a fixed placeholder name is passed so the popup still
-                // opens.
-                await PopupNavigation.PushAsync(new PopUp2("DummyPopup"));
-            }
-        }
         #endregion
 
 		private async void OpenPopupPage(string page)
@@ -1323,11 +1129,11 @@ namespace MelviRix.ViewModels.DocumentViewModels
         /// escapes the try block below is not returned to Prism. The catch at the end turns
         /// everything thrown inside the try into the generic error alert and a back navigation.
         /// </summary>
-        public async void OnNavigatedTo(INavigationParameters parameters)
+        public override async void OnNavigatedTo(NavigationParameters parameters)
         {
             // Shared navigation setup runs before the parameters are read, so the base state is in
             // place before this page's own fields are filled.
-            PrepareNavigation(parameters);
+            base.OnNavigatedTo(parameters);
 
             // Each identity value is copied only when its key is present. A missing key leaves the
             // value from an earlier visit unchanged, which matters for Back navigation, where
