@@ -1,39 +1,18 @@
 using System;
-using Prism.Navigation;
+using MelviRix.ViewModels.ApplicantViewModels.JobViewModels;
 using Xamarin.Forms;
-
-using MelviRix.Repository.Applicant.Job;
-using Realms;
 using Xamarin.Forms.Xaml;
 using MelviRix.CustomControls.ListViewRenderer;
 using MelviRix.CustomControls.IconRenderer;
 using MelviRix.CustomControls.CustomLabel;
 using MelviRix.CustomControls.CustomViewCell;
 using MelviRix.CustomControls.FrameCustom;
-using PushNotification.Plugin;
-using Device = Xamarin.Forms.Device;
-using MelviRix.Repository;
-
-using MelviRix.Repository.Notification;
-using Newtonsoft.Json;
-using MelviRix.Common;
-using System.Linq;
-using Rg.Plugins.Popup.Extensions;
-using Rg.Plugins.Popup.Services;
-using Rg.Plugins.Popup.Pages;
-using System.Threading.Tasks;
-using MelviRix.Entities;
-using MelviRix.Entities.Notification;
-using MelviRix.Entities.Applicant.Quiz;
-using System.Reactive.Linq;
 
 namespace MelviRix.Views.Applicant.Job
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JobDetail : ContentPage
     {
-        private JobDetailRepository _repository = new JobDetailRepository();
-
         private Icon Bookmark;
         private Label lblRank;
         private Label lblExperience;
@@ -44,120 +23,14 @@ namespace MelviRix.Views.Applicant.Job
         private Icon Clock;
         private Icon Status;
         private Icon information_Circle;
+        private Label ShowRequiredLabel;
 
         public JobDetail()
         {
            
             InitializeComponent();
            
-            // The Realm instance is opened on the constructing thread and handed to the repository
-            // before the page binds to it.
-            _repository.InitNetwork(Realm.GetInstance(App.RealmDBConfiguration));
             NavigationPage.SetHasBackButton(this, false);
-            BindingContext = _repository;
-
-            // The subscriptions are made once per page instance in the constructor, and this page
-            // never unsubscribes them.
-            MessagingCenter.Subscribe<ApplyParam>(this, Constant.MESSAGING_CENTER_APPLY_JOBS, ApplyParam =>
-            {
-                // Apply messages are ignored unless the repository says the job is still in the
-                // apply state, so a stray message after applying opens no popup.
-                if (_repository.IsApplyStatus == false)
-                    return;
-
-                var dbQuizRequiredDocuments = _repository.ListOfJobRequiredDocuments.Where(y => y.IsUploaded == false && y.IsQuiz == true && y.IsVerified == false).ToList();
-
-                // A quiz item that is neither uploaded nor verified blocks applying before any
-                // document check, so the quiz popup wins when both kinds of gap exist.
-                if (dbQuizRequiredDocuments.Count > 0)
-                {
-                    Navigation.PushPopupAsync(new NotificationConfirmationPopup(UIHelpers.GetTranslation("no_quiz_title"), 
-                        UIHelpers.GetTranslation("no_quiz_description"), UIHelpers.GetTranslation("no_quiz_ok"))); 
-                    return;
-                }
-                // Missing uploads only block when the requirements section is shown; with it
-                // hidden, unuploaded documents do not stop the apply flow.
-                if (_repository.IsDocumentRequirementsVisible && _repository.ListOfJobRequiredDocuments.Where(y => y.IsUploaded == false).ToList().Count > 0)
-                {
-                    // One rejected document is enough to pick the rejection wording; otherwise the
-                    // text asks the user to wait for verification.
-                    if (_repository.ListOfJobRequiredDocuments.Any(x => x.Status == (int)DocumentStatusEnum.Rejected))
-                        Navigation.PushPopupAsync(new NotificationConfirmationPopup(UIHelpers.GetTranslation("missing_or_unverified_footer"),
-                            UIHelpers.GetTranslation("missing_or_unverified_description"), UIHelpers.GetTranslation("missing_or_unverified_header")));
-                    else
-                        Navigation.PushPopupAsync(new NotificationConfirmationPopup(UIHelpers.GetTranslation("missing_or_unverified_footer"),
-                            UIHelpers.GetTranslation("missing_or_unverified_description_verification"), UIHelpers.GetTranslation("missing_or_unverified_header")));
-                    return;
-                }
-
-                var applyNow = new  ApplyConfirmationPopup("applyNow", _repository.Title, UIHelpers.GetTranslation("apply_footer_now"));
-                applyNow.connection += (object sender, EventArgs e) => {
-
-                    // The popup reports its choice through the sender argument, cast to a
-                    // ConfirmationPopupResult.
-                    var result = (ConfirmationPopupResult)sender;
-                    if (result == ConfirmationPopupResult.Cancel)
-                        return;
-
-                    // Connectivity is checked only after the user confirms, so the progress bar is
-                    // shown just for a request that will actually be sent.
-                    if (Connectivity.NetworkAccess == NetworkAccess.Internet)
-                    {
-                        _repository.IsProgressBarVisible = true;
-                        // The repository call runs on a worker thread; it is not awaited, so this
-                        // handler returns at once and the progress bar stays up until the
-                        // repository clears it.
-                        Task.Run(async () =>
-                        {
-                            _repository.ApplyApplicationForJob();
-                        });
-                    }
-                    else
-                    {
-                        // Hiding the progress bar here covers the case where an earlier request
-                        // left it visible.
-                        _repository.IsProgressBarVisible = false;
-                        UIHelpers.CreateErrorAlert(this, UIHelpers.GetTranslation("network_connectivity_error_title"), UIHelpers.GetTranslation("network_connectivity_error_description"));
-                        return;
-                    }
-                        
-                };
-                Navigation.PushPopupAsync(applyNow);
-            });
-
-            MessagingCenter.Subscribe<WithdrawParam>(this, Constant.MESSAGING_CENTER_WITHDRAW_JOBS, withdrawParam =>
-            {
-                // Mirror of the apply guard: withdraw only proceeds when the job is not in the
-                // apply state.
-                if (_repository.IsApplyStatus == true)
-                    return;
-
-                var applyNow = new ApplyConfirmationPopup("withdraw", _repository.Title, UIHelpers.GetTranslation("withdraw_now"));
-                applyNow.connection += (object sender, EventArgs e) => {
-
-                    var result = (ConfirmationPopupResult)sender;
-                    if (result == ConfirmationPopupResult.Cancel)
-                        return;
-
-                    if (Connectivity.NetworkAccess == NetworkAccess.Internet)
-                    {
-                        _repository.IsProgressBarVisible = true;
-                        
-                        Task.Run(async () =>
-                        {
-                            _repository.WithdrawApplicationForJob();
-                        });
-                    }
-                    else
-                    {
-                        _repository.IsProgressBarVisible = false;
-                        UIHelpers.CreateErrorAlert(this, UIHelpers.GetTranslation("network_connectivity_error_title"), UIHelpers.GetTranslation("network_connectivity_error_description"));
-                        return;
-                    }
-                };
-
-                Navigation.PushPopupAsync(applyNow);
-            });
         }
 
         private void InitializeComponent()
@@ -389,6 +262,9 @@ namespace MelviRix.Views.Applicant.Job
             };
             Grid.SetColumn(information_Circle, 0);
             Grid.SetRow(information_Circle, 0);
+            var informationCircleTap = new TapGestureRecognizer();
+            informationCircleTap.Tapped += OnShowInformationCircle_Tapped;
+            information_Circle.GestureRecognizers.Add(informationCircleTap);
             disclaimerGrid.Children.Add(information_Circle);
 
             var disclaimerLabel = new MultiLineLabel
@@ -402,6 +278,12 @@ namespace MelviRix.Views.Applicant.Job
             Grid.SetColumn(disclaimerLabel, 1);
             Grid.SetRow(disclaimerLabel, 0);
             disclaimerGrid.Children.Add(disclaimerLabel);
+
+            ShowRequiredLabel = new Label { FontSize = 12, TextColor = Color.FromHex("#B20000"), IsVisible = false };
+            disclaimerGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            Grid.SetColumn(ShowRequiredLabel, 1);
+            Grid.SetRow(ShowRequiredLabel, 1);
+            disclaimerGrid.Children.Add(ShowRequiredLabel);
 
             var disclaimerFrame = new DroidFrameOutline
             {
@@ -543,67 +425,20 @@ namespace MelviRix.Views.Applicant.Job
         }
 
     
-        protected override void OnAppearing()
-        {
-            base.OnAppearing();
-
-            HideNavigationBarSeperator();
-            if (Device.RuntimePlatform == Device.Android)
-                HideNavBar = true;
-
-            // Data is reloaded only on a fresh visit with nothing in flight; a return via the back
-            // button keeps the current lists.
-            if (_repository.IsDataStillProcessing == false && _repository.IsFromBackButtonClickEvent == false)
-            {
-                _repository.IsProgressBarVisible = false;
-                _repository.ClearList();
-                // The three loads run in this order on a worker thread, with the lists cleared
-                // first so stale rows do not mix with new ones.
-                Task.Run(async () =>
-                {
-                    _repository.GetDataList();
-                    _repository.GetRequiredDocumentList();
-                    _repository.IsApplicantRank();
-                });
-            }
-            else if (_repository.IsDataStillProcessing == true && _repository.IsFromBackButtonClickEvent == true)
-                _repository.IsProgressBarVisible = true;
-            else if(_repository.IsDataStillProcessing == true && _repository.IsFromBackButtonClickEvent == false)
-                _repository.IsProgressBarVisible = false;
-
-            // Reactive state is kept when coming back via back, and reset on any other appearance.
-            if (_repository.IsFromBackButtonClickEvent == false)
-                _repository.ClearReactiveProperty();
-
-            // The back flag is consumed here so the next appearance is treated as a fresh visit
-            // unless the back handler sets it again.
-            _repository.IsFromBackButtonClickEvent = false;
-            if(string.IsNullOrEmpty(_repository.Title))
-                Status.Text = UIHelpers.GetTranslation("detail_job_text");
-        }
-
         protected override bool OnBackButtonPressed()
         {
-            _repository.BreadCrumbText = ApplicantJob.TitleName;
-          
-            // Set before navigating so the following OnAppearing skips the reload.
-            _repository.IsFromBackButtonClickEvent = true;
-            _repository.Navigation.NavigateAsync("/NavigationPage/MasterPage/ApplicantList?screen=pop");
-            // Returning true stops the default back behaviour; navigation is done through the
-            // repository instead.
+            // The view model goes back with the user context it received.
+            (BindingContext as JobDetailViewModel).BackCommand.Execute();
             return true;
         }
         
       
         /// <summary>
-        /// Flips the required-info panel and sets its text from the translation each time.
+        /// Flips the required-info note and sets its text from the translation each time.
         /// </summary>
         private void OnShowInformationCircle_Tapped(object sender, EventArgs args)
         {
-            if(_repository.IsShowRequiredVisible)
-                _repository.IsShowRequiredVisible = false;
-            else
-                _repository.IsShowRequiredVisible = true;
+            ShowRequiredLabel.IsVisible = !ShowRequiredLabel.IsVisible;
 
             ShowRequiredLabel.Text = UIHelpers.GetTranslation("have_required_vessel_experience");
         }
