@@ -472,7 +472,7 @@ namespace MelviRix.ViewModels
                     // reads it back has to parse it the same way.
                     _settings.SetValue("alsdate", DateTimeOffset.Now.ToString());
                 }
-                else if (result.StatusCode == HttpStatusCode.Continue)
+                else if (result.StatusCode == (int)HttpStatusCode.Continue)
                 {
                     // The busy indicator is cleared before the alert so the alert is not shown
                     // behind it.
@@ -482,7 +482,7 @@ namespace MelviRix.ViewModels
                     // to the visibility step below while the back navigation runs.
                     ExecuteBackCommand();
                 }
-                else if (result.StatusCode == HttpStatusCode.Unauthorized)
+                else if (result.StatusCode == (int)HttpStatusCode.Unauthorized)
                 {
                     IsBusy = false;
                     await PageDialogService.DisplayAlertAsync(string.Empty, MessageHelperService.GetMessage("MESSAGE_ERROR_014"), strTitle);

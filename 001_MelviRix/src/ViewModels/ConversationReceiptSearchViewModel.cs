@@ -5,6 +5,7 @@ using MelviRix.Common.Network;
 using MelviRix.Common.Settings;
 using MelviRix.Entities.User;
 using MelviRix.Helpers;
+using MelviRix.Helpers.Chat;
 using MelviRix.Managers.Conversation;
 using Prism.Commands;
 using Prism.Navigation;
@@ -125,6 +126,7 @@ namespace MelviRix.ViewModels
 			set { SetProperty(ref _searchString, value); }
 		}
 
+		List<UserEntity> _recipients;
 		public List<UserEntity> Recipients
 		{
 			get { return _recipients; }
@@ -233,7 +235,7 @@ namespace MelviRix.ViewModels
 				// response.Users below.
 				if (response.StatusCode != (int)UsersModel.StatusCodeEnum.E200_OK && response.StatusCode != (int)UsersModel.StatusCodeEnum.E204_DUMMY)
 				{
-					Debug.WriteLine($"ResponseMessage => {response.ResponseMessage}");
+					Debug.WriteLine($"ResponseMessage => {response.Message}");
 				}
 
 				// reduce count

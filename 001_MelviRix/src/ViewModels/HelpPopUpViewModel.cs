@@ -37,6 +37,7 @@ namespace MelviRix.ViewModels
 
         #region Public Variables
 
+        List<HelpItems> _helpList;
         public List<HelpItems> HelpList
         {
             get { return _helpList; }

@@ -126,7 +126,7 @@ namespace MelviRix.ViewModels
             });
             temp.Add(new TabItems
             {
-                TabContent = new Menu().Content,
+                TabContent = new Views.TabMenu.Menu().Content,
                 Tab = messageHelperService.GetMessage("MAIN_MENU_ITEM_LABEL_009"),
                 IsIcon = false
             });

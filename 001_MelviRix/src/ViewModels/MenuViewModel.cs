@@ -43,6 +43,7 @@ namespace MelviRix.ViewModels
         IPinStorage _pinStorage;
         ISettings _settings;
 
+        List<MenuItems> _menuList;
         public List<MenuItems> MenuList
         {
             get => _menuList;

@@ -9,6 +9,7 @@ using MelviRix.Managers.SeafarerSeaService;
 using MelviRix.Entities;
 using MelviRix.Common.LocalStorage;
 using MelviRix.Entities.SeafarerSeaService;
+using MelviRix.Common.Constants;
 using MelviRix.Managers.Conversation;
 using MelviRix.Common.Settings;
 using MelviRix.PushNotification.Services;

@@ -70,6 +70,7 @@ namespace MelviRix.ViewModels
         private DelegateCommand<NotificationDto> navigateToDetailCommand;
         private string _firstName = string.Empty;
 
+        List<Entities.list> _forSeenPopUp;
         public List<Entities.list> ForSeenPopUp
         {
             get { return _forSeenPopUp; }

@@ -265,12 +265,14 @@ namespace MelviRix.ViewModels
             }
         }
 
+        List<string> _payslipYears;
         public List<string> PayslipYears
         {
             get { return _payslipYears; }
             set { SetProperty(ref _payslipYears, value); }
         }
 
+        List<PayslipMonthEntity> _payslipMonths;
         public List<PayslipMonthEntity> PayslipMonths
         {
             get { return _payslipMonths; }

@@ -143,6 +143,7 @@ namespace MelviRix.ViewModels
         }
 
 
+        List<ItemList> _pdList;
         public List<ItemList> PDList
         {
             get => _pdList;

@@ -58,6 +58,7 @@ namespace MelviRix.ViewModels
             get { return _ssP; }
             set { SetProperty(ref _ssP, value); }
         }
+        List<SSPaymentEntity> _ssPList;
         public List<SSPaymentEntity> SSPList
         {
             get { return _ssPList; }

@@ -27,6 +27,7 @@ namespace MelviRix.ViewModels.ChangePinPasswordViewModels
         string OK;
         string ERROR;
 
+        List<ItemList> _PinPasswordList;
         /// <summary>
         /// Bound as the screen's list source; replaced wholesale on each OnNavigatingTo, so
         /// SetProperty raises one change for the whole list rather than per item.

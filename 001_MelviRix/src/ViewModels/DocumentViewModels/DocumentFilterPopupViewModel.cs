@@ -22,6 +22,7 @@ namespace MelviRix.ViewModels.DocumentViewModels
         /// shows as on.
         /// </summary>
         private int typeFilterctr;
+        private List<DocumentsFilterTypesModel> documentFilterType;
         private bool _serviceCurrentSelected;
 
         private bool _serviceCurrentEnabled;

@@ -167,6 +167,7 @@ namespace MelviRix.ViewModels.ApplicantViewModels.MenusViewModels
             TabIndex = obj;
         }
 
+        List<ItemList> _sideBarList;
         /// <summary>
         /// The list of side bar item
         /// </summary>

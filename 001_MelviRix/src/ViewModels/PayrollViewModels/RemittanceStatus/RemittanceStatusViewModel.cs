@@ -196,6 +196,7 @@ namespace MelviRix.ViewModels.PayrollViewModels.RemittanceStatus
             set { SetProperty(ref _standByPay, value); }
         }
 
+        List<string> ListOfRemittance;
         List<string> _remittanceList;
         public List<string> RemittanceList
         {

@@ -99,6 +99,7 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
             get { return _IsCategoryError; }
             set { SetProperty(ref _IsCategoryError, value); }
         }
+        private List<OnShoreCategoryEntity> _Categories;
         /// <summary>
         /// Bound to the category picker. After load it holds a "Select Category" entry with a null
         /// id at index 0, ahead of the categories sorted by name.

@@ -348,6 +348,7 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
             set { SetProperty(ref _VesselTypeName, value); }
         }
 
+        private List<VesselTypeEntity> _VesselTypes;
         public List<VesselTypeEntity> VesselTypes
         {
             get { return _VesselTypes; }
