@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 namespace MelviRix.Views.Authorization
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views/Authorization/RememberedUser.xaml")]
     public partial class RememberedUser : ContentPage
     {
         public RememberedUser()
@@ -13,7 +12,7 @@ namespace MelviRix.Views.Authorization
             // Must run first, because ParentLayout is only assigned here.
             InitializeComponent();
             On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
             // Start fully transparent so FadeTo animates from invisible to opaque over 1000 ms.
             ParentLayout.Opacity = 0;
             ParentLayout.FadeTo(1, 1000);
