@@ -1,4 +1,3 @@
-using MelviRix.Helper;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
@@ -13,7 +12,7 @@ namespace MelviRix.Views.Profile
         {
             InitializeComponent();
             // Keeps page content inside the iOS safe area.
-            Page.SetUseSafeArea(On<iOS>(), true);
+            Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SetUseSafeArea(On<iOS>(), true);
         }
         protected override bool OnBackButtonPressed()
         {
