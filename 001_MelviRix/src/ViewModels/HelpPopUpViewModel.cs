@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MelviRix.Entities.Report;
-using MelviRix.Models.Report;
 using Prism.Navigation;
 using Prism.Services;
 using MelviRix.Helpers;
@@ -39,6 +37,7 @@ namespace MelviRix.ViewModels
 
         #region Public Variables
 
+        List<HelpItems> _helpList;
         public List<HelpItems> HelpList
         {
             get { return _helpList; }

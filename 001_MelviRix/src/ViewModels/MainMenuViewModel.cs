@@ -30,7 +30,6 @@ using MelviRix.Managers.Conversation;
 using MelviRix.Views.TabMenu;
 using MelviRix.Managers.CalendarAppointment;
 using MelviRix.Common.FileServices;
-using MelviRix.Repository.DataObjects.CommonDataObjects.CalendarAppointment;
 using MelviRix.Entities.CommonEntities.CalendarAppointment;
 using MelviRix.Common.Common;
 
@@ -127,7 +126,7 @@ namespace MelviRix.ViewModels
             });
             temp.Add(new TabItems
             {
-                TabContent = new Menu().Content,
+                TabContent = new Views.TabMenu.Menu().Content,
                 Tab = messageHelperService.GetMessage("MAIN_MENU_ITEM_LABEL_009"),
                 IsIcon = false
             });

@@ -6,9 +6,6 @@ using MelviRix.Common.LocalStorage;
 using MelviRix.Common.PageTimeoutService;
 using MelviRix.Common.Settings;
 using MelviRix.Common.FileServices;
-using MelviRix.Entities.CodeTableEntities;
-using MelviRix.Entities.Messages;
-using MelviRix.Entities.UserInformationEntities;
 using MelviRix.Managers;
 using MelviRix.Managers.Conversation;
 using MelviRix.Managers.Notification;
@@ -30,6 +27,7 @@ namespace MelviRix.ViewModels.ChangePinPasswordViewModels
         string OK;
         string ERROR;
 
+        List<ItemList> _PinPasswordList;
         /// <summary>
         /// Bound as the screen's list source; replaced wholesale on each OnNavigatingTo, so
         /// SetProperty raises one change for the whole list rather than per item.

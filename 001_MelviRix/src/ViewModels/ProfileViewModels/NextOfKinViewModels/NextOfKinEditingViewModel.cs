@@ -20,9 +20,9 @@ using MelviRix.Entities.SeafarerProfile;
 using MelviRix.Entities.CommonEntities;
 using MelviRix.Entities.SeafarerProfile.NextOfKin;
 using MelviRix.Managers.CommonService;
-using static MelviRix.Helpers.ValueHelper;
 using MelviRix.Common.Utilities;
 using MelviRix.Models.CommonModels;
+using NavigationParameterKeys = MelviRix.Common.Constants.ParameterKeys;
 
 namespace MelviRix.ViewModels.ProfileViewModels.NextOfKinViewModels
 {

@@ -7,7 +7,6 @@ using MelviRix.Common.Network;
 using MelviRix.Common.PageTimeoutService;
 using MelviRix.Common.Settings;
 using MelviRix.Entities.Applicant.ApplicantExperience.ApplicantSeaService;
-using MelviRix.Entities.Applicant.OverlayMenu;
 using MelviRix.Entities.CommonEntities.Flag;
 using MelviRix.Entities.CommonEntities.Ranks;
 using MelviRix.Entities.CommonEntities.VesselEngine;
@@ -19,12 +18,8 @@ using MelviRix.Managers;
 using MelviRix.Managers.Applicant.ApplicantSeaService;
 using MelviRix.Managers.CommonService;
 using MelviRix.Managers.Conversation;
-using MelviRix.Managers.CrewList;
-using MelviRix.Managers.CrewRatingApplication;
 using MelviRix.Managers.Notification;
-using MelviRix.MessageBus;
 using MelviRix.PushNotification.Services;
-using MelviRix.ViewModels.Applicant.Experience;
 using Prism.Commands;
 using Prism.Common;
 using Prism.Navigation;
@@ -353,6 +348,7 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
             set { SetProperty(ref _VesselTypeName, value); }
         }
 
+        private List<VesselTypeEntity> _VesselTypes;
         public List<VesselTypeEntity> VesselTypes
         {
             get { return _VesselTypes; }
