@@ -11,7 +11,7 @@ namespace MelviRix.Views.ChangePinPassword
         public ChangePassword()
         {
             InitializeComponent();
-            On<iOS>().SetUseSafeArea(true);
+            On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
         }
 
         protected override bool OnBackButtonPressed()
