@@ -1304,9 +1304,9 @@ namespace MelviRix.ViewModels.DocumentViewModels
                                 // records and one soon-to-expire MED record give ["CER", "MED"],
                                 // which turns on two type flags and sets includedTypesCount to 2.
                                 var certificatedSeafarerStatusCodes = document.SeafarerDocumentStatuses
-                                    .Where(x => x.StatusCode == SeafarerDocumentStatus.Valid
-                                        || x.StatusCode == SeafarerDocumentStatus.SoonToExpire)
-                                    .Select(x => x.DocumentTypeCode)
+                                    .Where(x => x.DocumentStatus == (int)SeafarerDocumentStatus.Valid
+                                        || x.DocumentStatus == (int)SeafarerDocumentStatus.SoonToExpire)
+                                    .Select(x => x.TypeCode)
                                     .Distinct().ToList();
 
                                 foreach (var item in certificatedSeafarerStatusCodes)
@@ -1429,9 +1429,9 @@ namespace MelviRix.ViewModels.DocumentViewModels
                             // for the planned panel and applied to whichever document set is held
                             // now.
                             var certificatedSeafarerStatusCodes = document.SeafarerDocumentStatuses
-                                .Where(x => x.StatusCode == SeafarerDocumentStatus.Valid
-                                    || x.StatusCode == SeafarerDocumentStatus.SoonToExpire)
-                                .Select(x => x.DocumentTypeCode)
+                                .Where(x => x.DocumentStatus == (int)SeafarerDocumentStatus.Valid
+                                    || x.DocumentStatus == (int)SeafarerDocumentStatus.SoonToExpire)
+                                .Select(x => x.TypeCode)
                                 .Distinct().ToList();
 
                             foreach (var item in certificatedSeafarerStatusCodes)
@@ -1480,7 +1480,7 @@ namespace MelviRix.ViewModels.DocumentViewModels
                             PlannedServiceReqEntity.includedTypesCount = certificatedSeafarerStatusCodes.Count;
 
                             foreach (int item in document.SeafarerDocumentStatuses
-                                .Select(x => x.StatusCode)
+                                .Select(x => x.DocumentStatus)
                                 .Distinct().ToList())
                             {
                                 switch (item)
