@@ -388,8 +388,6 @@ namespace Xamarin.Forms.Platform.Android
             VisibleChain.AddRange(chain);
             foreach (var page in leaving)
                 notifications.Add(() => ((IPageController)page).SendDisappearing());
-            foreach (var page in coming)
-                notifications.Add(() => ((IPageController)page).SendAppearing());
 
             if (top != null && top != CurrentPage)
             {
@@ -401,6 +399,10 @@ namespace Xamarin.Forms.Platform.Android
             {
                 CurrentPage = null;
             }
+            // The page is shown before it hears that it appears, so a page it opens on appearing
+            // is reported after it.
+            foreach (var page in coming)
+                notifications.Add(() => ((IPageController)page).SendAppearing());
         }
 
         class WindowView : ViewGroup

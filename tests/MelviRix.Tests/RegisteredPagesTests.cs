@@ -63,9 +63,9 @@ namespace MelviRix.Tests
                 }
             }
 
-            Assert.True(names.Count > 100, names.Count + " pages registered");
             Assert.Empty(failures);
             Assert.Equal(RefusedByLicence, refused);
+            Assert.True(names.Count > 100, names.Count + " pages registered");
         }
 
         static IEnumerable<Exception> Chain(Exception e)

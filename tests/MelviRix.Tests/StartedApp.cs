@@ -95,7 +95,7 @@ namespace MelviRix.Tests
             foreach (var child in ((IElementController)root).LogicalChildren.ToList())
                 foreach (var element in VisualElements(child))
                     yield return element;
-            if (root is ITemplatedItemsView<Cell> items)
+            if (root is ITemplatedItemsView<Xamarin.Forms.Cell> items)
                 foreach (var cell in items.TemplatedItems.OfType<ViewCell>().Where(c => c.View != null).ToList())
                     foreach (var element in VisualElements(cell.View))
                         yield return element;

@@ -22,6 +22,8 @@ namespace MelviRix.Common.Mapper
         /// </summary>
         public ServiceEntityMapper()
         {
+            // AutoMapper refuses a second Initialize unless the static mapper is reset first.
+            AutoMapper.Mapper.Reset();
             AutoMapper.Mapper.Initialize(cfg =>
             {
                 // A profile left out here means maps for its types fail at Map time.
