@@ -1,12 +1,7 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using MelviRix.Common.LocalStorage;
 using MelviRix.Droid;
 using MelviRix.Views.Authorization;
-using MelviRix.Views.Authorization.LoginViews;
-using Prism.Mvvm;
-using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
 
@@ -24,15 +19,11 @@ namespace MelviRix.Tests
             var app = StartedApp.Start();
 
             app.WaitFor<PrivacyStatement>();
-            var shown = app.ShownPages.Select(p => p.GetType().Name).ToList();
-            Assert.Equal(new[] { "LoginUserTypeOptions", "PrivacyStatement" }, shown.Skip(shown.Count - 2));
+            Assert.Equal(new[] { "LoginUserTypeOptions", "PrivacyStatement" }, app.ShownPages.Select(p => p.GetType().Name));
 
-            foreach (var page in app.ShownPages.Skip(shown.Count - 2))
-            {
-                var renderers = StartedApp.VisualElements(page).Select(e => (Element: e, Renderer: Platform.GetRenderer(e))).ToList();
-                Assert.All(renderers, r => Assert.Same(r.Element, r.Renderer?.Element));
-            }
-            Assert.Contains(StartedApp.VisualElements(app.ShownPages[shown.Count - 2]),
+            foreach (var page in app.ShownPages)
+                Assert.All(StartedApp.VisualElements(page), e => Assert.Same(e, Platform.GetRenderer(e)?.Element));
+            Assert.Contains(StartedApp.VisualElements(app.ShownPages[0]),
                 e => Platform.GetRenderer(e).GetType().Assembly == typeof(MainActivity).Assembly);
         }
 
