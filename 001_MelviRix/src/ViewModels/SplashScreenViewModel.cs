@@ -493,6 +493,7 @@ namespace MelviRix.ViewModels
             App.AppContainer.Register<MelviRix.APIService.CalendarAppointmentService.ICalendarAppointmentApiService, MelviRix.APIService.CalendarAppointmentService.CalendarAppointmentApiService>(reuse: Reuse.Singleton);
             //CrossMedia
             App.AppContainer.Register<MelviRix.Helpers.IMediaPlugin, MelviRix.Helpers.MediaPlugin>( reuse: Reuse.Singleton);
+            App.AppContainer.Register<MelviRix.Helpers.IFilePickerHelper, MelviRix.Helpers.FilePickerHelper>(reuse: Reuse.Singleton);
         }   
     }
 }
