@@ -71,7 +71,6 @@ namespace MelviRix.ViewModels
         private string _firstName = string.Empty;
         private List<Entities.list> _forSeenPopUp;
 
-        List<Entities.list> _forSeenPopUp;
         public List<Entities.list> ForSeenPopUp
         {
             get { return _forSeenPopUp; }
