@@ -1,0 +1,170 @@
+using System.Linq;
+using MelviRix.Common.LocalStorage;
+using MelviRix.CustomControls.ButtonControl;
+using MelviRix.CustomControls.CustomGrid;
+using MelviRix.ViewModels;
+using MelviRix.ViewModels.AuthorizationViewModels;
+using MelviRix.ViewModels.AuthorizationViewModels.Login;
+using MelviRix.ViewModels.DocumentViewModels;
+using MelviRix.Views;
+using MelviRix.Views.Authorization;
+using MelviRix.Views.Document;
+using MelviRix.Views.Help;
+using MelviRix.Views.Payroll.PDFViewer;
+using Xamarin.Forms;
+using Xunit;
+
+namespace MelviRix.Tests
+{
+    /// <summary>
+    /// Jobs G1-G5, the seafarer's documents: the list from the main menu tile, the filter and
+    /// sort popups, a document's PDF and the documents help.
+    /// </summary>
+    public class DocumentJobsTests
+    {
+        [Fact]
+        public void ViewMyDocuments()
+        {
+            var app = SeafarerSession.SignIn();
+
+            var vm = OpenDocuments(app);
+
+            Assert.Equal("MV Nordic Tern", vm.CurrentServiceReqEntity.CurrentServiceVessel);
+            Assert.True(vm.CurrentServiceReqEntity.ServiceSelected);
+            Assert.Equal(new[] { "CERTIFICATE", "MEDICAL", "PASSPORT", "SEAMAN'S BOOK" }, vm.GroupedDocumentStatuses.Select(g => g.LongName));
+            var book = vm.GroupedDocumentStatuses.Single(g => g.ShortName == "SMB").Single();
+            Assert.Equal("Seaman's book", book.DocumentTitle);
+            Assert.Equal("SOON TO EXPIRE", book.DocumentItemStatus);
+            Assert.Equal("COMPLIED", vm.GroupedDocumentStatuses.Single(g => g.ShortName == "PAS").Single().DocumentItemStatus);
+        }
+
+        [Fact]
+        public void FilterDocuments()
+        {
+            var app = SeafarerSession.SignIn();
+            var vm = OpenDocuments(app);
+
+            vm.PopUpCommand.Execute("DocumentFilterPopup");
+            var popup = app.WaitFor<DocumentFilterPopup>();
+            Tap(popup, "SOON TO EXPIRE");
+            ((DocumentFilterPopupViewModel)popup.BindingContext).ApplyCommand.Execute();
+
+            app.WaitFor<DocumentList>();
+            SeafarerSession.Until(() => !vm.IsBusy && vm.GroupedDocumentStatuses.Count == 1, "the list filtered");
+            Assert.Equal("Seaman's book", vm.GroupedDocumentStatuses.Single().Single().DocumentTitle);
+        }
+
+        [Fact]
+        public void SortDocuments()
+        {
+            var app = SeafarerSession.SignIn();
+            var vm = OpenDocuments(app);
+
+            vm.PopUpCommand.Execute("DocumentSortingPopup");
+            var popup = app.WaitFor<DocumentSortingPopup>();
+            var sorting = (DocumentSortingPopupViewModel)popup.BindingContext;
+            Assert.True(sorting.DocumentNameAsc);
+            Tap(popup, "EXPIRY DATE (Oldest to Newest)");
+            Assert.False(sorting.DocumentNameAsc);
+            sorting.ApplyCommand.Execute();
+
+            app.WaitFor<DocumentList>();
+            SeafarerSession.Until(() => vm.SortNumber == 3 && vm.StackIsVisible && !vm.IsBusy, "the list sorted");
+            Assert.Equal(4, vm.GroupedDocumentStatuses.Count);
+        }
+
+        [Fact]
+        public void OpenDocumentFile()
+        {
+            var app = SeafarerSession.SignIn();
+            var vm = OpenDocuments(app);
+            var list = app.CurrentPage;
+
+            var listView = StartedApp.VisualElements(list).OfType<ListView>().Single();
+            listView.NotifyRowTapped(vm.GroupedDocumentStatuses.IndexOf(vm.GroupedDocumentStatuses.Single(g => g.ShortName == "PAS")), 0);
+
+            var pdf = app.WaitFor<PdfPage>();
+            var pdfVm = (PdfPageViewModel)pdf.BindingContext;
+            Assert.Contains("sfdocid=8101", pdfVm.PDFURL);
+            Assert.Equal("PASSPORT", pdfVm.TemplateTitle);
+        }
+
+        [Fact]
+        public void OpenDocumentsHelp()
+        {
+            var app = SeafarerSession.SignIn();
+            var vm = OpenDocuments(app);
+
+            vm.HelpCommand.Execute();
+            var help = app.WaitFor<DocumentHelpView>();
+            ((DocumentHelpViewViewModel)help.BindingContext).CloseCommand.Execute();
+
+            app.WaitFor<DocumentList>();
+        }
+
+        static DocumentListViewModel OpenDocuments(StartedApp app)
+        {
+            var list = SeafarerSession.OpenTile<DocumentList>(app, "DocumentList");
+            var vm = (DocumentListViewModel)list.BindingContext;
+            SeafarerSession.Until(() => vm.StackIsVisible && !vm.IsBusy, "documents listed");
+            return vm;
+        }
+
+        /// <summary>Taps the popup's toggle button with the text.</summary>
+        static void Tap(Page popup, string text)
+        {
+            var toggle = StartedApp.VisualElements(popup).OfType<ToggleButton>().Single(b => b.Text == text);
+            ((IButtonController)StartedApp.VisualElements(toggle).OfType<Button>().Single()).SendClicked();
+        }
+
+    }
+
+    /// <summary>
+    /// The seafarer's sign-in as the app does it on a phone where she has set her PIN before:
+    /// the user-type choice, the login page with her e-mail and password, then the main menu.
+    /// </summary>
+    public static class SeafarerSession
+    {
+        public const string UserName = "maria.santos@mail.example";
+        const string Password = "Anchor#2024";
+
+        public static StartedApp SignIn()
+        {
+            var app = StartedApp.Start();
+            app.WaitFor<PrivacyStatement>();
+            ((IPinStorage)app.Container.Resolve(typeof(IPinStorage))).SaveUser(UserName, "Maria", "Santos", "1234");
+            app.ViewModel<PrivacyStatementViewModel>().AgreeCommand.Execute();
+
+            app.WaitFor<Views.Authorization.LoginViews.LoginUserTypeOptions>();
+            app.ViewModel<LoginUserTypeOptionsViewModel>().SeafarerCommand.Execute();
+            var login = app.WaitFor<Login>();
+            var vm = (LoginViewModel)login.BindingContext;
+            vm.Username = UserName;
+            vm.Password = Password;
+            vm.btnLoginCommand.Execute();
+            return app;
+        }
+
+        /// <summary>Waits until the condition holds (what a page shows after its calls return).</summary>
+        public static void Until(System.Func<bool> condition, string what)
+        {
+            var deadline = System.DateTime.UtcNow.AddSeconds(30);
+            while (!condition())
+            {
+                if (System.DateTime.UtcNow > deadline)
+                    throw new System.TimeoutException(what + " did not happen.");
+                System.Threading.Thread.Sleep(20);
+            }
+        }
+
+        /// <summary>Taps the main menu's tile that opens the page.</summary>
+        public static TPage OpenTile<TPage>(StartedApp app, string page) where TPage : Page
+        {
+            var mainMenu = app.WaitFor<MainMenu>();
+            var menu = StartedApp.VisualElements(mainMenu).OfType<MenuGrid>().First();
+            var tile = menu.MenuList.Single(m => m.Page == page);
+            tile.NavigateCommand.Execute(tile.Page);
+            return app.WaitFor<TPage>();
+        }
+    }
+}
