@@ -1,8 +1,7 @@
-// Stand-in for IncrementalListView.FormsPlugin.IncrementalListView: a ListView that asks its ISupportIncrementalLoading binding context for more items when the list is empty or an item within PreloadCount of the end appears.
+// Stand-in for IncrementalListView.FormsPlugin.IncrementalListView: a ListView that asks its ISupportIncrementalLoading binding context for more items when an item within PreloadCount of the end appears (the first page is the page's to ask for).
 namespace IncrementalListView.FormsPlugin
 {
     using System.Collections;
-    using System.Linq;
     using Xamarin.Forms;
 
     public class IncrementalListView : ListView
@@ -28,29 +27,6 @@ namespace IncrementalListView.FormsPlugin
         {
             get { return (int)GetValue(PreloadCountProperty); }
             set { SetValue(PreloadCountProperty, value); }
-        }
-
-        protected override void OnBindingContextChanged()
-        {
-            base.OnBindingContextChanged();
-            LoadIfEmpty();
-        }
-
-        protected override void OnPropertyChanged(string propertyName = null)
-        {
-            base.OnPropertyChanged(propertyName);
-            if (propertyName == ItemsSourceProperty.PropertyName)
-            {
-                LoadIfEmpty();
-            }
-        }
-
-        private void LoadIfEmpty()
-        {
-            if (ItemsSource != null && !ItemsSource.Cast<object>().Any())
-            {
-                LoadMoreItems();
-            }
         }
 
         private void OnItemAppearing(object sender, ItemVisibilityEventArgs e)
