@@ -175,13 +175,16 @@ namespace MelviRix.Droid.Services
         private long GetDateTimeMS(DateTime date)
         {
             Calendar c = Calendar.GetInstance(Java.Util.TimeZone.GetTimeZone("UTC"));
-            // Seconds and milliseconds are not set here.
             c.Set((Int32)CalendarField.DayOfMonth, date.Day);
             c.Set((Int32)CalendarField.HourOfDay, date.Hour);
             c.Set((Int32)CalendarField.Minute, date.Minute);
             // Java Calendar months start at 0, so March (3) becomes 2.
             c.Set((Int32)CalendarField.Month, date.Month-1);
             c.Set((Int32)CalendarField.Year, date.Year);
+            // The instance starts at the current time; seconds and milliseconds are cleared, so
+            // the same date always gives the same instant and EventExists finds the added event.
+            c.Set((Int32)CalendarField.Second, 0);
+            c.Set((Int32)CalendarField.Millisecond, 0);
                
             return c.TimeInMillis;
         }
