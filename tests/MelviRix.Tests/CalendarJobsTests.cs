@@ -35,6 +35,68 @@ namespace MelviRix.Tests
             Assert.True(phoneCalendar.EventExists(new DateTime(2026, 12, 31), new DateTime(2026, 12, 31), "Expired Document: [Seaman's book]"));
         }
 
+        [Fact]
+        public void ViewMyAppointments()
+        {
+            var app = SeafarerSession.SignIn();
+
+            var vm = OpenAppointments(app);
+
+            var reserved = vm.Appointments.Single(a => a.AppointmentID == 3);
+            Assert.Equal("Medical referral", reserved.TransactionName);
+            Assert.Equal("January 12,2027", reserved.ListDate);
+            Assert.Equal("09:00 AM - 09:20 AM", reserved.ListTime);
+            Assert.Equal("#46C846", reserved.StatusColor);
+        }
+
+        [Fact]
+        public void ViewAppointmentDetails()
+        {
+            var app = SeafarerSession.SignIn();
+
+            var vm = OpenDetails(app, 3);
+
+            Assert.Equal("Manila", vm.Appointment.Location);
+            Assert.Equal("Per", vm.Appointment.FirstName);
+            Assert.Equal("12.01.2027", vm.AppointmentDate);
+            Assert.True(vm.IsActionVisible);
+        }
+
+        [Fact]
+        public void ReadAppointmentComments()
+        {
+            var app = SeafarerSession.SignIn();
+            var details = OpenDetails(app, 3);
+
+            details.CommentsCommand.Execute();
+
+            var page = app.WaitFor<CalendarAppointmentComments>();
+            var vm = (CalendarAppointmentCommentsViewModel)page.BindingContext;
+            SeafarerSession.Until(() => vm.Comments?.Count > 0, "comments shown");
+            Assert.Equal("Reserved; the clinic expects you at 09:00.", vm.Comments.Single().Comment);
+        }
+
+        static CalendarAppointmentListViewModel OpenAppointments(StartedApp app)
+        {
+            OpenCalendar(app).ViewAppointmentListCommand.Execute();
+            var page = app.WaitFor<CalendarAppointmentList>();
+            var vm = (CalendarAppointmentListViewModel)page.BindingContext;
+            SeafarerSession.Until(() => !vm.IsBusy && vm.Appointments?.Count > 0, "appointments listed");
+            return vm;
+        }
+
+        /// <summary>Opens the appointment list and taps the appointment.</summary>
+        static CalendarAppointmentDetailsViewModel OpenDetails(StartedApp app, int appointmentId)
+        {
+            var list = OpenAppointments(app);
+            var listView = StartedApp.VisualElements(app.CurrentPage).OfType<Xamarin.Forms.ListView>().Single();
+            listView.NotifyRowTapped(list.Appointments.IndexOf(list.Appointments.Single(a => a.AppointmentID == appointmentId)));
+            var page = app.WaitFor<CalendarAppointmentDetails>();
+            var vm = (CalendarAppointmentDetailsViewModel)page.BindingContext;
+            SeafarerSession.Until(() => !vm.IsBusy && vm.IsDetailVisible, "the appointment shown");
+            return vm;
+        }
+
         static CalendarExperienceViewModel OpenCalendar(StartedApp app)
         {
             var mainMenu = app.WaitFor<MainMenu>();
