@@ -3,8 +3,10 @@ using System.Linq;
 using MelviRix.CustomControls.CustomGrid;
 using MelviRix.Helpers;
 using MelviRix.ViewModels.CalendarViewModels;
+using MelviRix.ViewModels.PopUpViewModels;
 using MelviRix.Views;
 using MelviRix.Views.Calendar;
+using MelviRix.Views.PopUp;
 using Xunit;
 
 namespace MelviRix.Tests
@@ -76,6 +78,120 @@ namespace MelviRix.Tests
             Assert.Equal("Reserved; the clinic expects you at 09:00.", vm.Comments.Single().Comment);
         }
 
+        [Fact]
+        public void CancelAnAppointment()
+        {
+            var app = SeafarerSession.SignIn();
+            using (var dialogs = new Dialogs())
+            {
+                OpenByName(app, "CalendarCancelAppointment");
+                var page = app.WaitFor<CalendarCancelAppointment>();
+                var vm = (CalendarCancelAppointmentViewModel)page.BindingContext;
+                SeafarerSession.Until(() => vm.AppointmentUser != null && !vm.IsBusy, "pending appointments loaded");
+                vm.SaveCommand.Execute();
+                Assert.Equal("Please select an Appointment to Cancel.", vm.lblAppointmentError);
+
+                vm.SelectedAppointmentDate = new DateTime(2027, 1, 15);
+                vm.PopUpCommand.Execute();
+                var popup = (CalendarAppointmentPopUpViewModel)app.WaitFor<CalendarAppointmentPopUp>().BindingContext;
+                popup.GetAppointment.Execute(popup.AppointmentListing.Single(a => a.AppointmentID == 6));
+                app.WaitFor<CalendarCancelAppointment>();
+                SeafarerSession.Until(() => vm.OfficeDisplay == "Manila", "the appointment chosen");
+                vm.Comment = "I sail earlier than planned.";
+                vm.SaveCommand.Execute();
+
+                dialogs.WaitFor("You have successfully cancelled an appointment.");
+            }
+            var cancelled = AppointmentsOfStatus(app, 1);
+            Assert.Contains(cancelled, a => a.AppointmentID == 6 && a.Comment == "I sail earlier than planned.");
+        }
+
+        [Fact]
+        public void DeclineAProposedAppointment()
+        {
+            var app = SeafarerSession.SignIn();
+            var details = OpenDetails(app, 4);
+            using (var dialogs = new Dialogs())
+            {
+                details.ActionCommand.Execute();
+                var popup = (AppointmentActionPopUpViewModel)app.WaitFor<AppointmentActionPopUp>().BindingContext;
+                Assert.Equal("Are you sure you want to decline the proposed schedule?", popup.ActionDisplay);
+                popup.Comment = "Please propose another day.";
+                popup.SaveCommand.Execute();
+
+                dialogs.WaitFor("You have decline the appointment.");
+            }
+            app.WaitFor<CalendarAppointmentDetails>();
+            Assert.Equal("Please propose another day.", AppointmentsOfStatus(app, 4).Single(a => a.AppointmentID == 4).Comment);
+        }
+
+        [Fact]
+        public void RescheduleAnAppointment()
+        {
+            var app = SeafarerSession.SignIn();
+            var details = OpenDetails(app, 5);
+            var day = DateTime.Today.AddDays(7);
+            while (day.DayOfWeek == DayOfWeek.Saturday || day.DayOfWeek == DayOfWeek.Sunday)
+                day = day.AddDays(1);
+            using (var dialogs = new Dialogs())
+            {
+                details.RescheduleCommand.Execute();
+                var popup = (AppointmentReschedulePopUpViewModel)app.WaitFor<AppointmentReschedulePopUp>().BindingContext;
+                SeafarerSession.Until(() => popup.CalendarTimeList?.Count > 1, "time slots offered");
+                popup.SelectedAppointmentDate = day;
+                popup.SelectedCalendarTime = popup.CalendarTimeList[1];
+                popup.Comment = "A course was moved to that week.";
+                popup.SaveCommand.Execute();
+
+                dialogs.WaitFor("You have successfully reschedule an appointment.");
+            }
+            app.WaitFor<CalendarAppointmentDetails>();
+            SeafarerSession.Until(() => details.AppointmentDate == day.ToString("dd.MM.yyyy"), "the new date shown");
+            Assert.Equal("For reschedule", details.Appointment.StatusName);
+        }
+
+        /// <summary>Opens a page by its registered name through the menu's command.</summary>
+        static void OpenByName(StartedApp app, string page)
+        {
+            var mainMenu = app.WaitFor<MainMenu>();
+            StartedApp.VisualElements(mainMenu).OfType<MenuGrid>().First().MenuList.First().NavigateCommand.Execute(page);
+        }
+
+        /// <summary>The signed-in user's appointments of a status, as the server has them now.</summary>
+        static System.Collections.Generic.List<Entities.CommonEntities.CalendarAppointment.CalendarAppointmentUserEntity> AppointmentsOfStatus(StartedApp app, int status)
+        {
+            var manager = (Managers.CalendarAppointment.ICalendarAppointmentManager)app.Container.Resolve(typeof(Managers.CalendarAppointment.ICalendarAppointmentManager));
+            return manager.RetrieveAppointmentsPerUser(SeafarerSession.UserName, status.ToString()).Result.ToList();
+        }
+
+        /// <summary>
+        /// The alerts pages show, answered with their only button as the user taps it; the
+        /// messages shown are kept.
+        /// </summary>
+        sealed class Dialogs : IDisposable
+        {
+            readonly System.Collections.Concurrent.ConcurrentQueue<string> shown = new System.Collections.Concurrent.ConcurrentQueue<string>();
+
+            public Dialogs()
+            {
+                Xamarin.Forms.MessagingCenter.Subscribe<Xamarin.Forms.Page, Xamarin.Forms.Internals.AlertArguments>(this, Xamarin.Forms.Page.AlertSignalName, (page, alert) =>
+                {
+                    shown.Enqueue(alert.Message);
+                    alert.Result.TrySetResult(false);
+                });
+            }
+
+            public void WaitFor(string message)
+            {
+                SeafarerSession.Until(() => shown.Contains(message), "the alert \"" + message + "\"");
+            }
+
+            public void Dispose()
+            {
+                Xamarin.Forms.MessagingCenter.Unsubscribe<Xamarin.Forms.Page, Xamarin.Forms.Internals.AlertArguments>(this, Xamarin.Forms.Page.AlertSignalName);
+            }
+        }
+
         static CalendarAppointmentListViewModel OpenAppointments(StartedApp app)
         {
             OpenCalendar(app).ViewAppointmentListCommand.Execute();
@@ -99,9 +215,7 @@ namespace MelviRix.Tests
 
         static CalendarExperienceViewModel OpenCalendar(StartedApp app)
         {
-            var mainMenu = app.WaitFor<MainMenu>();
-            var menuCommand = StartedApp.VisualElements(mainMenu).OfType<MenuGrid>().First().MenuList.First().NavigateCommand;
-            menuCommand.Execute("CalendarExperience");
+            OpenByName(app, "CalendarExperience");
             var page = app.WaitFor<CalendarExperience>();
             var vm = (CalendarExperienceViewModel)page.BindingContext;
             SeafarerSession.Until(() => !vm.IsBusy && vm.CalendarExperienceCollection?.Count > 0, "calendar entries shown");
