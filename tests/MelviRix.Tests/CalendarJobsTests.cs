@@ -38,6 +38,55 @@ namespace MelviRix.Tests
         }
 
         [Fact]
+        public void BookAnAppointment()
+        {
+            var app = SeafarerSession.SignIn();
+            var calendar = OpenCalendar(app);
+            var day = NextWeekday(DateTime.Today.AddDays(14));
+            using (var dialogs = new Dialogs())
+            {
+                calendar.AddAppointment.Execute();
+                var vm = (CalendarAddAppointmentViewModel)app.WaitFor<CalendarAddAppointment>().BindingContext;
+                SeafarerSession.Until(() => vm.CalendarCountry?.result?.Count > 0, "offices loaded");
+                vm.SaveCommand.Execute();
+                Assert.Equal("Please select transaction mode", vm.lblTransactionModeError);
+
+                vm.PopUpCommand.Execute();
+                var offices = (CalendarCountryPopUpViewModel)app.WaitFor<CalendarCountryPopUp>().BindingContext;
+                offices.GetCountry.Execute(offices.OfficeLocations.Single(o => o.Location == "Manila"));
+                app.WaitFor<CalendarAddAppointment>();
+                SeafarerSession.Until(() => !vm.IsBusy && vm.CalendarTransaction?.Count > 0, "transactions loaded");
+                vm.PopUpTransactionCommand.Execute();
+                var transactions = (CalendarTransactionPopUpViewModel)app.WaitFor<CalendarTransactionPopUp>().BindingContext;
+                transactions.GetCountry.Execute(transactions.Transactions.Single(t => t.Name == "Contract signing"));
+                app.WaitFor<CalendarAddAppointment>();
+                SeafarerSession.Until(() => vm.TxnModeList?.Count > 0 && vm.CalendarPerson?.Count > 0, "modes and people loaded");
+                vm.SelectedTxnMode = vm.TxnModeList.Single(m => m.Description == "Face to face at the office");
+                vm.PopUpPersonCommand.Execute();
+                var people = (CalendarPersonPopUpViewModel)app.WaitFor<CalendarPersonPopUp>().BindingContext;
+                people.GetPerson.Execute(people.Persons.Single(p => p.FullName.StartsWith("Per")));
+                app.WaitFor<CalendarAddAppointment>();
+                SeafarerSession.Until(() => vm.CalendarTimeList?.Count > 1, "time slots offered");
+                vm.SelectedAppointmentDate = day;
+                vm.SelectedCalendarTime = vm.CalendarTimeList[0];
+                vm.SaveCommand.Execute();
+
+                dialogs.WaitFor("You have successfully booked an appointment.");
+            }
+            var booked = AppointmentsOfStatus(app, 3).Single(a => a.Date == day && a.TransactionName == "Contract signing");
+            Assert.Equal("Manila", booked.Location);
+            var phoneCalendar = (ICalendarService)app.Container.Resolve(typeof(ICalendarService));
+            Assert.True(phoneCalendar.EventExists(day.Add(booked.StartTime), day.Add(booked.EndTime), "Contract signing"));
+        }
+
+        static DateTime NextWeekday(DateTime day)
+        {
+            while (day.DayOfWeek == DayOfWeek.Saturday || day.DayOfWeek == DayOfWeek.Sunday)
+                day = day.AddDays(1);
+            return day;
+        }
+
+        [Fact]
         public void ViewMyAppointments()
         {
             var app = SeafarerSession.SignIn();
@@ -130,9 +179,7 @@ namespace MelviRix.Tests
         {
             var app = SeafarerSession.SignIn();
             var details = OpenDetails(app, 5);
-            var day = DateTime.Today.AddDays(7);
-            while (day.DayOfWeek == DayOfWeek.Saturday || day.DayOfWeek == DayOfWeek.Sunday)
-                day = day.AddDays(1);
+            var day = NextWeekday(DateTime.Today.AddDays(7));
             using (var dialogs = new Dialogs())
             {
                 details.RescheduleCommand.Execute();
