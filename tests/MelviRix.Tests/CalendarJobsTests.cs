@@ -211,34 +211,6 @@ namespace MelviRix.Tests
             return manager.RetrieveAppointmentsPerUser(SeafarerSession.UserName, status.ToString()).Result.ToList();
         }
 
-        /// <summary>
-        /// The alerts pages show, answered with their only button as the user taps it; the
-        /// messages shown are kept.
-        /// </summary>
-        sealed class Dialogs : IDisposable
-        {
-            readonly System.Collections.Concurrent.ConcurrentQueue<string> shown = new System.Collections.Concurrent.ConcurrentQueue<string>();
-
-            public Dialogs()
-            {
-                Xamarin.Forms.MessagingCenter.Subscribe<Xamarin.Forms.Page, Xamarin.Forms.Internals.AlertArguments>(this, Xamarin.Forms.Page.AlertSignalName, (page, alert) =>
-                {
-                    shown.Enqueue(alert.Message);
-                    alert.Result.TrySetResult(false);
-                });
-            }
-
-            public void WaitFor(string message)
-            {
-                SeafarerSession.Until(() => shown.Contains(message), "the alert \"" + message + "\"");
-            }
-
-            public void Dispose()
-            {
-                Xamarin.Forms.MessagingCenter.Unsubscribe<Xamarin.Forms.Page, Xamarin.Forms.Internals.AlertArguments>(this, Xamarin.Forms.Page.AlertSignalName);
-            }
-        }
-
         static CalendarAppointmentListViewModel OpenAppointments(StartedApp app)
         {
             OpenCalendar(app).ViewAppointmentListCommand.Execute();

@@ -102,6 +102,27 @@ namespace MelviRix.Tests
             app.WaitFor<DocumentList>();
         }
 
+        [Fact]
+        public void MissingDocumentHasNoFile()
+        {
+            var app = SeafarerSession.SignIn();
+            var vm = OpenDocuments(app);
+            vm.PopUpCommand.Execute("DocumentFilterPopup");
+            var popup = app.WaitFor<DocumentFilterPopup>();
+            Tap(popup, ((DocumentFilterPopupViewModel)popup.BindingContext).PlannedSeaService);
+            ((DocumentFilterPopupViewModel)popup.BindingContext).ApplyCommand.Execute();
+            var list = app.WaitFor<DocumentList>();
+            SeafarerSession.Until(() => !vm.IsBusy && vm.GroupedDocumentStatuses.Any(g => g.ShortName == "CRS"), "the planned service's documents listed");
+
+            using (var dialogs = new Dialogs())
+            {
+                var listView = StartedApp.VisualElements(list).OfType<ListView>().Single();
+                listView.NotifyRowTapped(vm.GroupedDocumentStatuses.IndexOf(vm.GroupedDocumentStatuses.Single(g => g.ShortName == "CRS")), 0);
+                dialogs.WaitFor("No Document Available.");
+            }
+            Assert.Same(list, app.CurrentPage);
+        }
+
         static DocumentListViewModel OpenDocuments(StartedApp app)
         {
             var list = SeafarerSession.OpenTile<DocumentList>(app, "DocumentList");
@@ -165,6 +186,34 @@ namespace MelviRix.Tests
             var tile = menu.MenuList.Single(m => m.Page == page);
             tile.NavigateCommand.Execute(tile.Page);
             return app.WaitFor<TPage>();
+        }
+    }
+
+    /// <summary>
+    /// The alerts pages show, answered with their only button as the user taps it; the
+    /// messages shown are kept.
+    /// </summary>
+    internal sealed class Dialogs : System.IDisposable
+    {
+        readonly System.Collections.Concurrent.ConcurrentQueue<string> shown = new System.Collections.Concurrent.ConcurrentQueue<string>();
+
+        public Dialogs()
+        {
+            Xamarin.Forms.MessagingCenter.Subscribe<Xamarin.Forms.Page, Xamarin.Forms.Internals.AlertArguments>(this, Xamarin.Forms.Page.AlertSignalName, (page, alert) =>
+            {
+                shown.Enqueue(alert.Message);
+                alert.Result.TrySetResult(false);
+            });
+        }
+
+        public void WaitFor(string message)
+        {
+            SeafarerSession.Until(() => shown.Contains(message), "the alert \"" + message + "\"");
+        }
+
+        public void Dispose()
+        {
+            Xamarin.Forms.MessagingCenter.Unsubscribe<Xamarin.Forms.Page, Xamarin.Forms.Internals.AlertArguments>(this, Xamarin.Forms.Page.AlertSignalName);
         }
     }
 }
