@@ -45,22 +45,7 @@ namespace MelviRix.Tests
             var day = NextWeekday(DateTime.Today.AddDays(14));
             using (var dialogs = new Dialogs())
             {
-                calendar.AddAppointment.Execute();
-                var vm = (CalendarAddAppointmentViewModel)app.WaitFor<CalendarAddAppointment>().BindingContext;
-                SeafarerSession.Until(() => vm.CalendarCountry?.result?.Count > 0, "offices loaded");
-                vm.SaveCommand.Execute();
-                Assert.Equal("Please select transaction mode", vm.lblTransactionModeError);
-
-                vm.PopUpCommand.Execute();
-                var offices = (CalendarCountryPopUpViewModel)app.WaitFor<CalendarCountryPopUp>().BindingContext;
-                offices.GetCountry.Execute(offices.OfficeLocations.Single(o => o.Location == "Manila"));
-                app.WaitFor<CalendarAddAppointment>();
-                SeafarerSession.Until(() => !vm.IsBusy && vm.CalendarTransaction?.Count > 0, "transactions loaded");
-                vm.PopUpTransactionCommand.Execute();
-                var transactions = (CalendarTransactionPopUpViewModel)app.WaitFor<CalendarTransactionPopUp>().BindingContext;
-                transactions.GetCountry.Execute(transactions.Transactions.Single(t => t.Name == "Contract signing"));
-                app.WaitFor<CalendarAddAppointment>();
-                SeafarerSession.Until(() => vm.TxnModeList?.Count > 0 && vm.CalendarPerson?.Count > 0, "modes and people loaded");
+                var vm = StartBooking(app, calendar, "Manila", "Contract signing");
                 vm.SelectedTxnMode = vm.TxnModeList.Single(m => m.Description == "Face to face at the office");
                 vm.PopUpPersonCommand.Execute();
                 var people = (CalendarPersonPopUpViewModel)app.WaitFor<CalendarPersonPopUp>().BindingContext;
@@ -77,6 +62,47 @@ namespace MelviRix.Tests
             Assert.Equal("Manila", booked.Location);
             var phoneCalendar = (ICalendarService)app.Container.Resolve(typeof(ICalendarService));
             Assert.True(phoneCalendar.EventExists(day.Add(booked.StartTime), day.Add(booked.EndTime), "Contract signing"));
+        }
+
+        [Fact]
+        public void BookAnAppointmentWithoutASlot()
+        {
+            var app = SeafarerSession.SignIn();
+            var calendar = OpenCalendar(app);
+            using (var dialogs = new Dialogs())
+            {
+                var vm = StartBooking(app, calendar, "Iloilo", "Document submission");
+                vm.SelectedTxnMode = vm.TxnModeList.Single(m => m.Description == "Pick up at the office");
+                vm.SaveCommand.Execute();
+
+                dialogs.WaitFor("You have successfully booked an appointment.");
+            }
+            Assert.Contains(AppointmentsOfStatus(app, 3), a => a.Location == "Iloilo" && a.TransactionName == "Document submission" && a.Date == DateTime.Today);
+        }
+
+        /// <summary>
+        /// Opens the booking page, checks a booking needs a mode, and picks the office and the
+        /// transaction from their popups.
+        /// </summary>
+        static CalendarAddAppointmentViewModel StartBooking(StartedApp app, CalendarExperienceViewModel calendar, string office, string transaction)
+        {
+            calendar.AddAppointment.Execute();
+            var vm = (CalendarAddAppointmentViewModel)app.WaitFor<CalendarAddAppointment>().BindingContext;
+            SeafarerSession.Until(() => vm.CalendarCountry?.result?.Count > 0, "offices loaded");
+            vm.SaveCommand.Execute();
+            Assert.Equal("Please select transaction mode", vm.lblTransactionModeError);
+
+            vm.PopUpCommand.Execute();
+            var offices = (CalendarCountryPopUpViewModel)app.WaitFor<CalendarCountryPopUp>().BindingContext;
+            offices.GetCountry.Execute(offices.OfficeLocations.Single(o => o.Location == office));
+            app.WaitFor<CalendarAddAppointment>();
+            SeafarerSession.Until(() => !vm.IsBusy && vm.CalendarTransaction?.Count > 0, "transactions loaded");
+            vm.PopUpTransactionCommand.Execute();
+            var transactions = (CalendarTransactionPopUpViewModel)app.WaitFor<CalendarTransactionPopUp>().BindingContext;
+            transactions.GetCountry.Execute(transactions.Transactions.Single(t => t.Name == transaction));
+            app.WaitFor<CalendarAddAppointment>();
+            SeafarerSession.Until(() => vm.TxnModeList?.Count > 0 && vm.CalendarPerson?.Count > 0, "modes and people loaded");
+            return vm;
         }
 
         static DateTime NextWeekday(DateTime day)

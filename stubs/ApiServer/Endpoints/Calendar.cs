@@ -62,6 +62,9 @@ namespace ApiServer
         /// <summary>The status a new appointment gets (AppointStatus.Pending).</summary>
         const int Pending = 3;
 
+        /// <summary>The modes booked with a date, a contact and a time (AppointmentTxnMode).</summary>
+        const int FaceToFace = 4, FaceToFaceEmail = 5;
+
         public static void Map(WebApplication app, Store store)
         {
             // The offices an appointment can be made at, with the token's seafarer and company.
@@ -128,6 +131,23 @@ namespace ApiServer
                 if (transaction == null)
                 {
                     problem = "The office does not offer this transaction";
+                }
+                else if (string.IsNullOrEmpty(request.Date) && request.TxnMode != FaceToFace && request.TxnMode != FaceToFaceEmail)
+                {
+                    // Modes other than face to face book the transaction without a slot: the
+                    // request is dated the day it is made.
+                    store.Appointments.Add(new Appointment
+                    {
+                        AppointmentID = store.Appointments.Select(x => x.AppointmentID).DefaultIfEmpty().Max() + 1,
+                        Username = c.User.Username,
+                        OfficeID = request.OfficeID,
+                        AppointmentTransactionID = request.AppointmentTransactionID,
+                        Date = DateTime.Today,
+                        AppointmentStatusID = Pending,
+                        TxnMode = request.TxnMode,
+                        LastModifiedBy = c.User.Username,
+                        Seen = true
+                    });
                 }
                 else if (!DateTime.TryParse(request.Date, CultureInfo.InvariantCulture, DateTimeStyles.None, out var date)
                     || !TimeSpan.TryParse(request.StartTime, CultureInfo.InvariantCulture, out var start) || !TimeSpan.TryParse(request.EndTime, CultureInfo.InvariantCulture, out var end) || end <= start)
