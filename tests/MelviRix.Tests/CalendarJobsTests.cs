@@ -197,7 +197,8 @@ namespace MelviRix.Tests
                 dialogs.WaitFor("You have decline the appointment.");
             }
             app.WaitFor<CalendarAppointmentDetails>();
-            Assert.Equal("Please propose another day.", AppointmentsOfStatus(app, 4).Single(a => a.AppointmentID == 4).Comment);
+            Assert.Equal("Please propose another day.", AppointmentsOfStatus(app, 8).Single(a => a.AppointmentID == 4).Comment);
+            SeafarerSession.Until(() => !details.IsActionVisible, "the declined appointment's actions hidden");
         }
 
         [Fact]

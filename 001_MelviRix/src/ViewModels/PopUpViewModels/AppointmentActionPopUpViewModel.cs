@@ -226,12 +226,12 @@ namespace MelviRix.ViewModels.PopUpViewModels
             if (!string.IsNullOrEmpty(this.Comment.Trim()))
             {
                 this.IsBusy = true;
-                // The status sent is the current one (Accept), not a new status value; the manager
-                // receives the existing status ID together with the comment.
+                // The status sent is the new one, as the cancel page and the reschedule popup send
+                // theirs; the manager receives it together with the comment.
                 await _calendarAppointmentManager.UpdateAppointmentStatus(new CalendarAppointmentStatusEntity
                 {
                     AppointmentID = Convert.ToInt32(this.AppointmentID),
-                    AppointmentStatusID = this.AppointmentStatusID,
+                    AppointmentStatusID = Convert.ToInt32(AppointmentDetails.AppointStatus.Cancelled),
                     Comment = this.Comment,
                     Date = defaultDate,
                     StartTime = defaultDate.TimeOfDay,
@@ -256,7 +256,7 @@ namespace MelviRix.ViewModels.PopUpViewModels
                 await _calendarAppointmentManager.UpdateAppointmentStatus(new CalendarAppointmentStatusEntity
                 {
                     AppointmentID = Convert.ToInt32(this.AppointmentID),
-                    AppointmentStatusID = this.AppointmentStatusID,
+                    AppointmentStatusID = Convert.ToInt32(AppointmentDetails.AppointStatus.DeclineByUser),
                     Comment = this.Comment,
                     Date = defaultDate,
                     StartTime = defaultDate.TimeOfDay,
