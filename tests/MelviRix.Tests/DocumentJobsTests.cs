@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using MelviRix.Common.LocalStorage;
 using MelviRix.CustomControls.ButtonControl;
@@ -34,7 +35,7 @@ namespace MelviRix.Tests
             Assert.Equal(new[] { "CERTIFICATE", "MEDICAL", "PASSPORT", "SEAMAN'S BOOK" }, vm.GroupedDocumentStatuses.Select(g => g.LongName));
             var book = vm.GroupedDocumentStatuses.Single(g => g.ShortName == "SMB").Single();
             Assert.Equal("Seaman's book", book.DocumentTitle);
-            Assert.Equal("SOON TO EXPIRE", book.DocumentItemStatus);
+            Assert.Equal(book.ValidityDateTo < DateTime.Today ? "EXPIRED" : "SOON TO EXPIRE", book.DocumentItemStatus);
             Assert.Equal("COMPLIED", vm.GroupedDocumentStatuses.Single(g => g.ShortName == "PAS").Single().DocumentItemStatus);
         }
 
@@ -43,15 +44,19 @@ namespace MelviRix.Tests
         {
             var app = SeafarerSession.SignIn();
             var vm = OpenDocuments(app);
+            var listed = vm.GroupedDocumentStatuses.SelectMany(g => g).ToList();
+            var status = listed.Single(d => d.DocumentTitle == "Seaman's book").DocumentItemStatus;
+            var expected = listed.Where(d => d.DocumentItemStatus == status).Select(d => d.DocumentTitle).ToList();
+            Assert.True(listed.Count > expected.Count);
 
             vm.PopUpCommand.Execute("DocumentFilterPopup");
             var popup = app.WaitFor<DocumentFilterPopup>();
-            Tap(popup, "SOON TO EXPIRE");
+            Tap(popup, status);
             ((DocumentFilterPopupViewModel)popup.BindingContext).ApplyCommand.Execute();
 
             app.WaitFor<DocumentList>();
-            SeafarerSession.Until(() => !vm.IsBusy && vm.GroupedDocumentStatuses.Count == 1, "the list filtered");
-            Assert.Equal("Seaman's book", vm.GroupedDocumentStatuses.Single().Single().DocumentTitle);
+            SeafarerSession.Until(() => !vm.IsBusy && vm.StackIsVisible && vm.GroupedDocumentStatuses.Sum(g => g.Count) < listed.Count, "the list filtered");
+            Assert.Equal(expected, vm.GroupedDocumentStatuses.SelectMany(g => g).Select(d => d.DocumentTitle).ToList());
         }
 
         [Fact]
