@@ -119,7 +119,7 @@ namespace MelviRix.Tests
             var list = app.WaitFor<DocumentList>();
             SeafarerSession.Until(() => !vm.IsBusy && vm.GroupedDocumentStatuses.Any(g => g.ShortName == "CRS"), "the planned service's documents listed");
 
-            using (var dialogs = new Dialogs())
+            using (var dialogs = new AlertsAnswered())
             {
                 var listView = StartedApp.VisualElements(list).OfType<ListView>().Single();
                 listView.NotifyRowTapped(vm.GroupedDocumentStatuses.IndexOf(vm.GroupedDocumentStatuses.Single(g => g.ShortName == "CRS")), 0);
@@ -198,11 +198,11 @@ namespace MelviRix.Tests
     /// The alerts pages show, answered with their only button as the user taps it; the
     /// messages shown are kept.
     /// </summary>
-    internal sealed class Dialogs : System.IDisposable
+    internal sealed class AlertsAnswered : System.IDisposable
     {
         readonly System.Collections.Concurrent.ConcurrentQueue<string> shown = new System.Collections.Concurrent.ConcurrentQueue<string>();
 
-        public Dialogs()
+        public AlertsAnswered()
         {
             Xamarin.Forms.MessagingCenter.Subscribe<Xamarin.Forms.Page, Xamarin.Forms.Internals.AlertArguments>(this, Xamarin.Forms.Page.AlertSignalName, (page, alert) =>
             {
