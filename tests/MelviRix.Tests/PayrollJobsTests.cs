@@ -1,0 +1,61 @@
+using System.Linq;
+using MelviRix.Common.LocalStorage;
+using MelviRix.CustomControls.CustomGrid;
+using MelviRix.Models;
+using MelviRix.ViewModels;
+using MelviRix.ViewModels.AuthorizationViewModels;
+using MelviRix.ViewModels.ChangePinPasswordViewModels;
+using MelviRix.Views;
+using MelviRix.Views.Authorization;
+using MelviRix.Views.Authorization.LoginViews;
+using MelviRix.Views.ChangePinPassword;
+using MelviRix.Views.Menu;
+using Xunit;
+
+namespace MelviRix.Tests
+{
+    /// <summary>
+    /// Jobs I1-I16, the payroll pages of a signed-in seafarer: the payroll menu, the PIN asked
+    /// again, payslips, bank account, home allotment, social security, tax reports, remittance
+    /// status, provident fund, the payroll inquiry and the PDF viewer.
+    /// </summary>
+    public class PayrollJobsTests
+    {
+        const string Pin = "246810";
+
+        /// <summary>
+        /// Maria signs in with her password on a device that holds her PIN, reaches the main menu
+        /// and taps its Payroll tile.
+        /// </summary>
+        static StartedApp OpenPayroll()
+        {
+            var app = StartedApp.Start();
+            app.WaitFor<PrivacyStatement>();
+            ((IPinStorage)app.Container.Resolve(typeof(IPinStorage))).SaveUser("maria.santos@mail.example", "Maria", "Santos", Pin);
+            app.ViewModel<PrivacyStatementViewModel>().AgreeCommand.Execute();
+            app.WaitFor<LoginUserTypeOptions>();
+            app.ViewModel<ViewModels.AuthorizationViewModels.Login.LoginUserTypeOptionsViewModel>().SeafarerCommand.Execute();
+            app.WaitFor<Login>();
+            var login = app.ViewModel<LoginViewModel>();
+            login.Username = "maria.santos@mail.example";
+            login.Password = "Anchor#2024";
+            login.btnLoginCommand.Execute();
+            var menu = app.WaitFor<MainMenu>();
+            var tiles = StartedApp.VisualElements(menu).OfType<MenuGrid>().Single().ItemsSource.Cast<MenuItems>();
+            var payroll = tiles.First(m => m.Page == "Payroll");
+            payroll.NavigateCommand.Execute(payroll.Page);
+            app.WaitFor<Payroll>();
+            return app;
+        }
+
+        [Fact]
+        public void OpenThePayrollMenu()
+        {
+            var app = OpenPayroll();
+
+            var payroll = app.ViewModel<PayrollViewModel>();
+            app.WaitFor(p => ((PayrollViewModel)p.BindingContext).PayrollList.Count == 6, "the full payroll list");
+            Assert.Equal(new[] { 1, 3, 4, 5, 6, 7 }, payroll.PayrollList.Select(i => i.Id));
+        }
+    }
+}
