@@ -57,5 +57,62 @@ namespace MelviRix.Tests
             app.WaitFor(p => ((PayrollViewModel)p.BindingContext).PayrollList.Count == 6, "the full payroll list");
             Assert.Equal(new[] { 1, 3, 4, 5, 6, 7 }, payroll.PayrollList.Select(i => i.Id));
         }
+    
+        /// <summary>Taps the payroll menu's item with the given Id.</summary>
+        static void Tap(StartedApp app, int id)
+        {
+            var payroll = app.ViewModel<PayrollViewModel>();
+            app.WaitFor(p => payroll.PayrollList.Any(i => i.Id == id), "payroll item " + id);
+            payroll.NavigateToSpecificPageCommand.Execute(payroll.PayrollList.First(i => i.Id == id));
+        }
+
+        /// <summary>Taps a payroll item behind the PIN and types Maria's PIN again.</summary>
+        static void TapWithPin(StartedApp app, int id)
+        {
+            Tap(app, id);
+            app.WaitFor<PINVerification>();
+            var pin = app.ViewModel<PINVerificationViewModel>();
+            pin.Pin = Pin;
+            pin.PinSubmitCommand.Execute();
+        }
+
+        [Fact]
+        public void ReEnterPinBeforePayslips()
+        {
+            var app = OpenPayroll();
+            Tap(app, 1);
+            app.WaitFor<PINVerification>();
+            var pin = app.ViewModel<PINVerificationViewModel>();
+
+            pin.Pin = "13579";
+            Assert.False(pin.PinSubmitCommand.CanExecute());
+            pin.Pin = "135791";
+            pin.PinSubmitCommand.Execute();
+            Assert.Equal("", pin.Pin);
+            Assert.IsType<PINVerification>(app.CurrentPage);
+
+            pin.Pin = Pin;
+            pin.PinSubmitCommand.Execute();
+            app.WaitFor<Views.Payroll.Payslip>();
+        }
+
+        [Fact]
+        public void ViewPayslipsByYearAndOpenPayslipPdf()
+        {
+            var app = OpenPayroll();
+            TapWithPin(app, 1);
+            app.WaitFor<Views.Payroll.Payslip>();
+            var payslip = app.ViewModel<PayslipViewModel>();
+            app.WaitFor(p => payslip.PayslipMonths != null, "the payslip months");
+
+            Assert.Equal("2026", payslip.PayslipYears[0]);
+            payslip.SelectedYearIndex = payslip.PayslipYears.IndexOf("2025");
+            Assert.Contains(payslip.PayslipMonths, m => m.PayslipFileId == 9001);
+            payslip.NavigateToDetail.Execute(payslip.PayslipMonths.First(m => m.PayslipFileId == 9001));
+
+            app.WaitFor<Views.Payroll.PDFViewer.PdfPage>();
+            var pdf = app.ViewModel<PdfPageViewModel>();
+            Assert.Contains("payslipfileid=9001", pdf.PDFURL, System.StringComparison.OrdinalIgnoreCase);
+        }
     }
 }
