@@ -114,5 +114,42 @@ namespace MelviRix.Tests
             var pdf = app.ViewModel<PdfPageViewModel>();
             Assert.Contains("payslipfileid=9001", pdf.PDFURL, System.StringComparison.OrdinalIgnoreCase);
         }
+    
+        [Fact]
+        public void ViewBankAccountDetails()
+        {
+            var app = OpenPayroll();
+            TapWithPin(app, 3);
+            app.WaitFor<Views.Payroll.BankAccountDetail>();
+            var bank = app.ViewModel<BankAccountDetailViewModel>();
+
+            app.WaitFor(p => bank.NoRecordVisible, "the bank account loaded");
+            Assert.Equal("Seafarers Cooperative Bank", bank.BankAccountDetail.BankName);
+            Assert.False(string.IsNullOrEmpty(bank.BankAccountDetail.AccountNumber));
+        }
+
+        [Fact]
+        public void ChangeBankAccountNumber()
+        {
+            var app = OpenPayroll();
+            TapWithPin(app, 3);
+            app.WaitFor<Views.Payroll.BankAccountDetail>();
+            app.ViewModel<BankAccountDetailViewModel>().NavigateToEditCommand.Execute();
+            app.WaitFor<Views.Payroll.BankAccount.BankAccountEditView>();
+            var edit = app.ViewModel<BankAccountEditViewViewModel>();
+            app.WaitFor(p => edit.NoRecordVisible, "the bank account loaded");
+
+            edit.AccountNumber = "12345";
+            edit.SaveAddressCommand.Execute();
+            Assert.IsType<Views.Payroll.BankAccount.BankAccountEditView>(app.CurrentPage);
+
+            var number = System.DateTime.UtcNow.Ticks.ToString().Substring(0, 12);
+            edit.AccountNumber = number;
+            edit.SaveAddressCommand.Execute();
+
+            app.WaitFor<Views.Payroll.BankAccountDetail>();
+            var bank = app.ViewModel<BankAccountDetailViewModel>();
+            app.WaitFor(p => bank.BankAccountDetail?.AccountNumber == number, "the new account number");
+        }
     }
 }

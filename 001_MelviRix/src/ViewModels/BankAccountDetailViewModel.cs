@@ -313,14 +313,6 @@ namespace MelviRix.ViewModels
         {
             base.OnNavigatedTo(parameters);
 
-            // Returning early on NavigationMode.New means the parameters below are read, and the
-            // bank details loaded, only when this page is reached in another mode such as Back. On
-            // a fresh push none of the properties are filled from the parameters.
-            if (NavigationMode.Equals(NavigationMode.New))
-            {
-                return;
-            }
-
             // Each value is copied only when its key is present. A missing key leaves the earlier
             // value in place, and a non-string value throws InvalidCastException.
             if (parameters.ContainsKey("UserName"))
