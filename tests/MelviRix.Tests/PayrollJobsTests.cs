@@ -5,6 +5,8 @@ using MelviRix.Models;
 using MelviRix.ViewModels;
 using MelviRix.ViewModels.AuthorizationViewModels;
 using MelviRix.ViewModels.ChangePinPasswordViewModels;
+using MelviRix.ViewModels.PayrollViewModels.HomeAllotment;
+using MelviRix.Views.Payroll.HomeAllotment;
 using MelviRix.Views;
 using MelviRix.Views.Authorization;
 using MelviRix.Views.Authorization.LoginViews;
@@ -32,7 +34,9 @@ namespace MelviRix.Tests
             var app = StartedApp.Start();
             app.WaitFor<PrivacyStatement>();
             ((IPinStorage)app.Container.Resolve(typeof(IPinStorage))).SaveUser("maria.santos@mail.example", "Maria", "Santos", Pin);
-            app.ViewModel<PrivacyStatementViewModel>().AgreeCommand.Execute();
+            var privacy = app.ViewModel<PrivacyStatementViewModel>();
+            privacy.WebViewNavigated.Execute();
+            privacy.AgreeCommand.Execute();
             app.WaitFor<LoginUserTypeOptions>();
             app.ViewModel<ViewModels.AuthorizationViewModels.Login.LoginUserTypeOptionsViewModel>().SeafarerCommand.Execute();
             app.WaitFor<Login>();
@@ -150,6 +154,135 @@ namespace MelviRix.Tests
             app.WaitFor<Views.Payroll.BankAccountDetail>();
             var bank = app.ViewModel<BankAccountDetailViewModel>();
             app.WaitFor(p => bank.BankAccountDetail?.AccountNumber == number, "the new account number");
+        }
+    
+        /// <summary>Opens the home allotment list behind the PIN and waits for it to load.</summary>
+        static HomeAllotmentViewModel OpenHomeAllotments(StartedApp app)
+        {
+            TapWithPin(app, 4);
+            app.WaitFor<HomeAllotmentView>();
+            var list = app.ViewModel<HomeAllotmentViewModel>();
+            app.WaitFor(p => list.HomeAllotments != null, "the allottees");
+            return list;
+        }
+
+        /// <summary>Goes back from the list, through the PIN page it came through, and opens it again.</summary>
+        static HomeAllotmentViewModel ReopenHomeAllotments(StartedApp app, HomeAllotmentViewModel list)
+        {
+            list.BackCommand.Execute();
+            app.WaitFor<PINVerification>();
+            var pin = app.ViewModel<PINVerificationViewModel>();
+            pin.Pin = Pin;
+            pin.PinSubmitCommand.Execute();
+            app.WaitFor(p => p is HomeAllotmentView && p.BindingContext != list, "the allottees again");
+            list = app.ViewModel<HomeAllotmentViewModel>();
+            app.WaitFor(p => list.HomeAllotments != null, "the allottees");
+            return list;
+        }
+
+        static HomeAllotmentDetailedViewModel OpenAllottee(StartedApp app, HomeAllotmentViewModel list, Models.HomeAllotment.HomeAllotmentModel row)
+        {
+            list.NavigateToHomeAllotmentDetailCommand.Execute(row);
+            app.WaitFor<HomeAllotmentDetailedView>();
+            var detail = app.ViewModel<HomeAllotmentDetailedViewModel>();
+            app.WaitFor(p => detail.HomeAllotmentDetailIsVisble && detail.Bank != null, "the allottee's details");
+            return detail;
+        }
+
+        [Fact]
+        public void ViewHomeAllotmentAllottees()
+        {
+            var app = OpenPayroll();
+
+            var list = OpenHomeAllotments(app);
+
+            var carlos = list.HomeAllotments.First();
+            Assert.Equal("Carlos Santos", carlos.Name);
+            Assert.Equal("Husband", carlos.Relation);
+            Assert.StartsWith("PHP ", carlos.Money);
+        }
+
+        [Fact]
+        public void ViewAllotteeDetailsAndCopyNumber()
+        {
+            var app = OpenPayroll();
+            var list = OpenHomeAllotments(app);
+
+            var detail = OpenAllottee(app, list, list.HomeAllotments.First(a => a.Name == "Carlos Santos"));
+
+            Assert.Equal("Manila Harbour Bank", detail.Bank);
+            Assert.Equal("Philippines", detail.Country);
+            Assert.Equal("+639175550101", detail.HomeAllotmentDetailedEntity.MobileNumber);
+            Assert.False(detail.IsDeleteVisible);
+            detail.CopyPopUpMenuCommand.Execute(detail.HomeAllotmentDetailedEntity.MobileNumber);
+            app.WaitFor<Views.PopUp.CopyMenuNumberPopUp>();
+            app.ViewModel<ViewModels.PopUpViewModels.CopyMenuNumberPopUpViewModel>().CopyCommand.Execute();
+            var clipboard = (Android.Content.ClipboardManager)Xamarin.Forms.Forms.Context.GetSystemService(Android.Content.Context.ClipboardService);
+            Assert.Equal("+639175550101", clipboard.PrimaryClip.GetItemAt(0).Text);
+        }
+
+        [Fact]
+        public void AddHomeAllottee()
+        {
+            var app = OpenPayroll();
+            var list = OpenHomeAllotments(app);
+            list.AddAllotteeCommand.Execute();
+            var page = app.WaitFor<HomeAllotmentAddView>();
+            var add = app.ViewModel<HomeAllotmentAddViewModel>();
+            app.WaitFor(p => add.Currencies != null && add.HomeAllotmentAddFields != null, "the allottee form");
+
+            StartedApp.VisualElements(page).OfType<Xamarin.Forms.Switch>().Single().IsToggled = true;
+            app.WaitFor(p => add.HomeAllotmentAddFields.FirstName == "Maria" && !add.IsBusy, "Maria's own details");
+            Assert.Equal("Reyes", add.HomeAllotmentAddFields.MiddleName);
+            Assert.Equal("12 Mabini Street", add.HomeAllotmentAddFields.StreetAddress);
+            add.entryAccountNo = "55512345";
+            add.entryAmountBreakdown = "abc";
+            add.SaveCommand.Execute();
+            Assert.Same(page, app.CurrentPage);
+
+            add.entryAmountBreakdown = "175.5";
+            add.SaveCommand.Execute();
+            app.WaitFor<HomeAllotmentView>();
+
+            list = ReopenHomeAllotments(app, list);
+            Assert.Contains(list.HomeAllotments, a => a.Name == "Maria Santos" && a.Money == "USD 175.50" && a.Relation == "Self");
+        }
+
+        [Fact]
+        public void EditHomeAllottee()
+        {
+            var app = OpenPayroll();
+            var list = OpenHomeAllotments(app);
+            var detail = OpenAllottee(app, list, list.HomeAllotments.First(a => a.Name == "Carlos Santos"));
+            detail.EditCommand.Execute();
+            app.WaitFor<HomeAllotmentEditView>();
+            var edit = app.ViewModel<HomeAllotmentEditViewModel>();
+            app.WaitFor(p => edit.HomeAllotmentAddFields?.FirstName == "Carlos" && !edit.IsBusy, "Carlos's details");
+
+            var amount = (800 + System.DateTime.UtcNow.Second).ToString();
+            edit.entryAmountBreakdown = amount;
+            edit.SaveCommand.Execute();
+
+            app.WaitFor<HomeAllotmentDetailedView>();
+            app.WaitFor(p => detail.HomeAllotmentDetailedEntity.AmountBreakdown == double.Parse(amount), "the new amount");
+        }
+
+        [Fact]
+        public void DeleteHomeAllottee()
+        {
+            var app = OpenPayroll();
+            var list = OpenHomeAllotments(app);
+            var row = list.HomeAllotments.Last();
+            Assert.NotEqual("Carlos Santos", row.Name);
+            var detail = OpenAllottee(app, list, row);
+            Assert.True(detail.IsDeleteVisible);
+
+            Prism.Services.PageDialogService.QueuedAnswers.Enqueue(((Helpers.IMessageHelper)app.Container.Resolve(typeof(Helpers.IMessageHelper))).GetMessage("HOME_ALLOTMENT_VIEW_ALERT_002"));
+            detail.DeleteCommand.Execute();
+            app.WaitFor<HomeAllotmentView>();
+
+            list = ReopenHomeAllotments(app, list);
+            Assert.DoesNotContain(list.HomeAllotments, a => a.ID == row.ID);
         }
     }
 }

@@ -705,7 +705,7 @@ namespace MelviRix.ViewModels.PayrollViewModels.HomeAllotment
         {
             var currentAllotteeList = await _homeAllotmentManager.GetAllotteeItemsWithoutAllotteeID(this.Username, this.allotteeID, this.IsSelfAllotmentToggled);
             this.detailedEntity = currentAllotteeList;
-            if (detailedEntity.StatusCode == StatusCode.Success)
+            if (detailedEntity.StatusCode != StatusCode.Success)
             {
                 await PageDialogService.DisplayAlertAsync(string.Empty, MessageHelperService.GetMessage("MESSAGE_ERROR_011"), MessageHelperService.GetMessage("MESSAGE_INFO_001"));
                 var navigationParameters = new NavigationParameters();
