@@ -284,5 +284,46 @@ namespace MelviRix.Tests
             list = ReopenHomeAllotments(app, list);
             Assert.DoesNotContain(list.HomeAllotments, a => a.ID == row.ID);
         }
+    
+        /// <summary>The rows the page's list shows.</summary>
+        static System.Collections.Generic.List<object> ShownRows(Xamarin.Forms.Page page)
+        {
+            var list = StartedApp.VisualElements(page).OfType<Xamarin.Forms.ListView>().Single();
+            return list.TemplatedItems.Select(cell => cell.BindingContext).ToList();
+        }
+
+        [Fact]
+        public void ViewSocialSecurityPaymentsAndOpenReceiptPdf()
+        {
+            var app = OpenPayroll();
+            Tap(app, 5);
+            var page = app.WaitFor<Views.Payroll.SocialSecurityPayment.SocialSecurityPayment>();
+            var ssp = app.ViewModel<SocialSecurityPaymentViewModel>();
+            app.WaitFor(p => ssp.lvSocialSecurityIsVisible, "the payments");
+
+            var rows = ShownRows(page).Cast<Entities.SocialSecurityPayment.SSPaymentEntity>().ToList();
+            Assert.Contains(rows, r => r.SeafarerDocumentId == 8001 && r.VesselName == "MV Pacific Heron");
+            ssp.NavigateToSSPPDF.Execute(rows.First(r => r.SeafarerDocumentId == 8001));
+
+            app.WaitFor<Views.Payroll.PDFViewer.PdfPage>();
+            Assert.Contains("sfdocid=8001", app.ViewModel<PdfPageViewModel>().PDFURL, System.StringComparison.OrdinalIgnoreCase);
+        }
+
+        [Fact]
+        public void ViewTaxReportsAndOpenTaxReportPdf()
+        {
+            var app = OpenPayroll();
+            Tap(app, 6);
+            var page = app.WaitFor<Views.Payroll.TaxReport.TaxReport>();
+            var tax = app.ViewModel<TaxReportViewModel>();
+            app.WaitFor(p => tax.TPListVisibility, "the tax reports");
+
+            var rows = ShownRows(page).Cast<Entities.TaxReport.TaxEntity>().ToList();
+            Assert.Contains(rows, r => r.TaxReportId == 301 && r.Year == 2024);
+            tax.NavigateToSSPPDF.Execute(rows.First(r => r.TaxReportId == 301));
+
+            app.WaitFor<Views.Payroll.PDFViewer.PdfPage>();
+            Assert.Contains("taxreportid=301", app.ViewModel<PdfPageViewModel>().PDFURL, System.StringComparison.OrdinalIgnoreCase);
+        }
     }
 }
