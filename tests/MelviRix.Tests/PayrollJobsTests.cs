@@ -6,6 +6,7 @@ using MelviRix.ViewModels;
 using MelviRix.ViewModels.AuthorizationViewModels;
 using MelviRix.ViewModels.ChangePinPasswordViewModels;
 using MelviRix.ViewModels.PayrollViewModels.HomeAllotment;
+using MelviRix.ViewModels.PayrollViewModels.RemittanceStatus;
 using MelviRix.Views.Payroll.HomeAllotment;
 using MelviRix.Views;
 using MelviRix.Views.Authorization;
@@ -324,6 +325,48 @@ namespace MelviRix.Tests
 
             app.WaitFor<Views.Payroll.PDFViewer.PdfPage>();
             Assert.Contains("taxreportid=301", app.ViewModel<PdfPageViewModel>().PDFURL, System.StringComparison.OrdinalIgnoreCase);
+        }
+    
+        [Fact]
+        public void CheckRemittanceStatusOfPaymentType()
+        {
+            var app = OpenPayroll();
+            Tap(app, 7);
+            app.WaitFor<Views.RemittanceStatus.RemittanceStatus>();
+            var remittance = app.ViewModel<RemittanceStatusViewModel>();
+            Assert.Equal("CREW REIMBURSEMENT", remittance.SelectedRemittance);
+
+            remittance.SelectedRemittanceIndex = remittance.RemittanceList.IndexOf("HOME ALLOTMENT");
+            remittance.SubmitCommand.Execute();
+            app.WaitFor(p => !string.IsNullOrEmpty(remittance.RemittanceResult), "the remittance status");
+            Assert.Equal("Selected payment record was Credited on  12-05-2026 00:00:00", remittance.RemittanceResult);
+
+            remittance.SelectedRemittanceIndex = remittance.RemittanceList.IndexOf("FINAL WAGE");
+            remittance.SubmitCommand.Execute();
+            app.WaitFor(p => remittance.RemittanceResult == "No record available", "no record");
+        }
+    
+        [Fact]
+        public void ViewProvidentFundSummaryAndStatementOfAccount()
+        {
+            var app = OpenPayroll();
+            // No page of the app opens the provident fund; it is reached through the payroll
+            // page's navigation, with the identity keys the payroll page hands every page.
+            var payroll = app.ViewModel<PayrollViewModel>();
+            var navigation = (Prism.Navigation.INavigationService)typeof(BaseViewModel)
+                .GetField("NavigationService", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(payroll);
+            navigation.NavigateAsync("ProvidentFund", new Prism.Navigation.NavigationParameters { { "UserName", "maria.santos@mail.example" }, { "SeafarerID", payroll.UserID } });
+            var page = app.WaitFor<Views.Payroll.ProvidentFund.ProvidentFund>();
+            var fund = app.ViewModel<ProvidentFundViewModel>();
+            app.WaitFor(p => fund.SOAVisible, "the statements of account");
+
+            Assert.Equal("YES", fund.IsPaid);
+            var years = ShownRows(page).Cast<Entities.ProvidentFund.SOAYearEntity>().Select(y => y.Year).ToList();
+            Assert.Equal(new[] { 2024, 2025, 2026 }, years.OrderBy(y => y));
+            fund.NavigateToSOAPDF.Execute(new Entities.ProvidentFund.SOAYearEntity { Year = 2025, SOAYearTitle = "2025" });
+
+            app.WaitFor<Views.Payroll.PDFViewer.PdfPage>();
+            Assert.Contains("year=2025", app.ViewModel<PdfPageViewModel>().PDFURL, System.StringComparison.OrdinalIgnoreCase);
         }
     }
 }

@@ -93,6 +93,7 @@ namespace MelviRix.APIService.ProvidentFundService
                     {
                         output.SOAList.Add(new SOAYearContract { Year = item });
                     }
+                    output.StatusCode = 0;
                 }
                 catch
                 {
