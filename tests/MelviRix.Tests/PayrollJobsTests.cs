@@ -368,5 +368,38 @@ namespace MelviRix.Tests
             app.WaitFor<Views.Payroll.PDFViewer.PdfPage>();
             Assert.Contains("year=2025", app.ViewModel<PdfPageViewModel>().PDFURL, System.StringComparison.OrdinalIgnoreCase);
         }
+    
+        [Fact]
+        public void SendPayrollInquiry()
+        {
+            var app = OpenPayroll();
+
+            app.ViewModel<PayrollViewModel>().NavigateToSendCreateMessageCommand.Execute();
+
+            app.WaitFor<Views.Inbox.AddConversation>();
+            var conversation = app.ViewModel<AddConversationViewModel>();
+            app.WaitFor(p => conversation.Subject == "Payroll-related Inquiry", "the inquiry's subject");
+            Assert.Contains(conversation.Recipients, r => r.FirstName == "Liza" && r.LastName == "Garcia");
+            Assert.DoesNotContain(conversation.Recipients, r => r.FirstName == "Joel");
+        }
+
+        [Fact]
+        public void PayrollInquiryOfflineStaysOnPayroll()
+        {
+            var app = OpenPayroll();
+            var payroll = app.ViewModel<PayrollViewModel>();
+            Plugin.Connectivity.CrossConnectivity.SetConnected(false);
+            try
+            {
+                payroll.NavigateToSendCreateMessageCommand.Execute();
+                app.WaitFor(p => !payroll.IsBusy, "the offline message");
+            }
+            finally
+            {
+                Plugin.Connectivity.CrossConnectivity.SetConnected(true);
+            }
+            Assert.IsType<Payroll>(app.CurrentPage);
+            Assert.DoesNotContain(app.ShownPages, p => p is Views.Inbox.AddConversation);
+        }
     }
 }
