@@ -401,5 +401,56 @@ namespace MelviRix.Tests
             Assert.IsType<Payroll>(app.CurrentPage);
             Assert.DoesNotContain(app.ShownPages, p => p is Views.Inbox.AddConversation);
         }
+    
+        [Fact]
+        public void ViewPdfAndGoBack()
+        {
+            var app = OpenPayroll();
+            Tap(app, 6);
+            app.WaitFor<Views.Payroll.TaxReport.TaxReport>();
+            var tax = app.ViewModel<TaxReportViewModel>();
+            app.WaitFor(p => tax.TPListVisibility, "the tax reports");
+            tax.NavigateToSSPPDF.Execute(tax.TaxReportList.First(r => r.TaxReportId == 302));
+            app.WaitFor<Views.Payroll.PDFViewer.PdfPage>();
+            var pdf = app.ViewModel<PdfPageViewModel>();
+            Assert.Contains("taxreportid=302", pdf.PDFURL, System.StringComparison.OrdinalIgnoreCase);
+
+            pdf.BackCommand.Execute();
+
+            app.WaitFor<Views.Payroll.TaxReport.TaxReport>();
+            Assert.Same(tax, app.CurrentPage.BindingContext);
+            Assert.Contains(tax.TaxReportList, r => r.TaxReportId == 302);
+        }
+
+        [Fact]
+        public void TaxReportOfAnotherSeafarerHasNoDocument()
+        {
+            var app = OpenPayroll();
+            Tap(app, 6);
+            var page = app.WaitFor<Views.Payroll.TaxReport.TaxReport>();
+            var tax = app.ViewModel<TaxReportViewModel>();
+            app.WaitFor(p => tax.TPListVisibility, "the tax reports");
+
+            tax.NavigateToSSPPDF.Execute(new Entities.TaxReport.TaxEntity { TaxReportId = 999, Title = "Not hers" });
+            app.WaitFor(p => !tax.IsBusy, "the answer");
+
+            Assert.Same(page, app.CurrentPage);
+            Assert.DoesNotContain(app.ShownPages, p => p is Views.Payroll.PDFViewer.PdfPage);
+        }
+
+        [Fact]
+        public void ExpiredSessionOnPayslipsSignsOut()
+        {
+            var app = OpenPayroll();
+            Tap(app, 1);
+            app.WaitFor<PINVerification>();
+            var pin = app.ViewModel<PINVerificationViewModel>();
+            APIService.Base.ApiServiceBase.AccessToken = "expired-token";
+            pin.Pin = Pin;
+            pin.PinSubmitCommand.Execute();
+
+            app.WaitFor<RememberedUser>();
+            Assert.Contains(app.ShownPages, p => p is Views.Payroll.Payslip);
+        }
     }
 }
