@@ -131,6 +131,10 @@ namespace MelviRix.Tests
             app.WaitFor(p => bank.NoRecordVisible, "the bank account loaded");
             Assert.Equal("Seafarers Cooperative Bank", bank.BankAccountDetail.BankName);
             Assert.False(string.IsNullOrEmpty(bank.BankAccountDetail.AccountNumber));
+
+            bank.HelpCommand.Execute();
+            app.WaitFor<Views.Help.HelpPopUp>();
+            Assert.NotEmpty(app.ViewModel<HelpPopUpViewModel>().HelpList);
         }
 
         [Fact]
@@ -201,6 +205,10 @@ namespace MelviRix.Tests
             Assert.Equal("Carlos Santos", carlos.Name);
             Assert.Equal("Husband", carlos.Relation);
             Assert.StartsWith("PHP ", carlos.Money);
+
+            list.HelpCommand.Execute();
+            app.WaitFor<Views.Help.HelpPopUp>();
+            Assert.NotEmpty(app.ViewModel<HelpPopUpViewModel>().HelpList);
         }
 
         [Fact]
