@@ -121,7 +121,7 @@ namespace Xamarin.Forms.Platform.Android
         public static Func<string> DialogAnswer { get; set; }
 
         // Android's platform shows the alerts and action sheets pages send; here they go to the
-        // console and get DialogAnswer's answer.
+        // console and get DialogAnswer's answer a moment later.
         static void SubscribeDialogs()
         {
             MessagingCenter.Unsubscribe<Page, AlertArguments>(Gate, Page.AlertSignalName);
@@ -130,15 +130,19 @@ namespace Xamarin.Forms.Platform.Android
             {
                 var answer = DialogAnswer?.Invoke() ?? args.Cancel;
                 Console.WriteLine($"[Alert] {args.Title}: {args.Message} [{args.Accept}] [{args.Cancel}] -> {answer}");
-                args.SetResult(args.Accept != null && answer == args.Accept);
+                Answer(() => args.SetResult(args.Accept != null && answer == args.Accept));
             });
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(Gate, Page.ActionSheetSignalName, (page, args) =>
             {
                 var answer = DialogAnswer?.Invoke() ?? args.Cancel;
                 Console.WriteLine($"[ActionSheet] {args.Title}: {string.Join(" | ", args.Buttons ?? new string[0])} [{args.Destruction}] [{args.Cancel}] -> {answer}");
-                args.SetResult(answer);
+                Answer(() => args.SetResult(answer));
             });
         }
+
+        // The user answers a dialog after it is shown, never while the page that shows it is
+        // still being pushed.
+        static void Answer(Action answer) => System.Threading.Tasks.Task.Delay(50).ContinueWith(_ => answer());
 
         internal static void SetApplication(Application application, Context context)
         {

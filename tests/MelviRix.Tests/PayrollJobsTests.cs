@@ -93,12 +93,30 @@ namespace MelviRix.Tests
             Assert.False(pin.PinSubmitCommand.CanExecute());
             pin.Pin = "135791";
             pin.PinSubmitCommand.Execute();
-            Assert.Equal("", pin.Pin);
+            app.WaitFor(p => pin.Pin == "", "the wrong PIN cleared");
             Assert.IsType<PINVerification>(app.CurrentPage);
 
             pin.Pin = Pin;
             pin.PinSubmitCommand.Execute();
             app.WaitFor<Views.Payroll.Payslip>();
+        }
+
+        [Fact]
+        public void PinPageOfflineGoesBackToPayroll()
+        {
+            var app = OpenPayroll();
+            Plugin.Connectivity.CrossConnectivity.SetConnected(false);
+            try
+            {
+                Tap(app, 1);
+                app.WaitFor<PINVerification>();
+                app.WaitFor<Payroll>();
+            }
+            finally
+            {
+                Plugin.Connectivity.CrossConnectivity.SetConnected(true);
+            }
+            Assert.DoesNotContain(app.ShownPages, p => p is Views.Payroll.Payslip);
         }
 
         [Fact]
