@@ -36,6 +36,7 @@ namespace MelviRix.Tests
             app.WaitFor<PrivacyStatement>();
             ((IPinStorage)app.Container.Resolve(typeof(IPinStorage))).SaveUser("maria.santos@mail.example", "Maria", "Santos", Pin);
             var privacy = app.ViewModel<PrivacyStatementViewModel>();
+            // The statement's web page has loaded, as its WebView reports.
             privacy.WebViewNavigated.Execute();
             privacy.AgreeCommand.Execute();
             app.WaitFor<LoginUserTypeOptions>();
@@ -62,7 +63,7 @@ namespace MelviRix.Tests
             app.WaitFor(p => ((PayrollViewModel)p.BindingContext).PayrollList.Count == 6, "the full payroll list");
             Assert.Equal(new[] { 1, 3, 4, 5, 6, 7 }, payroll.PayrollList.Select(i => i.Id));
         }
-    
+
         /// <summary>Taps the payroll menu's item with the given Id.</summary>
         static void Tap(StartedApp app, int id)
         {
@@ -137,7 +138,7 @@ namespace MelviRix.Tests
             var pdf = app.ViewModel<PdfPageViewModel>();
             Assert.Contains("payslipfileid=9001", pdf.PDFURL, System.StringComparison.OrdinalIgnoreCase);
         }
-    
+
         [Fact]
         public void ViewBankAccountDetails()
         {
@@ -178,7 +179,7 @@ namespace MelviRix.Tests
             var bank = app.ViewModel<BankAccountDetailViewModel>();
             app.WaitFor(p => bank.BankAccountDetail?.AccountNumber == number, "the new account number");
         }
-    
+
         /// <summary>Opens the home allotment list behind the PIN and waits for it to load.</summary>
         static HomeAllotmentViewModel OpenHomeAllotments(StartedApp app)
         {
@@ -311,7 +312,7 @@ namespace MelviRix.Tests
             list = ReopenHomeAllotments(app, list);
             Assert.DoesNotContain(list.HomeAllotments, a => a.ID == row.ID);
         }
-    
+
         /// <summary>The rows the page's list shows.</summary>
         static System.Collections.Generic.List<object> ShownRows(Xamarin.Forms.Page page)
         {
@@ -352,7 +353,7 @@ namespace MelviRix.Tests
             app.WaitFor<Views.Payroll.PDFViewer.PdfPage>();
             Assert.Contains("taxreportid=301", app.ViewModel<PdfPageViewModel>().PDFURL, System.StringComparison.OrdinalIgnoreCase);
         }
-    
+
         [Fact]
         public void CheckRemittanceStatusOfPaymentType()
         {
@@ -371,7 +372,7 @@ namespace MelviRix.Tests
             remittance.SubmitCommand.Execute();
             app.WaitFor(p => remittance.RemittanceResult == "No record available", "no record");
         }
-    
+
         [Fact]
         public void ViewProvidentFundSummaryAndStatementOfAccount()
         {
@@ -394,7 +395,7 @@ namespace MelviRix.Tests
             app.WaitFor<Views.Payroll.PDFViewer.PdfPage>();
             Assert.Contains("year=2025", app.ViewModel<PdfPageViewModel>().PDFURL, System.StringComparison.OrdinalIgnoreCase);
         }
-    
+
         [Fact]
         public void SendPayrollInquiry()
         {
@@ -427,7 +428,7 @@ namespace MelviRix.Tests
             Assert.IsType<Payroll>(app.CurrentPage);
             Assert.DoesNotContain(app.ShownPages, p => p is Views.Inbox.AddConversation);
         }
-    
+
         [Fact]
         public void ViewPdfAndGoBack()
         {
