@@ -43,7 +43,7 @@ namespace MelviRix.Tests
             var app = SeafarerSession.SignIn();
             var calendar = OpenCalendar(app);
             var day = NextWeekday(DateTime.Today.AddDays(14));
-            using (var dialogs = new AlertsAnswered())
+            using (var dialogs = new AlertsShown())
             {
                 var vm = StartBooking(app, calendar, "Manila", "Contract signing");
                 vm.SelectedTxnMode = vm.TxnModeList.Single(m => m.Description == "Face to face at the office");
@@ -69,7 +69,7 @@ namespace MelviRix.Tests
         {
             var app = SeafarerSession.SignIn();
             var calendar = OpenCalendar(app);
-            using (var dialogs = new AlertsAnswered())
+            using (var dialogs = new AlertsShown())
             {
                 var vm = StartBooking(app, calendar, "Iloilo", "Document submission");
                 vm.SelectedTxnMode = vm.TxnModeList.Single(m => m.Description == "Pick up at the office");
@@ -157,7 +157,7 @@ namespace MelviRix.Tests
         public void CancelAnAppointment()
         {
             var app = SeafarerSession.SignIn();
-            using (var dialogs = new AlertsAnswered())
+            using (var dialogs = new AlertsShown())
             {
                 OpenByName(app, "CalendarCancelAppointment");
                 var page = app.WaitFor<CalendarCancelAppointment>();
@@ -186,7 +186,7 @@ namespace MelviRix.Tests
         {
             var app = SeafarerSession.SignIn();
             var details = OpenDetails(app, 4);
-            using (var dialogs = new AlertsAnswered())
+            using (var dialogs = new AlertsShown())
             {
                 details.ActionCommand.Execute();
                 var popup = (AppointmentActionPopUpViewModel)app.WaitFor<AppointmentActionPopUp>().BindingContext;
@@ -207,7 +207,7 @@ namespace MelviRix.Tests
             var app = SeafarerSession.SignIn();
             var details = OpenDetails(app, 5);
             var day = NextWeekday(DateTime.Today.AddDays(7));
-            using (var dialogs = new AlertsAnswered())
+            using (var dialogs = new AlertsShown())
             {
                 details.RescheduleCommand.Execute();
                 var popup = (AppointmentReschedulePopUpViewModel)app.WaitFor<AppointmentReschedulePopUp>().BindingContext;

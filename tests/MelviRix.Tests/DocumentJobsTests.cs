@@ -119,7 +119,7 @@ namespace MelviRix.Tests
             var list = app.WaitFor<DocumentList>();
             SeafarerSession.Until(() => !vm.IsBusy && vm.GroupedDocumentStatuses.Any(g => g.ShortName == "CRS"), "the planned service's documents listed");
 
-            using (var dialogs = new AlertsAnswered())
+            using (var dialogs = new AlertsShown())
             {
                 var listView = StartedApp.VisualElements(list).OfType<ListView>().Single();
                 listView.NotifyRowTapped(vm.GroupedDocumentStatuses.IndexOf(vm.GroupedDocumentStatuses.Single(g => g.ShortName == "CRS")), 0);
@@ -195,19 +195,17 @@ namespace MelviRix.Tests
     }
 
     /// <summary>
-    /// The alerts pages show, answered with their only button as the user taps it; the
-    /// messages shown are kept.
+    /// The messages of the alerts pages show while it lives (the platform answers them).
     /// </summary>
-    internal sealed class AlertsAnswered : System.IDisposable
+    internal sealed class AlertsShown : System.IDisposable
     {
         readonly System.Collections.Concurrent.ConcurrentQueue<string> shown = new System.Collections.Concurrent.ConcurrentQueue<string>();
 
-        public AlertsAnswered()
+        public AlertsShown()
         {
             Xamarin.Forms.MessagingCenter.Subscribe<Xamarin.Forms.Page, Xamarin.Forms.Internals.AlertArguments>(this, Xamarin.Forms.Page.AlertSignalName, (page, alert) =>
             {
                 shown.Enqueue(alert.Message);
-                alert.Result.TrySetResult(false);
             });
         }
 
