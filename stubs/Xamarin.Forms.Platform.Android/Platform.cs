@@ -114,8 +114,35 @@ namespace Xamarin.Forms.Platform.Android
             return renderer;
         }
 
+        /// <summary>
+        /// The user's answer to the next alert or action sheet a page shows: a button's text, or
+        /// null for its cancel button. The host or a test sets it; unset, each dialog is cancelled.
+        /// </summary>
+        public static Func<string> DialogAnswer { get; set; }
+
+        // Android's platform shows the alerts and action sheets pages send; here they go to the
+        // console and get DialogAnswer's answer.
+        static void SubscribeDialogs()
+        {
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(Gate, Page.AlertSignalName);
+            MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(Gate, Page.ActionSheetSignalName);
+            MessagingCenter.Subscribe<Page, AlertArguments>(Gate, Page.AlertSignalName, (page, args) =>
+            {
+                var answer = DialogAnswer?.Invoke() ?? args.Cancel;
+                Console.WriteLine($"[Alert] {args.Title}: {args.Message} [{args.Accept}] [{args.Cancel}] -> {answer}");
+                args.SetResult(args.Accept != null && answer == args.Accept);
+            });
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(Gate, Page.ActionSheetSignalName, (page, args) =>
+            {
+                var answer = DialogAnswer?.Invoke() ?? args.Cancel;
+                Console.WriteLine($"[ActionSheet] {args.Title}: {string.Join(" | ", args.Buttons ?? new string[0])} [{args.Destruction}] [{args.Cancel}] -> {answer}");
+                args.SetResult(answer);
+            });
+        }
+
         internal static void SetApplication(Application application, Context context)
         {
+            SubscribeDialogs();
             lock (Gate)
             {
                 if (_application != null)

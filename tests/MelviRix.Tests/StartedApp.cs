@@ -54,6 +54,7 @@ namespace MelviRix.Tests
             running?.Stop();
             var app = new StartedApp(dataFolder);
             running = app;
+            Platform.DialogAnswer = () => Prism.Services.PageDialogService.QueuedAnswers.TryDequeue(out var answer) ? answer : null;
             app.instrumentation.CallActivityOnCreate(app.Activity, null);
             app.instrumentation.CallActivityOnStart(app.Activity);
             app.instrumentation.CallActivityOnResume(app.Activity);
