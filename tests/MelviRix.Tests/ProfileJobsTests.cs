@@ -1,5 +1,9 @@
+using System;
 using System.Linq;
+using MelviRix.Entities.SeafarerProfile.NextOfKin;
+using MelviRix.Managers.UserProfile;
 using MelviRix.Models;
+using MelviRix.ViewModels.ProfileViewModels.NextOfKinViewModels;
 using MelviRix.ViewModels;
 using MelviRix.ViewModels.ProfileViewModels;
 using MelviRix.ViewModels.ProfileViewModels.PersonalIDViewModels;
@@ -109,6 +113,130 @@ namespace MelviRix.Tests
 
             app.WaitFor(p => ids.PersonalIDs?.Count > 0, "the personal IDs");
             Assert.Contains(ids.PersonalIDs, i => i.IDNumber == "34-1234567-8" && !string.IsNullOrEmpty(i.IDTitle) && !string.IsNullOrEmpty(i.Country));
+        }
+    
+        /// <summary>
+        /// Adds a next of kin of Maria's for one test alone (through the app's manager, with the
+        /// signed-in token) and gives its first name.
+        /// </summary>
+        static string AddOwnNextOfKin(StartedApp app)
+        {
+            var name = "Kin" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var manager = (IUserProfileManager)app.Container.Resolve(typeof(IUserProfileManager));
+            var added = manager.AddNextOfKin(new AddNextOfKinEntity
+            {
+                Username = "maria.santos@mail.example", Firstname = name, Lastname = "Santos", Sex = "M",
+                FamilyRelationshipID = 8, CountryId = 1, City = "Iloilo City", StreetAddress = "3 Luna Street",
+                Mobile = "639175550404", Phone = "63335550404", UserPhoneNumberCountryId = 1, UserTelephoneNumberCountryId = 1
+            }).Result;
+            Assert.Equal(0, added.StatusCode);
+            return name;
+        }
+
+        static NextOfKinViewModel WaitForNextOfKinList(StartedApp app, Func<NextOfKinViewModel, bool> shown)
+        {
+            var list = Wait<NextOfKinViewModel>(app, "NextOfKin");
+            app.WaitFor(p => p.BindingContext == list && list.NextOfKins != null && !list.IsBusy && shown(list), "the next of kin list ");
+            return list;
+        }
+
+        /// <summary>Opens the next of kin list and taps the one with the given first name.</summary>
+        static NextOfKinDetailedViewViewModel OpenNextOfKin(StartedApp app, string firstName)
+        {
+            var list = WaitForNextOfKinList(app, l => l.NextOfKins.Any(k => k.Name.StartsWith(firstName + " ")));
+            list.NavigateToNextOfKinDetailedViewCommand.Execute(list.NextOfKins.First(k => k.Name.StartsWith(firstName + " ")));
+            var detail = Wait<NextOfKinDetailedViewViewModel>(app, "NextOfKinDetailedView");
+            app.WaitFor(p => detail.formattedBirthDate != null || detail.FirstName == firstName && !detail.IsBusy, "the details");
+            return detail;
+        }
+
+        [Fact]
+        public void AddNextOfKin()
+        {
+            var app = OpenPersonalDetail("NEXT OF KIN", "NextOfKin");
+            var name = "Kin" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var list = WaitForNextOfKinList(app, l => true);
+
+            list.NavigateToAddCommand.Execute();
+            var add = Wait<NextOfKinAddingViewModel>(app, "NextOfKinAdding");
+            app.WaitFor(p => add.ListOfFamilyRelationships?.Count > 0 && add.ListOfCountry?.Count > 0 && add.ListOfMobile?.Count > 1 && !add.IsBusy, "the add form");
+            add.SelectedFamilyRelationshipIndex = add.ListOfFamilyRelationships.FindIndex(r => r.FamilyRelationship == "Brother");
+            add.FirstName = name;
+            add.LastName = "Santos";
+            add.SelectedSexIndex = 0;
+            add.StreetAddress = "3 Luna Street";
+            add.City = "Iloilo City";
+            add.SelectedCountryIndex = 0;
+            add.SelectedMobileIndex = 1;
+            add.MobileEntry = "639175550303";
+            add.SelectedPhoneIndex = 1;
+            add.PhoneEntry = "63335550303";
+            add.SaveCommand.Execute();
+
+            WaitForNextOfKinList(app, l => l.NextOfKins.Any(k => k.Name == name + " Santos"));
+        }
+
+        [Fact]
+        public void EditNextOfKin()
+        {
+            var app = OpenPersonalDetail("NEXT OF KIN", "NextOfKin");
+            var name = AddOwnNextOfKin(app);
+            app.ViewModel<NextOfKinViewModel>().BackCommand.Execute();
+            ((PersonalDetailsViewModel)app.WaitFor(p => p.GetType().Name == "PersonalDetails", "PersonalDetails").BindingContext)
+                .NavigateToSpecificPageCommand.Execute(((PersonalDetailsViewModel)app.CurrentPage.BindingContext).PDList[3]);
+            var detail = OpenNextOfKin(app, name);
+
+            detail.EditCommand.Execute();
+            var edit = Wait<NextOfKinEditingViewModel>(app, "NextOfKinEditing");
+            app.WaitFor(p => edit.City == "Iloilo City" && edit.ListOfMobile?.Count > 1 && !edit.IsBusy, "the edit form");
+            Assert.False(edit.IsPensionBeneficiaryVisibile); // Carlos is her pension beneficiary already
+            edit.City = "Roxas City";
+            edit.SaveCommand.Execute();
+
+            Assert.Same(detail, Wait<NextOfKinDetailedViewViewModel>(app, "NextOfKinDetailedView"));
+            app.WaitFor(p => detail.City == "Roxas City", "the saved city");
+        }
+
+        [Fact]
+        public void DeleteNextOfKin()
+        {
+            var app = OpenPersonalDetail("NEXT OF KIN", "NextOfKin");
+            var name = AddOwnNextOfKin(app);
+            app.ViewModel<NextOfKinViewModel>().BackCommand.Execute();
+            ((PersonalDetailsViewModel)app.WaitFor(p => p.GetType().Name == "PersonalDetails", "PersonalDetails").BindingContext)
+                .NavigateToSpecificPageCommand.Execute(((PersonalDetailsViewModel)app.CurrentPage.BindingContext).PDList[3]);
+            var detail = OpenNextOfKin(app, name);
+
+            Prism.Services.PageDialogService.QueuedAnswers.Enqueue("Yes");
+            detail.DeleteCommand.Execute();
+
+            WaitForNextOfKinList(app, l => l.NextOfKins.Count > 0 && !l.NextOfKins.Any(k => k.Name.StartsWith(name + " ")));
+        }
+
+        [Fact]
+        public void ReorderNextOfKin()
+        {
+            var app = OpenPersonalDetail("NEXT OF KIN", "NextOfKin");
+            var list = WaitForNextOfKinList(app, l => l.NextOfKins.Count > 1);
+            var last = list.NextOfKins.Last().NextOfKinID;
+
+            list.NavigateToSortingCommand.Execute();
+            var sorting = Wait<NextOfKinSortingViewModel>(app, "NextOfKinSorting");
+            app.WaitFor(p => sorting.NextOfKins?.Count > 1, "the list to sort");
+            sorting.NextOfKins.Move(sorting.NextOfKins.Count - 1, 0);
+            var console = Console.Out;
+            var shown = new System.IO.StringWriter();
+            Console.SetOut(shown);
+            try
+            {
+                sorting.SaveSortingCommand.Execute();
+                WaitForNextOfKinList(app, l => l.NextOfKins.First().NextOfKinID == last);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.DoesNotContain("[Alert]", shown.ToString());
         }
     }
 }

@@ -428,6 +428,14 @@ namespace MelviRix.ViewModels.ProfileViewModels
                 {
                     DisplayID = (string)parameters["DisplayID"];
                 }
+                if (parameters.ContainsKey("UserName"))
+                {
+                    userName = (string)parameters["UserName"];
+                }
+                if (parameters.ContainsKey("PensionBeneficiary"))
+                {
+                    IsThereAPensionBeneficiary = (bool)parameters["PensionBeneficiary"];
+                }
 
                 // Checked only after the incoming parameters are stored, so the back navigation
                 // below can still return the seafarer ID, country code and display ID to the

@@ -152,9 +152,9 @@ namespace MelviRix.ViewModels.ProfileViewModels.NextOfKinViewModels
 
                 var result = await _userProfileManager.UpdateNextOfKinSorting(request);
 
-                // Only status code 100 counts as success. Any other code shows an error and
-                // returns to the previous page without the "UserName" parameter.
-                if (result.StatusCode != 100) //Not success
+                // Status code 100 is a timeout: it shows an error and returns to the previous page
+                // without the "UserName" parameter.
+                if (result.StatusCode == 100) //Not success
                 {
                     await PageDialogService.DisplayAlertAsync(string.Empty, MessageHelperService.GetMessage("MESSAGE_ERROR_011"), title);
                     await NavigationService.GoBackAsync();
