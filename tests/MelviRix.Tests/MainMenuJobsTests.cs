@@ -49,13 +49,40 @@ namespace MelviRix.Tests
             tile.NavigateCommand.Execute(tile.Page);
         }
 
+        /// <summary>Taps the entry of the main menu's side bar (its first tab) with the given title.</summary>
+        internal static void TapSideBar(StartedApp app, string title)
+        {
+            var menu = (MainMenuViewModel)app.WaitFor<MainMenu>().BindingContext;
+            var items = StartedApp.VisualElements(menu.TabPages.First().TabContent).OfType<Xamarin.Forms.ListView>().First().ItemsSource.Cast<ItemList>();
+            items.First(i => i.Title == title).ItemCommand.Execute();
+        }
+
         [Fact]
         public void OpenSeafarerMainMenu()
         {
             var app = SignInToMainMenu();
-            Console.WriteLine(string.Join(" > ", app.ShownPages.Select(p => p.GetType().Name)));
-            System.Threading.Thread.Sleep(3000);
-            Console.WriteLine(string.Join(" > ", app.ShownPages.Select(p => p.GetType().Name)));
+
+            var menu = app.ViewModel<MainMenuViewModel>();
+            Assert.Equal("Maria Santos", menu.DisplayName);
+            Assert.Equal("Seafarer ID 100234", menu.DisplayID);
+            var tiles = StartedApp.VisualElements(app.CurrentPage).OfType<MenuGrid>().Single().ItemsSource.Cast<MenuItems>();
+            Assert.Equal(new[] { "PersonalDetails", "Payroll", "SeafarerSeaServiceMenuView", "DocumentList", "ConversationList" }.OrderBy(p => p),
+                tiles.Select(t => t.Page).OrderBy(p => p));
+
+            TapTile(app, "DocumentList");
+            app.WaitFor(p => p.GetType().Name == "DocumentList", "DocumentList");
+        }
+
+        [Fact]
+        public void SendFeedbackToSupport()
+        {
+            var app = SignInToMainMenu();
+
+            TapSideBar(app, "SEND FEEDBACK");
+
+            var conversation = (AddConversationViewModel)app.WaitFor(p => p.GetType().Name == "AddConversation", "AddConversation").BindingContext;
+            app.WaitFor(p => conversation.Recipients?.Count > 0, "the support recipients");
+            Assert.Equal("User Feedback", conversation.Subject);
         }
     }
 }

@@ -5,6 +5,8 @@ using MelviRix.Managers.UserProfile;
 using MelviRix.Models;
 using MelviRix.ViewModels.ProfileViewModels.NextOfKinViewModels;
 using MelviRix.ViewModels;
+using MelviRix.ViewModels.ChangeProfilePictureViewModels;
+using MelviRix.Managers.CommonService;
 using MelviRix.ViewModels.ProfileViewModels;
 using MelviRix.ViewModels.ProfileViewModels.PersonalIDViewModels;
 using Xamarin.Forms;
@@ -136,7 +138,7 @@ namespace MelviRix.Tests
         static NextOfKinViewModel WaitForNextOfKinList(StartedApp app, Func<NextOfKinViewModel, bool> shown)
         {
             var list = Wait<NextOfKinViewModel>(app, "NextOfKin");
-            app.WaitFor(p => p.BindingContext == list && list.NextOfKins != null && !list.IsBusy && shown(list), "the next of kin list ");
+            app.WaitFor(p => p.BindingContext == list && list.NextOfKins != null && !list.IsBusy && shown(list), "the next of kin list");
             return list;
         }
 
@@ -237,6 +239,23 @@ namespace MelviRix.Tests
                 Console.SetOut(console);
             }
             Assert.DoesNotContain("[Alert]", shown.ToString());
+        }
+    
+        [Fact]
+        public void ChangeProfilePicture()
+        {
+            var app = MainMenuJobsTests.SignInToMainMenu();
+            var menu = app.CurrentPage;
+            MainMenuJobsTests.TapSideBar(app, "CHANGE PROFILE PICTURE");
+            var change = Wait<ChangeProfilePictureViewModel>(app, "ChangeProfilePicture");
+            var photo = new byte[] { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3, 4 };
+            Plugin.Media.CrossMedia.Enqueue(new Plugin.Media.Abstractions.MediaFile("new.png", () => new System.IO.MemoryStream(photo)));
+
+            change.SelectPhotoCommand.Execute();
+
+            app.WaitFor(p => p.GetType().Name == "MainMenu" && p != menu, "the main menu again");
+            var manager = (ICommonServiceManager)app.Container.Resolve(typeof(ICommonServiceManager));
+            Assert.Equal(photo, manager.GetProfilePicture().Result.ImageData);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace MelviRix.Models
     /// </summary>
     public class ConversationTypeModel
     {
-        public List<UserEntity> SelectedRecipients { get; set; }
+        public List<UserEntity> SelectedRecipients { get; set; } = new List<UserEntity>();
         public string MessageType { get; set; }
         public string Subject { get; set; }
         public string MessageBody { get; set; }
