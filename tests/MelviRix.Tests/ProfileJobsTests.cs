@@ -4,6 +4,8 @@ using MelviRix.Entities.SeafarerProfile.NextOfKin;
 using MelviRix.Managers.UserProfile;
 using MelviRix.Models;
 using MelviRix.ViewModels.ProfileViewModels.NextOfKinViewModels;
+using MelviRix.ViewModels.ProfileViewModels.BasicInformationViewModels;
+using MelviRix.ViewModels.ProfileViewModels.ContactInformationViewModels;
 using MelviRix.ViewModels;
 using MelviRix.ViewModels.ChangeProfilePictureViewModels;
 using MelviRix.Managers.CommonService;
@@ -256,6 +258,60 @@ namespace MelviRix.Tests
             app.WaitFor(p => p.GetType().Name == "MainMenu" && p != menu, "the main menu again");
             var manager = (ICommonServiceManager)app.Container.Resolve(typeof(ICommonServiceManager));
             Assert.Equal(photo, manager.GetProfilePicture().Result.ImageData);
+        }
+    
+        [Fact]
+        public void EditBasicInformation()
+        {
+            var app = OpenPersonalDetail("BASIC INFORMATION", "BasicInformation");
+            var basic = app.ViewModel<BasicInformationViewModel>();
+            app.WaitFor(p => basic.GeneralInfo?.BirthPlace != null, "the basic information");
+            var middleName = "Reyes" + Guid.NewGuid().ToString("N").Substring(0, 4);
+
+            basic.NavigateToBasicInformationEditView.Execute();
+            var edit = Wait<BasicInformationEditViewModel>(app, "BasicInformationEditView");
+            app.WaitFor(p => edit.GeneralInfo?.FirstName == "Maria" && edit.SelectedNationality != null && !edit.IsBusy, "the edit form");
+            edit.GeneralInfo.MiddleName = middleName;
+            edit.SaveCommand.Execute();
+
+            Assert.Same(basic, Wait<BasicInformationViewModel>(app, "BasicInformation"));
+            app.WaitFor(p => basic.GeneralInfo?.MiddleName == middleName, "the saved middle name");
+        }
+
+        [Fact]
+        public void EditContactInformation()
+        {
+            var app = OpenPersonalDetail("CONTACT INFORMATION", "ContactInformation");
+            var contact = app.ViewModel<ContactInformationViewModel>();
+            app.WaitFor(p => contact.ContactInfo?.Email1 != null, "the contact information");
+            var skype = "maria.sea." + Guid.NewGuid().ToString("N").Substring(0, 4);
+
+            contact.NavigateToEditContactInformationViewCommand.Execute();
+            var edit = Wait<ContactInformationEditViewModel>(app, "EditContactInformationView");
+            app.WaitFor(p => edit.ContactInfo?.Email1 == "maria.santos@mail.example" && !edit.IsBusy, "the edit form");
+            edit.ContactInfo.SkypeId = skype;
+            edit.SaveCommand.Execute();
+
+            Assert.Same(contact, Wait<ContactInformationViewModel>(app, "ContactInformation"));
+            app.WaitFor(p => contact.ContactInfo?.SkypeId == skype, "the saved Skype ID");
+        }
+
+        [Fact]
+        public void EditAddressInformation()
+        {
+            var app = OpenPersonalDetail("ADDRESS INFORMATION", "AddressInformation");
+            var address = app.ViewModel<AddressInformationViewModel>();
+            app.WaitFor(p => address.AddressInformationEntity?.StreetAddress != null && !string.IsNullOrEmpty(address.ClosestAirport), "the address");
+            var municipality = "Iloilo " + Guid.NewGuid().ToString("N").Substring(0, 4);
+
+            address.NavigateToEditCommand.Execute();
+            var edit = Wait<EditAddressInformationViewModel>(app, "EditAddressInformation");
+            app.WaitFor(p => edit.StreetAddress == "12 Mabini Street" && edit.SelectedClosestAirport != null && !edit.IsBusy, "the edit form");
+            edit.Municipality = municipality;
+            edit.SaveAddressCommand.Execute();
+
+            Assert.Same(address, Wait<AddressInformationViewModel>(app, "AddressInformation"));
+            app.WaitFor(p => address.AddressInformationEntity?.Municipality == municipality && !string.IsNullOrEmpty(address.ClosestAirport), "the saved municipality");
         }
     }
 }
