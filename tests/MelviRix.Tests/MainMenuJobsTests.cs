@@ -84,5 +84,31 @@ namespace MelviRix.Tests
             app.WaitFor(p => conversation.Recipients?.Count > 0, "the support recipients");
             Assert.Equal("User Feedback", conversation.Subject);
         }
+    
+        [Fact]
+        public void SeeNotificationsAndOpenOne()
+        {
+            var app = SignInToMainMenu();
+            var menu = app.ViewModel<MainMenuViewModel>();
+            // The menu builds its alerts one after another; the bell is tapped once they are all in.
+            int count = -1;
+            var since = DateTime.UtcNow;
+            app.WaitFor(p =>
+            {
+                if (menu.Notifications.Count != count)
+                {
+                    count = menu.Notifications.Count;
+                    since = DateTime.UtcNow;
+                }
+                return DateTime.UtcNow - since > TimeSpan.FromMilliseconds(500);
+            }, "the alerts");
+            Assert.Contains(menu.Notifications, n => n.NotificationId == "ACT03" && n.Count > 0);
+
+            menu.NotificationPopupCommand.Execute();
+
+            var popup = (NotificationPopupViewModel)app.WaitFor(p => p.GetType().Name == "NotificationPopup", "NotificationPopup").BindingContext;
+            popup.NavigateToDetailCommand.Execute(popup.Notifications.First(n => n.NotificationId == "ACT03"));
+            app.WaitFor(p => p.GetType().Name == "DocumentList", "DocumentList");
+        }
     }
 }
