@@ -144,7 +144,9 @@ namespace Xamarin.Forms.Platform.Android
             Timer timer = null;
             timer = new Timer(_ =>
             {
-                if (!callback())
+                // A timer dies with the app that started it: a later Forms.Init is a new app, as
+                // a new process would be.
+                if (Device.PlatformServices != this || !callback())
                     timer.Dispose();
             }, null, interval, interval);
         }

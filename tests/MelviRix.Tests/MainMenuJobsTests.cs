@@ -8,6 +8,9 @@ using MelviRix.ViewModels.AuthorizationViewModels;
 using MelviRix.Views;
 using MelviRix.Views.Authorization;
 using MelviRix.Views.Authorization.LoginViews;
+using MelviRix.Managers.UserProfile;
+using MelviRix.ViewModels.PopUpViewModels;
+using MelviRix.ViewModels.ProfileViewModels.ContactInformationViewModels;
 using Xunit;
 
 namespace MelviRix.Tests
@@ -21,23 +24,24 @@ namespace MelviRix.Tests
         internal const string SeafarerPin = "482915";
 
         /// <summary>
-        /// Maria signs in with her password on a device that holds her PIN (as activation leaves
-        /// it) and reaches the main menu.
+        /// The seafarer (Maria unless given) signs in with the password on a device that holds
+        /// the PIN (as activation leaves it) and reaches the main menu.
         /// </summary>
-        internal static StartedApp SignInToMainMenu()
+        internal static StartedApp SignInToMainMenu(string username = "maria.santos@mail.example", string password = "Anchor#2024", string firstName = "Maria", string lastName = "Santos")
         {
             var app = StartedApp.Start();
             app.WaitFor<PrivacyStatement>();
-            ((IPinStorage)app.Container.Resolve(typeof(IPinStorage))).SaveUser("maria.santos@mail.example", "Maria", "Santos", SeafarerPin);
+            ((IPinStorage)app.Container.Resolve(typeof(IPinStorage))).SaveUser(username, firstName, lastName, SeafarerPin);
             app.ViewModel<PrivacyStatementViewModel>().AgreeCommand.Execute();
             app.WaitFor<LoginUserTypeOptions>();
             app.ViewModel<ViewModels.AuthorizationViewModels.Login.LoginUserTypeOptionsViewModel>().SeafarerCommand.Execute();
             app.WaitFor<Login>();
             var login = app.ViewModel<LoginViewModel>();
-            login.Username = "maria.santos@mail.example";
-            login.Password = "Anchor#2024";
+            login.Username = username;
+            login.Password = password;
             login.btnLoginCommand.Execute();
-            app.WaitFor<MainMenu>();
+            // The menu may open a popup over itself at once (the forced contact update).
+            app.WaitFor(p => app.ShownPages.Any(s => s is MainMenu), "MainMenu");
             return app;
         }
 
@@ -109,6 +113,29 @@ namespace MelviRix.Tests
             var popup = (NotificationPopupViewModel)app.WaitFor(p => p.GetType().Name == "NotificationPopup", "NotificationPopup").BindingContext;
             popup.NavigateToDetailCommand.Execute(popup.Notifications.First(n => n.NotificationId == "ACT03"));
             app.WaitFor(p => p.GetType().Name == "DocumentList", "DocumentList");
+        }
+    
+        [Fact]
+        public void CompleteForcedContactAndAddressUpdate()
+        {
+            // Jose's offices want him to confirm his contacts and address.
+            var app = SignInToMainMenu("jose.reyes@mail.example", "Keel#3003", "Jose", "Reyes");
+            var menu = app.ShownPages.Last(p => p is MainMenu);
+
+            var force = (ForceContactUserInfoUpdatePopUpViewModel)app.WaitFor(p => p.GetType().Name == "ForceContactUserInfoUpdatePopUp", "the forced update").BindingContext;
+            force.GoCommand.Execute();
+
+            var contact = (ContactInformationEditViewModel)app.WaitFor(p => p.GetType().Name == "EditContactInformationView", "EditContactInformationView").BindingContext;
+            app.WaitFor(p => contact.ContactInfo?.Email1 == "jose.reyes@mail.example" && !contact.IsBusy, "his contacts");
+            contact.SaveCommand.Execute();
+
+            var address = (EditAddressInformationViewModel)app.WaitFor(p => p.GetType().Name == "EditAddressInformation", "EditAddressInformation").BindingContext;
+            app.WaitFor(p => address.StreetAddress == "7 Lacson Street" && address.SelectedClosestAirport != null && !address.IsBusy, "his address");
+            address.SaveAddressCommand.Execute();
+
+            Assert.Same(menu, app.WaitFor(p => p == menu, "the main menu again"));
+            var manager = (IUserProfileManager)app.Container.Resolve(typeof(IUserProfileManager));
+            Assert.False(manager.CheckIfUserHasUpdatedContactAddressInformation().Result.Result);
         }
     }
 }

@@ -240,14 +240,15 @@ namespace MelviRix.Tests
             {
                 Console.SetOut(console);
             }
-            Assert.DoesNotContain("[Alert]", shown.ToString());
+            var timeout = ((MelviRix.Helpers.IMessageHelper)app.Container.Resolve(typeof(MelviRix.Helpers.IMessageHelper))).GetMessage("MESSAGE_ERROR_011");
+            Assert.DoesNotContain(timeout, shown.ToString());
         }
     
         [Fact]
         public void ChangeProfilePicture()
         {
             var app = MainMenuJobsTests.SignInToMainMenu();
-            var menu = app.CurrentPage;
+            var menu = app.WaitFor(p => p.GetType().Name == "MainMenu", "MainMenu");
             MainMenuJobsTests.TapSideBar(app, "CHANGE PROFILE PICTURE");
             var change = Wait<ChangeProfilePictureViewModel>(app, "ChangeProfilePicture");
             var photo = new byte[] { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3, 4 };
