@@ -141,12 +141,13 @@ namespace Xamarin.Forms.Platform.Android
 
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
+            // A timer dies with the application that started it: a later one is a new app, as a
+            // new process would be.
+            var application = Application.Current;
             Timer timer = null;
             timer = new Timer(_ =>
             {
-                // A timer dies with the app that started it: a later Forms.Init is a new app, as
-                // a new process would be.
-                if (Device.PlatformServices != this || !callback())
+                if (Application.Current != application || !callback())
                     timer.Dispose();
             }, null, interval, interval);
         }
