@@ -64,8 +64,8 @@ namespace Realms
 
         /// <summary>
         /// Stores obj and the unmanaged objects it links to. With update, an object whose primary
-        /// key is already stored has its values copied onto the stored one, which is returned;
-        /// without update that is an error.
+        /// key is already stored has its values copied onto the stored one, which is returned and
+        /// which obj stands for from then on; without update that is an error.
         /// </summary>
         public T Add<T>(T obj, bool update = false) where T : RealmObject
         {
@@ -113,6 +113,7 @@ namespace Realms
         private RealmObject AddObject(RealmObject obj, bool update)
         {
             if (obj.IsManaged) return obj;
+            if (obj.StoredAs != null) return obj.StoredAs;
             var type = obj.GetType();
             var properties = type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
                 .Where(p => p.CanRead && p.CanWrite && p.DeclaringType != typeof(RealmObject)).ToList();
@@ -135,6 +136,7 @@ namespace Realms
                     if (!update)
                         throw new InvalidOperationException("An object of type " + type.Name + " with primary key " + value + " already exists.");
                     foreach (var p in properties) p.SetValue(existing, p.GetValue(obj));
+                    obj.StoredAs = existing;
                     return existing;
                 }
             }
