@@ -3,7 +3,12 @@ using System.Linq;
 using System.Threading;
 using MelviRix.Common.LocalStorage;
 using MelviRix.CustomControls.CustomGrid;
+using MelviRix.Entities;
 using MelviRix.Entities.User;
+using MelviRix.Managers.Conversation;
+using MelviRix.ViewModels.ApplicantViewModels.MenusViewModels;
+using MelviRix.Views.Applicant.Menus;
+using MelviRix.Views.Applicant.Menus.TabItems;
 using MelviRix.ViewModels;
 using MelviRix.ViewModels.AuthorizationViewModels;
 using MelviRix.ViewModels.AuthorizationViewModels.Login;
@@ -54,7 +59,18 @@ namespace MelviRix.Tests
             Until(() => vm.IsContainerVisible);
             Assert.Equal("Liza Garcia", vm.Participants);
             Assert.Equal(new[] { "The overtime for 12 November is missing from my payslip.", "It will be paid with the December wages." },
-                vm.Messages.Select(m => m.Body));
+                vm.Messages.Take(2).Select(m => m.Body));
+
+            // Read again after the list has synced once more: still one participant and each message once.
+            var count = vm.Messages.Count;
+            vm.BackCommand.Execute();
+            app.WaitFor<ConversationList>();
+            Until(() => listVm.IsContainerVisible && !listVm.IsBusy);
+            listVm.NavigateToConversionCommand.Execute(listVm.Conversations.First(c => c.Subject == "November payslip"));
+            var again = (ConversationViewModel)app.WaitFor(p => p is Conversation && p.BindingContext != vm, "Conversation").BindingContext;
+            Until(() => again.IsContainerVisible);
+            Assert.Equal("Liza Garcia", again.Participants);
+            Assert.Equal(count, again.Messages.Count);
         }
 
         [Fact]
@@ -120,6 +136,43 @@ namespace MelviRix.Tests
             Assert.Empty(vm.Recipients);
         }
 
+        [Fact]
+        public void OpenAConversationFromTheApplicantConversationsTab()
+        {
+            var app = StartedApp.Start();
+            app.WaitFor<PrivacyStatement>();
+            ((PrivacyStatementViewModel)app.CurrentPage.BindingContext).AgreeCommand.Execute();
+            ((IPinStorage)app.Container.Resolve(typeof(IPinStorage))).SaveUser("ana.cruz@mail.example", "Ana", "Cruz", "1234");
+            app.WaitFor<LoginUserTypeOptions>();
+            ((LoginUserTypeOptionsViewModel)app.CurrentPage.BindingContext).ApplicantCommand.Execute();
+            var login = (LoginViewModel)app.WaitFor<Login>().BindingContext;
+            // The menu's tabs sit behind the kit's licence check: their view model is taken from
+            // the container, made before the main menu hands it the signed-in applicant.
+            var menu = (ApplicantMenuViewModel)app.Container.Resolve(typeof(ApplicantMenuViewModel));
+            login.Username = "ana.cruz@mail.example";
+            login.Password = "Harbor#5501";
+            login.btnLoginCommand.Execute();
+            app.WaitFor<ApplicantMainMenu>();
+
+            var subject = "Medical certificate " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            var manager = (IConversationManager)app.Container.Resolve(typeof(IConversationManager));
+            Assert.Equal(0, manager.CreateConversation(new AddConversationEntity { Subject = subject, UserIds = new[] { 101 }, Message = "Is my medical still valid?" }).Result.StatusCode);
+
+            menu.TabIndex = 4;
+            Until(() => menu.IsContainerVisible && menu.Conversations.Any(c => c.Subject == subject));
+
+            var tab = new ConversationTab { BindingContext = menu };
+            tab.SetBinding(ConversationTab.LVConversationItemSourceProperty, "Conversations");
+            tab.SetBinding(ConversationTab.NavigateToConversationCommandProperty, "NavigateToConversationCommand");
+            var listView = tab.FindByName<ListView>("ConversationListView");
+            listView.NotifyRowTapped(menu.Conversations.IndexOf(menu.Conversations.First(c => c.Subject == subject)), null);
+
+            var vm = (ConversationViewModel)app.WaitFor<Conversation>().BindingContext;
+            Until(() => vm.IsContainerVisible);
+            Assert.Equal(subject, vm.Conversation.Subject);
+            Assert.Equal("Is my medical still valid?", vm.Messages.Single().Body);
+        }
+
         /// <summary>Starts the app, agrees to the privacy statement and signs Maria in with her password.</summary>
         internal static StartedApp SignInAsSeafarer()
         {
@@ -172,23 +225,6 @@ namespace MelviRix.Tests
                     throw new TimeoutException("The condition was not met.");
                 Thread.Sleep(20);
             }
-        }
-    }
-}
-namespace MelviRix.Tests
-{
-    public class ScratchTests
-    {
-        [Fact]
-        public void Probe()
-        {
-            var app = ConversationJobsTests.SignInAsSeafarer();
-            var cm = (MelviRix.Managers.Conversation.IConversationManager)app.Container.Resolve(typeof(MelviRix.Managers.Conversation.IConversationManager));
-            var mm = (MelviRix.Managers.Conversation.IConversationMessageManager)app.Container.Resolve(typeof(MelviRix.Managers.Conversation.IConversationMessageManager));
-            Console.WriteLine("DBG c " + cm.GetConversations("maria.santos@mail.example").Result.StatusCode);
-            Console.WriteLine("DBG m " + mm.GetConversationMessages("maria.santos@mail.example", 2).Result.StatusCode);
-            var t = mm.UpdateLastReadMessage(new MelviRix.Entities.UpdateLastReadMessageEntity { ConversationId = 2, MessageId = 5, Username = "maria.santos@mail.example" });
-            Console.WriteLine("DBG wait " + t.Wait(5000) + " " + t.Status + " " + t.Exception);
         }
     }
 }

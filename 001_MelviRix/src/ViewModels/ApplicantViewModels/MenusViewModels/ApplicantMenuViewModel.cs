@@ -287,7 +287,7 @@ namespace MelviRix.ViewModels.ApplicantViewModels.MenusViewModels
 
         /// <summary>
         /// async void, so it runs without being awaited. Exceptions from LoadDocuments are not
-        /// caught here. Index 5 and any index above 3 publish nothing and load nothing. Index 5
+        /// caught here. Index 5 and any index above 4 publish nothing and load nothing. Index 5
         /// also skips CustomTabIndexEvent.
         /// </summary>
         private async void LoadPerTab(int tabIndex)
@@ -316,6 +316,11 @@ namespace MelviRix.ViewModels.ApplicantViewModels.MenusViewModels
                         UpdateMainMenuTabTitle("Documents");
 
                         await LoadDocuments();
+                        break;
+                    case 4:
+                        UpdateMainMenuTabTitle("Conversations");
+
+                        await LoadConversations();
                         break;
                     default:
                         break;
@@ -1459,7 +1464,7 @@ namespace MelviRix.ViewModels.ApplicantViewModels.MenusViewModels
                 CountryCode = CountryCode,
                 IsApplicant = IsApplicant,
                 ConversationId = item.ConversationId,
-                Page = "Convesation",
+                Page = "Conversation",
                 ApplicantMainMenuTabIndex = TabIndex,
                 DisplayID = DisplayID
             };
