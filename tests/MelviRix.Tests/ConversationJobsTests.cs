@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using MelviRix.APIService.Base;
 using MelviRix.Common.LocalStorage;
 using MelviRix.CustomControls.CustomGrid;
 using MelviRix.Entities;
@@ -16,7 +18,9 @@ using MelviRix.Views;
 using MelviRix.Views.Authorization;
 using MelviRix.Views.Authorization.LoginViews;
 using MelviRix.Views.Inbox;
+using Plugin.Connectivity;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace MelviRix.Tests
@@ -173,6 +177,48 @@ namespace MelviRix.Tests
             Assert.Equal("Is my medical still valid?", vm.Messages.Single().Body);
         }
 
+        [Fact]
+        public void ConversationsOfflineShowTheNoConnectionMessageAndGoBack()
+        {
+            var app = SignInAsSeafarer();
+            using (var alerts = new ShownAlerts())
+            {
+                CrossConnectivity.SetConnected(false);
+                try
+                {
+                    var tiles = StartedApp.VisualElements(app.CurrentPage).OfType<MenuGrid>().Single();
+                    tiles.MenuList.Single(i => i.Page == "ConversationList").NavigateCommand.Execute("ConversationList");
+                    app.WaitFor(p => p is MainMenu && app.ShownPages.Any(s => s is ConversationList), "The main menu again");
+                }
+                finally
+                {
+                    CrossConnectivity.SetConnected(true);
+                }
+                Assert.Equal(new[] { "Something went wrong. Please check your connection and try again." }, alerts.Messages);
+            }
+        }
+
+        [Fact]
+        public void ReplyAfterTheSessionEndedLogsOut()
+        {
+            var app = SignInAsSeafarer();
+            var listVm = (ConversationListViewModel)OpenConversationList(app).BindingContext;
+            listVm.NavigateToConversionCommand.Execute(listVm.Conversations.First(c => c.Subject == "November payslip"));
+            var vm = (ConversationViewModel)app.WaitFor<Conversation>().BindingContext;
+            Until(() => vm.IsContainerVisible);
+
+            using (var alerts = new ShownAlerts())
+            {
+                // The server no longer knows the session's token.
+                ApiServiceBase.AccessToken = "ended-session";
+                vm.Body = "Are you there?";
+                vm.SendReplyCommand.Execute();
+
+                app.WaitFor<RememberedUser>();
+                Assert.Equal(new[] { "Your session has expired. Please log in again." }, alerts.Messages);
+            }
+        }
+
         /// <summary>Starts the app, agrees to the privacy statement and signs Maria in with her password.</summary>
         internal static StartedApp SignInAsSeafarer()
         {
@@ -216,7 +262,31 @@ namespace MelviRix.Tests
             return user;
         }
 
-        static void Until(Func<bool> condition)
+        /// <summary>
+        /// The alerts shown while it lives, each dismissed with its cancel button, as the
+        /// platform's dialog is.
+        /// </summary>
+        internal sealed class ShownAlerts : IDisposable
+        {
+            public readonly List<string> Messages = new List<string>();
+
+            public ShownAlerts()
+            {
+                MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) =>
+                {
+                    lock (Messages)
+                        Messages.Add(alert.Message);
+                    alert.Result.TrySetResult(false);
+                });
+            }
+
+            public void Dispose()
+            {
+                MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+            }
+        }
+
+        internal static void Until(Func<bool> condition)
         {
             var deadline = DateTime.UtcNow.AddSeconds(10);
             while (!condition())

@@ -163,7 +163,7 @@ namespace MelviRix.Managers.SeafarerSeaService
 
         public async Task<NewDocumentsCountEntity> GetNewDocumentsCount()
 		{
-			NewDocumentsCountEntity newDocCount = new NewDocumentsCountEntity();
+			NewDocumentsCountEntity newDocCount = new NewDocumentsCountEntity { response = new System.Collections.Generic.List<Response> { new Response() } };
 			NewDocumentsCountContract newDocumentsCountContract = new NewDocumentsCountContract();
 			try
 			{
