@@ -8,6 +8,7 @@ using MelviRix.CustomControls.CustomGrid;
 using MelviRix.Entities;
 using MelviRix.Entities.User;
 using MelviRix.Managers.Conversation;
+using MelviRix.Managers.Notification;
 using MelviRix.ViewModels.ApplicantViewModels.MenusViewModels;
 using MelviRix.Views.Applicant.Menus;
 using MelviRix.Views.Applicant.Menus.TabItems;
@@ -230,10 +231,14 @@ namespace MelviRix.Tests
             app.WaitFor<LoginUserTypeOptions>();
             ((LoginUserTypeOptionsViewModel)app.CurrentPage.BindingContext).SeafarerCommand.Execute();
             var vm = (LoginViewModel)app.WaitFor<Login>().BindingContext;
+            var notifications = (INotificationManager)app.Container.Resolve(typeof(INotificationManager));
+            var before = notifications.NotificationListRescheduledAppointment;
             vm.Username = "maria.santos@mail.example";
             vm.Password = "Anchor#2024";
             vm.btnLoginCommand.Execute();
             app.WaitFor<MainMenu>();
+            // The menu's alerts are built last from the rescheduled appointments: then its loading is done.
+            Until(() => notifications.NotificationListRescheduledAppointment != before);
             return app;
         }
 
