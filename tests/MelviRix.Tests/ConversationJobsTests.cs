@@ -88,6 +88,8 @@ namespace MelviRix.Tests
             var vm = (ConversationViewModel)app.WaitFor<Conversation>().BindingContext;
             Until(() => vm.IsContainerVisible);
 
+            vm.Body = new string('x', 1001);
+            Assert.False(vm.SendReplyCommand.CanExecute());
             var text = "Thank you, noted " + Guid.NewGuid().ToString("N").Substring(0, 6);
             vm.Body = text;
             Assert.True(vm.SendReplyCommand.CanExecute());
