@@ -339,15 +339,24 @@ namespace Xamarin.Forms.Platform.Android
                 Load();
         }
 
+        // As Android's web view client does, the element hears Navigating before a page loads
+        // and Navigated once it has (here at once, as the headless web view only keeps it).
         void Load()
         {
+            var controller = (IWebViewController)Element;
             switch (Element.Source)
             {
                 case UrlWebViewSource url when !string.IsNullOrEmpty(url.Url):
+                    var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, Element.Source, url.Url);
+                    controller.SendNavigating(navigating);
+                    if (navigating.Cancel)
+                        break;
                     Control.LoadUrl(url.Url);
+                    controller.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, Element.Source, url.Url, WebNavigationResult.Success));
                     break;
                 case HtmlWebViewSource html:
                     Control.LoadDataWithBaseURL(html.BaseUrl, html.Html, "text/html", "UTF-8", null);
+                    controller.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, Element.Source, html.BaseUrl, WebNavigationResult.Success));
                     break;
             }
         }

@@ -85,8 +85,7 @@ namespace MelviRix.Tests
             TapSideBar(app, "SEND FEEDBACK");
 
             var conversation = (AddConversationViewModel)app.WaitFor(p => p.GetType().Name == "AddConversation", "AddConversation").BindingContext;
-            app.WaitFor(p => conversation.Recipients?.Count > 0, "the support recipients");
-            Assert.Equal("User Feedback", conversation.Subject);
+            app.WaitFor(p => conversation.Recipients?.Count > 0 && conversation.Subject == "User Feedback", "the feedback to support");
         }
     
         [Fact]

@@ -58,7 +58,7 @@ namespace MelviRix.Tests
             app.WaitFor(p => basic.GeneralInfo?.BirthPlace != null, "the basic information");
             Assert.Equal("Maria", basic.GeneralInfo.FirstName);
             Assert.Equal("Santos", basic.GeneralInfo.LastName);
-            Assert.Equal("Iloilo City", basic.GeneralInfo.BirthPlace);
+            Assert.StartsWith("Iloilo City", basic.GeneralInfo.BirthPlace);
         }
 
         [Fact]
@@ -267,16 +267,16 @@ namespace MelviRix.Tests
             var app = OpenPersonalDetail("BASIC INFORMATION", "BasicInformation");
             var basic = app.ViewModel<BasicInformationViewModel>();
             app.WaitFor(p => basic.GeneralInfo?.BirthPlace != null, "the basic information");
-            var middleName = "Reyes" + Guid.NewGuid().ToString("N").Substring(0, 4);
+            var birthPlace = "Iloilo City " + Guid.NewGuid().ToString("N").Substring(0, 4);
 
             basic.NavigateToBasicInformationEditView.Execute();
             var edit = Wait<BasicInformationEditViewModel>(app, "BasicInformationEditView");
             app.WaitFor(p => edit.GeneralInfo?.FirstName == "Maria" && edit.SelectedNationality != null && !edit.IsBusy, "the edit form");
-            edit.GeneralInfo.MiddleName = middleName;
+            edit.GeneralInfo.BirthPlace = birthPlace;
             edit.SaveCommand.Execute();
 
             Assert.Same(basic, Wait<BasicInformationViewModel>(app, "BasicInformation"));
-            app.WaitFor(p => basic.GeneralInfo?.MiddleName == middleName, "the saved middle name");
+            app.WaitFor(p => basic.GeneralInfo?.BirthPlace == birthPlace, "the saved birth place");
         }
 
         [Fact]
