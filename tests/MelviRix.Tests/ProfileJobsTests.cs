@@ -314,5 +314,47 @@ namespace MelviRix.Tests
             Assert.Same(address, Wait<AddressInformationViewModel>(app, "AddressInformation"));
             app.WaitFor(p => address.AddressInformationEntity?.Municipality == municipality && !string.IsNullOrEmpty(address.ClosestAirport), "the saved municipality");
         }
+    
+        static string Message(StartedApp app, string key)
+        {
+            return ((MelviRix.Helpers.IMessageHelper)app.Container.Resolve(typeof(MelviRix.Helpers.IMessageHelper))).GetMessage(key);
+        }
+
+        [Fact]
+        public void NextOfKinDetailsAfterTheSessionEndedLogsOut()
+        {
+            var app = OpenPersonalDetail("NEXT OF KIN", "NextOfKin");
+            var list = WaitForNextOfKinList(app, l => l.NextOfKins.Count > 0);
+            using (var alerts = new ConversationJobsTests.ShownAlerts())
+            {
+                MelviRix.APIService.Base.ApiServiceBase.AccessToken = "ended-session";
+                list.NavigateToNextOfKinDetailedViewCommand.Execute(list.NextOfKins.First());
+
+                app.WaitFor(p => p.GetType().Name == "RememberedUser", "RememberedUser");
+                Assert.Contains(Message(app, "MESSAGE_ERROR_014"), alerts.Messages);
+            }
+        }
+
+        [Fact]
+        public void NextOfKinWithoutLastNameIsNotSaved()
+        {
+            var app = OpenPersonalDetail("NEXT OF KIN", "NextOfKin");
+            var name = "Kin" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            WaitForNextOfKinList(app, l => true).NavigateToAddCommand.Execute();
+            var add = Wait<NextOfKinAddingViewModel>(app, "NextOfKinAdding");
+            app.WaitFor(p => add.ListOfFamilyRelationships?.Count > 0 && add.ListOfMobile?.Count > 1 && !add.IsBusy, "the add form");
+            add.SelectedFamilyRelationshipIndex = 0;
+            add.FirstName = name;
+            add.StreetAddress = "3 Luna Street";
+            add.City = "Iloilo City";
+            add.MobileEntry = "639175550303";
+            add.PhoneEntry = "63335550303";
+
+            add.SaveCommand.Execute();
+
+            Assert.Same(add, app.CurrentPage.BindingContext);
+            var manager = (IUserProfileManager)app.Container.Resolve(typeof(IUserProfileManager));
+            Assert.DoesNotContain(manager.GetSeafarerNextOfKins("maria.santos@mail.example").Result.NextOfKins, k => k.FirstName == name);
+        }
     }
 }
