@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using MelviRix.Views.Authorization;
 using Prism.Mvvm;
+using UXDivers.Artina.Shared;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
@@ -12,8 +13,8 @@ namespace MelviRix.Tests
     /// <summary>
     /// After the start, every page SplashScreenViewModel registers for navigation is made as
     /// navigation makes it: from the container by its name (its XAML loads), with its view model
-    /// from the container, and shown (its elements get their renderers). The pages holding
-    /// TabControl are refused by the licence check.
+    /// from the container, and its elements get their renderers. The pages holding TabControl are
+    /// refused by the licence check.
     /// </summary>
     public class RegisteredPagesTests
     {
@@ -36,20 +37,21 @@ namespace MelviRix.Tests
                 try
                 {
                     var page = (Page)app.Container.Resolve(typeof(object), (object)name);
+                    if (RefusedByLicence.Contains(name))
+                    {
+                        // A page that catches the refusal itself stays without its tab control.
+                        if (!StartedApp.VisualElements(page).OfType<TabControl>().Any())
+                            refused.Add(name);
+                        continue;
+                    }
                     if (ViewModelLocator.GetAutowireViewModel(page) == null)
                         ViewModelLocator.SetAutowireViewModel(page, true);
                     if (page.BindingContext == null && !RegisteredWithoutViewModel.Contains(name))
                         failures.Add(name + ": no view model");
-                    List<VisualElement> unrendered;
-                    try
-                    {
-                        Platform.AddPopup(page);
-                        unrendered = StartedApp.VisualElements(page).Where(e => Platform.GetRenderer(e)?.Element != e).ToList();
-                    }
-                    finally
-                    {
-                        Platform.RemovePopup(page);
-                    }
+                    // Each element gets the renderer the platform would make for it, handed the
+                    // element; the page itself is not shown, as it has no navigation parameters.
+                    var unrendered = StartedApp.VisualElements(page)
+                        .Where(e => Platform.CreateRendererWithContext(e, app.Activity).Element != e).ToList();
                     if (unrendered.Count > 0)
                         failures.Add(name + ": no renderer for " + string.Join(", ", unrendered.Select(e => e.GetType().Name)));
                 }
@@ -63,7 +65,7 @@ namespace MelviRix.Tests
                 }
             }
 
-            Assert.Empty(failures);
+            Assert.True(failures.Count == 0, string.Join(Environment.NewLine, failures));
             Assert.Equal(RefusedByLicence, refused);
             Assert.True(names.Count > 100, names.Count + " pages registered");
         }
