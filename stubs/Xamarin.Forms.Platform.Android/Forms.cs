@@ -41,6 +41,7 @@ namespace Xamarin.Forms
             var shortSide = Math.Min(metrics.WidthPixels, metrics.HeightPixels) / metrics.Density;
             Device.SetIdiom(shortSide >= 600 ? TargetIdiom.Tablet : TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
+            DependencyService.Register<IDeserializer, Deserializer>();
             Platform.Android.Platform.RegisterRenderers();
             IsInitialized = true;
         }

@@ -1,57 +1,408 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
+using MelviRix.Common.LocalStorage;
+using MelviRix.Common.PageTimeoutService;
+using MelviRix.Common.Settings;
+using MelviRix.Helpers;
+using MelviRix.Models;
 using MelviRix.ViewModels;
 using MelviRix.ViewModels.AuthorizationViewModels;
 using MelviRix.ViewModels.AuthorizationViewModels.Login;
+using MelviRix.ViewModels.WalkthoughViewModels;
+using MelviRix.Views;
 using MelviRix.Views.Authorization;
 using MelviRix.Views.Authorization.LoginViews;
-using Prism.Services;
+using Plugin.Connectivity;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace MelviRix.Tests
 {
+    /// <summary>
+    /// Jobs A2-A4 and B (sign-in, PIN, activation, one-time codes, logout), driven through the
+    /// pages' view models as the user taps, against the server stand-in.
+    /// </summary>
     public class SignInJobsTests
     {
-        readonly ITestOutputHelper output;
-        public SignInJobsTests(ITestOutputHelper output) { this.output = output; }
+        public const string Seafarer = "maria.santos@mail.example";
+        public const string SeafarerPassword = "Anchor#2024";
+        public const string SeafarerPin = "258147";
 
         [Fact]
-        public void Explore()
+        public void AcceptPrivacyStatementOnFirstStart()
         {
             var app = StartedApp.Start();
             app.WaitFor<PrivacyStatement>();
+
             app.ViewModel<PrivacyStatementViewModel>().AgreeCommand.Execute();
+
+            app.WaitFor<LoginUserTypeOptions>();
+            var again = StartedApp.Start(app.DataFolder);
+            again.WaitFor<LoginUserTypeOptions>();
+            Assert.DoesNotContain(again.ShownPages, p => p is PrivacyStatement);
+        }
+
+        [Fact]
+        public void ChooseUserType()
+        {
+            var app = StartedApp.Start();
+            Agree(app);
+
+            app.ViewModel<LoginUserTypeOptionsViewModel>().ApplicantCommand.Execute();
+            var applicant = app.WaitFor<Login>();
+            Assert.True(app.ViewModel<LoginViewModel>().IsApplicant);
+            Assert.Equal("Welcome Applicant!", app.ViewModel<LoginViewModel>().WelcomeText);
+
+            app.ViewModel<LoginViewModel>().btnBackCommand.Execute();
             app.WaitFor<LoginUserTypeOptions>();
             app.ViewModel<LoginUserTypeOptionsViewModel>().SeafarerCommand.Execute();
+            app.WaitFor(p => p is Login && p != applicant, "the seafarer's login");
+            Assert.False(app.ViewModel<LoginViewModel>().IsApplicant);
+        }
+
+        [Fact]
+        public void LogInAsSeafarerWithPassword()
+        {
+            var app = StartedApp.Start();
+            var login = OpenLogin(app);
+            Assert.False(login.btnLoginCommand.CanExecute());
+
+            login.Username = Seafarer;
+            login.Password = SeafarerPassword;
+            login.btnLoginCommand.Execute();
+
+            app.WaitFor<UserPin>();
+            Assert.Equal("100234", ((ISettings)app.Container.Resolve(typeof(ISettings))).GetValue("SeafarerID"));
+        }
+
+        [Fact]
+        public void LoginRefusesWrongPasswordAndLocksAfterThreeTries()
+        {
+            var app = StartedApp.Start();
+            var login = OpenLogin(app);
+            for (var i = 1; i <= 3; i++)
+            {
+                login.Username = Seafarer;
+                login.Password = "Wrong#" + i;
+                login.btnLoginCommand.Execute();
+                Until(() => Platform.ShownAlerts.Count == i);
+            }
+
+            Assert.All(Platform.ShownAlerts, a => Assert.Equal(Message(app, "MESSAGE_ERROR_001"), a));
+            Until(() => login.IsWarningLabelVisible);
+            Assert.False(login.UserNotLock);
+            Assert.Equal(string.Empty, login.Username);
+        }
+
+        [Fact]
+        public void LoginTellsWhenOffline()
+        {
+            var app = StartedApp.Start();
+            var login = OpenLogin(app);
+            login.Username = Seafarer;
+            login.Password = SeafarerPassword;
+            CrossConnectivity.SetConnected(false);
+            try
+            {
+                login.btnLoginCommand.Execute();
+                Until(() => Platform.ShownAlerts.Count == 1);
+            }
+            finally
+            {
+                CrossConnectivity.SetConnected(true);
+            }
+
+            Assert.Equal(Message(app, "MESSAGE_ERROR_010"), Platform.ShownAlerts[0]);
+            Assert.IsType<Login>(app.CurrentPage);
+        }
+
+        [Fact]
+        public void LogInAsApplicantWithPassword()
+        {
+            var app = StartedApp.Start();
+            Agree(app);
+            app.ViewModel<LoginUserTypeOptionsViewModel>().ApplicantCommand.Execute();
             app.WaitFor<Login>();
             var login = app.ViewModel<LoginViewModel>();
-            login.Username = "maria.santos@mail.example";
-            login.Password = "Anchor#2024";
+
+            login.Username = Seafarer;
+            login.Password = SeafarerPassword;
+            login.btnLoginCommand.Execute();
+            Until(() => Platform.ShownAlerts.Count == 1);
+            Assert.Equal(Message(app, "MESSAGE_ERROR_022"), Platform.ShownAlerts[0]);
+
+            login.Username = "ana.cruz@mail.example";
+            login.Password = "Harbor#5501";
             login.btnLoginCommand.Execute();
             app.WaitFor<UserPin>();
             var pin = app.ViewModel<UserPinViewModel>();
-            pin.Pin = "258147"; pin.RePin = "258147";
+            Assert.True(pin.IsApplicantRegistered);
+        }
+
+        [Fact]
+        public void SetUpPinAfterFirstLogin()
+        {
+            var app = StartedApp.Start();
+            var pin = LogIn(app);
+
+            pin.Pin = "123456";
+            pin.RePin = "123456";
+            pin.PinSubmitCommand.Execute();
+            Until(() => Platform.ShownAlerts.Count == 1);
+            Assert.StartsWith("Your entered PIN doesn't meet the minimum standard.", Platform.ShownAlerts[0]);
+            Assert.Equal(string.Empty, pin.Pin);
+
+            pin.Pin = "140388";
+            pin.RePin = "140388";
+            pin.PinSubmitCommand.Execute();
+            Until(() => Platform.ShownAlerts.Count == 2);
+
+            pin.Pin = SeafarerPin;
+            pin.RePin = "258148";
+            pin.PinSubmitCommand.Execute();
+            Until(() => Platform.ShownAlerts.Count == 3);
+            Assert.Equal(Message(app, "USER_INPUT_LABEL_005"), Platform.ShownAlerts[2]);
+
+            pin.Pin = SeafarerPin;
+            pin.RePin = SeafarerPin;
+            pin.PinSubmitCommand.Execute();
+            app.WaitFor<UpdateAccount>();
+        }
+
+        [Fact]
+        public void ActivateAccount()
+        {
+            var app = StartedApp.Start();
+            var login = OpenLogin(app);
+            login.Username = "100567";
+            login.Password = "Welcome#100567";
+            login.btnLoginCommand.Execute();
+            app.WaitFor<UserPin>();
+            var pin = app.ViewModel<UserPinViewModel>();
+            Assert.False(pin.IsActivated);
+            pin.Pin = "100567";
+            pin.RePin = "100567";
+            pin.PinSubmitCommand.Execute();
+            Until(() => Platform.ShownAlerts.Count == 1);
+            pin.Pin = "369258";
+            pin.RePin = "369258";
+            pin.PinSubmitCommand.Execute();
+
+            app.WaitFor<UpdateAccount>();
+            var update = app.ViewModel<UpdateAccountViewModel>();
+            Until(() => !update.IsBusy);
+            Assert.Equal("+63", update.Dialcode);
+            update.EmailAddress = "ramon.villanueva@mail.example";
+            update.MobileNumberLabel = "9181112233";
+            update.SubmitCommand.Execute();
+
+            app.WaitFor<AccountActivationInfo>();
+            var info = app.ViewModel<AccountActivationInfoViewModel>();
+            Assert.EndsWith("639181112233", info.MobileInfo);
+            Assert.EndsWith("ramon.villanueva@mail.example", info.EmailInfo);
+            Assert.Equal("ramon.villanueva@mail.example", PinStorage(app).RetrieveUserID());
+            info.SubmitCommand.Execute();
+            CloseWalkthrough(app);
+
+            var again = StartedApp.Start();
+            var relogin = OpenLogin(again);
+            relogin.Username = "ramon.villanueva@mail.example";
+            relogin.Password = "Welcome#100567";
+            relogin.btnLoginCommand.Execute();
+            again.WaitFor<UserPin>();
+            Assert.True(again.ViewModel<UserPinViewModel>().IsActivated);
+        }
+
+        [Fact]
+        public void UnlockWithPin()
+        {
+            var first = SignIn();
+            var app = StartedApp.Start(first.DataFolder);
+            app.WaitFor<RememberedUser>();
+            var remembered = app.ViewModel<RememberedUserViewModel>();
+
+            foreach (var digit in "999999")
+                Digit(remembered, digit);
+            Until(() => Platform.ShownAlerts.Count == 1);
+            Assert.Equal(Message(app, "MESSAGE_ERROR_004"), Platform.ShownAlerts[0]);
+            Until(() => string.IsNullOrEmpty(remembered.UserPin));
+
+            foreach (var digit in SeafarerPin)
+                Digit(remembered, digit);
+            app.WaitFor<MainMenu>();
+            Assert.Equal("Maria Santos", app.ViewModel<MainMenuViewModel>().DisplayName);
+        }
+
+        [Fact]
+        public void RemoveRememberedAccountFromPinPage()
+        {
+            var first = SignIn();
+            var app = StartedApp.Start(first.DataFolder);
+            app.WaitFor<RememberedUser>();
+
+            Platform.QueuedAnswers.Enqueue(Message(app, "MENU_DETAIL_LABEL_003"));
+            app.ViewModel<RememberedUserViewModel>().NotYouCommand.Execute();
+
+            app.WaitFor<LoginUserTypeOptions>();
+            Assert.Equal(Message(app, "MENU_DETAIL_LABEL_001"), Platform.ShownAlerts.Last());
+            Assert.True(string.IsNullOrEmpty(PinStorage(app).RetrieveUserID()));
+        }
+
+        [Fact]
+        public void RemoveRememberedAccountFromSideBar()
+        {
+            var app = SignIn();
+
+            Platform.QueuedAnswers.Enqueue(Message(app, "MENU_DETAIL_LABEL_003"));
+            TapSideBar(app, Message(app, "SIDE_BAR_ITEM_LABEL_003"));
+
+            app.WaitFor<LoginUserTypeOptions>();
+            Assert.True(string.IsNullOrEmpty(PinStorage(app).RetrieveUserID()));
+        }
+
+        [Fact]
+        public void ChatWithHelpBotFromLogin()
+        {
+            var app = StartedApp.Start();
+            var login = OpenLogin(app);
+
+            login.ShowBotCommand.Execute();
+            app.WaitFor<BotViewer>();
+
+            Platform.QueuedAnswers.Enqueue("OK");
+            app.ViewModel<BotViewerViewModel>().BackCommand.Execute();
+            app.WaitFor<Login>();
+        }
+
+        [Fact]
+        public void LogOut()
+        {
+            var app = SignIn();
+
+            TapSideBar(app, Message(app, "SIDE_BAR_ITEM_LABEL_002"));
+
+            app.WaitFor<RememberedUser>();
+            Assert.Equal(Seafarer, PinStorage(app).RetrieveUserID());
+        }
+
+        [Fact]
+        public void LogOutAutomaticallyOnSessionTimeout()
+        {
+            var app = SignIn();
+
+            ((IPageTimeoutService)app.Container.Resolve(typeof(IPageTimeoutService))).TimeoutAction();
+
+            app.WaitFor<RememberedUser>();
+            Assert.Equal(Message(app, "MESSAGE_ERROR_013"), Platform.ShownAlerts.Last());
+        }
+
+        [Fact]
+        public void WatchTheWalkthrough()
+        {
+            var app = SignIn();
+
+            TapSideBar(app, Message(app, "SIDE_BAR_ITEM_LABEL_005"));
+            var walkthrough = WaitForWalkthrough(app);
+            Assert.Equal(0, walkthrough.TabIndex);
+
+            walkthrough.MoveNextCommand.Execute();
+            app.WaitFor<MainMenu>();
+        }
+
+        // --- steps shared by the jobs ---
+
+        /// <summary>Signs the seafarer in on a new device and reaches the main menu.</summary>
+        public static StartedApp SignIn()
+        {
+            var app = StartedApp.Start();
+            var pin = LogIn(app);
+            pin.Pin = SeafarerPin;
+            pin.RePin = SeafarerPin;
             pin.PinSubmitCommand.Execute();
             app.WaitFor<UpdateAccount>();
             var update = app.ViewModel<UpdateAccountViewModel>();
-            for (int i = 0; i < 100 && update.IsBusy; i++) Thread.Sleep(20);
-            output.WriteLine($"dial {update.Dialcode} mobile [{update.MobileNumberLabel}] email {update.EmailAddress} can {update.SubmitCommand.CanExecute()}");
+            Until(() => !update.IsBusy && update.Dialcode != null);
             update.MobileNumberLabel = "9171234567";
             update.SubmitCommand.Execute();
-            try {
             app.WaitFor<AccountActivationInfo>();
-            var info = app.ViewModel<AccountActivationInfoViewModel>();
-            output.WriteLine(info.MobileInfo + " / " + info.EmailInfo);
-            info.SubmitCommand.Execute();
-            var w = app.WaitFor(p => p.Parent is MelviRix.Views.Walkthrough.Walkthrough, "walkthrough");
-            ((MelviRix.ViewModels.WalkthoughViewModels.WalkthroughViewModel)w.Parent.BindingContext).CloseCommand.Execute();
-            app.WaitFor<MelviRix.Views.MainMenu>();
-            var menu = app.CurrentPage;
-            output.WriteLine(menu.BindingContext?.GetType().FullName);
-            } catch (Exception e) { output.WriteLine(e.ToString()); }
-            output.WriteLine(string.Join(" > ", app.ShownPages.Select(p => p.GetType().Name)));
+            app.ViewModel<AccountActivationInfoViewModel>().SubmitCommand.Execute();
+            CloseWalkthrough(app);
+            return app;
+        }
+
+        static UserPinViewModel LogIn(StartedApp app)
+        {
+            var login = OpenLogin(app);
+            login.Username = Seafarer;
+            login.Password = SeafarerPassword;
+            login.btnLoginCommand.Execute();
+            app.WaitFor<UserPin>();
+            return app.ViewModel<UserPinViewModel>();
+        }
+
+        static void Agree(StartedApp app)
+        {
+            app.WaitFor<PrivacyStatement>();
+            app.ViewModel<PrivacyStatementViewModel>().AgreeCommand.Execute();
+            app.WaitFor<LoginUserTypeOptions>();
+        }
+
+        static LoginViewModel OpenLogin(StartedApp app)
+        {
+            Agree(app);
+            app.ViewModel<LoginUserTypeOptionsViewModel>().SeafarerCommand.Execute();
+            app.WaitFor<Login>();
+            return app.ViewModel<LoginViewModel>();
+        }
+
+        static WalkthroughViewModel WaitForWalkthrough(StartedApp app)
+        {
+            var step = app.WaitFor(p => p.Parent is Views.Walkthrough.Walkthrough, "Walkthrough");
+            var walkthrough = (WalkthroughViewModel)step.Parent.BindingContext;
+            // The page hands its moves to the view model when it appears.
+            Until(() => walkthrough.TabCount > 0);
+            return walkthrough;
+        }
+
+        static void CloseWalkthrough(StartedApp app)
+        {
+            WaitForWalkthrough(app).CloseCommand.Execute();
+            app.WaitFor<MainMenu>();
+        }
+
+        /// <summary>Taps the side bar's entry with that title, as the list's tap does.</summary>
+        public static void TapSideBar(StartedApp app, string title)
+        {
+            var list = StartedApp.VisualElements(app.WaitFor<MainMenu>()).OfType<ListView>().First(l => l.ItemsSource is List<ItemList>);
+            var items = (List<ItemList>)list.ItemsSource;
+            Until(() => items.Any(i => i.Title == title));
+            list.NotifyRowTapped(items.FindIndex(i => i.Title == title), null);
+        }
+
+        static void Digit(RememberedUserViewModel remembered, char digit)
+        {
+            var command = (Prism.Commands.DelegateCommand)typeof(RememberedUserViewModel).GetProperty("btnNum_" + digit + "Command").GetValue(remembered);
+            command.Execute();
+        }
+
+        public static string Message(StartedApp app, string key) => ((IMessageHelper)app.Container.Resolve(typeof(IMessageHelper))).GetMessage(key);
+
+        public static IPinStorage PinStorage(StartedApp app) => (IPinStorage)app.Container.Resolve(typeof(IPinStorage));
+
+        public static void Until(Func<bool> condition)
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(20);
+            while (!condition())
+            {
+                if (DateTime.UtcNow > deadline)
+                    throw new TimeoutException("The app did not get there.");
+                Thread.Sleep(20);
+            }
         }
     }
 }

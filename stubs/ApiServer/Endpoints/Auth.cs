@@ -200,7 +200,7 @@ namespace ApiServer
             });
 
             // Body {userName, CountryId, userMobile, userEmail, Position}: the account gets its
-            // mobile and e-mail and is activated; 10 when another user has that e-mail.
+            // mobile (kept with the country's dial code) and e-mail and is activated; 10 when another user has that e-mail.
             app.Serve(store, "api/activateuser", false, c =>
             {
                 var user = store.Find(c.Str("userName"));
@@ -214,9 +214,10 @@ namespace ApiServer
                 {
                     return new UserActivationResultEntity { StatusCode = 10, Message = "E-mail already in use" };
                 }
-                user.Email = email;
-                user.MobileNumber = mobile;
+                // The page sends the number without its dial code, and the country apart.
                 user.MobileNumberCountryId = c.Int("CountryId") ?? user.MobileNumberCountryId;
+                user.Email = email;
+                user.MobileNumber = store.Country(user.MobileNumberCountryId)?.DialCode + mobile;
                 user.Activated = true;
                 return new UserActivationResultEntity { StatusCode = 0, Message = "OK" };
             });
