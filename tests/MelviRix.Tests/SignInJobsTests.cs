@@ -207,7 +207,9 @@ namespace MelviRix.Tests
             Assert.EndsWith("ramon.villanueva@mail.example", info.EmailInfo);
             Assert.Equal("ramon.villanueva@mail.example", PinStorage(app).RetrieveUserID());
             info.SubmitCommand.Execute();
-            CloseWalkthrough(app);
+            WaitForWalkthrough(app).CloseCommand.Execute();
+            // The offices want this user to confirm the contacts (the seed's MustUpdateContacts).
+            app.WaitFor(p => p.GetType().Name == "ForceContactUserInfoUpdatePopUp", "the contacts update");
 
             var again = StartedApp.Start();
             var relogin = OpenLogin(again);

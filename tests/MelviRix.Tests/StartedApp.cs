@@ -46,12 +46,13 @@ namespace MelviRix.Tests
         public static StartedApp Start(string dataFolder = null)
         {
             _ = TestServer.Address;
+            // The app before goes to sleep (and saves its state) in its own data folder.
+            running?.Stop();
             if (dataFolder == null)
                 dataFolder = TestServer.NewDataFolder();
             else
                 Environment.SetEnvironmentVariable("MELVIRIX_DATA", dataFolder);
 
-            running?.Stop();
             var app = new StartedApp(dataFolder);
             running = app;
             app.instrumentation.CallActivityOnCreate(app.Activity, null);

@@ -163,7 +163,8 @@ namespace MelviRix.Managers.SeafarerSeaService
 
         public async Task<NewDocumentsCountEntity> GetNewDocumentsCount()
 		{
-			NewDocumentsCountEntity newDocCount = new NewDocumentsCountEntity();
+			// The failure statuses below go on the first element, which has to be there.
+			NewDocumentsCountEntity newDocCount = new NewDocumentsCountEntity { response = new System.Collections.Generic.List<Response> { new Response() } };
 			NewDocumentsCountContract newDocumentsCountContract = new NewDocumentsCountContract();
 			try
 			{
