@@ -12,10 +12,12 @@ using MelviRix.Models;
 using MelviRix.ViewModels;
 using MelviRix.ViewModels.AuthorizationViewModels;
 using MelviRix.ViewModels.AuthorizationViewModels.Login;
+using MelviRix.ViewModels.OTPViewModels;
 using MelviRix.ViewModels.WalkthoughViewModels;
 using MelviRix.Views;
 using MelviRix.Views.Authorization;
 using MelviRix.Views.Authorization.LoginViews;
+using MelviRix.Views.OTP;
 using Plugin.Connectivity;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -316,20 +318,143 @@ namespace MelviRix.Tests
             app.WaitFor<MainMenu>();
         }
 
+        [Fact]
+        public void ResetForgottenPinWithSmsCode()
+        {
+            var first = SignIn();
+            var app = StartedApp.Start(first.DataFolder);
+            app.WaitFor<RememberedUser>();
+            app.ViewModel<RememberedUserViewModel>().ForgotPinCommand.Execute();
+
+            app.WaitFor<SeafarerID_OTP>();
+            var id = app.ViewModel<SeafarerID_OTPViewModel>();
+            id.SeafarerID = "100999";
+            id.SubmitCommand.Execute();
+            Until(() => Platform.ShownAlerts.Count == 1);
+            Assert.Equal(Message(app, "SEAFARER_ID_INPUT_ERROR_001"), Platform.ShownAlerts[0]);
+            id.SeafarerID = "100234";
+            id.SubmitCommand.Execute();
+
+            var otp = ConfirmMobileAndEnterCode(app);
+            otp.SubmitCommand.Execute();
+            app.WaitFor<UserPin>();
+            var pin = app.ViewModel<UserPinViewModel>();
+            pin.Pin = "741852";
+            pin.RePin = "741852";
+            pin.PinSubmitCommand.Execute();
+
+            app.WaitFor<MainMenu>();
+            Assert.Equal("741852", PinStorage(app).RetrievePIN());
+        }
+
+        [Fact]
+        public void OneTimePasswordRefusesAWrongCode()
+        {
+            var app = StartedApp.Start();
+            OpenLogin(app).RecoverAccountCommand.Execute();
+            app.WaitFor<SeafarerID_OTP>();
+            var id = app.ViewModel<SeafarerID_OTPViewModel>();
+            id.SeafarerID = "100234";
+            id.SubmitCommand.Execute();
+
+            var otp = ConfirmMobileAndEnterCode(app);
+            otp.OneTimePassword = otp.OneTimePassword == "000000" ? "000001" : "000000";
+            otp.SubmitCommand.Execute();
+
+            Until(() => Platform.ShownAlerts.Count == 1);
+            Assert.Equal(Message(app, "OTP_INPUT_ERROR_001"), Platform.ShownAlerts[0]);
+            Assert.IsType<OneTimePassword>(app.CurrentPage);
+        }
+
+        [Fact]
+        public void RecoverPasswordWithSmsCode()
+        {
+            var app = StartedApp.Start();
+            OpenLogin(app).RecoverAccountCommand.Execute();
+            app.WaitFor<SeafarerID_OTP>();
+            var id = app.ViewModel<SeafarerID_OTPViewModel>();
+            id.SeafarerID = "100890";
+            id.SubmitCommand.Execute();
+            ConfirmMobileAndEnterCode(app).SubmitCommand.Execute();
+
+            app.WaitFor<RecoverPassword>();
+            var recover = app.ViewModel<RecoverPasswordViewModel>();
+            recover.Password1 = "Rudder#1";
+            recover.Password2 = "Rudder#2";
+            recover.NextCommand.Execute();
+            Until(() => Platform.ShownAlerts.Count == 1);
+            Assert.Equal(Message(app, "MESSAGE_ERROR_018"), Platform.ShownAlerts[0]);
+            var password = "Rudder#" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            recover.Password1 = password;
+            recover.Password2 = password;
+            recover.NextCommand.Execute();
+            app.WaitFor<UserPin>();
+
+            var again = StartedApp.Start();
+            var login = OpenLogin(again);
+            login.Username = "jonas.berg@mail.example";
+            login.Password = password;
+            login.btnLoginCommand.Execute();
+            again.WaitFor<UserPin>();
+        }
+
+        [Fact]
+        public void ResendOneTimePassword()
+        {
+            var app = StartedApp.Start();
+            OpenLogin(app).RecoverAccountCommand.Execute();
+            app.WaitFor<SeafarerID_OTP>();
+            var id = app.ViewModel<SeafarerID_OTPViewModel>();
+            id.SeafarerID = "100234";
+            id.SubmitCommand.Execute();
+            var otp = ConfirmMobileAndEnterCode(app);
+            var expired = otp.OneTimePassword;
+            var sent = Sms.Codes.Count();
+
+            // What the page shows when the code's three minutes have run out.
+            otp.OneTimePassword = string.Empty;
+            otp.SubmitCommandName = Message(app, "LANGUAGE_LABEL_006");
+            otp.SubmitCommand.Execute();
+            Until(() => Sms.Codes.Count() == sent + 1 && otp.SubmitCommandName.StartsWith(Message(app, "LANGUAGE_LABEL_004")));
+
+            otp.OneTimePassword = expired;
+            otp.SubmitCommand.Execute();
+            Until(() => Platform.ShownAlerts.Count == 1);
+            otp.OneTimePassword = Sms.Codes.Last();
+            otp.SubmitCommand.Execute();
+            app.WaitFor<RecoverPassword>();
+        }
+
+        [Fact]
+        public void PinUnlockRefusesATokenTheServerDoesNotKnow()
+        {
+            var first = SignIn();
+            ((ISettings)first.Container.Resolve(typeof(ISettings))).SetValue("AccessToken", "a-token-the-server-never-gave");
+            var app = StartedApp.Start(first.DataFolder);
+            app.WaitFor<RememberedUser>();
+
+            foreach (var digit in SeafarerPin)
+                Digit(app.ViewModel<RememberedUserViewModel>(), digit);
+
+            Until(() => Platform.ShownAlerts.Count == 1);
+            Assert.Equal(Message(app, "MESSAGE_ERROR_012"), Platform.ShownAlerts[0]);
+            Assert.IsType<RememberedUser>(app.CurrentPage);
+        }
+
         // --- steps shared by the jobs ---
 
         /// <summary>Signs the seafarer in on a new device and reaches the main menu.</summary>
-        public static StartedApp SignIn()
+        public static StartedApp SignIn(string user = Seafarer, string password = SeafarerPassword, string mobile = "9171234567")
         {
             var app = StartedApp.Start();
-            var pin = LogIn(app);
+            var pin = LogIn(app, user, password);
             pin.Pin = SeafarerPin;
             pin.RePin = SeafarerPin;
             pin.PinSubmitCommand.Execute();
             app.WaitFor<UpdateAccount>();
             var update = app.ViewModel<UpdateAccountViewModel>();
             Until(() => !update.IsBusy && update.Dialcode != null);
-            update.MobileNumberLabel = "9171234567";
+            update.MobileNumberLabel = mobile;
             update.SubmitCommand.Execute();
             app.WaitFor<AccountActivationInfo>();
             app.ViewModel<AccountActivationInfoViewModel>().SubmitCommand.Execute();
@@ -337,14 +462,33 @@ namespace MelviRix.Tests
             return app;
         }
 
-        static UserPinViewModel LogIn(StartedApp app)
+        static UserPinViewModel LogIn(StartedApp app, string user = Seafarer, string password = SeafarerPassword)
         {
             var login = OpenLogin(app);
-            login.Username = Seafarer;
-            login.Password = SeafarerPassword;
+            login.Username = user;
+            login.Password = password;
             login.btnLoginCommand.Execute();
             app.WaitFor<UserPin>();
             return app.ViewModel<UserPinViewModel>();
+        }
+
+        /// <summary>
+        /// Confirms the registered mobile, then types the code the SMS brought (the server
+        /// stand-in writes each SMS to its console).
+        /// </summary>
+        static OneTimePasswordViewModel ConfirmMobileAndEnterCode(StartedApp app)
+        {
+            app.WaitFor<RegisteredMobile>();
+            var mobile = app.ViewModel<RegisteredMobileViewModel>();
+            Until(() => !mobile.IsBusy && mobile.SubmitCommand.CanExecute());
+            Assert.StartsWith("***", mobile.MobileNumber);
+            var sent = Sms.Codes.Count();
+            mobile.SubmitCommand.Execute();
+            app.WaitFor<OneTimePassword>();
+            Until(() => Sms.Codes.Count() > sent);
+            var otp = app.ViewModel<OneTimePasswordViewModel>();
+            otp.OneTimePassword = Sms.Codes.Last();
+            return otp;
         }
 
         static void Agree(StartedApp app)
@@ -354,7 +498,7 @@ namespace MelviRix.Tests
             app.WaitFor<LoginUserTypeOptions>();
         }
 
-        static LoginViewModel OpenLogin(StartedApp app)
+        public static LoginViewModel OpenLogin(StartedApp app)
         {
             Agree(app);
             app.ViewModel<LoginUserTypeOptionsViewModel>().SeafarerCommand.Execute();
@@ -395,6 +539,45 @@ namespace MelviRix.Tests
         public static string Message(StartedApp app, string key) => ((IMessageHelper)app.Container.Resolve(typeof(IMessageHelper))).GetMessage(key);
 
         public static IPinStorage PinStorage(StartedApp app) => (IPinStorage)app.Container.Resolve(typeof(IPinStorage));
+
+        /// <summary>The one-time codes the server stand-in has sent by SMS (its console), in order.</summary>
+        public static class Sms
+        {
+            static readonly Tee Console = Tee.Install();
+
+            public static IEnumerable<string> Codes => Regex.Matches(Console.Text, @"your one-time code is (\d{6})").Select(m => m.Groups[1].Value).ToList();
+
+            sealed class Tee : TextWriter
+            {
+                readonly TextWriter inner;
+                readonly System.Text.StringBuilder seen = new System.Text.StringBuilder();
+
+                Tee(TextWriter inner) { this.inner = inner; }
+
+                public static Tee Install()
+                {
+                    var tee = new Tee(System.Console.Out);
+                    System.Console.SetOut(tee);
+                    return tee;
+                }
+
+                public string Text { get { lock (seen) return seen.ToString(); } }
+
+                public override System.Text.Encoding Encoding => inner.Encoding;
+
+                public override void Write(char value)
+                {
+                    lock (seen) seen.Append(value);
+                    inner.Write(value);
+                }
+
+                public override void Write(string value)
+                {
+                    lock (seen) seen.Append(value);
+                    inner.Write(value);
+                }
+            }
+        }
 
         public static void Until(Func<bool> condition)
         {

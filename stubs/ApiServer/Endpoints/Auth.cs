@@ -200,7 +200,8 @@ namespace ApiServer
             });
 
             // Body {userName, CountryId, userMobile, userEmail, Position}: the account gets its
-            // mobile (kept with the country's dial code) and e-mail and is activated; 10 when another user has that e-mail.
+            // mobile (kept with the country's dial code) and e-mail and is activated; 10 when
+            // another user has that e-mail.
             app.Serve(store, "api/activateuser", false, c =>
             {
                 var user = store.Find(c.Str("userName"));
@@ -214,10 +215,12 @@ namespace ApiServer
                 {
                     return new UserActivationResultEntity { StatusCode = 10, Message = "E-mail already in use" };
                 }
-                // The page sends the number without its dial code, and the country apart.
+                // The page sends the number without its dial code (the country apart), unless it
+                // showed the number as kept.
                 user.MobileNumberCountryId = c.Int("CountryId") ?? user.MobileNumberCountryId;
+                var dial = store.Country(user.MobileNumberCountryId)?.DialCode?.ToString() ?? string.Empty;
                 user.Email = email;
-                user.MobileNumber = store.Country(user.MobileNumberCountryId)?.DialCode + mobile;
+                user.MobileNumber = mobile.StartsWith(dial) ? mobile : dial + mobile;
                 user.Activated = true;
                 return new UserActivationResultEntity { StatusCode = 0, Message = "OK" };
             });
