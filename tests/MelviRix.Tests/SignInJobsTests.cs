@@ -144,6 +144,19 @@ namespace MelviRix.Tests
             app.WaitFor<UserPin>();
             var pin = app.ViewModel<UserPinViewModel>();
             Assert.True(pin.IsApplicantRegistered);
+            pin.Pin = "852963";
+            pin.RePin = "852963";
+            pin.PinSubmitCommand.Execute();
+            app.WaitFor<UpdateAccount>();
+            var update = app.ViewModel<UpdateAccountViewModel>();
+            Until(() => !update.IsBusy && update.Dialcode != null);
+            update.MobileNumberLabel = "9209876543";
+            update.SubmitCommand.Execute();
+            app.WaitFor<AccountActivationInfo>();
+            app.ViewModel<AccountActivationInfoViewModel>().SubmitCommand.Execute();
+            WaitForWalkthrough(app).CloseCommand.Execute();
+            app.WaitFor<Views.Applicant.Menus.ApplicantMainMenu>();
+            Assert.Equal("True", PinStorage(app).RetrieveApplicantStatus());
         }
 
         [Fact]

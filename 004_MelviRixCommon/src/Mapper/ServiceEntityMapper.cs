@@ -16,14 +16,38 @@ namespace MelviRix.Common.Mapper
 {
     public class ServiceEntityMapper : IServiceEntityMapper
     {
+        static readonly object InitializeGate = new object();
+        static bool initialized;
+
         /// <summary>
-        /// Mapper.Initialize sets up the static mapper, so building a second instance replaces the
-        /// configuration for the whole app.
+        /// Mapper.Initialize sets up the static mapper, which serves the whole process, so only the
+        /// first instance configures it.
         /// </summary>
         public ServiceEntityMapper()
         {
-            // AutoMapper refuses a second Initialize unless the static mapper is reset first.
-            AutoMapper.Mapper.Reset();
+            // AutoMapper refuses a second Initialize: a second start in one process keeps the
+            // static mapper the first made, which maps the same profiles (a reset would fail the
+            // maps still running meanwhile).
+            lock (InitializeGate)
+            {
+                if (initialized)
+                    return;
+                initialized = true;
+                Initialize();
+            }
+
+            // The validity check result is swallowed, so unmapped members do not stop startup.
+            try
+            {
+                AutoMapper.Mapper.AssertConfigurationIsValid();
+            }
+            catch
+            {
+            }
+        }
+
+        static void Initialize()
+        {
             AutoMapper.Mapper.Initialize(cfg =>
             {
                 // A profile left out here means maps for its types fail at Map time.
@@ -40,16 +64,6 @@ namespace MelviRix.Common.Mapper
                 cfg.AddProfile<EntityContractApplicantJob>();
                 SearchPublicLinqMethodsOnly(cfg);
             });
-
-            // The validity check result is swallowed, so unmapped members do not stop startup.
-            try
-            {
-                AutoMapper.Mapper.AssertConfigurationIsValid();
-            }
-            catch
-            {
-            }
-
         }
 
         /// <summary>
