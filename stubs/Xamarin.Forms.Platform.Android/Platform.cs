@@ -154,8 +154,39 @@ namespace Xamarin.Forms.Platform.Android
             return renderer;
         }
 
+        /// <summary>
+        /// The user's answer to the next alert or action sheet a page shows: a button's text, or
+        /// null for its cancel button. The host or a test sets it; unset, each dialog is cancelled.
+        /// </summary>
+        public static Func<string> DialogAnswer { get; set; }
+
+        // Android's platform shows the alerts and action sheets pages send; here they go to the
+        // console and get DialogAnswer's answer a moment later.
+        static void SubscribeDialogs()
+        {
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(Gate, Page.AlertSignalName);
+            MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(Gate, Page.ActionSheetSignalName);
+            MessagingCenter.Subscribe<Page, AlertArguments>(Gate, Page.AlertSignalName, (page, args) =>
+            {
+                var answer = DialogAnswer?.Invoke() ?? args.Cancel;
+                Console.WriteLine($"[Alert] {args.Title}: {args.Message} [{args.Accept}] [{args.Cancel}] -> {answer}");
+                Answer(() => args.SetResult(args.Accept != null && answer == args.Accept));
+            });
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(Gate, Page.ActionSheetSignalName, (page, args) =>
+            {
+                var answer = DialogAnswer?.Invoke() ?? args.Cancel;
+                Console.WriteLine($"[ActionSheet] {args.Title}: {string.Join(" | ", args.Buttons ?? new string[0])} [{args.Destruction}] [{args.Cancel}] -> {answer}");
+                Answer(() => args.SetResult(answer));
+            });
+        }
+
+        // The user answers a dialog after it is shown, never while the page that shows it is
+        // still being pushed.
+        static void Answer(Action answer) => System.Threading.Tasks.Task.Delay(50).ContinueWith(_ => answer());
+
         internal static void SetApplication(Application application, Context context)
         {
+            SubscribeDialogs();
             lock (Gate)
             {
                 if (_application != null)
