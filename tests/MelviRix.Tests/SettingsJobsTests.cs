@@ -13,7 +13,6 @@ using MelviRix.Views.ChangePinPassword;
 using MelviRix.Views.Settings;
 using Plugin.Connectivity;
 using Xamarin.Forms;
-using Xamarin.Forms.Platform.Android;
 using Xunit;
 using static MelviRix.Tests.SignInJobsTests;
 
@@ -49,13 +48,13 @@ namespace MelviRix.Tests
             try
             {
                 TapSideBar(app, "PRIVACY POLICY, T&Cs");
-                Until(() => Platform.ShownAlerts.Any());
+                Alerts.WaitFor(1);
             }
             finally
             {
                 CrossConnectivity.SetConnected(true);
             }
-            Assert.Equal(Message(app, "MESSAGE_ERROR_010"), Platform.ShownAlerts.Last());
+            Assert.Equal(Message(app, "MESSAGE_ERROR_010"), Alerts.Shown.Last());
 
             TapSideBar(app, "PRIVACY POLICY, T&Cs");
             var page = app.WaitFor<PrivacyPolicy>();
@@ -71,17 +70,18 @@ namespace MelviRix.Tests
             Tap(selection, "CHANGE PIN");
             app.WaitFor<ChangePin>();
             var change = app.ViewModel<ChangePinViewModel>();
-            var refused = Platform.ShownAlerts.Count + 1;
+            var refused = Alerts.Shown.Count + 1;
             change.Pin = "654321";
             change.RePin = "654321";
             change.PinSubmitCommand.Execute();
-            Until(() => Platform.ShownAlerts.Count == refused);
+            Alerts.WaitFor(refused);
+            Until(() => change.Pin == string.Empty);
             change.Pin = "963852";
             change.RePin = "963852";
             change.PinSubmitCommand.Execute();
 
-            Until(() => Platform.ShownAlerts.Count == refused + 1);
-            Assert.Equal(Message(app, "MESSAGE_INFO_007"), Platform.ShownAlerts.Last());
+            Alerts.WaitFor(refused + 1);
+            Assert.Equal(Message(app, "MESSAGE_INFO_007"), Alerts.Shown.Last());
             Assert.Equal("963852", ((IPinStorage)app.Container.Resolve(typeof(IPinStorage))).RetrievePIN());
         }
 
@@ -101,12 +101,12 @@ namespace MelviRix.Tests
                 change.Password1 += c;
                 change.Password2 += c;
             }
-            var shown = Platform.ShownAlerts.Count;
+            var shown = Alerts.Shown.Count;
             change.PasswordSubmitCommand.Execute();
-            Until(() => Platform.ShownAlerts.Count > shown);
-            Assert.Equal(Message(app, "MESSAGE_INFO_008"), Platform.ShownAlerts.Last());
+            Alerts.WaitFor(shown + 1);
+            Assert.Equal(Message(app, "MESSAGE_INFO_008"), Alerts.Shown.Last());
 
-            var again = StartedApp.Start();
+            var again = Start();
             var login = OpenLogin(again);
             login.Username = "pedro.reyes@mail.example";
             login.Password = password;
@@ -120,10 +120,12 @@ namespace MelviRix.Tests
             TapSideBar(app, "CHANGE PIN & PASSWORD");
             app.WaitFor<PINVerification>();
             var verification = app.ViewModel<PINVerificationViewModel>();
+            var shown = Alerts.Shown.Count;
             verification.Pin = "111112";
             verification.PinSubmitCommand.Execute();
-            Until(() => Platform.ShownAlerts.Any());
-            Assert.Equal(Message(app, "MESSAGE_ERROR_004"), Platform.ShownAlerts.Last());
+            Alerts.WaitFor(shown + 1);
+            Assert.Equal(Message(app, "MESSAGE_ERROR_004"), Alerts.Shown.Last());
+            Until(() => verification.Pin == string.Empty);
 
             verification.Pin = SeafarerPin;
             verification.PinSubmitCommand.Execute();

@@ -20,7 +20,6 @@ using MelviRix.Views.Authorization.LoginViews;
 using MelviRix.Views.OTP;
 using Plugin.Connectivity;
 using Xamarin.Forms;
-using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace MelviRix.Tests
@@ -38,13 +37,13 @@ namespace MelviRix.Tests
         [Fact]
         public void AcceptPrivacyStatementOnFirstStart()
         {
-            var app = StartedApp.Start();
+            var app = Start();
             app.WaitFor<PrivacyStatement>();
 
             app.ViewModel<PrivacyStatementViewModel>().AgreeCommand.Execute();
 
             app.WaitFor<LoginUserTypeOptions>();
-            var again = StartedApp.Start(app.DataFolder);
+            var again = Start(app.DataFolder);
             again.WaitFor<LoginUserTypeOptions>();
             Assert.DoesNotContain(again.ShownPages, p => p is PrivacyStatement);
         }
@@ -52,7 +51,7 @@ namespace MelviRix.Tests
         [Fact]
         public void ChooseUserType()
         {
-            var app = StartedApp.Start();
+            var app = Start();
             Agree(app);
 
             app.ViewModel<LoginUserTypeOptionsViewModel>().ApplicantCommand.Execute();
@@ -70,7 +69,7 @@ namespace MelviRix.Tests
         [Fact]
         public void LogInAsSeafarerWithPassword()
         {
-            var app = StartedApp.Start();
+            var app = Start();
             var login = OpenLogin(app);
             Assert.False(login.btnLoginCommand.CanExecute());
 
@@ -85,17 +84,17 @@ namespace MelviRix.Tests
         [Fact]
         public void LoginRefusesWrongPasswordAndLocksAfterThreeTries()
         {
-            var app = StartedApp.Start();
+            var app = Start();
             var login = OpenLogin(app);
             for (var i = 1; i <= 3; i++)
             {
                 login.Username = Seafarer;
                 login.Password = "Wrong#" + i;
                 login.btnLoginCommand.Execute();
-                Until(() => Platform.ShownAlerts.Count == i);
+                Alerts.WaitFor(i);
             }
 
-            Assert.All(Platform.ShownAlerts, a => Assert.Equal(Message(app, "MESSAGE_ERROR_001"), a));
+            Assert.All(Alerts.Shown, a => Assert.Equal(Message(app, "MESSAGE_ERROR_001"), a));
             Until(() => login.IsWarningLabelVisible);
             Assert.False(login.UserNotLock);
             Assert.Equal(string.Empty, login.Username);
@@ -104,7 +103,7 @@ namespace MelviRix.Tests
         [Fact]
         public void LoginTellsWhenOffline()
         {
-            var app = StartedApp.Start();
+            var app = Start();
             var login = OpenLogin(app);
             login.Username = Seafarer;
             login.Password = SeafarerPassword;
@@ -112,21 +111,21 @@ namespace MelviRix.Tests
             try
             {
                 login.btnLoginCommand.Execute();
-                Until(() => Platform.ShownAlerts.Count == 1);
+                Alerts.WaitFor(1);
             }
             finally
             {
                 CrossConnectivity.SetConnected(true);
             }
 
-            Assert.Equal(Message(app, "MESSAGE_ERROR_010"), Platform.ShownAlerts[0]);
+            Assert.Equal(Message(app, "MESSAGE_ERROR_010"), Alerts.Shown[0]);
             Assert.IsType<Login>(app.CurrentPage);
         }
 
         [Fact]
         public void LogInAsApplicantWithPassword()
         {
-            var app = StartedApp.Start();
+            var app = Start();
             Agree(app);
             app.ViewModel<LoginUserTypeOptionsViewModel>().ApplicantCommand.Execute();
             app.WaitFor<Login>();
@@ -135,8 +134,8 @@ namespace MelviRix.Tests
             login.Username = Seafarer;
             login.Password = SeafarerPassword;
             login.btnLoginCommand.Execute();
-            Until(() => Platform.ShownAlerts.Count == 1);
-            Assert.Equal(Message(app, "MESSAGE_ERROR_022"), Platform.ShownAlerts[0]);
+            Alerts.WaitFor(1);
+            Assert.Equal(Message(app, "MESSAGE_ERROR_022"), Alerts.Shown[0]);
 
             login.Username = "ana.cruz@mail.example";
             login.Password = "Harbor#5501";
@@ -153,7 +152,9 @@ namespace MelviRix.Tests
             update.MobileNumberLabel = "9209876543";
             update.SubmitCommand.Execute();
             app.WaitFor<AccountActivationInfo>();
-            app.ViewModel<AccountActivationInfoViewModel>().SubmitCommand.Execute();
+            var info = app.ViewModel<AccountActivationInfoViewModel>();
+            Until(() => info.MobileInfo != null);
+            info.SubmitCommand.Execute();
             WaitForWalkthrough(app).CloseCommand.Execute();
             app.WaitFor<Views.Applicant.Menus.ApplicantMainMenu>();
             Assert.Equal("True", PinStorage(app).RetrieveApplicantStatus());
@@ -162,26 +163,27 @@ namespace MelviRix.Tests
         [Fact]
         public void SetUpPinAfterFirstLogin()
         {
-            var app = StartedApp.Start();
+            var app = Start();
             var pin = LogIn(app);
 
             pin.Pin = "123456";
             pin.RePin = "123456";
             pin.PinSubmitCommand.Execute();
-            Until(() => Platform.ShownAlerts.Count == 1);
-            Assert.StartsWith("Your entered PIN doesn't meet the minimum standard.", Platform.ShownAlerts[0]);
-            Assert.Equal(string.Empty, pin.Pin);
+            Alerts.WaitFor(1);
+            Assert.StartsWith("Your entered PIN doesn't meet the minimum standard.", Alerts.Shown[0]);
+            Until(() => pin.Pin == string.Empty);
 
             pin.Pin = "140388";
             pin.RePin = "140388";
             pin.PinSubmitCommand.Execute();
-            Until(() => Platform.ShownAlerts.Count == 2);
+            Alerts.WaitFor(2);
+            Until(() => pin.Pin == string.Empty);
 
             pin.Pin = SeafarerPin;
             pin.RePin = "258148";
             pin.PinSubmitCommand.Execute();
-            Until(() => Platform.ShownAlerts.Count == 3);
-            Assert.Equal(Message(app, "USER_INPUT_LABEL_005"), Platform.ShownAlerts[2]);
+            Alerts.WaitFor(3);
+            Assert.Equal(Message(app, "USER_INPUT_LABEL_005"), Alerts.Shown[2]);
 
             pin.Pin = SeafarerPin;
             pin.RePin = SeafarerPin;
@@ -192,7 +194,7 @@ namespace MelviRix.Tests
         [Fact]
         public void ActivateAccount()
         {
-            var app = StartedApp.Start();
+            var app = Start();
             var login = OpenLogin(app);
             login.Username = "100567";
             login.Password = "Welcome#100567";
@@ -203,7 +205,8 @@ namespace MelviRix.Tests
             pin.Pin = "100567";
             pin.RePin = "100567";
             pin.PinSubmitCommand.Execute();
-            Until(() => Platform.ShownAlerts.Count == 1);
+            Alerts.WaitFor(1);
+            Until(() => pin.Pin == string.Empty);
             pin.Pin = "369258";
             pin.RePin = "369258";
             pin.PinSubmitCommand.Execute();
@@ -218,6 +221,7 @@ namespace MelviRix.Tests
 
             app.WaitFor<AccountActivationInfo>();
             var info = app.ViewModel<AccountActivationInfoViewModel>();
+            Until(() => info.MobileInfo != null);
             Assert.EndsWith("639181112233", info.MobileInfo);
             Assert.EndsWith("ramon.villanueva@mail.example", info.EmailInfo);
             Assert.Equal("ramon.villanueva@mail.example", PinStorage(app).RetrieveUserID());
@@ -226,7 +230,7 @@ namespace MelviRix.Tests
             // The offices want this user to confirm the contacts (the seed's MustUpdateContacts).
             app.WaitFor(p => p.GetType().Name == "ForceContactUserInfoUpdatePopUp", "the contacts update");
 
-            var again = StartedApp.Start();
+            var again = Start();
             var relogin = OpenLogin(again);
             relogin.Username = "ramon.villanueva@mail.example";
             relogin.Password = "Welcome#100567";
@@ -239,14 +243,14 @@ namespace MelviRix.Tests
         public void UnlockWithPin()
         {
             var first = SignIn();
-            var app = StartedApp.Start(first.DataFolder);
+            var app = Start(first.DataFolder);
             app.WaitFor<RememberedUser>();
             var remembered = app.ViewModel<RememberedUserViewModel>();
 
             foreach (var digit in "999999")
                 Digit(remembered, digit);
-            Until(() => Platform.ShownAlerts.Count == 1);
-            Assert.Equal(Message(app, "MESSAGE_ERROR_004"), Platform.ShownAlerts[0]);
+            Alerts.WaitFor(1);
+            Assert.Equal(Message(app, "MESSAGE_ERROR_004"), Alerts.Shown[0]);
             Until(() => string.IsNullOrEmpty(remembered.UserPin));
 
             foreach (var digit in SeafarerPin)
@@ -259,14 +263,14 @@ namespace MelviRix.Tests
         public void RemoveRememberedAccountFromPinPage()
         {
             var first = SignIn();
-            var app = StartedApp.Start(first.DataFolder);
+            var app = Start(first.DataFolder);
             app.WaitFor<RememberedUser>();
 
-            Platform.QueuedAnswers.Enqueue(Message(app, "MENU_DETAIL_LABEL_003"));
+            Prism.Services.PageDialogService.QueuedAnswers.Enqueue(Message(app, "MENU_DETAIL_LABEL_003"));
             app.ViewModel<RememberedUserViewModel>().NotYouCommand.Execute();
 
             app.WaitFor<LoginUserTypeOptions>();
-            Assert.Equal(Message(app, "MENU_DETAIL_LABEL_001"), Platform.ShownAlerts.Last());
+            Assert.Equal(Message(app, "MENU_DETAIL_LABEL_001"), Alerts.Shown.Last());
             Assert.True(string.IsNullOrEmpty(PinStorage(app).RetrieveUserID()));
         }
 
@@ -275,7 +279,7 @@ namespace MelviRix.Tests
         {
             var app = SignIn();
 
-            Platform.QueuedAnswers.Enqueue(Message(app, "MENU_DETAIL_LABEL_003"));
+            Prism.Services.PageDialogService.QueuedAnswers.Enqueue(Message(app, "MENU_DETAIL_LABEL_003"));
             TapSideBar(app, Message(app, "SIDE_BAR_ITEM_LABEL_003"));
 
             app.WaitFor<LoginUserTypeOptions>();
@@ -285,13 +289,13 @@ namespace MelviRix.Tests
         [Fact]
         public void ChatWithHelpBotFromLogin()
         {
-            var app = StartedApp.Start();
+            var app = Start();
             var login = OpenLogin(app);
 
             login.ShowBotCommand.Execute();
             app.WaitFor<BotViewer>();
 
-            Platform.QueuedAnswers.Enqueue("OK");
+            Prism.Services.PageDialogService.QueuedAnswers.Enqueue("OK");
             app.ViewModel<BotViewerViewModel>().BackCommand.Execute();
             app.WaitFor<Login>();
         }
@@ -315,7 +319,7 @@ namespace MelviRix.Tests
             ((IPageTimeoutService)app.Container.Resolve(typeof(IPageTimeoutService))).TimeoutAction();
 
             app.WaitFor<RememberedUser>();
-            Assert.Equal(Message(app, "MESSAGE_ERROR_013"), Platform.ShownAlerts.Last());
+            Assert.Equal(Message(app, "MESSAGE_ERROR_013"), Alerts.Shown.Last());
         }
 
         [Fact]
@@ -335,7 +339,7 @@ namespace MelviRix.Tests
         public void ResetForgottenPinWithSmsCode()
         {
             var first = SignIn();
-            var app = StartedApp.Start(first.DataFolder);
+            var app = Start(first.DataFolder);
             app.WaitFor<RememberedUser>();
             app.ViewModel<RememberedUserViewModel>().ForgotPinCommand.Execute();
 
@@ -343,8 +347,8 @@ namespace MelviRix.Tests
             var id = app.ViewModel<SeafarerID_OTPViewModel>();
             id.SeafarerID = "100999";
             id.SubmitCommand.Execute();
-            Until(() => Platform.ShownAlerts.Count == 1);
-            Assert.Equal(Message(app, "SEAFARER_ID_INPUT_ERROR_001"), Platform.ShownAlerts[0]);
+            Alerts.WaitFor(1);
+            Assert.Equal(Message(app, "SEAFARER_ID_INPUT_ERROR_001"), Alerts.Shown[0]);
             id.SeafarerID = "100234";
             id.SubmitCommand.Execute();
 
@@ -363,7 +367,7 @@ namespace MelviRix.Tests
         [Fact]
         public void OneTimePasswordRefusesAWrongCode()
         {
-            var app = StartedApp.Start();
+            var app = Start();
             OpenLogin(app).RecoverAccountCommand.Execute();
             app.WaitFor<SeafarerID_OTP>();
             var id = app.ViewModel<SeafarerID_OTPViewModel>();
@@ -374,15 +378,15 @@ namespace MelviRix.Tests
             otp.OneTimePassword = otp.OneTimePassword == "000000" ? "000001" : "000000";
             otp.SubmitCommand.Execute();
 
-            Until(() => Platform.ShownAlerts.Count == 1);
-            Assert.Equal(Message(app, "OTP_INPUT_ERROR_001"), Platform.ShownAlerts[0]);
+            Alerts.WaitFor(1);
+            Assert.Equal(Message(app, "OTP_INPUT_ERROR_001"), Alerts.Shown[0]);
             Assert.IsType<OneTimePassword>(app.CurrentPage);
         }
 
         [Fact]
         public void RecoverPasswordWithSmsCode()
         {
-            var app = StartedApp.Start();
+            var app = Start();
             OpenLogin(app).RecoverAccountCommand.Execute();
             app.WaitFor<SeafarerID_OTP>();
             var id = app.ViewModel<SeafarerID_OTPViewModel>();
@@ -395,15 +399,16 @@ namespace MelviRix.Tests
             recover.Password1 = "Rudder#1";
             recover.Password2 = "Rudder#2";
             recover.NextCommand.Execute();
-            Until(() => Platform.ShownAlerts.Count == 1);
-            Assert.Equal(Message(app, "MESSAGE_ERROR_018"), Platform.ShownAlerts[0]);
+            Alerts.WaitFor(1);
+            Assert.Equal(Message(app, "MESSAGE_ERROR_018"), Alerts.Shown[0]);
+            Until(() => recover.Password1 == string.Empty);
             var password = "Rudder#" + Guid.NewGuid().ToString("N").Substring(0, 6);
             recover.Password1 = password;
             recover.Password2 = password;
             recover.NextCommand.Execute();
             app.WaitFor<UserPin>();
 
-            var again = StartedApp.Start();
+            var again = Start();
             var login = OpenLogin(again);
             login.Username = "jonas.berg@mail.example";
             login.Password = password;
@@ -414,7 +419,7 @@ namespace MelviRix.Tests
         [Fact]
         public void ResendOneTimePassword()
         {
-            var app = StartedApp.Start();
+            var app = Start();
             OpenLogin(app).RecoverAccountCommand.Execute();
             app.WaitFor<SeafarerID_OTP>();
             var id = app.ViewModel<SeafarerID_OTPViewModel>();
@@ -432,7 +437,7 @@ namespace MelviRix.Tests
 
             otp.OneTimePassword = expired;
             otp.SubmitCommand.Execute();
-            Until(() => Platform.ShownAlerts.Count == 1);
+            Alerts.WaitFor(1);
             otp.OneTimePassword = Sms.Codes.Last();
             otp.SubmitCommand.Execute();
             app.WaitFor<RecoverPassword>();
@@ -443,14 +448,14 @@ namespace MelviRix.Tests
         {
             var first = SignIn();
             ((ISettings)first.Container.Resolve(typeof(ISettings))).SetValue("AccessToken", "a-token-the-server-never-gave");
-            var app = StartedApp.Start(first.DataFolder);
+            var app = Start(first.DataFolder);
             app.WaitFor<RememberedUser>();
 
             foreach (var digit in SeafarerPin)
                 Digit(app.ViewModel<RememberedUserViewModel>(), digit);
 
-            Until(() => Platform.ShownAlerts.Count == 1);
-            Assert.Equal(Message(app, "MESSAGE_ERROR_012"), Platform.ShownAlerts[0]);
+            Alerts.WaitFor(1);
+            Assert.Equal(Message(app, "MESSAGE_ERROR_012"), Alerts.Shown[0]);
             Assert.IsType<RememberedUser>(app.CurrentPage);
         }
 
@@ -459,7 +464,7 @@ namespace MelviRix.Tests
         /// <summary>Signs the seafarer in on a new device and reaches the main menu.</summary>
         public static StartedApp SignIn(string user = Seafarer, string password = SeafarerPassword, string mobile = "9171234567")
         {
-            var app = StartedApp.Start();
+            var app = Start();
             var pin = LogIn(app, user, password);
             pin.Pin = SeafarerPin;
             pin.RePin = SeafarerPin;
@@ -470,7 +475,9 @@ namespace MelviRix.Tests
             update.MobileNumberLabel = mobile;
             update.SubmitCommand.Execute();
             app.WaitFor<AccountActivationInfo>();
-            app.ViewModel<AccountActivationInfoViewModel>().SubmitCommand.Execute();
+            var info = app.ViewModel<AccountActivationInfoViewModel>();
+            Until(() => info.MobileInfo != null);
+            info.SubmitCommand.Execute();
             CloseWalkthrough(app);
             return app;
         }
@@ -537,10 +544,11 @@ namespace MelviRix.Tests
         /// <summary>Taps the side bar's entry with that title, as the list's tap does.</summary>
         public static void TapSideBar(StartedApp app, string title)
         {
-            var list = StartedApp.VisualElements(app.WaitFor<MainMenu>()).OfType<ListView>().First(l => l.ItemsSource is List<ItemList>);
-            var items = (List<ItemList>)list.ItemsSource;
-            Until(() => items.Any(i => i.Title == title));
-            list.NotifyRowTapped(items.FindIndex(i => i.Title == title), null);
+            var menu = app.WaitFor<MainMenu>();
+            ListView list = null;
+            // The side bar builds its list anew each time the menu hands it the user.
+            Until(() => (list = StartedApp.VisualElements(menu).OfType<ListView>().FirstOrDefault(l => l.ItemsSource is List<ItemList> items && items.Any(i => i.Title == title))) != null);
+            list.NotifyRowTapped(((List<ItemList>)list.ItemsSource).FindIndex(i => i.Title == title), null);
         }
 
         static void Digit(RememberedUserViewModel remembered, char digit)
@@ -552,6 +560,37 @@ namespace MelviRix.Tests
         public static string Message(StartedApp app, string key) => ((IMessageHelper)app.Container.Resolve(typeof(IMessageHelper))).GetMessage(key);
 
         public static IPinStorage PinStorage(StartedApp app) => (IPinStorage)app.Container.Resolve(typeof(IPinStorage));
+
+        /// <summary>Starts the app with no alert seen yet.</summary>
+        public static StartedApp Start(string dataFolder = null)
+        {
+            Alerts.Clear();
+            return StartedApp.Start(dataFolder);
+        }
+
+        /// <summary>The message of each alert the app has shown since it started, in order.</summary>
+        public static class Alerts
+        {
+            static readonly List<Xamarin.Forms.Internals.AlertArguments> shown = new List<Xamarin.Forms.Internals.AlertArguments>();
+
+            static Alerts()
+            {
+                MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>(shown, Page.AlertSignalName, (page, alert) =>
+                {
+                    lock (shown) shown.Add(alert);
+                });
+            }
+
+            public static IReadOnlyList<string> Shown { get { lock (shown) return shown.Select(a => a.Message).ToList(); } }
+
+            public static void Clear() { lock (shown) shown.Clear(); }
+
+            /// <summary>Waits until the app has shown that many alerts and the user has answered them.</summary>
+            public static void WaitFor(int count)
+            {
+                Until(() => { lock (shown) return shown.Count == count && shown.All(a => a.Result.Task.IsCompleted); });
+            }
+        }
 
         /// <summary>The one-time codes the server stand-in has sent by SMS (its console), in order.</summary>
         public static class Sms
