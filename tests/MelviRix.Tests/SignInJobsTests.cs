@@ -15,6 +15,7 @@ using MelviRix.ViewModels.AuthorizationViewModels.Login;
 using MelviRix.ViewModels.OTPViewModels;
 using MelviRix.ViewModels.WalkthoughViewModels;
 using MelviRix.Views;
+using MelviRix.Views.Applicant.Menus;
 using MelviRix.Views.Authorization;
 using MelviRix.Views.Authorization.LoginViews;
 using MelviRix.Views.OTP;
@@ -130,34 +131,45 @@ namespace MelviRix.Tests
             app.ViewModel<LoginUserTypeOptionsViewModel>().ApplicantCommand.Execute();
             app.WaitFor<Login>();
             var login = app.ViewModel<LoginViewModel>();
-
             login.Username = Seafarer;
             login.Password = SeafarerPassword;
             login.btnLoginCommand.Execute();
             Alerts.WaitFor(1);
             Assert.Equal(Message(app, "MESSAGE_ERROR_022"), Alerts.Shown[0]);
 
-            login.Username = "ana.cruz@mail.example";
-            login.Password = "Harbor#5501";
-            login.btnLoginCommand.Execute();
-            app.WaitFor<UserPin>();
-            var pin = app.ViewModel<UserPinViewModel>();
-            Assert.True(pin.IsApplicantRegistered);
-            pin.Pin = "852963";
-            pin.RePin = "852963";
-            pin.PinSubmitCommand.Execute();
-            app.WaitFor<UpdateAccount>();
-            var update = app.ViewModel<UpdateAccountViewModel>();
-            Until(() => !update.IsBusy && update.Dialcode != null);
-            update.MobileNumberLabel = "9209876543";
-            update.SubmitCommand.Execute();
-            app.WaitFor<AccountActivationInfo>();
-            var info = app.ViewModel<AccountActivationInfoViewModel>();
-            Until(() => info.MobileInfo != null);
-            info.SubmitCommand.Execute();
-            WaitForWalkthrough(app).CloseCommand.Execute();
-            app.WaitFor<Views.Applicant.Menus.ApplicantMainMenu>();
+            SignInAsApplicant(app);
+
             Assert.Equal("True", PinStorage(app).RetrieveApplicantStatus());
+        }
+
+        [Fact]
+        public void UnlockWithPinAsApplicant()
+        {
+            var first = Start();
+            Agree(first);
+            first.ViewModel<LoginUserTypeOptionsViewModel>().ApplicantCommand.Execute();
+            SignInAsApplicant(first);
+            var app = Start(first.DataFolder);
+            app.WaitFor<RememberedUser>();
+
+            foreach (var digit in "852963")
+                Digit(app.ViewModel<RememberedUserViewModel>(), digit);
+
+            app.WaitFor<ApplicantMainMenu>();
+        }
+
+        [Fact]
+        public void LogOutAsApplicant()
+        {
+            var app = Start();
+            Agree(app);
+            app.ViewModel<LoginUserTypeOptionsViewModel>().ApplicantCommand.Execute();
+            SignInAsApplicant(app);
+
+            TapSideBar(app, Message(app, "SIDE_BAR_ITEM_LABEL_002"));
+
+            app.WaitFor<RememberedUser>();
+            Assert.Equal("ana.cruz@mail.example", PinStorage(app).RetrieveUserID());
         }
 
         [Fact]
@@ -482,6 +494,33 @@ namespace MelviRix.Tests
             return app;
         }
 
+        /// <summary>From the applicant's login page on a new device to the applicant main menu.</summary>
+        static void SignInAsApplicant(StartedApp app)
+        {
+            app.WaitFor<Login>();
+            var login = app.ViewModel<LoginViewModel>();
+            login.Username = "ana.cruz@mail.example";
+            login.Password = "Harbor#5501";
+            login.btnLoginCommand.Execute();
+            app.WaitFor<UserPin>();
+            var pin = app.ViewModel<UserPinViewModel>();
+            Assert.True(pin.IsApplicantRegistered);
+            pin.Pin = "852963";
+            pin.RePin = "852963";
+            pin.PinSubmitCommand.Execute();
+            app.WaitFor<UpdateAccount>();
+            var update = app.ViewModel<UpdateAccountViewModel>();
+            Until(() => !update.IsBusy && update.Dialcode != null);
+            update.MobileNumberLabel = "9209876543";
+            update.SubmitCommand.Execute();
+            app.WaitFor<AccountActivationInfo>();
+            var info = app.ViewModel<AccountActivationInfoViewModel>();
+            Until(() => info.MobileInfo != null);
+            info.SubmitCommand.Execute();
+            WaitForWalkthrough(app).CloseCommand.Execute();
+            app.WaitFor<ApplicantMainMenu>();
+        }
+
         static UserPinViewModel LogIn(StartedApp app, string user = Seafarer, string password = SeafarerPassword)
         {
             var login = OpenLogin(app);
@@ -544,7 +583,7 @@ namespace MelviRix.Tests
         /// <summary>Taps the side bar's entry with that title, as the list's tap does.</summary>
         public static void TapSideBar(StartedApp app, string title)
         {
-            var menu = app.WaitFor<MainMenu>();
+            var menu = app.WaitFor(p => p is MainMenu || p is ApplicantMainMenu, "a main menu");
             ListView list = null;
             // The side bar builds its list anew each time the menu hands it the user.
             Until(() => (list = StartedApp.VisualElements(menu).OfType<ListView>().FirstOrDefault(l => l.ItemsSource is List<ItemList> items && items.Any(i => i.Title == title))) != null);
