@@ -46,14 +46,16 @@ namespace MelviRix.Tests
         public static StartedApp Start(string dataFolder = null)
         {
             _ = TestServer.Address;
+            // The app before goes to sleep (and saves its state) in its own data folder.
+            running?.Stop();
             if (dataFolder == null)
                 dataFolder = TestServer.NewDataFolder();
             else
                 Environment.SetEnvironmentVariable("MELVIRIX_DATA", dataFolder);
 
-            running?.Stop();
             var app = new StartedApp(dataFolder);
             running = app;
+            Platform.DialogAnswer = () => Prism.Services.PageDialogService.QueuedAnswers.TryDequeue(out var answer) ? answer : null;
             app.instrumentation.CallActivityOnCreate(app.Activity, null);
             app.instrumentation.CallActivityOnStart(app.Activity);
             app.instrumentation.CallActivityOnResume(app.Activity);
