@@ -2,7 +2,6 @@
 // modal, popup) each element of it gets the renderer that [assembly: ExportRenderer] names (else a
 // plain one) and the renderer is handed the element; the shown pages are recorded for the host.
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -29,7 +28,6 @@ namespace Xamarin.Forms.Platform.Android
         static ViewGroup _window;
         static bool _syncing;
         static bool _dirty;
-        static object _dialogs;
 
         static readonly BindableProperty RendererProperty = BindableProperty.CreateAttached("Renderer", typeof(IVisualElementRenderer), typeof(Platform), null);
 
@@ -44,12 +42,6 @@ namespace Xamarin.Forms.Platform.Android
         /// taken down to its innermost page.
         /// </summary>
         public static Page CurrentPage { get; private set; }
-
-        /// <summary>
-        /// The answers (a button's text) to the alerts and action sheets pages show, in order; with
-        /// none queued, the cancel button is chosen.
-        /// </summary>
-        public static readonly ConcurrentQueue<string> QueuedAnswers = new ConcurrentQueue<string>();
 
         /// <summary>
         /// Every page that has been on top, in order.
@@ -180,13 +172,6 @@ namespace Xamarin.Forms.Platform.Android
                     _window = new WindowView(context);
                     _window.DispatchAttachedToWindow();
                 }
-                if (_dialogs == null)
-                {
-                    // A page's alerts and action sheets come to the platform as messages.
-                    _dialogs = new object();
-                    MessagingCenter.Subscribe<Page, AlertArguments>(_dialogs, Page.AlertSignalName, OnAlert);
-                    MessagingCenter.Subscribe<Page, ActionSheetArguments>(_dialogs, Page.ActionSheetSignalName, OnActionSheet);
-                }
                 application.PropertyChanged += OnApplicationPropertyChanged;
                 application.ModalPushed += OnModalChanged;
                 application.ModalPopped += OnModalChanged;
@@ -225,22 +210,6 @@ namespace Xamarin.Forms.Platform.Android
             lock (Gate)
                 top = Popups.LastOrDefault() ?? _application?.MainPage?.Navigation.ModalStack.LastOrDefault() ?? _application?.MainPage;
             return top != null && top.SendBackButtonPressed();
-        }
-
-        static string Answer(string cancel) => QueuedAnswers.TryDequeue(out var answer) ? answer : cancel;
-
-        static void OnAlert(Page page, AlertArguments arguments)
-        {
-            var answer = Answer(arguments.Cancel);
-            Console.WriteLine($"[Alert] {arguments.Title}: {arguments.Message} [{arguments.Accept}] [{arguments.Cancel}] -> {answer}");
-            arguments.SetResult(arguments.Accept != null && answer == arguments.Accept);
-        }
-
-        static void OnActionSheet(Page page, ActionSheetArguments arguments)
-        {
-            var answer = Answer(arguments.Cancel);
-            Console.WriteLine($"[ActionSheet] {arguments.Title}: {string.Join(" | ", arguments.Buttons ?? Enumerable.Empty<string>())} [{arguments.Destruction}] [{arguments.Cancel}] -> {answer}");
-            arguments.SetResult(answer);
         }
 
         static void OnApplicationPropertyChanged(object sender, PropertyChangedEventArgs e)

@@ -83,12 +83,6 @@ namespace MelviRix.Tests
             }
         }
 
-        /// <summary>
-        /// The answer (a button's text) the next alert or action sheet gets; without one, its
-        /// cancel button is chosen.
-        /// </summary>
-        public void QueueAnswer(string button) => Platform.QueuedAnswers.Enqueue(button);
-
         /// <summary>The view model of the page on top.</summary>
         public TViewModel ViewModel<TViewModel>() where TViewModel : class
         {
