@@ -310,7 +310,9 @@ namespace Xamarin.Forms.Platform.Android
     }
 
     /// <summary>
-    /// Loads the element's source into the native web view; the headless web view keeps the address.
+    /// Loads the element's source into the native web view; the headless web view keeps the address
+    /// and, as Android's web view client does when a page has loaded, tells the element it
+    /// navigated there.
     /// </summary>
     public class WebViewRenderer : ViewRenderer<WebView, global::Android.Webkit.WebView>
     {
@@ -339,26 +341,27 @@ namespace Xamarin.Forms.Platform.Android
                 Load();
         }
 
-        // As Android's web view client does, the element hears Navigating before a page loads
-        // and Navigated once it has (here at once, as the headless web view only keeps it).
         void Load()
         {
-            var controller = (IWebViewController)Element;
+            string address;
             switch (Element.Source)
             {
                 case UrlWebViewSource url when !string.IsNullOrEmpty(url.Url):
-                    var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, Element.Source, url.Url);
-                    controller.SendNavigating(navigating);
-                    if (navigating.Cancel)
-                        break;
+                    address = url.Url;
                     Control.LoadUrl(url.Url);
-                    controller.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, Element.Source, url.Url, WebNavigationResult.Success));
                     break;
                 case HtmlWebViewSource html:
+                    address = html.BaseUrl;
                     Control.LoadDataWithBaseURL(html.BaseUrl, html.Html, "text/html", "UTF-8", null);
-                    controller.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, Element.Source, html.BaseUrl, WebNavigationResult.Success));
                     break;
+                default:
+                    return;
             }
+            var controller = (IWebViewController)Element;
+            var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, Element.Source, address);
+            controller.SendNavigating(navigating);
+            if (!navigating.Cancel)
+                controller.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, Element.Source, address, WebNavigationResult.Success));
         }
     }
 
