@@ -410,9 +410,10 @@ namespace ApiServer
             StatusCode = 0
         };
 
+        // An application's detail carries the application's id, which a withdrawal names.
         static JobDetailContract Detail(Store store, Job j, JobApplication application) => Api.Ok(new JobDetailContract
         {
-            ID = j.ID,
+            ID = application?.ApplicationId ?? j.ID,
             RecruitmentProcessId = j.RecruitmentProcessId,
             ManPowerRequirementId = j.ManPowerRequirementId,
             Name = j.Name,

@@ -1,0 +1,209 @@
+using System;
+using System.Linq;
+using System.Threading;
+using MelviRix.ViewModels;
+using MelviRix.ViewModels.ApplicantViewModels.JobViewModels;
+using MelviRix.ViewModels.ApplicantViewModels.MenusViewModels;
+using MelviRix.ViewModels.AuthorizationViewModels;
+using MelviRix.ViewModels.AuthorizationViewModels.Login;
+using MelviRix.ViewModels.WalkthoughViewModels;
+using MelviRix.Views.Applicant.Job;
+using MelviRix.Views.Applicant.Menus;
+using MelviRix.Views.Authorization;
+using MelviRix.Views.Authorization.LoginViews;
+using Prism.Navigation;
+using Xamarin.Forms.Platform.Android;
+using Xamarin.Forms;
+using Xunit;
+
+namespace MelviRix.Tests
+{
+    /// <summary>
+    /// The applicant's home and job board (jobs E1, F1-F6), from the app's own applicant sign-in.
+    /// ApplicantMenu and JobTabMenu hold TabControl, whose licence check refuses, so their view
+    /// models are resolved from the app's container and driven as their tabs would drive them.
+    /// </summary>
+    public class ApplicantJobsTests
+    {
+        /// <summary>The applicant signed in and on the main menu, with the home tab's view model.</summary>
+        internal sealed class SignedIn
+        {
+            public StartedApp App;
+            public ApplicantMainMenuViewModel Main;
+            public ApplicantMenuViewModel Menu;
+
+            public T Resolve<T>() => (T)App.Container.Resolve(typeof(T));
+
+            /// <summary>The identity the main menu hands to the pages it opens.</summary>
+            public NavigationParameters Parameters(params (string Key, object Value)[] more)
+            {
+                var parameters = new NavigationParameters();
+                foreach (var (key, value) in more)
+                    parameters.Add(key, value);
+                foreach (var (key, value) in new (string, object)[]
+                {
+                    ("SeafarerID", Menu.SeafarerNo), ("UserName", Menu.UserName), ("FirstName", Menu.FirstName),
+                    ("LastName", Menu.LastName), ("DisplayedName", Menu.DisplayedName), ("CountryCode", Menu.CountryCode),
+                    ("IsApplicant", true), ("DisplayID", Menu.DisplayID), ("ApplicantMainMenuTabIndex", 0),
+                    (KnownNavigationParameters.NavigationMode, NavigationMode.New),
+                })
+                    if (!parameters.ContainsKey(key))
+                        parameters.Add(key, value);
+                return parameters;
+            }
+
+            /// <summary>Hands a view model its navigation as Prism would, for a page the licence keeps from being made.</summary>
+            public T Open<T>(NavigationParameters parameters) where T : BaseViewModel
+            {
+                var vm = Resolve<T>();
+                ((INavigatingAware)vm).OnNavigatingTo(parameters);
+                ((INavigatedAware)vm).OnNavigatedTo(parameters);
+                return vm;
+            }
+        }
+
+        internal static void Until(Func<bool> condition, string what = "condition")
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(20);
+            while (!condition())
+            {
+                if (DateTime.UtcNow > deadline)
+                    throw new TimeoutException(what + " was not met.");
+                Thread.Sleep(20);
+            }
+        }
+
+        /// <summary>
+        /// Ana Cruz signs in on a fresh device: applicant login, a new PIN, her contact details
+        /// confirmed, the activation notice and the release tour, then the applicant main menu.
+        /// </summary>
+        internal static SignedIn SignInAsApplicant()
+        {
+            var app = StartedApp.Start();
+            app.WaitFor<PrivacyStatement>();
+            app.ViewModel<PrivacyStatementViewModel>().AgreeCommand.Execute();
+            app.WaitFor<LoginUserTypeOptions>();
+            app.ViewModel<LoginUserTypeOptionsViewModel>().ApplicantCommand.Execute();
+            app.WaitFor<Login>();
+            var login = app.ViewModel<LoginViewModel>();
+            login.Username = "ana.cruz@mail.example";
+            login.Password = "Harbor#5501";
+            login.btnLoginCommand.Execute();
+            app.WaitFor<UserPin>();
+            var pin = app.ViewModel<UserPinViewModel>();
+            pin.Pin = "135790";
+            pin.RePin = "135790";
+            pin.PinSubmitCommand.Execute();
+            app.WaitFor<UpdateAccount>();
+            var account = app.ViewModel<UpdateAccountViewModel>();
+            Until(() => !account.IsBusy, "contact details loaded");
+            if (string.IsNullOrEmpty(account.Dialcode))
+                account.Dialcode = "+63";
+            if (string.IsNullOrEmpty(account.MobileNumberLabel))
+                account.MobileNumberLabel = "9175550123";
+            account.SubmitCommand.Execute();
+            app.WaitFor<AccountActivationInfo>();
+            app.ViewModel<AccountActivationInfoViewModel>().SubmitCommand.Execute();
+            var step = app.WaitFor(p => p.Parent is MelviRix.Views.Walkthrough.Walkthrough, "Walkthrough");
+            // The home tab's view model, as the (refused) ApplicantMenu would have made it with the main menu.
+            var menu = (ApplicantMenuViewModel)app.Container.Resolve(typeof(ApplicantMenuViewModel));
+            ((WalkthroughViewModel)((Page)step.Parent).BindingContext).CloseCommand.Execute();
+            var main = app.WaitFor<ApplicantMainMenu>();
+            Until(() => menu.UserName != null, "home tab given the applicant");
+            return new SignedIn { App = app, Main = (ApplicantMainMenuViewModel)main.BindingContext, Menu = menu };
+        }
+
+        [Fact]
+        public void OpenApplicantHome()
+        {
+            var s = SignInAsApplicant();
+
+            Assert.Equal("Ana Cruz", s.Main.DisplayName);
+            Until(() => s.Menu.items != null && s.Menu.items.Count == 6 && !string.IsNullOrEmpty(s.Menu.TotalJobsCount), "dashboard");
+            Assert.Equal("ana.cruz@mail.example", s.Menu.UserName);
+            Assert.False(string.IsNullOrEmpty(s.Menu.ProfilePercentageValue));
+            Assert.True(int.Parse(s.Menu.ApplicationsCount) >= 1);
+        }
+
+        JobTabMenuViewModel OpenJobs(SignedIn s, int tab)
+        {
+            var jobs = s.Open<JobTabMenuViewModel>(s.Parameters(("JobTabIndex", tab)));
+            Until(() => !jobs.IsBusy && (jobs.IsRecordVisible || jobs.IsNoRecordVisible), "jobs loaded");
+            return jobs;
+        }
+
+        [Fact]
+        public void BrowseTheJobBoard()
+        {
+            var s = SignInAsApplicant();
+            var jobs = OpenJobs(s, 0);
+
+            Assert.True(jobs.AvailableJobs.Count >= 3);
+            jobs.NavigateToJobBoardDetailCommand.Execute(jobs.AvailableJobs.First());
+            s.App.WaitFor<JobDetail>();
+        }
+
+        [Fact]
+        public void ViewRecommendedJobsAndMyApplications()
+        {
+            var s = SignInAsApplicant();
+            var jobs = OpenJobs(s, 1);
+            Assert.NotNull(jobs.RecommendedJobs);
+
+            jobs.TabIndex = 2;
+            Until(() => !jobs.IsBusy && jobs.AppliedJobs.Count > 0, "applications");
+            Assert.Contains(jobs.AppliedJobs, j => j.Title == "Ordinary Seaman - car carrier" && j.ApplicationStatus == "Application Sent");
+        }
+
+        JobDetailViewModel OpenDetail(SignedIn s, Action<JobTabMenuViewModel> choose, int tab)
+        {
+            var jobs = OpenJobs(s, tab);
+            choose(jobs);
+            var page = s.App.WaitFor<JobDetail>();
+            var detail = (JobDetailViewModel)page.BindingContext;
+            Until(() => !detail.IsBusy && detail.JobDetail != null, "job details");
+            return detail;
+        }
+
+        [Fact]
+        public void ViewJobDetails()
+        {
+            var s = SignInAsApplicant();
+            var detail = OpenDetail(s, j => j.NavigateToJobBoardDetailCommand.Execute(j.AvailableJobs.First(x => x.CanApply)), 0);
+
+            Assert.False(string.IsNullOrEmpty(detail.JobDetail.Name));
+            Assert.True(detail.IsApplyButtonVisible);
+            Assert.NotNull(detail.ListOfJobRequiredDocuments);
+        }
+
+        [Fact]
+        public void ApplyForAJob()
+        {
+            var s = SignInAsApplicant();
+            var detail = OpenDetail(s, j => j.NavigateToJobBoardDetailCommand.Execute(j.AvailableJobs.First(x => x.CanApply)), 0);
+
+            Platform.QueuedAnswers.Enqueue("OK");
+            detail.ApplyCommand.Execute();
+            Until(() => Platform.ShownAlerts.Contains("You have successfully sent an application"), "applied");
+            s.App.WaitFor(p => !(p is JobDetail), "back from the job");
+
+            var jobs = OpenJobs(s, 2);
+            Until(() => jobs.AppliedJobs.Any(a => a.Title == detail.JobDetail.Name), "the new application listed");
+        }
+
+        [Fact]
+        public void WithdrawAJobApplication()
+        {
+            var s = SignInAsApplicant();
+            var detail = OpenDetail(s, j => j.NavigateToAppliedJobDetailCommand.Execute(j.AppliedJobs.First(a => a.ID == 2)), 2);
+            Assert.True(detail.IsWithdrawButtonVisible);
+
+            detail.WithdrawCommand.Execute();
+            Until(() => Platform.ShownAlerts.Contains("You have withdrawn your application"), "withdrawn");
+            s.App.WaitFor(p => !(p is JobDetail), "back from the application");
+
+            var jobs = OpenJobs(s, 2);
+            Assert.Equal("Cancelled", jobs.AppliedJobs.First(a => a.ID == 2).ApplicationStatus);
+        }
+    }
+}
