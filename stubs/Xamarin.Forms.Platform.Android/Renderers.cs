@@ -310,7 +310,9 @@ namespace Xamarin.Forms.Platform.Android
     }
 
     /// <summary>
-    /// Loads the element's source into the native web view; the headless web view keeps the address.
+    /// Loads the element's source into the native web view; the headless web view keeps the address
+    /// and, as Android's web view client does when a page has loaded, tells the element it
+    /// navigated there.
     /// </summary>
     public class WebViewRenderer : ViewRenderer<WebView, global::Android.Webkit.WebView>
     {
@@ -341,15 +343,25 @@ namespace Xamarin.Forms.Platform.Android
 
         void Load()
         {
+            string address;
             switch (Element.Source)
             {
                 case UrlWebViewSource url when !string.IsNullOrEmpty(url.Url):
+                    address = url.Url;
                     Control.LoadUrl(url.Url);
                     break;
                 case HtmlWebViewSource html:
+                    address = html.BaseUrl;
                     Control.LoadDataWithBaseURL(html.BaseUrl, html.Html, "text/html", "UTF-8", null);
                     break;
+                default:
+                    return;
             }
+            var controller = (IWebViewController)Element;
+            var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, Element.Source, address);
+            controller.SendNavigating(navigating);
+            if (!navigating.Cancel)
+                controller.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, Element.Source, address, WebNavigationResult.Success));
         }
     }
 

@@ -6,11 +6,13 @@ using MelviRix.ViewModels.ApplicantViewModels.JobViewModels;
 using MelviRix.ViewModels.ApplicantViewModels.MenusViewModels;
 using MelviRix.ViewModels.AuthorizationViewModels;
 using MelviRix.ViewModels.AuthorizationViewModels.Login;
+using MelviRix.ViewModels.PopUpViewModels;
 using MelviRix.ViewModels.WalkthoughViewModels;
 using MelviRix.Views.Applicant.Job;
 using MelviRix.Views.Applicant.Menus;
 using MelviRix.Views.Authorization;
 using MelviRix.Views.Authorization.LoginViews;
+using MelviRix.Views.PopUp;
 using Prism.Navigation;
 using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms;
@@ -204,6 +206,31 @@ namespace MelviRix.Tests
 
             var jobs = OpenJobs(s, 2);
             Assert.Equal("Cancelled", jobs.AppliedJobs.First(a => a.ID == 2).ApplicationStatus);
+        }
+    
+        [Fact]
+        public void SearchTheJobBoardByRank()
+        {
+            var s = SignInAsApplicant();
+            var jobs = OpenJobs(s, 0);
+            var all = jobs.AvailableJobs.Count;
+
+            jobs.SearchCommand.Execute();
+            var search = (ApplicantSearchJobPopUpViewModel)s.App.WaitFor<ApplicantSearchJobPopUp>().BindingContext;
+            search.ShowPopUpCommand.Execute("Rank");
+            var ranks = (RankPopUpViewModel)s.App.WaitFor<RankPopUp>().BindingContext;
+            Until(() => ranks.Ranks != null && ranks.Ranks.Count > 0, "ranks");
+            ranks.GetRankCommand.Execute(ranks.Ranks.First(r => r.RankName == "Third Officer"));
+            s.App.WaitFor<ApplicantSearchJobPopUp>();
+            Assert.Equal("Third Officer", search.SelectedRank.RankName);
+
+            search.DoneCommand.Execute();
+            s.App.WaitFor<ApplicantMainMenu>();
+            // What Done hands back reaches the board the (refused) JobTabMenu holds.
+            jobs.OnNavigatedTo(s.Parameters(("SelectedRank", search.SelectedRank), ("IsFromSearchPopUp", true),
+                (KnownNavigationParameters.NavigationMode, NavigationMode.Back)));
+            Assert.All(jobs.AvailableJobs, j => Assert.Contains("Third Officer", j.Position));
+            Assert.InRange(jobs.AvailableJobs.Count, 1, all - 1);
         }
     }
 }

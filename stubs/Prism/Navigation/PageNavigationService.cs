@@ -169,6 +169,8 @@ namespace Prism.Navigation
             }
 
             var backParameters = Parameters(parameters, null, NavigationMode.Back);
+            // As Prism's GoBackAsync, the page gone back to hears OnNavigatingTo before the pop.
+            PageUtilities.OnNavigatingTo(target, backParameters);
             await close();
             PageUtilities.OnNavigatedFrom(closed, backParameters);
             PageUtilities.OnNavigatedTo(target, backParameters);
