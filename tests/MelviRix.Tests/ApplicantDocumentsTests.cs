@@ -122,5 +122,38 @@ namespace MelviRix.Tests
 
             Until(() => !s.Menu.IsBusy && s.Menu.GroupedDocuments.SelectMany(g => g).Count() == before.Length - 1, "one document fewer");
         }
+    
+        [Fact]
+        public void UploadWithoutAFileIsRefused()
+        {
+            var s = SignInAsApplicant();
+            s.Menu.NavigateToAddCommand.Execute();
+            var form = WaitForForm(s);
+            form.OpenPopUpCommand.Execute("DocumentTypes");
+            var types = (DocumentTypesPopUpViewModel)s.App.WaitFor<DocumentTypesPopUp>().BindingContext;
+            types.GetDocumentTypeCommand.Execute(types.DocType.First(t => t.DocumentType == "Training course"));
+            Until(() => form.HasSelectedDocumentType && !form.IsBusy, "titles of the type");
+            form.OpenPopUpCommand.Execute("Documents");
+            var titles = (DocumentTitlePopUpViewModel)s.App.WaitFor<DocumentTitlePopUp>().BindingContext;
+            titles.GetDocumentTitleCommand.Execute(titles.DocTitle.First());
+            s.App.WaitFor<ApplicantDocumentAdd>();
+
+            form.SaveDocumentCommand.Execute();
+
+            Until(() => Platform.ShownAlerts.Contains("Kindly upload a document file"), "refused");
+            Assert.IsType<ApplicantDocumentAdd>(s.App.CurrentPage);
+        }
+
+        [Fact]
+        public void ExpiredSessionOnDocumentsLogsOut()
+        {
+            var s = SignInAsApplicant();
+            MelviRix.APIService.Base.ApiServiceBase.AccessToken = "expired-token";
+
+            s.Menu.TabIndex = 3;
+
+            Until(() => Platform.ShownAlerts.Contains("Your session has expired. Please log in again."), "told");
+            s.App.WaitFor(p => p is MelviRix.Views.Authorization.RememberedUser || p is MelviRix.Views.Authorization.LoginViews.LoginUserTypeOptions, "logged out");
+        }
     }
 }

@@ -223,5 +223,21 @@ namespace MelviRix.Tests
             var list = Shown<ApplicantOnShoreExperience, ApplicantOnShoreExperienceViewModel>(s);
             Until(() => !list.IsBusy && list.ApplicantOnShoreExperiences.Count > 0 && list.ApplicantOnShoreExperiences.All(x => x.Position != "Painter"), "the entry gone");
         }
+    
+        [Fact]
+        public void OnShoreServiceToBeforeServiceFromIsRefused()
+        {
+            var s = SignInAsApplicant();
+            OpenOnShore(s).AddOnShoreExperienceCommand.Execute();
+            var form = Shown<AddApplicantOnShoreExperience, AddApplicantOnShoreExperienceViewModel>(s);
+            Until(() => !form.IsBusy && form.Categories != null, "categories");
+            form.ServiceFromPicker = new DateTime(2020, 3, 1);
+            form.ServiceToPicker = new DateTime(2021, 6, 30);
+
+            form.ServiceToPicker = new DateTime(2019, 1, 1);
+
+            Until(() => Platform.ShownAlerts.Contains("'Service From' should be earlier than 'Service To'"), "told");
+            Assert.Equal(new DateTime(2021, 6, 30), form.ServiceTo);
+        }
     }
 }

@@ -232,5 +232,21 @@ namespace MelviRix.Tests
             Assert.All(jobs.AvailableJobs, j => Assert.Contains("Third Officer", j.Position));
             Assert.InRange(jobs.AvailableJobs.Count, 1, all - 1);
         }
+    
+        [Fact]
+        public void JobBoardOfflineSaysSo()
+        {
+            var s = SignInAsApplicant();
+            Plugin.Connectivity.CrossConnectivity.SetConnected(false);
+            try
+            {
+                s.Open<JobTabMenuViewModel>(s.Parameters(("JobTabIndex", 0)));
+                Until(() => Platform.ShownAlerts.Contains("Something went wrong. Please check your connection and try again."), "told");
+            }
+            finally
+            {
+                Plugin.Connectivity.CrossConnectivity.SetConnected(true);
+            }
+        }
     }
 }

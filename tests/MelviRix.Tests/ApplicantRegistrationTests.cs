@@ -22,8 +22,8 @@ namespace MelviRix.Tests
     {
         static T Shown<TPage, T>(StartedApp app) where TPage : Page => (T)app.WaitFor<TPage>().BindingContext;
 
-        [Fact]
-        public void RegisterAsNewApplicant()
+        /// <summary>The wizard from the applicant login to the nationality step, name and nationality given.</summary>
+        static (StartedApp, ApplicantNationalityCreationViewModel) StartRegistration(string first, string last)
         {
             var app = StartedApp.Start();
             app.WaitFor<PrivacyStatement>();
@@ -34,8 +34,8 @@ namespace MelviRix.Tests
             Shown<ApplicantDisclaimerCreation, ApplicantDisclaimerCreationViewModel>(app).NextCommand.Execute();
 
             var name = Shown<ApplicantNameCreation, ApplicantNameCreationViewModel>(app);
-            name.ApplicantFirstName = "Rosa";
-            name.ApplicantLastName = "Villanueva";
+            name.ApplicantFirstName = first;
+            name.ApplicantLastName = last;
             Assert.True(name.NextCommand.CanExecute());
             name.NextCommand.Execute();
 
@@ -46,6 +46,13 @@ namespace MelviRix.Tests
             Until(() => countries.GroupedNationalities != null && countries.GroupedNationalities.Count > 0, "countries");
             countries.GetNationalityCommand.Execute(countries.GroupedNationalities.SelectMany(g => g).First(c => c.CountryName == "Philippines"));
             app.WaitFor<ApplicantNationalityCreation>();
+            return (app, nationality);
+        }
+
+        [Fact]
+        public void RegisterAsNewApplicant()
+        {
+            var (app, nationality) = StartRegistration("Rosa", "Villanueva");
             nationality.BirthDatePicker = new DateTime(1998, 4, 17);
             Until(() => nationality.NextCommand.CanExecute(), "nationality and birth date given");
             nationality.NextCommand.Execute();

@@ -562,6 +562,7 @@ namespace MelviRix.ViewModels.ApplicantViewModels.JobViewModels
                 IsBusy = false;
                 await PageDialogService.DisplayAlertAsync(string.Empty, MessageHelperService.GetMessage("MESSAGE_ERROR_010"), OK);
                 ExecuteBackCommand();
+                return;
             }
 
             var result = await _applicantJobBoardManager.GetApplicationListOfJobs();
@@ -705,6 +706,7 @@ namespace MelviRix.ViewModels.ApplicantViewModels.JobViewModels
                     IsBusy = false;
                     await PageDialogService.DisplayAlertAsync(string.Empty, MessageHelperService.GetMessage("MESSAGE_ERROR_010"), OK);
                     ExecuteBackCommand();
+                    return;
                 }
 
                 var result = await _applicantJobBoardManager.GetCompleteListOfJobs(UserID);
@@ -835,6 +837,7 @@ namespace MelviRix.ViewModels.ApplicantViewModels.JobViewModels
                 IsBusy = false;
                 await PageDialogService.DisplayAlertAsync(string.Empty, MessageHelperService.GetMessage("MESSAGE_ERROR_010"), OK);
                 ExecuteBackCommand();
+                return;
             }
 
             var result = await _applicantJobBoardManager.GetRecommendedListOfJobs(UserID);
