@@ -1,9 +1,7 @@
 // Stand-in for Xamarin.Forms.Platform.Android's Platform: when a page is shown (main page, push,
 // modal, popup) each element of it gets the renderer that [assembly: ExportRenderer] names (else a
 // plain one) and the renderer is handed the element; the shown pages are recorded for the host.
-// Alerts and action sheets a page shows go to the console and are answered as a test queued.
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -51,44 +49,6 @@ namespace Xamarin.Forms.Platform.Android
         public static IReadOnlyList<Page> ShownPages
         {
             get { lock (Gate) return Shown.ToList(); }
-        }
-
-        /// <summary>
-        /// The answers (a button's text) to the next alerts and action sheets a shown page
-        /// displays; with none queued, the cancel button is chosen.
-        /// </summary>
-        public static readonly ConcurrentQueue<string> QueuedAnswers = new ConcurrentQueue<string>();
-
-        static readonly List<string> Alerts = new List<string>();
-
-        /// <summary>
-        /// The message of every alert (the title of every action sheet) shown, in order.
-        /// </summary>
-        public static IReadOnlyList<string> ShownAlerts
-        {
-            get { lock (Gate) return Alerts.ToList(); }
-        }
-
-        static string Answer(string shown, string cancel)
-        {
-            lock (Gate)
-                Alerts.Add(shown);
-            return QueuedAnswers.TryDequeue(out var answer) ? answer : cancel;
-        }
-
-        // The dialogs a page asks for, as Android's platform shows them in a dialog window.
-        static void OnAlert(Page sender, Xamarin.Forms.Internals.AlertArguments alert)
-        {
-            var answer = Answer(alert.Message, alert.Cancel);
-            Console.WriteLine($"[Alert] {alert.Title}: {alert.Message} [{alert.Accept}] [{alert.Cancel}] -> {answer}");
-            alert.SetResult(alert.Accept != null && answer == alert.Accept);
-        }
-
-        static void OnActionSheet(Page sender, Xamarin.Forms.Internals.ActionSheetArguments sheet)
-        {
-            var answer = Answer(sheet.Title, sheet.Cancel);
-            Console.WriteLine($"[ActionSheet] {sheet.Title}: {string.Join(" | ", sheet.Buttons ?? new string[0])} [{sheet.Destruction}] [{sheet.Cancel}] -> {answer}");
-            sheet.SetResult(answer);
         }
 
         internal static void RegisterRenderers()
@@ -203,7 +163,6 @@ namespace Xamarin.Forms.Platform.Android
                 CellRenderers.Clear();
                 Popups.Clear();
                 Shown.Clear();
-                Alerts.Clear();
                 VisibleChain.Clear();
                 CurrentPage = null;
                 _application = application;
@@ -213,10 +172,6 @@ namespace Xamarin.Forms.Platform.Android
                     _window = new WindowView(context);
                     _window.DispatchAttachedToWindow();
                 }
-                MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>(Gate, Page.AlertSignalName);
-                MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.ActionSheetArguments>(Gate, Page.ActionSheetSignalName);
-                MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>(Gate, Page.AlertSignalName, OnAlert);
-                MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.ActionSheetArguments>(Gate, Page.ActionSheetSignalName, OnActionSheet);
                 application.PropertyChanged += OnApplicationPropertyChanged;
                 application.ModalPushed += OnModalChanged;
                 application.ModalPopped += OnModalChanged;

@@ -9,7 +9,6 @@ using MelviRix.Views.Payroll.PDFViewer;
 using MelviRix.Views.PopUp;
 using Plugin.FilePicker;
 using Plugin.FilePicker.Abstractions;
-using Xamarin.Forms.Platform.Android;
 using Xunit;
 using static MelviRix.Tests.ApplicantJobsTests;
 
@@ -86,7 +85,7 @@ namespace MelviRix.Tests
 
             Upload(s, "basic-safety.pdf");
 
-            Assert.Contains("Your changes have been saved.", Platform.ShownAlerts);
+            Assert.True(ShownAlerts.Contains("Your changes have been saved."));
             // Back on the menu, the Documents tab loads again.
             Until(() => !s.Menu.IsBusy && s.Menu.GroupedDocuments.SelectMany(g => g).Count() == before + 1, "the new document listed");
             Assert.Contains(s.Menu.GroupedDocuments.SelectMany(g => g), d => d.DocumentType == "Training course");
@@ -117,7 +116,7 @@ namespace MelviRix.Tests
             Upload(s, "to-delete.pdf");
             var before = ShowDocuments(s);
 
-            Platform.QueuedAnswers.Enqueue("YES");
+            Prism.Services.PageDialogService.QueuedAnswers.Enqueue("YES");
             s.Menu.DeleteDocumentCommand.Execute(before.First(d => d.DocumentType == "Training course"));
 
             Until(() => !s.Menu.IsBusy && s.Menu.GroupedDocuments.SelectMany(g => g).Count() == before.Length - 1, "one document fewer");
@@ -140,7 +139,7 @@ namespace MelviRix.Tests
 
             form.SaveDocumentCommand.Execute();
 
-            Until(() => Platform.ShownAlerts.Contains("Kindly upload a document file"), "refused");
+            Until(() => ShownAlerts.Contains("Kindly upload a document file"), "refused");
             Assert.IsType<ApplicantDocumentAdd>(s.App.CurrentPage);
         }
 
@@ -152,7 +151,7 @@ namespace MelviRix.Tests
 
             s.Menu.TabIndex = 3;
 
-            Until(() => Platform.ShownAlerts.Contains("Your session has expired. Please log in again."), "told");
+            Until(() => ShownAlerts.Contains("Your session has expired. Please log in again."), "told");
             s.App.WaitFor(p => p is MelviRix.Views.Authorization.RememberedUser || p is MelviRix.Views.Authorization.LoginViews.LoginUserTypeOptions, "logged out");
         }
     }

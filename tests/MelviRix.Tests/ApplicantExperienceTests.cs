@@ -7,7 +7,6 @@ using MelviRix.Views.SeaService.ApplicantSeaServices;
 using MelviRix.Views.SeaService.ApplicantSeaServices.OnShoreExperience;
 using MelviRix.Views.SeaService.ApplicantSeaServices.SeaService;
 using Xamarin.Forms;
-using Xamarin.Forms.Platform.Android;
 using Xunit;
 using static MelviRix.Tests.ApplicantJobsTests;
 
@@ -79,7 +78,7 @@ namespace MelviRix.Tests
             form.ServiceToPicker = new DateTime(2023, 9, 30);
 
             form.SaveCommand.Execute();
-            Until(() => Platform.ShownAlerts.Contains("Your changes have been saved."), "saved");
+            Until(() => ShownAlerts.Contains("Your changes have been saved."), "saved");
             s.App.WaitFor<ApplicantSeaService>();
         }
 
@@ -129,7 +128,7 @@ namespace MelviRix.Tests
             AddSeaService(s, "MV Zamboanga Light");
             var detail = OpenSeaServiceDetail(s, "MV Zamboanga Light");
 
-            Platform.QueuedAnswers.Enqueue("YES");
+            Prism.Services.PageDialogService.QueuedAnswers.Enqueue("YES");
             detail.DeleteCommand.Execute();
 
             var list = Shown<ApplicantSeaService, ApplicantSeaServiceViewModel>(s);
@@ -216,10 +215,10 @@ namespace MelviRix.Tests
             AddOnShore(s, "Painter");
             var detail = OpenOnShoreDetail(s, "Painter");
 
-            Platform.QueuedAnswers.Enqueue("YES");
+            Prism.Services.PageDialogService.QueuedAnswers.Enqueue("YES");
             detail.DeleteCommand.Execute();
 
-            Until(() => Platform.ShownAlerts.Contains("Record is successfully deleted"), "deleted");
+            Until(() => ShownAlerts.Contains("Record is successfully deleted"), "deleted");
             var list = Shown<ApplicantOnShoreExperience, ApplicantOnShoreExperienceViewModel>(s);
             Until(() => !list.IsBusy && list.ApplicantOnShoreExperiences.Count > 0 && list.ApplicantOnShoreExperiences.All(x => x.Position != "Painter"), "the entry gone");
         }
@@ -236,7 +235,7 @@ namespace MelviRix.Tests
 
             form.ServiceToPicker = new DateTime(2019, 1, 1);
 
-            Until(() => Platform.ShownAlerts.Contains("'Service From' should be earlier than 'Service To'"), "told");
+            Until(() => ShownAlerts.Contains("'Service From' should be earlier than 'Service To'"), "told");
             Assert.Equal(new DateTime(2021, 6, 30), form.ServiceTo);
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using MelviRix.ViewModels;
@@ -14,8 +15,8 @@ using MelviRix.Views.Authorization;
 using MelviRix.Views.Authorization.LoginViews;
 using MelviRix.Views.PopUp;
 using Prism.Navigation;
-using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace MelviRix.Tests
@@ -64,6 +65,30 @@ namespace MelviRix.Tests
             }
         }
 
+        /// <summary>The messages of the alerts the app's pages have shown since the last sign-in.</summary>
+        internal static class ShownAlerts
+        {
+            static readonly List<string> Messages = new List<string>();
+
+            public static void Record()
+            {
+                lock (Messages)
+                    Messages.Clear();
+                MessagingCenter.Unsubscribe<Page, AlertArguments>(Messages, Page.AlertSignalName);
+                MessagingCenter.Subscribe<Page, AlertArguments>(Messages, Page.AlertSignalName, (page, alert) =>
+                {
+                    lock (Messages)
+                        Messages.Add(alert.Message);
+                });
+            }
+
+            public static bool Contains(string message)
+            {
+                lock (Messages)
+                    return Messages.Contains(message);
+            }
+        }
+
         internal static void Until(Func<bool> condition, string what = "condition")
         {
             var deadline = DateTime.UtcNow.AddSeconds(20);
@@ -81,6 +106,7 @@ namespace MelviRix.Tests
         /// </summary>
         internal static SignedIn SignInAsApplicant()
         {
+            ShownAlerts.Record();
             var app = StartedApp.Start();
             app.WaitFor<PrivacyStatement>();
             app.ViewModel<PrivacyStatementViewModel>().AgreeCommand.Execute();
@@ -184,9 +210,9 @@ namespace MelviRix.Tests
             var s = SignInAsApplicant();
             var detail = OpenDetail(s, j => j.NavigateToJobBoardDetailCommand.Execute(j.AvailableJobs.First(x => x.CanApply)), 0);
 
-            Platform.QueuedAnswers.Enqueue("OK");
+            Prism.Services.PageDialogService.QueuedAnswers.Enqueue("OK");
             detail.ApplyCommand.Execute();
-            Until(() => Platform.ShownAlerts.Contains("You have successfully sent an application"), "applied");
+            Until(() => ShownAlerts.Contains("You have successfully sent an application"), "applied");
             s.App.WaitFor(p => !(p is JobDetail), "back from the job");
 
             var jobs = OpenJobs(s, 2);
@@ -201,7 +227,7 @@ namespace MelviRix.Tests
             Assert.True(detail.IsWithdrawButtonVisible);
 
             detail.WithdrawCommand.Execute();
-            Until(() => Platform.ShownAlerts.Contains("You have withdrawn your application"), "withdrawn");
+            Until(() => ShownAlerts.Contains("You have withdrawn your application"), "withdrawn");
             s.App.WaitFor(p => !(p is JobDetail), "back from the application");
 
             var jobs = OpenJobs(s, 2);
@@ -241,7 +267,7 @@ namespace MelviRix.Tests
             try
             {
                 s.Open<JobTabMenuViewModel>(s.Parameters(("JobTabIndex", 0)));
-                Until(() => Platform.ShownAlerts.Contains("Something went wrong. Please check your connection and try again."), "told");
+                Until(() => ShownAlerts.Contains("Something went wrong. Please check your connection and try again."), "told");
             }
             finally
             {

@@ -6,7 +6,6 @@ using MelviRix.Views.PopUp;
 using MelviRix.Views.Profile.ApplicantAddressInformation;
 using MelviRix.Views.Profile.OtherInformationViews;
 using Xamarin.Forms;
-using Xamarin.Forms.Platform.Android;
 using Xunit;
 using static MelviRix.Tests.ApplicantJobsTests;
 
@@ -62,7 +61,7 @@ namespace MelviRix.Tests
             form.StreetAddress = "27 Rizal Avenue";
             form.SaveAddressCommand.Execute();
 
-            Until(() => Platform.ShownAlerts.Contains("Your changes have been saved."), "saved");
+            Until(() => ShownAlerts.Contains("Your changes have been saved."), "saved");
             s.App.WaitFor<ApplicantAddressInformation>();
             Until(() => ((ApplicantAddressInformationViewModel)s.App.CurrentPage.BindingContext).AddressInformation?.Street == "27 Rizal Avenue", "the new street shown");
         }
@@ -95,7 +94,7 @@ namespace MelviRix.Tests
             Assert.Equal("Bosun", form.SelectedPreferredPosition.RankName);
             form.SaveCommand.Execute();
 
-            Until(() => Platform.ShownAlerts.Contains("Your changes have been saved."), "saved");
+            Until(() => ShownAlerts.Contains("Your changes have been saved."), "saved");
             s.App.WaitFor<OtherInformation>();
             Assert.Equal("Bosun", OpenOtherInformationAgain(s).ApplicantOtherInformation.SelectedRank1?.RankName);
         }
