@@ -149,7 +149,8 @@ namespace MelviRix.Tests
             var list = OpenOnShore(s);
             list.AddOnShoreExperienceCommand.Execute();
             var form = Shown<AddApplicantOnShoreExperience, AddApplicantOnShoreExperienceViewModel>(s);
-            Until(() => !form.IsBusy && form.Categories != null && form.Categories.Count > 0, "categories");
+            // The form picks its placeholder category after it lists them.
+            Until(() => !form.IsBusy && form.Categories != null && form.SelectedCategory != null, "categories");
             form.Position = position;
             form.Company = "Cebu Drydock";
             form.SelectedCategory = form.Categories.First(c => c.OnShoreCategoryId != null);
@@ -229,7 +230,7 @@ namespace MelviRix.Tests
             var s = SignInAsApplicant();
             OpenOnShore(s).AddOnShoreExperienceCommand.Execute();
             var form = Shown<AddApplicantOnShoreExperience, AddApplicantOnShoreExperienceViewModel>(s);
-            Until(() => !form.IsBusy && form.Categories != null, "categories");
+            Until(() => !form.IsBusy && form.Categories != null && form.SelectedCategory != null, "categories");
             form.ServiceFromPicker = new DateTime(2020, 3, 1);
             form.ServiceToPicker = new DateTime(2021, 6, 30);
 
