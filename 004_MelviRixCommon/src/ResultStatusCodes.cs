@@ -113,11 +113,11 @@ namespace MelviRix
     }
 
     /// <summary>
-    /// Applicant basic information check; 15 is the server's "password exists".
+    /// Applicant basic information check; 17 is the server's "already registered", the one code the manager passes on (ApplicantBasicInformationStatusCodes).
     /// </summary>
     public enum ApplicantCreationStatusCodeEnum
     {
-        ErrorApplicantWithSamePasswordExist = 15,
+        ErrorApplicantWithSamePasswordExist = 17,
         ErrorApplicantPasswordInvalidFormat = 19,
         ErrorNationalityEmpty = 21
     }

@@ -50,6 +50,21 @@ namespace MelviRix.Tests
         }
 
         [Fact]
+        public void RegisteringSomeoneAlreadyRegisteredIsRefused()
+        {
+            var (app, nationality) = StartRegistration("Ana", "Cruz");
+            nationality.BirthDatePicker = new DateTime(1996, 7, 21);
+            Until(() => nationality.NextCommand.CanExecute(), "nationality and birth date given");
+            using (var alerts = new ConversationJobsTests.ShownAlerts())
+            {
+                nationality.NextCommand.Execute();
+                Until(() => alerts.Messages.Count > 0, "the refusal");
+                Assert.StartsWith("You may have created an account before.", alerts.Messages[0]);
+            }
+            Assert.IsType<ApplicantNationalityCreation>(app.CurrentPage);
+        }
+
+        [Fact]
         public void RegisterAsNewApplicant()
         {
             var (app, nationality) = StartRegistration("Rosa", "Villanueva");

@@ -93,7 +93,7 @@ namespace ApiServer
             });
 
             // Body {FirstName, MiddleName, LastName, BirthDate "yyyy-MM-dd", CountryId}: 0 when no
-            // applicant or seafarer has that name, birth date and nationality, 14 when one has.
+            // applicant or seafarer has that name, birth date and nationality, 17 (the code the client passes on as "already registered") when one has.
             app.Serve(store, "api/CheckApplicantIfExist", false, c =>
             {
                 var first = c.Str("FirstName")?.Trim();
@@ -105,7 +105,7 @@ namespace ApiServer
                 }
                 bool exists = store.Users.Any(u => string.Equals(u.FirstName, first, StringComparison.OrdinalIgnoreCase) && string.Equals(u.LastName, last, StringComparison.OrdinalIgnoreCase)
                     && u.Birthdate?.Date == birth.Date && u.CountryId == c.Int("CountryId"));
-                return exists ? Created(14, "Applicant already exists", null, null) : Created(0, "OK", null, null);
+                return exists ? Created(17, "Applicant already exists", null, null) : Created(0, "OK", null, null);
             });
 
             // Query username: 13 when an account has that e-mail.
