@@ -41,6 +41,7 @@ namespace Xamarin.Forms
             var shortSide = Math.Min(metrics.WidthPixels, metrics.HeightPixels) / metrics.Density;
             Device.SetIdiom(shortSide >= 600 ? TargetIdiom.Tablet : TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
+            DependencyService.Register<IDeserializer, Deserializer>();
             Platform.Android.Platform.RegisterRenderers();
             IsInitialized = true;
         }
@@ -141,10 +142,13 @@ namespace Xamarin.Forms.Platform.Android
 
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
+            // A timer dies with the application that started it: a later one is a new app, as a
+            // new process would be.
+            var application = Application.Current;
             Timer timer = null;
             timer = new Timer(_ =>
             {
-                if (!callback())
+                if (Application.Current != application || !callback())
                     timer.Dispose();
             }, null, interval, interval);
         }
