@@ -1,7 +1,9 @@
 // Stand-in for the Android system that hosts the app: creates MainActivity, runs it through the
 // activity lifecycle, and prints the page the app shows, then each page it moves to.
 using System;
+using System.Threading;
 using Android.App;
+using Android.OS;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
@@ -13,6 +15,8 @@ namespace AndroidHost
         {
             Platform.PageShown += (sender, page) => Console.WriteLine("Page: " + Describe(page));
 
+            // This thread is the app's main thread.
+            Looper.PrepareMainLooper();
             var activity = new MelviRix.Droid.MainActivity();
             var instrumentation = new Instrumentation();
             instrumentation.CallActivityOnCreate(activity, null);
@@ -20,9 +24,14 @@ namespace AndroidHost
             instrumentation.CallActivityOnResume(activity);
 
             // The app runs until the user leaves it: here, until standard input closes.
-            while (Console.In.ReadLine() != null)
+            new Thread(() =>
             {
-            }
+                while (Console.In.ReadLine() != null)
+                {
+                }
+                Looper.MainLooper.Quit();
+            }) { IsBackground = true }.Start();
+            Looper.Loop();
 
             instrumentation.CallActivityOnPause(activity);
             instrumentation.CallActivityOnStop(activity);

@@ -36,14 +36,14 @@ namespace Android.Media
 
         /// <summary>
         /// A headless device shows no frames: the item ends right after it starts, and the
-        /// completion is reported afterwards, as the player's own thread would.
+        /// completion is reported afterwards, on the main thread.
         /// </summary>
         public void Start()
         {
             if (!IsPrepared)
                 throw new InvalidOperationException("Not prepared");
             IsPlaying = true;
-            System.Threading.Tasks.Task.Run(() =>
+            new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(() =>
             {
                 if (!IsPlaying)
                     return;

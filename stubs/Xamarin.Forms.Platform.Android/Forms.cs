@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Forms.Platform.Android's Forms.Init: sets up a headless platform whose main
-// thread is the caller, with System.Threading timers, a ticker, named sizes and system styles.
+// thread is the main looper's, with its timers and ticker, named sizes and system styles.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -67,16 +67,15 @@ namespace Xamarin.Forms.Platform.Android
 
     class HeadlessPlatformServices : IPlatformServices
     {
-        public bool IsInvokeRequired => false;
+        static Handler MainHandler => new Handler(Looper.MainLooper);
+
+        public bool IsInvokeRequired => !Looper.MainLooper.IsCurrentThread;
 
         public string RuntimePlatform => Device.Android;
 
         public OSAppTheme RequestedTheme => OSAppTheme.Light;
 
-        /// <summary>
-        /// The main thread is whoever calls: the action runs at once.
-        /// </summary>
-        public void BeginInvokeOnMainThread(Action action) => action();
+        public void BeginInvokeOnMainThread(Action action) => MainHandler.Post(action);
 
         public Ticker CreateTicker() => new HeadlessTicker();
 
@@ -145,12 +144,14 @@ namespace Xamarin.Forms.Platform.Android
             // A timer dies with the application that started it: a later one is a new app, as a
             // new process would be.
             var application = Application.Current;
-            Timer timer = null;
-            timer = new Timer(_ =>
+            var handler = MainHandler;
+            Action tick = null;
+            tick = () =>
             {
-                if (Application.Current != application || !callback())
-                    timer.Dispose();
-            }, null, interval, interval);
+                if (Application.Current == application && callback())
+                    handler.PostDelayed(tick, (long)interval.TotalMilliseconds);
+            };
+            handler.PostDelayed(tick, (long)interval.TotalMilliseconds);
         }
     }
 
@@ -184,15 +185,22 @@ namespace Xamarin.Forms.Platform.Android
     }
 
     /// <summary>
-    /// Fires about 60 times a second from a System.Threading timer.
+    /// Fires about 60 times a second on the main thread; a tick waits while the one before it has
+    /// not run.
     /// </summary>
     class HeadlessTicker : Ticker
     {
         Timer _timer;
+        int _pending;
 
         protected override void EnableTimer()
         {
-            _timer = new Timer(_ => SendSignals(), null, 16, 16);
+            var handler = new Handler(Looper.MainLooper);
+            _timer = new Timer(_ =>
+            {
+                if (Interlocked.Exchange(ref _pending, 1) == 0)
+                    handler.Post(() => { _pending = 0; SendSignals(); });
+            }, null, 16, 16);
         }
 
         protected override void DisableTimer()

@@ -142,7 +142,7 @@ namespace Xamarin.Forms.Platform.Android
 
         // The user answers a dialog after it is shown, never while the page that shows it is
         // still being pushed.
-        static void Answer(Action answer) => System.Threading.Tasks.Task.Delay(50).ContinueWith(_ => answer());
+        static void Answer(Action answer) => new global::Android.OS.Handler(global::Android.OS.Looper.MainLooper).PostDelayed(answer, 50);
 
         internal static void SetApplication(Application application, Context context)
         {

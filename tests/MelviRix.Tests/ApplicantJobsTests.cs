@@ -89,16 +89,7 @@ namespace MelviRix.Tests
             }
         }
 
-        internal static void Until(Func<bool> condition, string what = "condition")
-        {
-            var deadline = DateTime.UtcNow.AddSeconds(20);
-            while (!condition())
-            {
-                if (DateTime.UtcNow > deadline)
-                    throw new TimeoutException(what + " was not met.");
-                Thread.Sleep(20);
-            }
-        }
+        internal static void Until(Func<bool> condition, string what = "condition") => StartedApp.Until(condition, what);
 
         /// <summary>
         /// Ana Cruz signs in on a fresh device: applicant login, a new PIN, her contact details

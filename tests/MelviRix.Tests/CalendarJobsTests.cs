@@ -235,7 +235,7 @@ namespace MelviRix.Tests
         static System.Collections.Generic.List<Entities.CommonEntities.CalendarAppointment.CalendarAppointmentUserEntity> AppointmentsOfStatus(StartedApp app, int status)
         {
             var manager = (Managers.CalendarAppointment.ICalendarAppointmentManager)app.Container.Resolve(typeof(Managers.CalendarAppointment.ICalendarAppointmentManager));
-            return manager.RetrieveAppointmentsPerUser(SeafarerSession.UserName, status.ToString()).Result.ToList();
+            return StartedApp.Result(manager.RetrieveAppointmentsPerUser(SeafarerSession.UserName, status.ToString())).ToList();
         }
 
         static CalendarAppointmentListViewModel OpenAppointments(StartedApp app)

@@ -137,7 +137,7 @@ namespace MelviRix.Tests
             // The same person again is not added twice.
             PickRecipient(app, vm, "Grace");
             app.WaitFor<AddConversation>();
-            Thread.Sleep(1200);
+            StartedApp.Idle(TimeSpan.FromMilliseconds(1200));
             Assert.Single(vm.Recipients);
 
             vm.RemoveRecipientCommand.Execute(vm.Recipients.Single());
@@ -164,7 +164,7 @@ namespace MelviRix.Tests
 
             var subject = "Medical certificate " + Guid.NewGuid().ToString("N").Substring(0, 6);
             var manager = (IConversationManager)app.Container.Resolve(typeof(IConversationManager));
-            Assert.Equal(0, manager.CreateConversation(new AddConversationEntity { Subject = subject, UserIds = new[] { 101 }, Message = "Is my medical still valid?" }).Result.StatusCode);
+            Assert.Equal(0, StartedApp.Result(manager.CreateConversation(new AddConversationEntity { Subject = subject, UserIds = new[] { 101 }, Message = "Is my medical still valid?" })).StatusCode);
 
             menu.TabIndex = 4;
             Until(() => menu.IsContainerVisible && menu.Conversations.Any(c => c.Subject == subject));
@@ -294,15 +294,6 @@ namespace MelviRix.Tests
             }
         }
 
-        internal static void Until(Func<bool> condition)
-        {
-            var deadline = DateTime.UtcNow.AddSeconds(10);
-            while (!condition())
-            {
-                if (DateTime.UtcNow > deadline)
-                    throw new TimeoutException("The condition was not met.");
-                Thread.Sleep(20);
-            }
-        }
+        internal static void Until(Func<bool> condition) => StartedApp.Until(condition);
     }
 }

@@ -176,16 +176,7 @@ namespace MelviRix.Tests
         }
 
         /// <summary>Waits until the condition holds (what a page shows after its calls return).</summary>
-        public static void Until(System.Func<bool> condition, string what)
-        {
-            var deadline = System.DateTime.UtcNow.AddSeconds(30);
-            while (!condition())
-            {
-                if (System.DateTime.UtcNow > deadline)
-                    throw new System.TimeoutException(what + " did not happen.");
-                System.Threading.Thread.Sleep(20);
-            }
-        }
+        public static void Until(System.Func<bool> condition, string what) => StartedApp.Until(condition, what);
 
         /// <summary>Taps the main menu's tile that opens the page.</summary>
         public static TPage OpenTile<TPage>(StartedApp app, string page) where TPage : Page

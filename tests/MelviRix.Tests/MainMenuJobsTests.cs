@@ -134,7 +134,7 @@ namespace MelviRix.Tests
 
             Assert.Same(menu, app.WaitFor(p => p == menu, "the main menu again"));
             var manager = (IUserProfileManager)app.Container.Resolve(typeof(IUserProfileManager));
-            Assert.False(manager.CheckIfUserHasUpdatedContactAddressInformation().Result.Result);
+            Assert.False(StartedApp.Result(manager.CheckIfUserHasUpdatedContactAddressInformation()).Result);
         }
     }
 }

@@ -127,12 +127,12 @@ namespace MelviRix.Tests
         {
             var name = "Kin" + Guid.NewGuid().ToString("N").Substring(0, 8);
             var manager = (IUserProfileManager)app.Container.Resolve(typeof(IUserProfileManager));
-            var added = manager.AddNextOfKin(new AddNextOfKinEntity
+            var added = StartedApp.Result(manager.AddNextOfKin(new AddNextOfKinEntity
             {
                 Username = "maria.santos@mail.example", Firstname = name, Lastname = "Santos", Sex = "M",
                 FamilyRelationshipID = 8, CountryId = 1, City = "Iloilo City", StreetAddress = "3 Luna Street",
                 Mobile = "639175550404", Phone = "63335550404", UserPhoneNumberCountryId = 1, UserTelephoneNumberCountryId = 1
-            }).Result;
+            }));
             Assert.Equal(0, added.StatusCode);
             return name;
         }
@@ -258,7 +258,7 @@ namespace MelviRix.Tests
 
             app.WaitFor(p => p.GetType().Name == "MainMenu" && p != menu, "the main menu again");
             var manager = (ICommonServiceManager)app.Container.Resolve(typeof(ICommonServiceManager));
-            Assert.Equal(photo, manager.GetProfilePicture().Result.ImageData);
+            Assert.Equal(photo, StartedApp.Result(manager.GetProfilePicture()).ImageData);
         }
     
         [Fact]
@@ -354,7 +354,7 @@ namespace MelviRix.Tests
 
             Assert.Same(add, app.CurrentPage.BindingContext);
             var manager = (IUserProfileManager)app.Container.Resolve(typeof(IUserProfileManager));
-            Assert.DoesNotContain(manager.GetSeafarerNextOfKins("maria.santos@mail.example").Result.NextOfKins, k => k.FirstName == name);
+            Assert.DoesNotContain(StartedApp.Result(manager.GetSeafarerNextOfKins("maria.santos@mail.example")).NextOfKins, k => k.FirstName == name);
         }
     }
 }

@@ -670,15 +670,6 @@ namespace MelviRix.Tests
             }
         }
 
-        public static void Until(Func<bool> condition)
-        {
-            var deadline = DateTime.UtcNow.AddSeconds(20);
-            while (!condition())
-            {
-                if (DateTime.UtcNow > deadline)
-                    throw new TimeoutException("The app did not get there.");
-                Thread.Sleep(20);
-            }
-        }
+        public static void Until(Func<bool> condition) => StartedApp.Until(condition);
     }
 }

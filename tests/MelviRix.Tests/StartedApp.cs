@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using Android.App;
+using Android.OS;
 using DryIoc;
 using MelviRix.Droid;
 using Rg.Plugins.Popup.Services;
@@ -13,8 +13,9 @@ namespace MelviRix.Tests
 {
     /// <summary>
     /// The app started as the Android host starts it: the server stand-in running, a data folder
-    /// (a fresh one unless given), MainActivity taken through OnCreate, OnStart and OnResume. Gives
-    /// the page shown and waits for the pages the app moves to. One app runs at a time; starting
+    /// (a fresh one unless given), the test's thread made the main thread, MainActivity taken
+    /// through OnCreate, OnStart and OnResume. Gives the page shown, and runs the main thread's
+    /// work while it waits for the pages the app moves to. One app runs at a time; starting
     /// another stops the one before, as a new process would.
     /// </summary>
     public sealed class StartedApp
@@ -53,6 +54,7 @@ namespace MelviRix.Tests
             else
                 Environment.SetEnvironmentVariable("MELVIRIX_DATA", dataFolder);
 
+            Looper.PrepareMainLooper();
             var app = new StartedApp(dataFolder);
             running = app;
             Platform.DialogAnswer = () => Prism.Services.PageDialogService.QueuedAnswers.TryDequeue(out var answer) ? answer : null;
@@ -71,16 +73,27 @@ namespace MelviRix.Tests
         /// <summary>Waits until the page on top is one the condition accepts, and gives it.</summary>
         public Page WaitFor(Func<Page, bool> condition, string what, TimeSpan? timeout = null)
         {
-            var deadline = DateTime.UtcNow + (timeout ?? DefaultTimeout);
-            while (true)
-            {
-                var page = CurrentPage;
-                if (page != null && condition(page))
-                    return page;
-                if (DateTime.UtcNow > deadline)
-                    throw new TimeoutException($"{what} was not shown; shown: {string.Join(" > ", ShownPages.Select(p => p.GetType().Name))}.");
-                Thread.Sleep(20);
-            }
+            Page page = null;
+            if (!Looper.LoopUntil(() => (page = CurrentPage) != null && condition(page), timeout ?? DefaultTimeout))
+                throw new TimeoutException($"{what} was not shown; shown: {string.Join(" > ", ShownPages.Select(p => p.GetType().Name))}.");
+            return page;
+        }
+
+        /// <summary>Runs the main thread's work until the condition holds (what a page shows after its calls return).</summary>
+        public static void Until(Func<bool> condition, string what = "condition", TimeSpan? timeout = null)
+        {
+            if (!Looper.LoopUntil(condition, timeout ?? DefaultTimeout))
+                throw new TimeoutException(what + " did not happen.");
+        }
+
+        /// <summary>Runs the main thread's work for a while.</summary>
+        public static void Idle(TimeSpan time) => Looper.LoopUntil(() => false, time);
+
+        /// <summary>Runs the main thread's work until the task that it completes ends, and gives its result.</summary>
+        public static T Result<T>(System.Threading.Tasks.Task<T> task)
+        {
+            Until(() => task.IsCompleted, "the call");
+            return task.Result;
         }
 
         /// <summary>The view model of the page on top.</summary>

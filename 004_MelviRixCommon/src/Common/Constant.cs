@@ -1,13 +1,10 @@
 namespace MelviRix.Common
 {
     /// <summary>
-    /// Message names the job pages subscribe to, and the status codes the feedback manager writes.
+    /// The status codes the feedback manager writes.
     /// </summary>
     public static class Constant
     {
-        public const string MESSAGING_CENTER_APPLY_JOBS = "ApplyJobs";
-        public const string MESSAGING_CENTER_WITHDRAW_JOBS = "WithdrawJobs";
-
         public static class ObjectX
         {
             /// <summary>
