@@ -581,7 +581,7 @@ namespace MelviRix.Tests
         }
 
         /// <summary>Taps the side bar's entry with that title, as the list's tap does.</summary>
-        public static void TapSideBar(StartedApp app, string title)
+        internal static void TapSideBar(StartedApp app, string title)
         {
             var menu = app.WaitFor(p => p is MainMenu || p is ApplicantMainMenu, "a main menu");
             ListView list = null;
@@ -670,6 +670,6 @@ namespace MelviRix.Tests
             }
         }
 
-        public static void Until(Func<bool> condition) => StartedApp.Until(condition);
+        internal static void Until(Func<bool> condition) => StartedApp.Until(condition);
     }
 }
