@@ -23,6 +23,7 @@ using MelviRix.APIService.Contracts.Institution;
 using MelviRix.APIService.Contracts.SeafarerProfile;
 using MelviRix.Entities;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace ApiServer
 {
@@ -135,9 +136,21 @@ namespace ApiServer
         [JsonIgnore]
         public Random Random { get; } = new Random();
 
+        /// <summary>
+        /// The day seed.json was written. Its dates are moved forward by the whole days from this day
+        /// to today, so the data stays as current as it was on that day.
+        /// </summary>
+        public static readonly DateTime SeedWritten = new DateTime(2026, 12, 14);
+
         public static Store Load(string path)
         {
-            var store = JsonConvert.DeserializeObject<Store>(File.ReadAllText(path));
+            var seed = JObject.Parse(File.ReadAllText(path));
+            var days = (DateTime.Today - SeedWritten).Days;
+            foreach (var date in seed.Descendants().OfType<JValue>().Where(v => v.Type == JTokenType.Date))
+            {
+                date.Value = ((DateTime)date.Value).AddDays(days);
+            }
+            var store = seed.ToObject<Store>();
             // Items of a lookup list are whole contracts; they read as found, not as the client's
             // initial -1.
             foreach (var item in store.LookupItems())

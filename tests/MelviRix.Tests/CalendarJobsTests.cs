@@ -25,16 +25,16 @@ namespace MelviRix.Tests
             var vm = OpenCalendar(app);
 
             var entries = vm.CalendarExperienceCollection;
-            Assert.Contains(entries, e => e.Subject == "MV Nordic Tern - On board" && e.StartTime == new DateTime(2026, 7, 4));
-            Assert.Contains(entries, e => e.Subject == "Expired Document: [C1/D crew visa]" && e.StartTime == new DateTime(2026, 5, 9));
+            Assert.Contains(entries, e => e.Subject == "MV Nordic Tern - On board" && e.StartTime == TestServer.SeedDay(2026, 7, 4));
+            Assert.Contains(entries, e => e.Subject == "Expired Document: [C1/D crew visa]" && e.StartTime == TestServer.SeedDay(2026, 5, 9));
             var phoneCalendar = (ICalendarService)app.Container.Resolve(typeof(ICalendarService));
-            var planned = new DateTime(2027, 2, 10);
+            var planned = TestServer.SeedDay(2027, 2, 10);
             Assert.False(phoneCalendar.EventExists(planned, planned, "MV Aurora Spirit - Planned"));
 
             vm.SyncCommand.Execute();
 
             SeafarerSession.Until(() => !vm.IsBusy && phoneCalendar.EventExists(planned, planned, "MV Aurora Spirit - Planned"), "the phone calendar synced");
-            Assert.True(phoneCalendar.EventExists(new DateTime(2026, 12, 31), new DateTime(2026, 12, 31), "Expired Document: [Seaman's book]"));
+            Assert.True(phoneCalendar.EventExists(TestServer.SeedDay(2026, 12, 31), TestServer.SeedDay(2026, 12, 31), "Expired Document: [Seaman's book]"));
         }
 
         [Fact]
@@ -121,7 +121,7 @@ namespace MelviRix.Tests
 
             var reserved = vm.Appointments.Single(a => a.AppointmentID == 3);
             Assert.Equal("Medical referral", reserved.TransactionName);
-            Assert.Equal("January 12,2027", reserved.ListDate);
+            Assert.Equal(TestServer.SeedDay(2027, 1, 12).ToString("MMMM dd,yyyy"), reserved.ListDate);
             Assert.Equal("09:00 AM - 09:20 AM", reserved.ListTime);
             Assert.Equal("#46C846", reserved.StatusColor);
         }
@@ -135,7 +135,7 @@ namespace MelviRix.Tests
 
             Assert.Equal("Manila", vm.Appointment.Location);
             Assert.Equal("Per", vm.Appointment.FirstName);
-            Assert.Equal("12.01.2027", vm.AppointmentDate);
+            Assert.Equal(TestServer.SeedDay(2027, 1, 12).ToString("dd.MM.yyyy"), vm.AppointmentDate);
             Assert.True(vm.IsActionVisible);
         }
 
@@ -166,7 +166,7 @@ namespace MelviRix.Tests
                 vm.SaveCommand.Execute();
                 Assert.Equal("Please select an Appointment to Cancel.", vm.lblAppointmentError);
 
-                vm.SelectedAppointmentDate = new DateTime(2027, 1, 15);
+                vm.SelectedAppointmentDate = TestServer.SeedDay(2027, 1, 15);
                 vm.PopUpCommand.Execute();
                 var popup = (CalendarAppointmentPopUpViewModel)app.WaitFor<CalendarAppointmentPopUp>().BindingContext;
                 popup.GetAppointment.Execute(popup.AppointmentListing.Single(a => a.AppointmentID == 6));

@@ -366,7 +366,7 @@ namespace MelviRix.Tests
             remittance.SelectedRemittanceIndex = remittance.RemittanceList.IndexOf("HOME ALLOTMENT");
             remittance.SubmitCommand.Execute();
             app.WaitFor(p => !string.IsNullOrEmpty(remittance.RemittanceResult), "the remittance status");
-            Assert.Equal("Selected payment record was Credited on  12-05-2026 00:00:00", remittance.RemittanceResult);
+            Assert.Equal("Selected payment record was Credited on  " + TestServer.SeedDay(2026, 12, 5).ToString("MM-dd-yyyy HH:mm:ss"), remittance.RemittanceResult);
 
             remittance.SelectedRemittanceIndex = remittance.RemittanceList.IndexOf("FINAL WAGE");
             remittance.SubmitCommand.Execute();

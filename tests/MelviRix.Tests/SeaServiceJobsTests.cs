@@ -57,7 +57,7 @@ namespace MelviRix.Tests
             SeafarerSession.Until(() => vm.SeaServiceDetailEntity?.VesselName != null, "the service shown");
             Assert.Equal("MV Nordic Tern", vm.SeaServiceDetailEntity.VesselName);
             Assert.Equal("Chief Officer", vm.SeaServiceDetailEntity.Rank);
-            Assert.Equal("04.07.2026", vm.ServiceFrom);
+            Assert.Equal(TestServer.SeedDay(2026, 7, 4).ToString("dd.MM.yyyy"), vm.ServiceFrom);
         }
 
         [Fact]

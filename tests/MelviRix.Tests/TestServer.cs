@@ -23,6 +23,15 @@ namespace MelviRix.Tests
 
         public static string Address => address.Value;
 
+        /// <summary>
+        /// The day a date of seed.json stands for now: the server moves the seed's dates forward by
+        /// the whole days from the day it was written to today.
+        /// </summary>
+        public static DateTime SeedDay(int year, int month, int day)
+        {
+            return new DateTime(year, month, day).AddDays((DateTime.Today - ApiServer.Store.SeedWritten).Days);
+        }
+
         public static string NewDataFolder()
         {
             var folder = Path.Combine(Path.GetTempPath(), "melvirix-test-" + Guid.NewGuid().ToString("N"));
