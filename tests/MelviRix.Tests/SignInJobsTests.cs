@@ -185,8 +185,9 @@ namespace MelviRix.Tests
             Assert.StartsWith("Your entered PIN doesn't meet the minimum standard.", Alerts.Shown[0]);
             Until(() => pin.Pin == string.Empty);
 
-            pin.Pin = "140388";
-            pin.RePin = "140388";
+            var birthDate = TestServer.SeedDay(1988, 3, 14).ToString("ddMMyy");
+            pin.Pin = birthDate;
+            pin.RePin = birthDate;
             pin.PinSubmitCommand.Execute();
             Alerts.WaitFor(2);
             Until(() => pin.Pin == string.Empty);
