@@ -25,11 +25,11 @@ namespace MelviRix.Tests
 
         /// <summary>
         /// The day a date of seed.json stands for now: the server moves the seed's dates forward by
-        /// the whole days from the day it was written to today.
+        /// the whole weeks from the day it was written to today.
         /// </summary>
         public static DateTime SeedDay(int year, int month, int day)
         {
-            return new DateTime(year, month, day).AddDays((DateTime.Today - ApiServer.Store.SeedWritten).Days);
+            return new DateTime(year, month, day).AddDays(ApiServer.Store.SeedDaysMoved());
         }
 
         public static string NewDataFolder()
