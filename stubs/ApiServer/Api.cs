@@ -114,6 +114,15 @@ namespace ApiServer
 
         public static BaseContract Status(int code, string message) => new BaseContract { StatusCode = code, Message = message };
 
+        /// <summary>A contract with its status at the top and, where it has one, in response.</summary>
+        public static T Reply<T>(T contract, int code, string message) where T : BaseContract
+        {
+            contract.StatusCode = code;
+            contract.Message = message;
+            contract.GetType().GetProperty("response")?.SetValue(contract, Status(code, message));
+            return contract;
+        }
+
         /// <summary>
         /// Serves a path for GET and POST. With auth the call needs a token the server handed out,
         /// else it gets StatusCode 401. Handlers run one at a time, so the state needs no other
@@ -155,9 +164,8 @@ namespace ApiServer
         }
 
         /// <summary>
-        /// The token as the client may send it: the Authorization header (with or without
-        /// "Bearer "), a Token, AccessToken or X-Token header, the token query, or the at cookie of
-        /// the PDF viewer.
+        /// The token as the client may send it: the Authorization header ("Bearer "), the token
+        /// query, or the at cookie of the PDF viewer.
         /// </summary>
         static string TokenOf(HttpRequest request, out bool inHeader)
         {
@@ -165,13 +173,6 @@ namespace ApiServer
             if (!string.IsNullOrEmpty(token) && token.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase))
             {
                 token = token.Substring(7);
-            }
-            foreach (var other in new[] { "Token", "AccessToken", "X-Token" })
-            {
-                if (string.IsNullOrWhiteSpace(token))
-                {
-                    token = request.Headers[other].FirstOrDefault();
-                }
             }
             inHeader = !string.IsNullOrWhiteSpace(token);
             if (string.IsNullOrWhiteSpace(token))

@@ -40,7 +40,7 @@ namespace ApiServer
             Calendar.Map(app, store);
             Conversations.Map(app, store);
 
-            // A path no area serves yet: still HTTP 200, with the client's "unknown error".
+            // A path this server does not serve: still HTTP 200, with the client's "unknown error".
             app.MapFallback(async context =>
             {
                 Console.WriteLine($"Not served: {context.Request.Method} {context.Request.Path}");

@@ -137,22 +137,23 @@ namespace ApiServer
         public Random Random { get; } = new Random();
 
         /// <summary>
-        /// The day seed.json was written. Its dates are moved forward by the whole weeks from this day
-        /// to today, so the data stays as current as it was on that day and each date keeps its
-        /// weekday (appointments fall on weekdays, the only days the app lets a user pick).
+        /// The day seed.json was written. Its dates but birth dates are moved forward by the whole
+        /// weeks from this day to today, so the data stays as current as it was on that day and each
+        /// date keeps its weekday (appointments fall on weekdays, the only days the app lets a user
+        /// pick).
         /// </summary>
         public static readonly DateTime SeedWritten = new DateTime(2026, 12, 14);
 
-        /// <summary>The days the seed's dates are moved forward by.</summary>
-        public static int SeedDaysMoved() => (DateTime.Today - SeedWritten).Days / 7 * 7;
+        /// <summary>The days the seed's dates are moved forward by, fixed when the process starts.</summary>
+        public static readonly int SeedDaysMoved = (DateTime.Today - SeedWritten).Days / 7 * 7;
 
         public static Store Load(string path)
         {
             var seed = JObject.Parse(File.ReadAllText(path));
-            var days = SeedDaysMoved();
-            foreach (var date in seed.Descendants().OfType<JValue>().Where(v => v.Type == JTokenType.Date))
+            foreach (var date in seed.Descendants().OfType<JValue>().Where(v => v.Type == JTokenType.Date
+                && !string.Equals((v.Parent as JProperty)?.Name, "Birthdate", StringComparison.OrdinalIgnoreCase)))
             {
-                date.Value = ((DateTime)date.Value).AddDays(days);
+                date.Value = ((DateTime)date.Value).AddDays(SeedDaysMoved);
             }
             var store = seed.ToObject<Store>();
             // Items of a lookup list are whole contracts; they read as found, not as the client's

@@ -53,7 +53,7 @@ namespace MelviRix.Tests
         public void RegisteringSomeoneAlreadyRegisteredIsRefused()
         {
             var (app, nationality) = StartRegistration("Ana", "Cruz");
-            nationality.BirthDatePicker = TestServer.SeedDay(1996, 7, 21);
+            nationality.BirthDatePicker = new DateTime(1996, 7, 21);
             Until(() => nationality.NextCommand.CanExecute(), "nationality and birth date given");
             using (var alerts = new ConversationJobsTests.ShownAlerts())
             {

@@ -185,9 +185,8 @@ namespace MelviRix.Tests
             Assert.StartsWith("Your entered PIN doesn't meet the minimum standard.", Alerts.Shown[0]);
             Until(() => pin.Pin == string.Empty);
 
-            var birthDate = TestServer.SeedDay(1988, 3, 14).ToString("ddMMyy");
-            pin.Pin = birthDate;
-            pin.RePin = birthDate;
+            pin.Pin = "140388";
+            pin.RePin = "140388";
             pin.PinSubmitCommand.Execute();
             Alerts.WaitFor(2);
             Until(() => pin.Pin == string.Empty);

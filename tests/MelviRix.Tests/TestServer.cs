@@ -29,7 +29,7 @@ namespace MelviRix.Tests
         /// </summary>
         public static DateTime SeedDay(int year, int month, int day)
         {
-            return new DateTime(year, month, day).AddDays(ApiServer.Store.SeedDaysMoved());
+            return new DateTime(year, month, day).AddDays(ApiServer.Store.SeedDaysMoved);
         }
 
         public static string NewDataFolder()

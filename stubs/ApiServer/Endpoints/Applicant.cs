@@ -260,8 +260,7 @@ namespace ApiServer
             app.Serve(store, "api/GetServiceListPerApplicant", true, c =>
             {
                 var services = SeaServices(store, c.User).OrderByDescending(s => s.ServiceDateFrom).ToList();
-                var page = services.Skip(Math.Max(0, (c.Int("rowId") ?? 1) - 1));
-                var list = (c.Int("recordCount") > 0 ? page.Take(c.Int("recordCount").Value) : page).Select(s => new ApplicantSeaServiceContract
+                var list = SeaService.Page(services, c.Int("rowId"), c.Int("recordCount")).Select(s => new ApplicantSeaServiceContract
                 {
                     ServiceId = s.ServiceId,
                     RankId = s.RankId,
@@ -317,8 +316,7 @@ namespace ApiServer
             app.Serve(store, "api/GetOnshoreServiceListPerApplicant", true, c =>
             {
                 var services = OnShore(store, c.User).OrderByDescending(s => s.ServiceDateFrom).ToList();
-                var page = services.Skip(Math.Max(0, (c.Int("RowId") ?? 1) - 1));
-                var list = (c.Int("RecordCount") > 0 ? page.Take(c.Int("RecordCount").Value) : page).Select(s => new ApplicantOnShoreContract
+                var list = SeaService.Page(services, c.Int("RowId"), c.Int("RecordCount")).Select(s => new ApplicantOnShoreContract
                 {
                     OnShoreServiceId = s.OnShoreServiceId,
                     Position = s.Position,
@@ -365,7 +363,7 @@ namespace ApiServer
             app.Serve(store, "api/ValidateProfileStrength", true, c =>
             {
                 var u = c.User;
-                var documents = store.ApplicantDocuments.Where(d => u.ApplicantNo != null && d.ApplicantId == u.ApplicantNo.ToString()).ToList();
+                var documents = Documents.Own(store, u).ToList();
                 var days = SeaServices(store, u).Sum(s => Math.Max(0, (s.ServiceDateTo - s.ServiceDateFrom).TotalDays));
                 return Api.Ok(new ApplicantProfileStrengthContract
                 {
@@ -434,25 +432,12 @@ namespace ApiServer
         });
 
         /// <summary>A job list with its status at the top and in response: 25 when it is empty.</summary>
-        static T Board<T>(T board, int count) where T : BaseContract
-        {
-            var code = count == 0 ? 25 : 0;
-            var message = count == 0 ? "No jobs found" : "OK";
-            board.StatusCode = code;
-            board.Message = message;
-            board.GetType().GetProperty("response").SetValue(board, Api.Status(code, message));
-            return board;
-        }
+        static T Board<T>(T board, int count) where T : BaseContract =>
+            Api.Reply(board, count == 0 ? 25 : 0, count == 0 ? "No jobs found" : "OK");
 
         /// <summary>An experience reply with its status at the top and in response.</summary>
-        static T Listed<T>(T contract, int code) where T : BaseContract
-        {
-            var message = code == 0 ? "OK" : code == 20 ? "No records" : code == 102 ? "Record not found" : "Not saved";
-            contract.StatusCode = code;
-            contract.Message = message;
-            contract.GetType().GetProperty("response")?.SetValue(contract, Api.Status(code, message));
-            return contract;
-        }
+        static T Listed<T>(T contract, int code) where T : BaseContract =>
+            Api.Reply(contract, code, code == 0 ? "OK" : code == 20 ? "No records" : code == 102 ? "Record not found" : "Not saved");
 
         static IEnumerable<ApplicantModifySeaServiceEntity> SeaServices(Store store, User user) =>
             store.ApplicantSeaServices.Where(s => user.ApplicantNo != null && s.ApplicantId == user.ApplicantNo.ToString());

@@ -211,7 +211,7 @@ namespace ApiServer
                 {
                     return new UserActivationResultEntity { StatusCode = 1, Message = "Activation failed" };
                 }
-                if (store.Users.Any(u => u != user && string.Equals(u.Email, email, StringComparison.OrdinalIgnoreCase)))
+                if (Profile.EmailTaken(store, user, email))
                 {
                     return new UserActivationResultEntity { StatusCode = 10, Message = "E-mail already in use" };
                 }

@@ -127,6 +127,18 @@ namespace ApiServer
             {
                 var request = c.As<CalendarAppointmentCreationContract>();
                 var transaction = store.OfficeTransactions.FirstOrDefault(t => t.OfficeID == request.OfficeID && t.AppointmentTransactionID == request.AppointmentTransactionID);
+                Appointment Booked(DateTime day) => new Appointment
+                {
+                    AppointmentID = store.Appointments.Select(x => x.AppointmentID).DefaultIfEmpty().Max() + 1,
+                    Username = c.User.Username,
+                    OfficeID = request.OfficeID,
+                    AppointmentTransactionID = request.AppointmentTransactionID,
+                    Date = day,
+                    AppointmentStatusID = Pending,
+                    TxnMode = request.TxnMode,
+                    LastModifiedBy = c.User.Username,
+                    Seen = true
+                };
                 string problem = null;
                 if (transaction == null)
                 {
@@ -136,18 +148,7 @@ namespace ApiServer
                 {
                     // Modes other than face to face book the transaction without a slot: the
                     // request is dated the day it is made.
-                    store.Appointments.Add(new Appointment
-                    {
-                        AppointmentID = store.Appointments.Select(x => x.AppointmentID).DefaultIfEmpty().Max() + 1,
-                        Username = c.User.Username,
-                        OfficeID = request.OfficeID,
-                        AppointmentTransactionID = request.AppointmentTransactionID,
-                        Date = DateTime.Today,
-                        AppointmentStatusID = Pending,
-                        TxnMode = request.TxnMode,
-                        LastModifiedBy = c.User.Username,
-                        Seen = true
-                    });
+                    store.Appointments.Add(Booked(DateTime.Today));
                 }
                 else if (!DateTime.TryParse(request.Date, CultureInfo.InvariantCulture, DateTimeStyles.None, out var date)
                     || !TimeSpan.TryParse(request.StartTime, CultureInfo.InvariantCulture, out var start) || !TimeSpan.TryParse(request.EndTime, CultureInfo.InvariantCulture, out var end) || end <= start)
@@ -164,22 +165,12 @@ namespace ApiServer
                 }
                 else
                 {
-                    store.Appointments.Add(new Appointment
-                    {
-                        AppointmentID = store.Appointments.Select(x => x.AppointmentID).DefaultIfEmpty().Max() + 1,
-                        Username = c.User.Username,
-                        OfficeID = request.OfficeID,
-                        AppointmentTransactionID = request.AppointmentTransactionID,
-                        AppointmentContactID = request.AppointmentContactID,
-                        Date = date.Date,
-                        StartTime = start,
-                        EndTime = end,
-                        AppointmentStatusID = Pending,
-                        TxnMode = request.TxnMode,
-                        LeadTimeInHours = transaction.LeadTimeInHours,
-                        LastModifiedBy = c.User.Username,
-                        Seen = true
-                    });
+                    var booked = Booked(date.Date);
+                    booked.AppointmentContactID = request.AppointmentContactID;
+                    booked.StartTime = start;
+                    booked.EndTime = end;
+                    booked.LeadTimeInHours = transaction.LeadTimeInHours;
+                    store.Appointments.Add(booked);
                 }
                 request.StatusCode = problem == null ? 0 : 1;
                 request.Message = problem ?? "OK";

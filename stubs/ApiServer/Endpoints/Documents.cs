@@ -115,7 +115,7 @@ namespace ApiServer
                 var documents = Own(store, c.User).Select(d => Contract(store, d, false)).ToList();
                 var code = documents.Count == 0 ? 28 : 0;
                 var message = code == 0 ? "OK" : "No documents";
-                return new DocumentsContract { response = Api.Status(code, message), result = documents, results = documents, StatusCode = code, Message = message };
+                return Api.Reply(new DocumentsContract { result = documents, results = documents }, code, message);
             });
 
             app.Serve(store, "api/GetApplicantDocument", true, c =>
@@ -123,7 +123,7 @@ namespace ApiServer
                 var document = Own(store, c.User).FirstOrDefault(d => d.ApplicantDocumentId == c.Int("ApplicantDocumentId"));
                 if (document == null)
                 {
-                    return new DocumentContract { response = Api.Status(102, "No such document"), StatusCode = 102, Message = "No such document" };
+                    return Api.Reply(new DocumentContract(), 102, "No such document");
                 }
                 return Contract(store, document, true);
             });
@@ -137,7 +137,7 @@ namespace ApiServer
                 var id = c.Int("ApplicantDocumentId");
                 var removed = store.ApplicantDocuments.RemoveAll(d => d.ApplicantId == c.User.ApplicantNo?.ToString() && d.ApplicantDocumentId == id);
                 var code = removed == 0 ? 102 : 0;
-                return new DocumentContract { response = Api.Status(code, code == 0 ? "OK" : "No such document"), StatusCode = code, Message = code == 0 ? "OK" : "No such document" };
+                return Api.Reply(new DocumentContract(), code, code == 0 ? "OK" : "No such document");
             });
 
             // The file as the applicant sent it (PDF or picture), or a PDF of the record.
@@ -202,7 +202,7 @@ namespace ApiServer
             CourseEndDate = d.CourseEndDate
         };
 
-        static IEnumerable<DocumentsAddModel> Own(Store store, User user) =>
+        internal static IEnumerable<DocumentsAddModel> Own(Store store, User user) =>
             store.ApplicantDocuments.Where(d => user.ApplicantNo != null && d.ApplicantId == user.ApplicantNo.ToString());
 
         static DocumentContract Contract(Store store, DocumentsAddModel d, bool withFile)
@@ -274,10 +274,10 @@ namespace ApiServer
                 model.ApplicantDocumentId = store.ApplicantDocuments.Select(d => d.ApplicantDocumentId ?? 0).DefaultIfEmpty().Max() + 1;
                 store.ApplicantDocuments.Add(model);
             }
-            return new DocumentsContract { response = Api.Status(0, "OK"), result = new List<DocumentContract> { Contract(store, model, false) }, StatusCode = 0, Message = "OK" };
+            return Api.Reply(new DocumentsContract { result = new List<DocumentContract> { Contract(store, model, false) } }, 0, "OK");
         }
 
-        static DocumentsContract Failed(int code, string message) => new DocumentsContract { response = Api.Status(code, message), StatusCode = code, Message = message };
+        static DocumentsContract Failed(int code, string message) => Api.Reply(new DocumentsContract(), code, message);
 
         static string FileType(string filename)
         {

@@ -443,7 +443,7 @@ namespace ApiServer
             return Api.Ok(new GeneralInfoResultContract());
         }
 
-        static bool EmailTaken(Store store, User user, string email) =>
+        internal static bool EmailTaken(Store store, User user, string email) =>
             store.Users.Any(u => u != user && string.Equals(u.Email, email.Trim(), StringComparison.OrdinalIgnoreCase));
 
         static List<AirportContract> Airports(Store store, int? countryId) =>

@@ -162,7 +162,7 @@ namespace ApiServer
             });
         }
 
-        static IEnumerable<T> Page<T>(List<T> items, int? rowId, int? recordCount)
+        internal static IEnumerable<T> Page<T>(List<T> items, int? rowId, int? recordCount)
         {
             var page = items.Skip(Math.Max(0, (rowId ?? 1) - 1));
             return recordCount > 0 ? page.Take(recordCount.Value) : page;
