@@ -1,13 +1,7 @@
-// Stand-in for PCLAppConfig.ConfigurationManager: the app settings, read from what the host or a test sets in AppSettings.
+// Stand-in for PCLAppConfig's entry point, ConfigurationManager. The shared code imports the namespace and calls none of its members.
 namespace PCLAppConfig
 {
-    using System.Collections.Specialized;
-
     public static class ConfigurationManager
     {
-        /// <summary>
-        /// The settings by key; a key not set reads as null.
-        /// </summary>
-        public static NameValueCollection AppSettings { get; } = new NameValueCollection();
     }
 }

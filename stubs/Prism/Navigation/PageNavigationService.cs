@@ -10,6 +10,7 @@ using Prism.Ioc;
 using Prism.Logging;
 using Prism.Mvvm;
 using Prism.Navigation.Xaml;
+using Prism.Plugin.Popups;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 
@@ -142,8 +143,12 @@ namespace Prism.Navigation
 
         private async Task GoBack(NavigationParameters parameters, bool? useModalNavigation, bool animated)
         {
+            // As the popup plugin's navigation service does, going back from a popup closes it.
             if (OwnerPage is PopupPage)
-                throw new NavigationException("A popup page is closed with PopupGoBackAsync, not GoBackAsync.");
+            {
+                await PopupNavigator.GoBackAsync(parameters, animated);
+                return;
+            }
             var top = ApplicationProvider.TopPage;
             var current = top == null ? null : PageUtilities.GetCurrentPage(top);
             var navigation = current?.Parent as NavigationPage;
