@@ -10,13 +10,4 @@ namespace MelviRix.Enums
         Successful_NoRecord = 4,
         Error_UnAuthorized = 401
     }
-
-    /// <summary>
-    /// Navigation parameter keys, used by name.
-    /// </summary>
-    public enum NavigationParameter
-    {
-        Requirement,
-        Status
-    }
 }

@@ -142,14 +142,6 @@ namespace MelviRix
     }
 
     /// <summary>
-    /// A required document's status on a job.
-    /// </summary>
-    public enum DocumentStatusEnum
-    {
-        Rejected = 2
-    }
-
-    /// <summary>
     /// Pages opened by their name.
     /// </summary>
     public enum PageName

@@ -1,7 +1,3 @@
-using System.Collections.Generic;
-using MelviRix.Entities.Document;
-using MelviRix.Entities.Document.DocumentRequirement;
-
 namespace MelviRix.Common.LocalStorage
 {
     /// <summary>
@@ -37,23 +33,5 @@ namespace MelviRix.Common.LocalStorage
         /// Same as SaveUserApplicant without the applicant flag.
         /// </summary>
         bool SaveUser(string userID, string firstName, string lastName, string userPIN);
-
-        /// <summary>
-        /// Same as RetrieveUserID.
-        /// </summary>
-        string Get_UserID();
-
-        // The document list's last online load, kept for showing it offline -->
-        bool Save_DocumentStatuses(IEnumerable<SeafarerDocumentStatusEntity> documentStatuses);
-
-        List<SeafarerDocumentStatusEntity> Get_DocumentStatuses();
-
-        bool SaveCurrentServiceReq(CurrentServiceReqEntity currentServiceReq);
-
-        CurrentServiceReqEntity Get_CurrentServiceReq();
-
-        bool SavePlannedServiceReq(PlannedServiceReqEntity plannedServiceReq);
-
-        PlannedServiceReqEntity Get_PlannedServiceReq();
     }
 }

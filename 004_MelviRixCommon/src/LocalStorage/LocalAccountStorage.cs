@@ -1,8 +1,4 @@
-using System.Collections.Generic;
 using MelviRix.Common.Settings;
-using MelviRix.Entities.Document;
-using MelviRix.Entities.Document.DocumentRequirement;
-using Newtonsoft.Json;
 
 namespace MelviRix.Common.LocalStorage
 {
@@ -166,72 +162,6 @@ namespace MelviRix.Common.LocalStorage
             }
 
             return applicantStatus;
-        }
-
-        public string Get_UserID()
-        {
-            return RetrieveUserID();
-        }
-
-        public bool Save_DocumentStatuses(IEnumerable<SeafarerDocumentStatusEntity> documentStatuses)
-        {
-            return SaveJson("DocumentStatuses", documentStatuses);
-        }
-
-        /// <summary>
-        /// An empty list when nothing was saved yet.
-        /// </summary>
-        public List<SeafarerDocumentStatusEntity> Get_DocumentStatuses()
-        {
-            return RetrieveJson<List<SeafarerDocumentStatusEntity>>("DocumentStatuses") ?? new List<SeafarerDocumentStatusEntity>();
-        }
-
-        public bool SaveCurrentServiceReq(CurrentServiceReqEntity currentServiceReq)
-        {
-            return SaveJson("CurrentServiceReq", currentServiceReq);
-        }
-
-        public CurrentServiceReqEntity Get_CurrentServiceReq()
-        {
-            return RetrieveJson<CurrentServiceReqEntity>("CurrentServiceReq");
-        }
-
-        public bool SavePlannedServiceReq(PlannedServiceReqEntity plannedServiceReq)
-        {
-            return SaveJson("PlannedServiceReq", plannedServiceReq);
-        }
-
-        public PlannedServiceReqEntity Get_PlannedServiceReq()
-        {
-            return RetrieveJson<PlannedServiceReqEntity>("PlannedServiceReq");
-        }
-
-        private bool SaveJson(string key, object value)
-        {
-            bool result = true;
-            try
-            {
-                _settings.SetValue(key, JsonConvert.SerializeObject(value));
-            }
-            catch (System.Exception)
-            {
-                result = false;
-            }
-
-            return result;
-        }
-
-        private T RetrieveJson<T>(string key) where T : class
-        {
-            try
-            {
-                var json = _settings.GetValue(key);
-                return string.IsNullOrEmpty(json) ? null : JsonConvert.DeserializeObject<T>(json);
-            }
-            catch (System.Exception)
-            {
-                return null;
-            }
         }
     }
 }

@@ -11,7 +11,5 @@ namespace MelviRix.Common.Network
         /// The same check as CheckConnection, read as a property by the managers.
         /// </summary>
         bool IsInternetAvailable { get; }
-
-        bool IsConnected();
     }
 }

@@ -21,10 +21,5 @@ namespace MelviRix.Common.Network
         {
             get { return CheckConnection(); }
         }
-
-        public bool IsConnected()
-        {
-            return CheckConnection();
-        }
     }
 }

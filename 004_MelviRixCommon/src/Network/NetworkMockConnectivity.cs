@@ -14,10 +14,5 @@ namespace MelviRix.Common.Network
         {
             get { return CheckConnection(); }
         }
-
-        public bool IsConnected()
-        {
-            return CheckConnection();
-        }
     }
 }
