@@ -9,7 +9,6 @@ namespace MelviRix.Common.Constants
         public const string ApplicantSeaServiceRanks = "ApplicantSeaServiceRanks";
         public const string ContainerRanks = "ContainerRanks";
         public const string ContainerSchoolInstitutions = "ContainerSchoolInstitutions";
-        public const string CountOfNextOfKin = "CountOfNextOfKin";
         public const string CountryCode = "CountryCode";
         public const string DisplayID = "DisplayID";
         public const string DisplayedName = "DisplayedName";
@@ -19,12 +18,7 @@ namespace MelviRix.Common.Constants
         public const string IsFromOtherInformation = "IsFromOtherInformation";
         public const string IsLowestPosition = "IsLowestPosition";
         public const string IsPreferredPosition = "IsPreferredPosition";
-        public const string NextOfKinCountry = "NextOfKinCountry";
-        public const string NextOfKinDetail = "NextOfKinDetail";
-        public const string NextOfKinEditing = "NextOfKinEditing";
-        public const string NextOfKinFamilyRelationship = "NextOfKinFamilyRelationship";
         public const string NonSOLTAZOSeaServiceID = "NonSOLTAZOSeaServiceID";
-        public const string PensionBeneficiary = "PensionBeneficiary";
         public const string ProfilePicture = "ProfilePicture";
         public const string RanksContainer = "RanksContainer";
         public const string SeafarerID = "SeafarerID";

@@ -68,8 +68,7 @@ namespace MelviRix.Managers.Notification
             return notifications.ToList().Where(x => x.Count > 0).Select(x => new NotificationItemEntity
             {
                 LatestDate = x.LastUpdate,
-                Body = (x.Message ?? string.Empty).Replace("{number}", x.Count.ToString()),
-                Page = PageOf(x.NotificationId)
+                Body = (x.Message ?? string.Empty).Replace("{number}", x.Count.ToString())
             }).ToList();
         }
 
@@ -152,31 +151,6 @@ namespace MelviRix.Managers.Notification
         private Task<NotificationDto> GetNotification(string notificationId)
         {
             return Task.FromResult(_notificationRepository.GetRealm().All<NotificationDto>().FirstOrDefault(x => x.NotificationId == notificationId));
-        }
-
-        /// <summary>
-        /// The page the alert popup opens for each alert id.
-        /// </summary>
-        private static string PageOf(string notificationId)
-        {
-            switch (notificationId)
-            {
-                case "ACT01":
-                    return "ConversationList";
-                case "ACT02":
-                    return "AnnouncementList";
-                case "ACT05":
-                case "ACT06":
-                    return "SeaServicesView";
-                case "ACT07":
-                    return "Payslip";
-                case "ACT11":
-                case "ACT12":
-                case "ACT13":
-                    return "CalendarAppointmentList";
-                default:
-                    return "DocumentList";
-            }
         }
     }
 }

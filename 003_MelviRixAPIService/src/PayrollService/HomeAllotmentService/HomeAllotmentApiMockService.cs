@@ -314,16 +314,14 @@ namespace MelviRix.APIService.PayrollService.HomeAllotmentService
             return this.HomeAllotmentAddResultContract;
         }
 
-        public async Task<HomeAllotmentDeleteResultContract> DeleteAllottee(string Username, int allotteeID)
+        public Task<HomeAllotmentDeleteResultContract> DeleteAllottee(string Username, int allotteeID)
         {
-            await Task.Delay(500);
-            return new HomeAllotmentDeleteResultContract { StatusCode = 0 };
+            throw new NotSupportedException();
         }
 
-        public async Task<HomeAllotmentUpdateResultContract> UpdateAllottee(HomeAllotmentUpdateModel content)
+        public Task<HomeAllotmentUpdateResultContract> UpdateAllottee(HomeAllotmentUpdateModel content)
         {
-            await Task.Delay(500);
-            return new HomeAllotmentUpdateResultContract { StatusCode = 0 };
+            throw new NotSupportedException();
         }
 
         public Task<HomeAllotmentAllotteeItemContract> GetAllotteeItemsWithAllotteeID(string Username, int allotteeID)

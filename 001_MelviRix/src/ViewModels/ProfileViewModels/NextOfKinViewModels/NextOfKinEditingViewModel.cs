@@ -22,7 +22,7 @@ using MelviRix.Entities.SeafarerProfile.NextOfKin;
 using MelviRix.Managers.CommonService;
 using MelviRix.Common.Utilities;
 using MelviRix.Models.CommonModels;
-using NavigationParameterKeys = MelviRix.Common.Constants.ParameterKeys;
+using NavigationParameterKeys = MelviRix.Common.Common.AppConstants;
 
 namespace MelviRix.ViewModels.ProfileViewModels.NextOfKinViewModels
 {
