@@ -33,7 +33,6 @@ using MelviRix.Repository.Database.DaoMaster;
 using UXDivers.Artina.Shared;
 using LaunchMode = Android.Content.PM.LaunchMode;
 using Orientation = Android.Content.Res.Orientation;
-using SQLite;
 
 
 namespace MelviRix.Droid
