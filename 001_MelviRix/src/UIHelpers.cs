@@ -1,4 +1,4 @@
-using MelviRix.Resources;
+using MelviRix.Helpers;
 
 namespace MelviRix
 {
@@ -9,7 +9,7 @@ namespace MelviRix
     {
         public static string GetTranslation(string key)
         {
-            return AppResources.ResourceManager.GetString(key, AppResources.Culture);
+            return new MessageHelper().GetMessage(key);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using MelviRix.Resources;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -19,7 +18,7 @@ namespace MelviRix.Helpers
             if (Text == null)
                 return string.Empty;
 
-            return AppResources.ResourceManager.GetString(Text, AppResources.Culture);
+            return new MessageHelper().GetMessage(Text);
         }
     }
 }

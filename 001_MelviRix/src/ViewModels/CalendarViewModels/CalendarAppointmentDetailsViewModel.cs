@@ -200,8 +200,7 @@ namespace MelviRix.ViewModels.CalendarViewModels
 
         /// <summary>
         /// A new arrival reads the identity keys and loads the appointment. Coming back from the
-        /// popups: "IsFromReschedulePage" asks for a reload of this appointment; an AppointmentID
-        /// alone (after a cancel or decline) returns to the list.
+        /// popups: a cancel, decline or reschedule (IsFromReschedulePage) reloads it.
         /// </summary>
         public override async void OnNavigatedTo(NavigationParameters parameters)
         {
@@ -212,10 +211,6 @@ namespace MelviRix.ViewModels.CalendarViewModels
                 if (parameters.ContainsKey("IsFromReschedulePage"))
                 {
                     await LoadAppointment();
-                }
-                else if (parameters.ContainsKey("AppointmentID"))
-                {
-                    ExecuteBackCommand();
                 }
                 return;
             }
