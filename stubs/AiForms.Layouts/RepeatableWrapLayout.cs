@@ -22,7 +22,7 @@ namespace AiForms.Layouts
         }
 
         /// <summary>
-        /// The template of each item's view; a DataTemplateSelector picks one per item.
+        /// The template of each item's view.
         /// </summary>
         public DataTemplate ItemTemplate
         {
@@ -64,11 +64,7 @@ namespace AiForms.Layouts
 
             foreach (var item in ItemsSource)
             {
-                var template = ItemTemplate is DataTemplateSelector selector
-                    ? selector.SelectTemplate(item, this)
-                    : ItemTemplate;
-                var content = template.CreateContent();
-                var view = content is ViewCell cell ? cell.View : (View)content;
+                var view = (View)ItemTemplate.CreateContent();
                 view.BindingContext = item;
                 Children.Add(view);
             }

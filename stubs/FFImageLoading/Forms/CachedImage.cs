@@ -27,19 +27,6 @@ namespace FFImageLoading.Forms
             nameof(Transformations), typeof(List<ITransformation>), typeof(CachedImage), null,
             defaultValueCreator: b => new List<ITransformation>());
 
-        static readonly BindablePropertyKey IsLoadingPropertyKey = BindableProperty.CreateReadOnly(
-            nameof(IsLoading), typeof(bool), typeof(CachedImage), false);
-
-        public static readonly BindableProperty IsLoadingProperty = IsLoadingPropertyKey.BindableProperty;
-
-        /// <summary>
-        /// True while the image loads.
-        /// </summary>
-        public bool IsLoading
-        {
-            get { return (bool)GetValue(IsLoadingProperty); }
-        }
-
         public TimeSpan CacheDuration
         {
             get { return (TimeSpan)GetValue(CacheDurationProperty); }
@@ -93,11 +80,11 @@ namespace FFImageLoading.Forms
             int version = ++_loadVersion;
             if (source == null)
             {
-                SetValue(IsLoadingPropertyKey, false);
+                ((IImageController)this).SetIsLoading(false);
                 return;
             }
 
-            SetValue(IsLoadingPropertyKey, true);
+            ((IImageController)this).SetIsLoading(true);
             Exception error = null;
             try
             {
@@ -113,7 +100,7 @@ namespace FFImageLoading.Forms
                 return;
             }
 
-            SetValue(IsLoadingPropertyKey, false);
+            ((IImageController)this).SetIsLoading(false);
             if (error == null)
             {
                 Success?.Invoke(this, new CachedImageEvents.SuccessEventArgs());
