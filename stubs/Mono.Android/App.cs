@@ -36,8 +36,6 @@ namespace Android.App
 
         protected virtual void OnStart() { }
 
-        protected virtual void OnRestart() { }
-
         protected virtual void OnResume() { }
 
         protected virtual void OnPause() { }
@@ -48,7 +46,6 @@ namespace Android.App
 
         internal void PerformCreate(Bundle icicle) => OnCreate(icicle);
         internal void PerformStart() => OnStart();
-        internal void PerformRestart() => OnRestart();
         internal void PerformResume() => OnResume();
         internal void PerformPause() => OnPause();
         internal void PerformStop() => OnStop();
@@ -98,8 +95,6 @@ namespace Android.App
         public virtual void CallActivityOnCreate(Activity activity, Bundle icicle) => activity.PerformCreate(icicle);
 
         public virtual void CallActivityOnStart(Activity activity) => activity.PerformStart();
-
-        public virtual void CallActivityOnRestart(Activity activity) => activity.PerformRestart();
 
         public virtual void CallActivityOnResume(Activity activity) => activity.PerformResume();
 
