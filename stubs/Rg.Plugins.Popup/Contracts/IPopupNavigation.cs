@@ -16,8 +16,6 @@ namespace Rg.Plugins.Popup.Contracts
         event EventHandler<PopupNavigationEventArgs> Popped;
 
         Task PushAsync(PopupPage page, bool animate = true);
-        Task PopAsync(bool animate = true);
-        Task PopAllAsync(bool animate = true);
         Task RemovePageAsync(PopupPage page, bool animate = true);
     }
 }

@@ -6,13 +6,11 @@ namespace Rg.Plugins.Popup.Events
 {
     public class PopupNavigationEventArgs : EventArgs
     {
-        public PopupNavigationEventArgs(PopupPage page, bool isAnimated)
+        public PopupNavigationEventArgs(PopupPage page)
         {
             Page = page;
-            IsAnimated = isAnimated;
         }
 
         public PopupPage Page { get; }
-        public bool IsAnimated { get; }
     }
 }

@@ -15,9 +15,6 @@ namespace Rg.Plugins.Popup.Services
         private static readonly PopupNavigationImpl _instance = new PopupNavigationImpl();
 
         public static IPopupNavigation Instance => _instance;
-
-        /// <summary>The older static form of Instance.PushAsync.</summary>
-        public static Task PushAsync(PopupPage page, bool animate = true) => Instance.PushAsync(page, animate);
     }
 
     internal sealed class PopupNavigationImpl : IPopupNavigation
@@ -46,27 +43,8 @@ namespace Rg.Plugins.Popup.Services
             if (page.Parent == null && Application.Current != null)
                 page.Parent = Application.Current;
             page.SendAppearing();
-            Pushed?.Invoke(this, new PopupNavigationEventArgs(page, animate));
+            Pushed?.Invoke(this, new PopupNavigationEventArgs(page));
             return Task.CompletedTask;
-        }
-
-        public Task PopAsync(bool animate = true)
-        {
-            PopupPage top;
-            lock (_sync) top = _stack.LastOrDefault();
-            if (top == null)
-                throw new IndexOutOfRangeException("No Page in PopupStack");
-            return RemovePageAsync(top, animate);
-        }
-
-        public async Task PopAllAsync(bool animate = true)
-        {
-            List<PopupPage> all;
-            lock (_sync) all = _stack.ToList();
-            if (all.Count == 0)
-                throw new IndexOutOfRangeException("No Page in PopupStack");
-            for (int i = all.Count - 1; i >= 0; i--)
-                await RemovePageAsync(all[i], animate);
         }
 
         public Task RemovePageAsync(PopupPage page, bool animate = true)
@@ -80,7 +58,7 @@ namespace Rg.Plugins.Popup.Services
             page.SendDisappearing();
             if (page.Parent == Application.Current)
                 page.Parent = null;
-            Popped?.Invoke(this, new PopupNavigationEventArgs(page, animate));
+            Popped?.Invoke(this, new PopupNavigationEventArgs(page));
             return Task.CompletedTask;
         }
     }
