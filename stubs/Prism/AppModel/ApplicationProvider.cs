@@ -9,8 +9,6 @@ namespace Prism.AppModel
 {
     internal static class ApplicationProvider
     {
-        public static Application Application => Application.Current;
-
         public static Page MainPage
         {
             get => Application.Current?.MainPage;

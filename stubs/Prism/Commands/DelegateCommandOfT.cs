@@ -1,6 +1,5 @@
 // Stand-in for Prism.Commands.DelegateCommand<T>: an ICommand whose delegate takes the command parameter as T.
 using System;
-using System.Globalization;
 using System.Linq.Expressions;
 
 namespace Prism.Commands
@@ -37,18 +36,7 @@ namespace Prism.Commands
             return this;
         }
 
-        // A binding hands the parameter over as object: null becomes default(T) (so value types
-        // work), and a string from XAML such as "2" is converted to T.
-        private static T Convert(object parameter)
-        {
-            if (parameter == null)
-                return default(T);
-            if (parameter is T typed)
-                return typed;
-            var target = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
-            if (target.IsEnum && parameter is string name)
-                return (T)Enum.Parse(target, name);
-            return (T)System.Convert.ChangeType(parameter, target, CultureInfo.InvariantCulture);
-        }
+        // A binding hands the parameter over as object: null becomes default(T) (so value types work).
+        private static T Convert(object parameter) => parameter == null ? default(T) : (T)parameter;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Prism.Navigation.NavigationParameters, INavigationParameters, NavigationMode and KnownNavigationParameters.
+// Stand-in for Prism.Navigation.NavigationParameters, NavigationMode and KnownNavigationParameters.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -6,15 +6,8 @@ using System.Linq;
 
 namespace Prism.Navigation
 {
-    public interface INavigationParameters : IEnumerable<KeyValuePair<string, object>>
-    {
-        object this[string key] { get; }
-        bool ContainsKey(string key);
-        void Add(string key, object value);
-    }
-
     /// <summary>The values handed from one page to the next, by key, in the order they were added.</summary>
-    public class NavigationParameters : INavigationParameters
+    public class NavigationParameters : IEnumerable<KeyValuePair<string, object>>
     {
         private readonly List<KeyValuePair<string, object>> _entries = new List<KeyValuePair<string, object>>();
 
@@ -45,10 +38,6 @@ namespace Prism.Navigation
                 return null;
             }
         }
-
-        public int Count => _entries.Count;
-
-        public IEnumerable<string> Keys => _entries.Select(e => e.Key);
 
         public void Add(string key, object value)
         {

@@ -33,8 +33,6 @@ namespace Prism.Navigation
             _owner = owner;
         }
 
-        internal IContainer Container => _container;
-
         /// <summary>The page this service belongs to, when it belongs to one that is placed.</summary>
         internal Page OwnerPage => _owner as Page ?? ElementNavigation.GetPage(_owner as Element);
 
