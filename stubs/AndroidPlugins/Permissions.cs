@@ -1,6 +1,5 @@
-// Stand-in for Plugin.Permissions' Android PermissionsImplementation: receives the activity's
-// permission results; every permission is granted on the headless device.
-using System.Collections.Generic;
+// Stand-in for Plugin.Permissions' Android PermissionsImplementation: the activity hands it the
+// permission results, which need no handling: every permission is granted on the headless device.
 using Android.Content.PM;
 
 namespace Plugin.Permissions
@@ -9,17 +8,8 @@ namespace Plugin.Permissions
     {
         public static PermissionsImplementation Current { get; } = new PermissionsImplementation();
 
-        readonly Dictionary<string, Permission> _results = new Dictionary<string, Permission>();
-
-        /// <summary>
-        /// The last result the activity reported for each permission.
-        /// </summary>
-        public IReadOnlyDictionary<string, Permission> Results => _results;
-
         public void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)
         {
-            for (var i = 0; i < permissions.Length && i < grantResults.Length; i++)
-                _results[permissions[i]] = grantResults[i];
         }
     }
 }

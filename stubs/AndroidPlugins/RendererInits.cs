@@ -5,11 +5,8 @@ namespace FFImageLoading.Forms.Droid
 {
     public static class CachedImageRenderer
     {
-        public static bool IsInitialized { get; private set; }
-
         public static void Init(bool? enableFastRenderer)
         {
-            IsInitialized = true;
         }
     }
 }
@@ -18,11 +15,8 @@ namespace ImageCircle.Forms.Plugin.Droid
 {
     public static class ImageCircleRenderer
     {
-        public static bool IsInitialized { get; private set; }
-
         public static void Init()
         {
-            IsInitialized = true;
         }
     }
 }
@@ -31,11 +25,8 @@ namespace RoundedBoxView.Forms.Plugin.Droid
 {
     public static class RoundedBoxViewRenderer
     {
-        public static bool IsInitialized { get; private set; }
-
         public static void Init()
         {
-            IsInitialized = true;
         }
     }
 }
@@ -44,11 +35,8 @@ namespace Plugin.MediaManager.Forms.Android
 {
     public static class VideoViewRenderer
     {
-        public static bool IsInitialized { get; private set; }
-
         public static void Init()
         {
-            IsInitialized = true;
         }
     }
 }
