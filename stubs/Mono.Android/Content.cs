@@ -221,17 +221,10 @@ namespace Android.Content
         public Intent() { }
 
         /// <summary>
-        /// Null until something is put in the intent, as on Android.
+        /// Null, as on Android for an intent nothing was put in: the host starts the activity
+        /// with a plain intent.
         /// </summary>
-        public Android.OS.Bundle Extras { get; private set; }
-
-        public Intent PutExtra(string name, string value)
-        {
-            if (Extras == null)
-                Extras = new Android.OS.Bundle();
-            Extras.PutString(name, value);
-            return this;
-        }
+        public Android.OS.Bundle Extras { get; }
     }
 
     public class ClipData : Java.Lang.Object

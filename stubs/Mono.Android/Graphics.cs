@@ -1,7 +1,7 @@
 // Stand-in for Mono.Android's Android.Graphics and Android.Graphics.Drawables: colours, paints,
-// shaders and drawables that keep what is set on them; a headless canvas draws nothing.
+// shaders and drawables that keep what is set on them where something reads it; a headless canvas
+// draws nothing.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 
 namespace Android.Graphics
@@ -64,13 +64,7 @@ namespace Android.Graphics
     {
         public LinearGradient(float x0, float y0, float x1, float y1, Color color0, Color color1, Shader.TileMode tile)
         {
-            X0 = x0; Y0 = y0; X1 = x1; Y1 = y1;
-            Color0 = color0; Color1 = color1; Tile = tile;
         }
-
-        public float X0 { get; } public float Y0 { get; } public float X1 { get; } public float Y1 { get; }
-        public Color Color0 { get; } public Color Color1 { get; }
-        public Shader.TileMode Tile { get; }
     }
 
     public class Paint : Java.Lang.Object
@@ -174,10 +168,6 @@ namespace Android.Graphics.Drawables
 
     public class StateListDrawable : Drawable
     {
-        readonly List<KeyValuePair<int[], Drawable>> _states = new List<KeyValuePair<int[], Drawable>>();
-
-        public void AddState(int[] stateSet, Drawable drawable) => _states.Add(new KeyValuePair<int[], Drawable>(stateSet, drawable));
-
-        public int StateCount => _states.Count;
+        public void AddState(int[] stateSet, Drawable drawable) { }
     }
 }

@@ -18,12 +18,10 @@ namespace Android.Media
         public Android.Net.Uri DataSource { get; private set; }
         public bool IsPrepared { get; private set; }
         public bool IsPlaying { get; private set; }
-        public bool IsReleased { get; private set; }
-        public Surface Surface { get; private set; }
 
         public void SetDataSource(Context context, Android.Net.Uri uri) { DataSource = uri; }
 
-        public void SetSurface(Surface surface) { Surface = surface; }
+        public void SetSurface(Surface surface) { }
 
         public void Prepare()
         {
@@ -54,6 +52,6 @@ namespace Android.Media
 
         public void Stop() { IsPlaying = false; IsPrepared = false; }
 
-        public void Release() { IsReleased = true; IsPlaying = false; }
+        public void Release() { IsPlaying = false; }
     }
 }

@@ -60,8 +60,6 @@ namespace Android.OS
 
         public bool IsCurrentThread => _current == this;
 
-        public static Looper MyLooper() => _current;
-
         /// <summary>
         /// Makes the calling thread the main thread. A host that starts the app again (a new
         /// process on a device) prepares a new main looper; what was left in the old one never runs.

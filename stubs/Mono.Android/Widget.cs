@@ -1,8 +1,7 @@
 // Stand-in for Mono.Android's Android.Widget and Android.Webkit: text views, edit texts, buttons,
-// lists, video and web views that keep the state set on them, cookies in memory, and toasts
-// written to the console.
+// lists, video and web views that keep the state set on them, a cookie manager that keeps no
+// cookie, and toasts written to the console.
 using System;
-using System.Collections.Generic;
 using Android.Content;
 using Android.Graphics;
 using Android.Runtime;
@@ -233,53 +232,15 @@ namespace Android.Webkit
 
     public class CookieManager : Java.Lang.Object
     {
-        readonly Dictionary<string, Dictionary<string, string>> _cookies = new Dictionary<string, Dictionary<string, string>>();
-
         public static CookieManager Instance { get; } = new CookieManager();
 
-        public bool AcceptCookie { get; private set; } = true;
-
-        public void SetAcceptCookie(bool accept) { AcceptCookie = accept; }
-
-        public void RemoveAllCookie()
-        {
-            lock (_cookies)
-                _cookies.Clear();
-        }
-
-        static string Host(string url)
-        {
-            return Uri.TryCreate(url, UriKind.Absolute, out var u) ? u.Host : url;
-        }
-
         /// <summary>
-        /// "name=value" for the URL's host; later attributes after ';' are not kept.
+        /// Nothing on the headless device reads a cookie, so none is kept.
         /// </summary>
-        public void SetCookie(string url, string value)
-        {
-            if (!AcceptCookie || string.IsNullOrEmpty(value))
-                return;
-            var pair = value.Split(';')[0];
-            var eq = pair.IndexOf('=');
-            var name = eq < 0 ? pair.Trim() : pair.Substring(0, eq).Trim();
-            var v = eq < 0 ? string.Empty : pair.Substring(eq + 1).Trim();
-            lock (_cookies)
-            {
-                var host = Host(url);
-                if (!_cookies.TryGetValue(host, out var jar))
-                    _cookies[host] = jar = new Dictionary<string, string>();
-                jar[name] = v;
-            }
-        }
+        public void SetAcceptCookie(bool accept) { }
 
-        public string GetCookie(string url)
-        {
-            lock (_cookies)
-            {
-                return _cookies.TryGetValue(Host(url), out var jar) && jar.Count > 0
-                    ? string.Join("; ", System.Linq.Enumerable.Select(jar, p => p.Key + "=" + p.Value))
-                    : null;
-            }
-        }
+        public void RemoveAllCookie() { }
+
+        public void SetCookie(string url, string value) { }
     }
 }
