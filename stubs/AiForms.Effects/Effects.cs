@@ -57,7 +57,7 @@ namespace AiForms.Effects
         public static void SetOn(BindableObject view, bool value) => view.SetValue(OnProperty, value);
 
         /// <summary>
-        /// The command a long press on the view runs.
+        /// The command for a long press on the view: kept; nothing runs it.
         /// </summary>
         public static ICommand GetLongCommand(BindableObject view) => (ICommand)view.GetValue(LongCommandProperty);
 

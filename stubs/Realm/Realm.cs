@@ -34,11 +34,6 @@ namespace Realms
             }
         }
 
-        public static Realm GetInstance(string databasePath)
-        {
-            return GetInstance(new RealmConfiguration(databasePath));
-        }
-
         /// <summary>
         /// A live query: each enumeration reads the objects stored at that moment.
         /// </summary>

@@ -99,7 +99,7 @@ namespace Xamarin.Forms.Platform.Android
             switch (size)
             {
                 case NamedSize.Default:
-                    return typeof(Button).IsAssignableFrom(targetElementType) ? 14 : 14;
+                    return 14;
                 case NamedSize.Micro: return 10;
                 case NamedSize.Small: return 14;
                 case NamedSize.Medium: return 17;

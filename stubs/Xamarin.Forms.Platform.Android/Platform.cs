@@ -373,24 +373,6 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
-        static Page Innermost(Page page)
-        {
-            while (true)
-            {
-                switch (page)
-                {
-                    case FlyoutPage flyout when flyout.Detail != null:
-                        page = flyout.Detail;
-                        continue;
-                    case IPageContainer<Page> container when container.CurrentPage != null:
-                        page = container.CurrentPage;
-                        continue;
-                    default:
-                        return page;
-                }
-            }
-        }
-
         static IEnumerable<Page> Chain(Page page)
         {
             while (page != null)
@@ -411,7 +393,7 @@ namespace Xamarin.Forms.Platform.Android
             // that it appears.
             var chain = Chain(below).ToList();
             var popup = Popups.LastOrDefault();
-            var top = popup != null ? Innermost(popup) : below != null ? Innermost(below) : null;
+            var top = (popup != null ? Chain(popup) : chain).LastOrDefault();
 
             var leaving = VisibleChain.Where(p => !chain.Contains(p)).Reverse().ToList();
             var coming = chain.Where(p => !VisibleChain.Contains(p)).ToList();
