@@ -36,8 +36,6 @@ namespace Android.OS
 
         public ICollection<string> KeySet() => _values.Keys;
 
-        public void PutString(string key, string value) => _values[key] = value;
-
         public string GetString(string key) => _values.TryGetValue(key, out var v) ? v?.ToString() : null;
     }
 
