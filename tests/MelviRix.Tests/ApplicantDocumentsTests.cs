@@ -85,7 +85,7 @@ namespace MelviRix.Tests
 
             Upload(s, "basic-safety.pdf");
 
-            Assert.True(ShownAlerts.Contains("Your changes have been saved."));
+            Assert.Contains("Your changes have been saved.", Alerts.Shown);
             // Back on the menu, the Documents tab loads again.
             Until(() => !s.Menu.IsBusy && s.Menu.GroupedDocuments.SelectMany(g => g).Count() == before + 1, "the new document listed");
             Assert.Contains(s.Menu.GroupedDocuments.SelectMany(g => g), d => d.DocumentType == "Training course");
@@ -139,7 +139,7 @@ namespace MelviRix.Tests
 
             form.SaveDocumentCommand.Execute();
 
-            Until(() => ShownAlerts.Contains("Kindly upload a document file"), "refused");
+            Alerts.WaitFor("Kindly upload a document file");
             Assert.IsType<ApplicantDocumentAdd>(s.App.CurrentPage);
         }
 
@@ -151,7 +151,7 @@ namespace MelviRix.Tests
 
             s.Menu.TabIndex = 3;
 
-            Until(() => ShownAlerts.Contains("Your session has expired. Please log in again."), "told");
+            Alerts.WaitFor("Your session has expired. Please log in again.");
             s.App.WaitFor(p => p is MelviRix.Views.Authorization.RememberedUser || p is MelviRix.Views.Authorization.LoginViews.LoginUserTypeOptions, "logged out");
         }
     }

@@ -78,7 +78,7 @@ namespace MelviRix.Tests
             form.ServiceToPicker = new DateTime(2023, 9, 30);
 
             form.SaveCommand.Execute();
-            Until(() => ShownAlerts.Contains("Your changes have been saved."), "saved");
+            Alerts.WaitFor("Your changes have been saved.");
             s.App.WaitFor<ApplicantSeaService>();
         }
 
@@ -219,7 +219,7 @@ namespace MelviRix.Tests
             Prism.Services.PageDialogService.QueuedAnswers.Enqueue("YES");
             detail.DeleteCommand.Execute();
 
-            Until(() => ShownAlerts.Contains("Record is successfully deleted"), "deleted");
+            Alerts.WaitFor("Record is successfully deleted");
             var list = Shown<ApplicantOnShoreExperience, ApplicantOnShoreExperienceViewModel>(s);
             Until(() => !list.IsBusy && list.ApplicantOnShoreExperiences.Count > 0 && list.ApplicantOnShoreExperiences.All(x => x.Position != "Painter"), "the entry gone");
         }
@@ -236,7 +236,7 @@ namespace MelviRix.Tests
 
             form.ServiceToPicker = new DateTime(2019, 1, 1);
 
-            Until(() => ShownAlerts.Contains("'Service From' should be earlier than 'Service To'"), "told");
+            Alerts.WaitFor("'Service From' should be earlier than 'Service To'");
             Assert.Equal(new DateTime(2021, 6, 30), form.ServiceTo);
         }
     }

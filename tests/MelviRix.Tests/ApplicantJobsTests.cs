@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using MelviRix.ViewModels;
@@ -16,7 +15,6 @@ using MelviRix.Views.Authorization.LoginViews;
 using MelviRix.Views.PopUp;
 using Prism.Navigation;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace MelviRix.Tests
@@ -65,30 +63,6 @@ namespace MelviRix.Tests
             }
         }
 
-        /// <summary>The messages of the alerts the app's pages have shown since the last sign-in.</summary>
-        internal static class ShownAlerts
-        {
-            static readonly List<string> Messages = new List<string>();
-
-            public static void Record()
-            {
-                lock (Messages)
-                    Messages.Clear();
-                MessagingCenter.Unsubscribe<Page, AlertArguments>(Messages, Page.AlertSignalName);
-                MessagingCenter.Subscribe<Page, AlertArguments>(Messages, Page.AlertSignalName, (page, alert) =>
-                {
-                    lock (Messages)
-                        Messages.Add(alert.Message);
-                });
-            }
-
-            public static bool Contains(string message)
-            {
-                lock (Messages)
-                    return Messages.Contains(message);
-            }
-        }
-
         internal static void Until(Func<bool> condition, string what = "condition") => StartedApp.Until(condition, what);
 
         /// <summary>
@@ -97,7 +71,6 @@ namespace MelviRix.Tests
         /// </summary>
         internal static SignedIn SignInAsApplicant()
         {
-            ShownAlerts.Record();
             var app = StartedApp.Start();
             app.WaitFor<PrivacyStatement>();
             app.ViewModel<PrivacyStatementViewModel>().AgreeCommand.Execute();
@@ -203,7 +176,7 @@ namespace MelviRix.Tests
 
             Prism.Services.PageDialogService.QueuedAnswers.Enqueue("OK");
             detail.ApplyCommand.Execute();
-            Until(() => ShownAlerts.Contains("You have successfully sent an application"), "applied");
+            Alerts.WaitFor("You have successfully sent an application");
             s.App.WaitFor(p => !(p is JobDetail), "back from the job");
 
             var jobs = OpenJobs(s, 2);
@@ -218,7 +191,7 @@ namespace MelviRix.Tests
             Assert.True(detail.IsWithdrawButtonVisible);
 
             detail.WithdrawCommand.Execute();
-            Until(() => ShownAlerts.Contains("You have withdrawn your application"), "withdrawn");
+            Alerts.WaitFor("You have withdrawn your application");
             s.App.WaitFor(p => !(p is JobDetail), "back from the application");
 
             var jobs = OpenJobs(s, 2);
@@ -258,7 +231,7 @@ namespace MelviRix.Tests
             try
             {
                 s.Open<JobTabMenuViewModel>(s.Parameters(("JobTabIndex", 0)));
-                Until(() => ShownAlerts.Contains("Something went wrong. Please check your connection and try again."), "told");
+                Alerts.WaitFor("Something went wrong. Please check your connection and try again.");
             }
             finally
             {

@@ -61,7 +61,7 @@ namespace MelviRix.Tests
             form.StreetAddress = "27 Rizal Avenue";
             form.SaveAddressCommand.Execute();
 
-            Until(() => ShownAlerts.Contains("Your changes have been saved."), "saved");
+            Alerts.WaitFor("Your changes have been saved.");
             s.App.WaitFor<ApplicantAddressInformation>();
             Until(() => ((ApplicantAddressInformationViewModel)s.App.CurrentPage.BindingContext).AddressInformation?.Street == "27 Rizal Avenue", "the new street shown");
         }
@@ -94,7 +94,7 @@ namespace MelviRix.Tests
             Assert.Equal("Bosun", form.SelectedPreferredPosition.RankName);
             form.SaveCommand.Execute();
 
-            Until(() => ShownAlerts.Contains("Your changes have been saved."), "saved");
+            Alerts.WaitFor("Your changes have been saved.");
             s.App.WaitFor<OtherInformation>();
             Assert.Equal("Bosun", OpenOtherInformationAgain(s).ApplicantOtherInformation.SelectedRank1?.RankName);
         }

@@ -55,12 +55,10 @@ namespace MelviRix.Tests
             var (app, nationality) = StartRegistration("Ana", "Cruz");
             nationality.BirthDatePicker = TestServer.SeedDay(1996, 7, 21);
             Until(() => nationality.NextCommand.CanExecute(), "nationality and birth date given");
-            using (var alerts = new ConversationJobsTests.ShownAlerts())
-            {
-                nationality.NextCommand.Execute();
-                Until(() => alerts.Messages.Count > 0, "the refusal");
-                Assert.StartsWith("You may have created an account before.", alerts.Messages[0]);
-            }
+            var shown = Alerts.Shown.Count;
+            nationality.NextCommand.Execute();
+            Until(() => Alerts.Shown.Count > shown, "the refusal");
+            Assert.StartsWith("You may have created an account before.", Alerts.Shown[shown]);
             Assert.IsType<ApplicantNationalityCreation>(app.CurrentPage);
         }
 

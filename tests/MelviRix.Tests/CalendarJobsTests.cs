@@ -43,21 +43,18 @@ namespace MelviRix.Tests
             var app = SeafarerSession.SignIn();
             var calendar = OpenCalendar(app);
             var day = NextWeekday(DateTime.Today.AddDays(14));
-            using (var dialogs = new AlertsShown())
-            {
-                var vm = StartBooking(app, calendar, "Manila", "Contract signing");
-                vm.SelectedTxnMode = vm.TxnModeList.Single(m => m.Description == "Face to face at the office");
-                vm.PopUpPersonCommand.Execute();
-                var people = (CalendarPersonPopUpViewModel)app.WaitFor<CalendarPersonPopUp>().BindingContext;
-                people.GetPerson.Execute(people.Persons.Single(p => p.FullName.StartsWith("Per")));
-                app.WaitFor<CalendarAddAppointment>();
-                SeafarerSession.Until(() => vm.CalendarTimeList?.Count > 1, "time slots offered");
-                vm.SelectedAppointmentDate = day;
-                vm.SelectedCalendarTime = vm.CalendarTimeList[0];
-                vm.SaveCommand.Execute();
+            var vm = StartBooking(app, calendar, "Manila", "Contract signing");
+            vm.SelectedTxnMode = vm.TxnModeList.Single(m => m.Description == "Face to face at the office");
+            vm.PopUpPersonCommand.Execute();
+            var people = (CalendarPersonPopUpViewModel)app.WaitFor<CalendarPersonPopUp>().BindingContext;
+            people.GetPerson.Execute(people.Persons.Single(p => p.FullName.StartsWith("Per")));
+            app.WaitFor<CalendarAddAppointment>();
+            SeafarerSession.Until(() => vm.CalendarTimeList?.Count > 1, "time slots offered");
+            vm.SelectedAppointmentDate = day;
+            vm.SelectedCalendarTime = vm.CalendarTimeList[0];
+            vm.SaveCommand.Execute();
 
-                dialogs.WaitFor("You have successfully booked an appointment.");
-            }
+            Alerts.WaitFor("You have successfully booked an appointment.");
             var booked = AppointmentsOfStatus(app, 3).Single(a => a.Date == day && a.TransactionName == "Contract signing");
             Assert.Equal("Manila", booked.Location);
             var phoneCalendar = (ICalendarService)app.Container.Resolve(typeof(ICalendarService));
@@ -69,14 +66,11 @@ namespace MelviRix.Tests
         {
             var app = SeafarerSession.SignIn();
             var calendar = OpenCalendar(app);
-            using (var dialogs = new AlertsShown())
-            {
-                var vm = StartBooking(app, calendar, "Iloilo", "Document submission");
-                vm.SelectedTxnMode = vm.TxnModeList.Single(m => m.Description == "Pick up at the office");
-                vm.SaveCommand.Execute();
+            var vm = StartBooking(app, calendar, "Iloilo", "Document submission");
+            vm.SelectedTxnMode = vm.TxnModeList.Single(m => m.Description == "Pick up at the office");
+            vm.SaveCommand.Execute();
 
-                dialogs.WaitFor("You have successfully booked an appointment.");
-            }
+            Alerts.WaitFor("You have successfully booked an appointment.");
             Assert.Contains(AppointmentsOfStatus(app, 3), a => a.Location == "Iloilo" && a.TransactionName == "Document submission" && a.Date == DateTime.Today);
         }
 
@@ -157,26 +151,23 @@ namespace MelviRix.Tests
         public void CancelAnAppointment()
         {
             var app = SeafarerSession.SignIn();
-            using (var dialogs = new AlertsShown())
-            {
-                OpenByName(app, "CalendarCancelAppointment");
-                var page = app.WaitFor<CalendarCancelAppointment>();
-                var vm = (CalendarCancelAppointmentViewModel)page.BindingContext;
-                SeafarerSession.Until(() => vm.AppointmentUser != null && !vm.IsBusy, "pending appointments loaded");
-                vm.SaveCommand.Execute();
-                Assert.Equal("Please select an Appointment to Cancel.", vm.lblAppointmentError);
+            OpenByName(app, "CalendarCancelAppointment");
+            var page = app.WaitFor<CalendarCancelAppointment>();
+            var vm = (CalendarCancelAppointmentViewModel)page.BindingContext;
+            SeafarerSession.Until(() => vm.AppointmentUser != null && !vm.IsBusy, "pending appointments loaded");
+            vm.SaveCommand.Execute();
+            Assert.Equal("Please select an Appointment to Cancel.", vm.lblAppointmentError);
 
-                vm.SelectedAppointmentDate = TestServer.SeedDay(2027, 1, 15);
-                vm.PopUpCommand.Execute();
-                var popup = (CalendarAppointmentPopUpViewModel)app.WaitFor<CalendarAppointmentPopUp>().BindingContext;
-                popup.GetAppointment.Execute(popup.AppointmentListing.Single(a => a.AppointmentID == 6));
-                app.WaitFor<CalendarCancelAppointment>();
-                SeafarerSession.Until(() => vm.OfficeDisplay == "Manila", "the appointment chosen");
-                vm.Comment = "I sail earlier than planned.";
-                vm.SaveCommand.Execute();
+            vm.SelectedAppointmentDate = TestServer.SeedDay(2027, 1, 15);
+            vm.PopUpCommand.Execute();
+            var popup = (CalendarAppointmentPopUpViewModel)app.WaitFor<CalendarAppointmentPopUp>().BindingContext;
+            popup.GetAppointment.Execute(popup.AppointmentListing.Single(a => a.AppointmentID == 6));
+            app.WaitFor<CalendarCancelAppointment>();
+            SeafarerSession.Until(() => vm.OfficeDisplay == "Manila", "the appointment chosen");
+            vm.Comment = "I sail earlier than planned.";
+            vm.SaveCommand.Execute();
 
-                dialogs.WaitFor("You have successfully cancelled an appointment.");
-            }
+            Alerts.WaitFor("You have successfully cancelled an appointment.");
             var cancelled = AppointmentsOfStatus(app, 1);
             Assert.Contains(cancelled, a => a.AppointmentID == 6 && a.Comment == "I sail earlier than planned.");
         }
@@ -186,16 +177,13 @@ namespace MelviRix.Tests
         {
             var app = SeafarerSession.SignIn();
             var details = OpenDetails(app, 4);
-            using (var dialogs = new AlertsShown())
-            {
-                details.ActionCommand.Execute();
-                var popup = (AppointmentActionPopUpViewModel)app.WaitFor<AppointmentActionPopUp>().BindingContext;
-                Assert.Equal("Are you sure you want to decline the proposed schedule?", popup.ActionDisplay);
-                popup.Comment = "Please propose another day.";
-                popup.SaveCommand.Execute();
+            details.ActionCommand.Execute();
+            var popup = (AppointmentActionPopUpViewModel)app.WaitFor<AppointmentActionPopUp>().BindingContext;
+            Assert.Equal("Are you sure you want to decline the proposed schedule?", popup.ActionDisplay);
+            popup.Comment = "Please propose another day.";
+            popup.SaveCommand.Execute();
 
-                dialogs.WaitFor("You have decline the appointment.");
-            }
+            Alerts.WaitFor("You have decline the appointment.");
             app.WaitFor<CalendarAppointmentDetails>();
             Assert.Equal("Please propose another day.", AppointmentsOfStatus(app, 8).Single(a => a.AppointmentID == 4).Comment);
             SeafarerSession.Until(() => !details.IsActionVisible, "the declined appointment's actions hidden");
@@ -207,18 +195,15 @@ namespace MelviRix.Tests
             var app = SeafarerSession.SignIn();
             var details = OpenDetails(app, 5);
             var day = NextWeekday(DateTime.Today.AddDays(7));
-            using (var dialogs = new AlertsShown())
-            {
-                details.RescheduleCommand.Execute();
-                var popup = (AppointmentReschedulePopUpViewModel)app.WaitFor<AppointmentReschedulePopUp>().BindingContext;
-                SeafarerSession.Until(() => popup.CalendarTimeList?.Count > 1, "time slots offered");
-                popup.SelectedAppointmentDate = day;
-                popup.SelectedCalendarTime = popup.CalendarTimeList[1];
-                popup.Comment = "A course was moved to that week.";
-                popup.SaveCommand.Execute();
+            details.RescheduleCommand.Execute();
+            var popup = (AppointmentReschedulePopUpViewModel)app.WaitFor<AppointmentReschedulePopUp>().BindingContext;
+            SeafarerSession.Until(() => popup.CalendarTimeList?.Count > 1, "time slots offered");
+            popup.SelectedAppointmentDate = day;
+            popup.SelectedCalendarTime = popup.CalendarTimeList[1];
+            popup.Comment = "A course was moved to that week.";
+            popup.SaveCommand.Execute();
 
-                dialogs.WaitFor("You have successfully reschedule an appointment.");
-            }
+            Alerts.WaitFor("You have successfully reschedule an appointment.");
             app.WaitFor<CalendarAppointmentDetails>();
             SeafarerSession.Until(() => details.AppointmentDate == day.ToString("dd.MM.yyyy"), "the new date shown");
             Assert.Equal("For reschedule", details.Appointment.StatusName);

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using MelviRix.APIService.Base;
@@ -21,7 +20,6 @@ using MelviRix.Views.Authorization.LoginViews;
 using MelviRix.Views.Inbox;
 using Plugin.Connectivity;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace MelviRix.Tests
@@ -185,21 +183,19 @@ namespace MelviRix.Tests
         public void ConversationsOfflineShowTheNoConnectionMessageAndGoBack()
         {
             var app = SignInAsSeafarer();
-            using (var alerts = new ShownAlerts())
+            var shown = Alerts.Shown.Count;
+            CrossConnectivity.SetConnected(false);
+            try
             {
-                CrossConnectivity.SetConnected(false);
-                try
-                {
-                    var tiles = StartedApp.VisualElements(app.CurrentPage).OfType<MenuGrid>().Single();
-                    tiles.MenuList.Single(i => i.Page == "ConversationList").NavigateCommand.Execute("ConversationList");
-                    app.WaitFor(p => p is MainMenu && app.ShownPages.Any(s => s is ConversationList), "The main menu again");
-                }
-                finally
-                {
-                    CrossConnectivity.SetConnected(true);
-                }
-                Assert.Equal(new[] { "Something went wrong. Please check your connection and try again." }, alerts.Messages);
+                var tiles = StartedApp.VisualElements(app.CurrentPage).OfType<MenuGrid>().Single();
+                tiles.MenuList.Single(i => i.Page == "ConversationList").NavigateCommand.Execute("ConversationList");
+                app.WaitFor(p => p is MainMenu && app.ShownPages.Any(s => s is ConversationList), "The main menu again");
             }
+            finally
+            {
+                CrossConnectivity.SetConnected(true);
+            }
+            Assert.Equal(new[] { "Something went wrong. Please check your connection and try again." }, Alerts.Shown.Skip(shown));
         }
 
         [Fact]
@@ -211,16 +207,14 @@ namespace MelviRix.Tests
             var vm = (ConversationViewModel)app.WaitFor<Conversation>().BindingContext;
             Until(() => vm.IsContainerVisible);
 
-            using (var alerts = new ShownAlerts())
-            {
-                // The server no longer knows the session's token.
-                ApiServiceBase.AccessToken = "ended-session";
-                vm.Body = "Are you there?";
-                vm.SendReplyCommand.Execute();
+            var shown = Alerts.Shown.Count;
+            // The server no longer knows the session's token.
+            ApiServiceBase.AccessToken = "ended-session";
+            vm.Body = "Are you there?";
+            vm.SendReplyCommand.Execute();
 
-                app.WaitFor<RememberedUser>();
-                Assert.Equal(new[] { "Your session has expired. Please log in again." }, alerts.Messages);
-            }
+            app.WaitFor<RememberedUser>();
+            Assert.Equal(new[] { "Your session has expired. Please log in again." }, Alerts.Shown.Skip(shown));
         }
 
         /// <summary>Starts the app, agrees to the privacy statement and signs Maria in with her password.</summary>
@@ -268,30 +262,6 @@ namespace MelviRix.Tests
             var user = searchVm.Recipients.Single();
             searchVm.SelectRecipientCommand.Execute(user);
             return user;
-        }
-
-        /// <summary>
-        /// The alerts shown while it lives, each dismissed with its cancel button, as the
-        /// platform's dialog is.
-        /// </summary>
-        internal sealed class ShownAlerts : IDisposable
-        {
-            public readonly List<string> Messages = new List<string>();
-
-            public ShownAlerts()
-            {
-                MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) =>
-                {
-                    lock (Messages)
-                        Messages.Add(alert.Message);
-                    alert.Result.TrySetResult(false);
-                });
-            }
-
-            public void Dispose()
-            {
-                MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
-            }
         }
 
         internal static void Until(Func<bool> condition) => StartedApp.Until(condition);

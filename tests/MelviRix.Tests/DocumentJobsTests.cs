@@ -119,12 +119,9 @@ namespace MelviRix.Tests
             var list = app.WaitFor<DocumentList>();
             SeafarerSession.Until(() => !vm.IsBusy && vm.GroupedDocumentStatuses.Any(g => g.ShortName == "CRS"), "the planned service's documents listed");
 
-            using (var dialogs = new AlertsShown())
-            {
-                var listView = StartedApp.VisualElements(list).OfType<ListView>().Single();
-                listView.NotifyRowTapped(vm.GroupedDocumentStatuses.IndexOf(vm.GroupedDocumentStatuses.Single(g => g.ShortName == "CRS")), 0);
-                dialogs.WaitFor("No Document Available.");
-            }
+            var listView = StartedApp.VisualElements(list).OfType<ListView>().Single();
+            listView.NotifyRowTapped(vm.GroupedDocumentStatuses.IndexOf(vm.GroupedDocumentStatuses.Single(g => g.ShortName == "CRS")), 0);
+            Alerts.WaitFor("No Document Available.");
             Assert.Same(list, app.CurrentPage);
         }
 
@@ -186,32 +183,6 @@ namespace MelviRix.Tests
             var tile = menu.MenuList.Single(m => m.Page == page);
             tile.NavigateCommand.Execute(tile.Page);
             return app.WaitFor<TPage>();
-        }
-    }
-
-    /// <summary>
-    /// The messages of the alerts pages show while it lives (the platform answers them).
-    /// </summary>
-    internal sealed class AlertsShown : System.IDisposable
-    {
-        readonly System.Collections.Concurrent.ConcurrentQueue<string> shown = new System.Collections.Concurrent.ConcurrentQueue<string>();
-
-        public AlertsShown()
-        {
-            Xamarin.Forms.MessagingCenter.Subscribe<Xamarin.Forms.Page, Xamarin.Forms.Internals.AlertArguments>(this, Xamarin.Forms.Page.AlertSignalName, (page, alert) =>
-            {
-                shown.Enqueue(alert.Message);
-            });
-        }
-
-        public void WaitFor(string message)
-        {
-            SeafarerSession.Until(() => shown.Contains(message), "the alert \"" + message + "\"");
-        }
-
-        public void Dispose()
-        {
-            Xamarin.Forms.MessagingCenter.Unsubscribe<Xamarin.Forms.Page, Xamarin.Forms.Internals.AlertArguments>(this, Xamarin.Forms.Page.AlertSignalName);
         }
     }
 }

@@ -56,34 +56,29 @@ namespace MelviRix.Tests
             var page = app.WaitFor<SidebarBotView>();
             var bot = StartedApp.VisualElements(page).OfType<BotWebView>().Single();
             Assert.Equal("file:///android_asset/WebView/SideMenuBot.html", ((BotWebViewRenderer)Platform.GetRenderer(bot)).Control.Url);
-            using (var alerts = new ShownAlerts())
-            {
-                // Leaving is asked first; CANCEL keeps the chat open.
-                ((SidebarBotViewModel)page.BindingContext).BackCommand.Execute();
-                Until(() => alerts.Messages.Count == 1);
-                Assert.Equal("Are you sure you want to leave this conversation?", alerts.Messages.Single());
-                Assert.Same(page, app.CurrentPage);
-            }
+            var shown = Alerts.Shown.Count;
+            // Leaving is asked first; CANCEL keeps the chat open.
+            ((SidebarBotViewModel)page.BindingContext).BackCommand.Execute();
+            Alerts.WaitFor(shown + 1);
+            Assert.Equal("Are you sure you want to leave this conversation?", Alerts.Shown.Skip(shown).Single());
+            Assert.Same(page, app.CurrentPage);
         }
 
         [Fact]
         public void ChatWithUsOfflineShowsTheNoConnectionMessageAndGoesBack()
         {
             var app = SignInAsSeafarer();
-            using (var alerts = new ShownAlerts())
+            CrossConnectivity.SetConnected(false);
+            try
             {
-                CrossConnectivity.SetConnected(false);
-                try
-                {
-                    OpenChat(app);
-                    app.WaitFor(p => p is MainMenu && app.ShownPages.Any(s => s is SidebarBotView), "The main menu again");
-                }
-                finally
-                {
-                    CrossConnectivity.SetConnected(true);
-                }
-                Assert.Contains("Something went wrong. Please check your connection and try again.", alerts.Messages);
+                OpenChat(app);
+                app.WaitFor(p => p is MainMenu && app.ShownPages.Any(s => s is SidebarBotView), "The main menu again");
             }
+            finally
+            {
+                CrossConnectivity.SetConnected(true);
+            }
+            Assert.Contains("Something went wrong. Please check your connection and try again.", Alerts.Shown);
         }
 
         static void OpenChat(StartedApp app)

@@ -228,20 +228,9 @@ namespace MelviRix.Tests
             var sorting = Wait<NextOfKinSortingViewModel>(app, "NextOfKinSorting");
             app.WaitFor(p => sorting.NextOfKins?.Count > 1, "the list to sort");
             sorting.NextOfKins.Move(sorting.NextOfKins.Count - 1, 0);
-            var console = Console.Out;
-            var shown = new System.IO.StringWriter();
-            Console.SetOut(shown);
-            try
-            {
-                sorting.SaveSortingCommand.Execute();
-                WaitForNextOfKinList(app, l => l.NextOfKins.First().NextOfKinID == last);
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            var timeout = ((MelviRix.Helpers.IMessageHelper)app.Container.Resolve(typeof(MelviRix.Helpers.IMessageHelper))).GetMessage("MESSAGE_ERROR_011");
-            Assert.DoesNotContain(timeout, shown.ToString());
+            sorting.SaveSortingCommand.Execute();
+            WaitForNextOfKinList(app, l => l.NextOfKins.First().NextOfKinID == last);
+            Assert.DoesNotContain(Message(app, "MESSAGE_ERROR_011"), Alerts.Shown);
         }
     
         [Fact]
@@ -325,14 +314,11 @@ namespace MelviRix.Tests
         {
             var app = OpenPersonalDetail("NEXT OF KIN", "NextOfKin");
             var list = WaitForNextOfKinList(app, l => l.NextOfKins.Count > 0);
-            using (var alerts = new ConversationJobsTests.ShownAlerts())
-            {
-                MelviRix.APIService.Base.ApiServiceBase.AccessToken = "ended-session";
-                list.NavigateToNextOfKinDetailedViewCommand.Execute(list.NextOfKins.First());
+            MelviRix.APIService.Base.ApiServiceBase.AccessToken = "ended-session";
+            list.NavigateToNextOfKinDetailedViewCommand.Execute(list.NextOfKins.First());
 
-                app.WaitFor(p => p.GetType().Name == "RememberedUser", "RememberedUser");
-                Assert.Contains(Message(app, "MESSAGE_ERROR_014"), alerts.Messages);
-            }
+            app.WaitFor(p => p.GetType().Name == "RememberedUser", "RememberedUser");
+            Assert.Contains(Message(app, "MESSAGE_ERROR_014"), Alerts.Shown);
         }
 
         [Fact]

@@ -106,7 +106,7 @@ namespace MelviRix.Tests
             Alerts.WaitFor(shown + 1);
             Assert.Equal(Message(app, "MESSAGE_INFO_008"), Alerts.Shown.Last());
 
-            var again = Start();
+            var again = StartedApp.Start();
             var login = OpenLogin(again);
             login.Username = "pedro.reyes@mail.example";
             login.Password = password;

@@ -38,13 +38,13 @@ namespace MelviRix.Tests
         [Fact]
         public void AcceptPrivacyStatementOnFirstStart()
         {
-            var app = Start();
+            var app = StartedApp.Start();
             app.WaitFor<PrivacyStatement>();
 
             app.ViewModel<PrivacyStatementViewModel>().AgreeCommand.Execute();
 
             app.WaitFor<LoginUserTypeOptions>();
-            var again = Start(app.DataFolder);
+            var again = StartedApp.Start(app.DataFolder);
             again.WaitFor<LoginUserTypeOptions>();
             Assert.DoesNotContain(again.ShownPages, p => p is PrivacyStatement);
         }
@@ -52,7 +52,7 @@ namespace MelviRix.Tests
         [Fact]
         public void ChooseUserType()
         {
-            var app = Start();
+            var app = StartedApp.Start();
             Agree(app);
 
             app.ViewModel<LoginUserTypeOptionsViewModel>().ApplicantCommand.Execute();
@@ -70,7 +70,7 @@ namespace MelviRix.Tests
         [Fact]
         public void LogInAsSeafarerWithPassword()
         {
-            var app = Start();
+            var app = StartedApp.Start();
             var login = OpenLogin(app);
             Assert.False(login.btnLoginCommand.CanExecute());
 
@@ -85,7 +85,7 @@ namespace MelviRix.Tests
         [Fact]
         public void LoginRefusesWrongPasswordAndLocksAfterThreeTries()
         {
-            var app = Start();
+            var app = StartedApp.Start();
             var login = OpenLogin(app);
             for (var i = 1; i <= 3; i++)
             {
@@ -104,7 +104,7 @@ namespace MelviRix.Tests
         [Fact]
         public void LoginTellsWhenOffline()
         {
-            var app = Start();
+            var app = StartedApp.Start();
             var login = OpenLogin(app);
             login.Username = Seafarer;
             login.Password = SeafarerPassword;
@@ -126,7 +126,7 @@ namespace MelviRix.Tests
         [Fact]
         public void LogInAsApplicantWithPassword()
         {
-            var app = Start();
+            var app = StartedApp.Start();
             Agree(app);
             app.ViewModel<LoginUserTypeOptionsViewModel>().ApplicantCommand.Execute();
             app.WaitFor<Login>();
@@ -145,11 +145,11 @@ namespace MelviRix.Tests
         [Fact]
         public void UnlockWithPinAsApplicant()
         {
-            var first = Start();
+            var first = StartedApp.Start();
             Agree(first);
             first.ViewModel<LoginUserTypeOptionsViewModel>().ApplicantCommand.Execute();
             SignInAsApplicant(first);
-            var app = Start(first.DataFolder);
+            var app = StartedApp.Start(first.DataFolder);
             app.WaitFor<RememberedUser>();
 
             foreach (var digit in "852963")
@@ -161,7 +161,7 @@ namespace MelviRix.Tests
         [Fact]
         public void LogOutAsApplicant()
         {
-            var app = Start();
+            var app = StartedApp.Start();
             Agree(app);
             app.ViewModel<LoginUserTypeOptionsViewModel>().ApplicantCommand.Execute();
             SignInAsApplicant(app);
@@ -175,7 +175,7 @@ namespace MelviRix.Tests
         [Fact]
         public void SetUpPinAfterFirstLogin()
         {
-            var app = Start();
+            var app = StartedApp.Start();
             var pin = LogIn(app);
 
             pin.Pin = "123456";
@@ -207,7 +207,7 @@ namespace MelviRix.Tests
         [Fact]
         public void ActivateAccount()
         {
-            var app = Start();
+            var app = StartedApp.Start();
             var login = OpenLogin(app);
             login.Username = "100567";
             login.Password = "Welcome#100567";
@@ -243,7 +243,7 @@ namespace MelviRix.Tests
             // The offices want this user to confirm the contacts (the seed's MustUpdateContacts).
             app.WaitFor(p => p.GetType().Name == "ForceContactUserInfoUpdatePopUp", "the contacts update");
 
-            var again = Start();
+            var again = StartedApp.Start();
             var relogin = OpenLogin(again);
             relogin.Username = "ramon.villanueva@mail.example";
             relogin.Password = "Welcome#100567";
@@ -256,7 +256,7 @@ namespace MelviRix.Tests
         public void UnlockWithPin()
         {
             var first = SignIn();
-            var app = Start(first.DataFolder);
+            var app = StartedApp.Start(first.DataFolder);
             app.WaitFor<RememberedUser>();
             var remembered = app.ViewModel<RememberedUserViewModel>();
 
@@ -276,7 +276,7 @@ namespace MelviRix.Tests
         public void RemoveRememberedAccountFromPinPage()
         {
             var first = SignIn();
-            var app = Start(first.DataFolder);
+            var app = StartedApp.Start(first.DataFolder);
             app.WaitFor<RememberedUser>();
 
             Prism.Services.PageDialogService.QueuedAnswers.Enqueue(Message(app, "MENU_DETAIL_LABEL_003"));
@@ -302,7 +302,7 @@ namespace MelviRix.Tests
         [Fact]
         public void ChatWithHelpBotFromLogin()
         {
-            var app = Start();
+            var app = StartedApp.Start();
             var login = OpenLogin(app);
 
             login.ShowBotCommand.Execute();
@@ -352,7 +352,7 @@ namespace MelviRix.Tests
         public void ResetForgottenPinWithSmsCode()
         {
             var first = SignIn();
-            var app = Start(first.DataFolder);
+            var app = StartedApp.Start(first.DataFolder);
             app.WaitFor<RememberedUser>();
             app.ViewModel<RememberedUserViewModel>().ForgotPinCommand.Execute();
 
@@ -380,7 +380,7 @@ namespace MelviRix.Tests
         [Fact]
         public void OneTimePasswordRefusesAWrongCode()
         {
-            var app = Start();
+            var app = StartedApp.Start();
             OpenLogin(app).RecoverAccountCommand.Execute();
             app.WaitFor<SeafarerID_OTP>();
             var id = app.ViewModel<SeafarerID_OTPViewModel>();
@@ -399,7 +399,7 @@ namespace MelviRix.Tests
         [Fact]
         public void RecoverPasswordWithSmsCode()
         {
-            var app = Start();
+            var app = StartedApp.Start();
             OpenLogin(app).RecoverAccountCommand.Execute();
             app.WaitFor<SeafarerID_OTP>();
             var id = app.ViewModel<SeafarerID_OTPViewModel>();
@@ -421,7 +421,7 @@ namespace MelviRix.Tests
             recover.NextCommand.Execute();
             app.WaitFor<UserPin>();
 
-            var again = Start();
+            var again = StartedApp.Start();
             var login = OpenLogin(again);
             login.Username = "jonas.berg@mail.example";
             login.Password = password;
@@ -432,7 +432,7 @@ namespace MelviRix.Tests
         [Fact]
         public void ResendOneTimePassword()
         {
-            var app = Start();
+            var app = StartedApp.Start();
             OpenLogin(app).RecoverAccountCommand.Execute();
             app.WaitFor<SeafarerID_OTP>();
             var id = app.ViewModel<SeafarerID_OTPViewModel>();
@@ -461,7 +461,7 @@ namespace MelviRix.Tests
         {
             var first = SignIn();
             ((ISettings)first.Container.Resolve(typeof(ISettings))).SetValue("AccessToken", "a-token-the-server-never-gave");
-            var app = Start(first.DataFolder);
+            var app = StartedApp.Start(first.DataFolder);
             app.WaitFor<RememberedUser>();
 
             foreach (var digit in SeafarerPin)
@@ -477,7 +477,7 @@ namespace MelviRix.Tests
         /// <summary>Signs the seafarer in on a new device and reaches the main menu.</summary>
         public static StartedApp SignIn(string user = Seafarer, string password = SeafarerPassword, string mobile = "9171234567")
         {
-            var app = Start();
+            var app = StartedApp.Start();
             var pin = LogIn(app, user, password);
             pin.Pin = SeafarerPin;
             pin.RePin = SeafarerPin;
@@ -600,37 +600,6 @@ namespace MelviRix.Tests
         public static string Message(StartedApp app, string key) => ((IMessageHelper)app.Container.Resolve(typeof(IMessageHelper))).GetMessage(key);
 
         public static IPinStorage PinStorage(StartedApp app) => (IPinStorage)app.Container.Resolve(typeof(IPinStorage));
-
-        /// <summary>Starts the app with no alert seen yet.</summary>
-        public static StartedApp Start(string dataFolder = null)
-        {
-            Alerts.Clear();
-            return StartedApp.Start(dataFolder);
-        }
-
-        /// <summary>The message of each alert the app has shown since it started, in order.</summary>
-        public static class Alerts
-        {
-            static readonly List<Xamarin.Forms.Internals.AlertArguments> shown = new List<Xamarin.Forms.Internals.AlertArguments>();
-
-            static Alerts()
-            {
-                MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>(shown, Page.AlertSignalName, (page, alert) =>
-                {
-                    lock (shown) shown.Add(alert);
-                });
-            }
-
-            public static IReadOnlyList<string> Shown { get { lock (shown) return shown.Select(a => a.Message).ToList(); } }
-
-            public static void Clear() { lock (shown) shown.Clear(); }
-
-            /// <summary>Waits until the app has shown that many alerts and the user has answered them.</summary>
-            public static void WaitFor(int count)
-            {
-                Until(() => { lock (shown) return shown.Count == count && shown.All(a => a.Result.Task.IsCompleted); });
-            }
-        }
 
         /// <summary>The one-time codes the server stand-in has sent by SMS (its console), in order.</summary>
         public static class Sms

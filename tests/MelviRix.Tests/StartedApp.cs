@@ -44,8 +44,10 @@ namespace MelviRix.Tests
         /// <summary>Every page that has been on top since this start, in order.</summary>
         public IReadOnlyList<Page> ShownPages => Platform.ShownPages;
 
+        /// <summary>Starts the app with no alert seen yet.</summary>
         public static StartedApp Start(string dataFolder = null)
         {
+            Alerts.Clear();
             _ = TestServer.Address;
             // The app before goes to sleep (and saves its state) in its own data folder.
             running?.Stop();
@@ -124,6 +126,36 @@ namespace MelviRix.Tests
             // The popup stack belongs to the process, which a new start would not share.
             foreach (var popup in PopupNavigation.Instance.PopupStack.Reverse())
                 PopupNavigation.Instance.RemovePageAsync(popup, false).Wait();
+        }
+    }
+
+    /// <summary>The message of each alert the app has shown since it started, in order (the platform answers them).</summary>
+    public static class Alerts
+    {
+        static readonly List<Xamarin.Forms.Internals.AlertArguments> shown = new List<Xamarin.Forms.Internals.AlertArguments>();
+
+        static Alerts()
+        {
+            MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>(shown, Page.AlertSignalName, (page, alert) =>
+            {
+                lock (shown) shown.Add(alert);
+            });
+        }
+
+        public static IReadOnlyList<string> Shown { get { lock (shown) return shown.Select(a => a.Message).ToList(); } }
+
+        public static void Clear() { lock (shown) shown.Clear(); }
+
+        /// <summary>Waits until the app has shown that many alerts and the user has answered them.</summary>
+        public static void WaitFor(int count)
+        {
+            StartedApp.Until(() => { lock (shown) return shown.Count == count && shown.All(a => a.Result.Task.IsCompleted); });
+        }
+
+        /// <summary>Waits until the app has shown an alert with that message.</summary>
+        public static void WaitFor(string message)
+        {
+            StartedApp.Until(() => Shown.Contains(message), "the alert \"" + message + "\"");
         }
     }
 }
