@@ -15,7 +15,7 @@ namespace MelviRix.Tests
         [Fact]
         public void ViewAnnouncements()
         {
-            var app = SignInAsSeafarer();
+            var app = SeafarerSession.SignIn(waitForAlerts: true);
 
             var vm = OpenAnnouncements(app);
 
@@ -26,7 +26,7 @@ namespace MelviRix.Tests
         [Fact]
         public void ReadAnAnnouncement()
         {
-            var app = SignInAsSeafarer();
+            var app = SeafarerSession.SignIn(waitForAlerts: true);
             var list = OpenAnnouncements(app);
 
             list.NavigateToDetailPageCommand.Execute(list.Announcements.First(a => a.Subject == "Refresher courses in January"));

@@ -26,6 +26,8 @@ namespace MelviRix.Tests
     /// </summary>
     public class ApplicantJobsTests
     {
+        internal const string ApplicantPin = "135790";
+
         /// <summary>The applicant signed in and on the main menu, with the home tab's view model.</summary>
         internal sealed class SignedIn
         {
@@ -83,16 +85,13 @@ namespace MelviRix.Tests
             login.btnLoginCommand.Execute();
             app.WaitFor<UserPin>();
             var pin = app.ViewModel<UserPinViewModel>();
-            pin.Pin = "135790";
-            pin.RePin = "135790";
+            pin.Pin = ApplicantPin;
+            pin.RePin = ApplicantPin;
             pin.PinSubmitCommand.Execute();
             app.WaitFor<UpdateAccount>();
             var account = app.ViewModel<UpdateAccountViewModel>();
-            Until(() => !account.IsBusy, "contact details loaded");
-            if (string.IsNullOrEmpty(account.Dialcode))
-                account.Dialcode = "+63";
-            if (string.IsNullOrEmpty(account.MobileNumberLabel))
-                account.MobileNumberLabel = "9175550123";
+            Until(() => !account.IsBusy && account.Dialcode != null, "contact details loaded");
+            account.MobileNumberLabel = "9209876543";
             account.SubmitCommand.Execute();
             app.WaitFor<AccountActivationInfo>();
             app.ViewModel<AccountActivationInfoViewModel>().SubmitCommand.Execute();

@@ -2,21 +2,14 @@ using System;
 using System.Linq;
 using System.Threading;
 using MelviRix.APIService.Base;
-using MelviRix.Common.LocalStorage;
 using MelviRix.CustomControls.CustomGrid;
 using MelviRix.Entities;
 using MelviRix.Entities.User;
 using MelviRix.Managers.Conversation;
-using MelviRix.Managers.Notification;
-using MelviRix.ViewModels.ApplicantViewModels.MenusViewModels;
-using MelviRix.Views.Applicant.Menus;
 using MelviRix.Views.Applicant.Menus.TabItems;
 using MelviRix.ViewModels;
-using MelviRix.ViewModels.AuthorizationViewModels;
-using MelviRix.ViewModels.AuthorizationViewModels.Login;
 using MelviRix.Views;
 using MelviRix.Views.Authorization;
-using MelviRix.Views.Authorization.LoginViews;
 using MelviRix.Views.Inbox;
 using Plugin.Connectivity;
 using Xamarin.Forms;
@@ -34,7 +27,7 @@ namespace MelviRix.Tests
         [Fact]
         public void ViewAndSearchMyConversations()
         {
-            var app = SignInAsSeafarer();
+            var app = SeafarerSession.SignIn(waitForAlerts: true);
 
             var list = OpenConversationList(app);
             var vm = (ConversationListViewModel)list.BindingContext;
@@ -52,7 +45,7 @@ namespace MelviRix.Tests
         [Fact]
         public void ReadAConversation()
         {
-            var app = SignInAsSeafarer();
+            var app = SeafarerSession.SignIn(waitForAlerts: true);
             var list = OpenConversationList(app);
             var listVm = (ConversationListViewModel)list.BindingContext;
 
@@ -80,7 +73,7 @@ namespace MelviRix.Tests
         [Fact]
         public void ReplyInAConversation()
         {
-            var app = SignInAsSeafarer();
+            var app = SeafarerSession.SignIn(waitForAlerts: true);
             var list = OpenConversationList(app);
             var listVm = (ConversationListViewModel)list.BindingContext;
             listVm.NavigateToConversionCommand.Execute(listVm.Conversations.First(c => c.Subject == "November payslip"));
@@ -102,7 +95,7 @@ namespace MelviRix.Tests
         [Fact]
         public void StartANewConversation()
         {
-            var app = SignInAsSeafarer();
+            var app = SeafarerSession.SignIn(waitForAlerts: true);
             var listVm = (ConversationListViewModel)OpenConversationList(app).BindingContext;
             listVm.NavigateToAddCommand.Execute();
             var vm = (AddConversationViewModel)app.WaitFor<AddConversation>().BindingContext;
@@ -124,7 +117,7 @@ namespace MelviRix.Tests
         [Fact]
         public void FindAndPickMessageRecipients()
         {
-            var app = SignInAsSeafarer();
+            var app = SeafarerSession.SignIn(waitForAlerts: true);
             ((ConversationListViewModel)OpenConversationList(app).BindingContext).NavigateToAddCommand.Execute();
             var vm = (AddConversationViewModel)app.WaitFor<AddConversation>().BindingContext;
 
@@ -145,20 +138,9 @@ namespace MelviRix.Tests
         [Fact]
         public void OpenAConversationFromTheApplicantConversationsTab()
         {
-            var app = StartedApp.Start();
-            app.WaitFor<PrivacyStatement>();
-            ((PrivacyStatementViewModel)app.CurrentPage.BindingContext).AgreeCommand.Execute();
-            ((IPinStorage)app.Container.Resolve(typeof(IPinStorage))).SaveUser("ana.cruz@mail.example", "Ana", "Cruz", "1234");
-            app.WaitFor<LoginUserTypeOptions>();
-            ((LoginUserTypeOptionsViewModel)app.CurrentPage.BindingContext).ApplicantCommand.Execute();
-            var login = (LoginViewModel)app.WaitFor<Login>().BindingContext;
-            // The menu's tabs sit behind the kit's licence check: their view model is taken from
-            // the container, made before the main menu hands it the signed-in applicant.
-            var menu = (ApplicantMenuViewModel)app.Container.Resolve(typeof(ApplicantMenuViewModel));
-            login.Username = "ana.cruz@mail.example";
-            login.Password = "Harbor#5501";
-            login.btnLoginCommand.Execute();
-            app.WaitFor<ApplicantMainMenu>();
+            var signedIn = ApplicantJobsTests.SignInAsApplicant();
+            var app = signedIn.App;
+            var menu = signedIn.Menu;
 
             var subject = "Medical certificate " + Guid.NewGuid().ToString("N").Substring(0, 6);
             var manager = (IConversationManager)app.Container.Resolve(typeof(IConversationManager));
@@ -182,7 +164,7 @@ namespace MelviRix.Tests
         [Fact]
         public void ConversationsOfflineShowTheNoConnectionMessageAndGoBack()
         {
-            var app = SignInAsSeafarer();
+            var app = SeafarerSession.SignIn(waitForAlerts: true);
             var shown = Alerts.Shown.Count;
             CrossConnectivity.SetConnected(false);
             try
@@ -201,7 +183,7 @@ namespace MelviRix.Tests
         [Fact]
         public void ReplyAfterTheSessionEndedLogsOut()
         {
-            var app = SignInAsSeafarer();
+            var app = SeafarerSession.SignIn(waitForAlerts: true);
             var listVm = (ConversationListViewModel)OpenConversationList(app).BindingContext;
             listVm.NavigateToConversionCommand.Execute(listVm.Conversations.First(c => c.Subject == "November payslip"));
             var vm = (ConversationViewModel)app.WaitFor<Conversation>().BindingContext;
@@ -215,28 +197,6 @@ namespace MelviRix.Tests
 
             app.WaitFor<RememberedUser>();
             Assert.Equal(new[] { "Your session has expired. Please log in again." }, Alerts.Shown.Skip(shown));
-        }
-
-        /// <summary>Starts the app, agrees to the privacy statement and signs Maria in with her password.</summary>
-        internal static StartedApp SignInAsSeafarer()
-        {
-            var app = StartedApp.Start();
-            app.WaitFor<PrivacyStatement>();
-            ((PrivacyStatementViewModel)app.CurrentPage.BindingContext).AgreeCommand.Execute();
-            // Her PIN is already on this device, so the password leads straight to the main menu.
-            ((IPinStorage)app.Container.Resolve(typeof(IPinStorage))).SaveUser("maria.santos@mail.example", "Maria", "Santos", "1234");
-            app.WaitFor<LoginUserTypeOptions>();
-            ((LoginUserTypeOptionsViewModel)app.CurrentPage.BindingContext).SeafarerCommand.Execute();
-            var vm = (LoginViewModel)app.WaitFor<Login>().BindingContext;
-            var notifications = (INotificationManager)app.Container.Resolve(typeof(INotificationManager));
-            var before = notifications.NotificationListRescheduledAppointment;
-            vm.Username = "maria.santos@mail.example";
-            vm.Password = "Anchor#2024";
-            vm.btnLoginCommand.Execute();
-            app.WaitFor<MainMenu>();
-            // The menu's alerts are built last from the rescheduled appointments: then its loading is done.
-            Until(() => notifications.NotificationListRescheduledAppointment != before);
-            return app;
         }
 
         /// <summary>Taps the main menu's conversations tile and waits for the list to have synced.</summary>

@@ -3,6 +3,7 @@ using System.Linq;
 using MelviRix.Common.LocalStorage;
 using MelviRix.CustomControls.ButtonControl;
 using MelviRix.CustomControls.CustomGrid;
+using MelviRix.Managers.Notification;
 using MelviRix.ViewModels;
 using MelviRix.ViewModels.AuthorizationViewModels;
 using MelviRix.ViewModels.AuthorizationViewModels.Login;
@@ -148,14 +149,17 @@ namespace MelviRix.Tests
     /// </summary>
     public static class SeafarerSession
     {
-        public const string UserName = "maria.santos@mail.example";
-        const string Password = "Anchor#2024";
+        public const string UserName = SignInJobsTests.Seafarer;
 
-        public static StartedApp SignIn()
+        /// <summary>
+        /// Signs the seafarer (Maria unless given) in and waits for the main menu; with
+        /// waitForAlerts, until the menu has loaded its alerts too.
+        /// </summary>
+        public static StartedApp SignIn(string userName = UserName, string password = SignInJobsTests.SeafarerPassword, string firstName = "Maria", string lastName = "Santos", bool waitForAlerts = false)
         {
             var app = StartedApp.Start();
             app.WaitFor<PrivacyStatement>();
-            ((IPinStorage)app.Container.Resolve(typeof(IPinStorage))).SaveUser(UserName, "Maria", "Santos", "1234");
+            ((IPinStorage)app.Container.Resolve(typeof(IPinStorage))).SaveUser(userName, firstName, lastName, SignInJobsTests.SeafarerPin);
             var privacy = app.ViewModel<PrivacyStatementViewModel>();
             // The statement's web page has loaded, as its WebView reports (else its 15-second
             // check reopens the statement over whatever is shown then).
@@ -166,9 +170,16 @@ namespace MelviRix.Tests
             app.ViewModel<LoginUserTypeOptionsViewModel>().SeafarerCommand.Execute();
             var login = app.WaitFor<Login>();
             var vm = (LoginViewModel)login.BindingContext;
-            vm.Username = UserName;
-            vm.Password = Password;
+            var notifications = (INotificationManager)app.Container.Resolve(typeof(INotificationManager));
+            var before = notifications.NotificationListRescheduledAppointment;
+            vm.Username = userName;
+            vm.Password = password;
             vm.btnLoginCommand.Execute();
+            // The menu may open a popup over itself at once (the forced contact update).
+            app.WaitFor(p => app.ShownPages.Any(s => s is MainMenu), "MainMenu");
+            // The menu's alert checks set the rescheduled appointments' list just before their last alert.
+            if (waitForAlerts)
+                Until(() => notifications.NotificationListRescheduledAppointment != before, "the menu's alerts");
             return app;
         }
 

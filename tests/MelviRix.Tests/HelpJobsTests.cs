@@ -27,7 +27,7 @@ namespace MelviRix.Tests
         [Fact]
         public void ReadContextHelp()
         {
-            var app = SignInAsSeafarer();
+            var app = SeafarerSession.SignIn(waitForAlerts: true);
             var tiles = StartedApp.VisualElements(app.CurrentPage).OfType<MenuGrid>().Single();
             tiles.MenuList.Single(i => i.Page == "PersonalDetails").NavigateCommand.Execute("PersonalDetails");
             var details = (PersonalDetailsViewModel)app.WaitFor<PersonalDetails>().BindingContext;
@@ -49,7 +49,7 @@ namespace MelviRix.Tests
         [Fact]
         public void ChatWithUs()
         {
-            var app = SignInAsSeafarer();
+            var app = SeafarerSession.SignIn(waitForAlerts: true);
 
             OpenChat(app);
 
@@ -67,7 +67,7 @@ namespace MelviRix.Tests
         [Fact]
         public void ChatWithUsOfflineShowsTheNoConnectionMessageAndGoesBack()
         {
-            var app = SignInAsSeafarer();
+            var app = SeafarerSession.SignIn(waitForAlerts: true);
             CrossConnectivity.SetConnected(false);
             try
             {

@@ -1,13 +1,9 @@
 using System;
 using System.Linq;
-using MelviRix.Common.LocalStorage;
 using MelviRix.CustomControls.CustomGrid;
 using MelviRix.Models;
 using MelviRix.ViewModels;
-using MelviRix.ViewModels.AuthorizationViewModels;
 using MelviRix.Views;
-using MelviRix.Views.Authorization;
-using MelviRix.Views.Authorization.LoginViews;
 using MelviRix.Managers.UserProfile;
 using MelviRix.ViewModels.PopUpViewModels;
 using MelviRix.ViewModels.ProfileViewModels.ContactInformationViewModels;
@@ -21,30 +17,6 @@ namespace MelviRix.Tests
     /// </summary>
     public class MainMenuJobsTests
     {
-        internal const string SeafarerPin = "482915";
-
-        /// <summary>
-        /// The seafarer (Maria unless given) signs in with the password on a device that holds
-        /// the PIN (as activation leaves it) and reaches the main menu.
-        /// </summary>
-        internal static StartedApp SignInToMainMenu(string username = "maria.santos@mail.example", string password = "Anchor#2024", string firstName = "Maria", string lastName = "Santos")
-        {
-            var app = StartedApp.Start();
-            app.WaitFor<PrivacyStatement>();
-            ((IPinStorage)app.Container.Resolve(typeof(IPinStorage))).SaveUser(username, firstName, lastName, SeafarerPin);
-            app.ViewModel<PrivacyStatementViewModel>().AgreeCommand.Execute();
-            app.WaitFor<LoginUserTypeOptions>();
-            app.ViewModel<ViewModels.AuthorizationViewModels.Login.LoginUserTypeOptionsViewModel>().SeafarerCommand.Execute();
-            app.WaitFor<Login>();
-            var login = app.ViewModel<LoginViewModel>();
-            login.Username = username;
-            login.Password = password;
-            login.btnLoginCommand.Execute();
-            // The menu may open a popup over itself at once (the forced contact update).
-            app.WaitFor(p => app.ShownPages.Any(s => s is MainMenu), "MainMenu");
-            return app;
-        }
-
         /// <summary>Taps the main menu's tile that opens the given page.</summary>
         internal static void TapTile(StartedApp app, string page)
         {
@@ -64,7 +36,7 @@ namespace MelviRix.Tests
         [Fact]
         public void OpenSeafarerMainMenu()
         {
-            var app = SignInToMainMenu();
+            var app = SeafarerSession.SignIn();
 
             var menu = app.ViewModel<MainMenuViewModel>();
             Assert.Equal("Maria Santos", menu.DisplayName);
@@ -80,7 +52,7 @@ namespace MelviRix.Tests
         [Fact]
         public void SendFeedbackToSupport()
         {
-            var app = SignInToMainMenu();
+            var app = SeafarerSession.SignIn();
 
             TapSideBar(app, "SEND FEEDBACK");
 
@@ -91,7 +63,7 @@ namespace MelviRix.Tests
         [Fact]
         public void SeeNotificationsAndOpenOne()
         {
-            var app = SignInToMainMenu();
+            var app = SeafarerSession.SignIn();
             var menu = app.ViewModel<MainMenuViewModel>();
             // The menu builds its alerts one after another; the bell is tapped once they are all in.
             int count = -1;
@@ -118,7 +90,7 @@ namespace MelviRix.Tests
         public void CompleteForcedContactAndAddressUpdate()
         {
             // Jose's offices want him to confirm his contacts and address.
-            var app = SignInToMainMenu("jose.reyes@mail.example", "Keel#3003", "Jose", "Reyes");
+            var app = SeafarerSession.SignIn("jose.reyes@mail.example", "Keel#3003", "Jose", "Reyes");
             var menu = app.ShownPages.Last(p => p is MainMenu);
 
             var force = (ForceContactUserInfoUpdatePopUpViewModel)app.WaitFor(p => p.GetType().Name == "ForceContactUserInfoUpdatePopUp", "the forced update").BindingContext;

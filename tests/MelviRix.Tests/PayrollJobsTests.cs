@@ -1,16 +1,11 @@
 using System.Linq;
-using MelviRix.Common.LocalStorage;
-using MelviRix.CustomControls.CustomGrid;
-using MelviRix.Models;
 using MelviRix.ViewModels;
-using MelviRix.ViewModels.AuthorizationViewModels;
 using MelviRix.ViewModels.ChangePinPasswordViewModels;
 using MelviRix.ViewModels.PayrollViewModels.HomeAllotment;
 using MelviRix.ViewModels.PayrollViewModels.RemittanceStatus;
 using MelviRix.Views.Payroll.HomeAllotment;
 using MelviRix.Views;
 using MelviRix.Views.Authorization;
-using MelviRix.Views.Authorization.LoginViews;
 using MelviRix.Views.ChangePinPassword;
 using MelviRix.Views.Menu;
 using Xunit;
@@ -24,33 +19,11 @@ namespace MelviRix.Tests
     /// </summary>
     public class PayrollJobsTests
     {
-        const string Pin = "246810";
-
-        /// <summary>
-        /// Maria signs in with her password on a device that holds her PIN, reaches the main menu
-        /// and taps its Payroll tile.
-        /// </summary>
+        /// <summary>Maria signs in and taps the main menu's Payroll tile.</summary>
         static StartedApp OpenPayroll()
         {
-            var app = StartedApp.Start();
-            app.WaitFor<PrivacyStatement>();
-            ((IPinStorage)app.Container.Resolve(typeof(IPinStorage))).SaveUser("maria.santos@mail.example", "Maria", "Santos", Pin);
-            var privacy = app.ViewModel<PrivacyStatementViewModel>();
-            // The statement's web page has loaded, as its WebView reports.
-            privacy.WebViewNavigated.Execute();
-            privacy.AgreeCommand.Execute();
-            app.WaitFor<LoginUserTypeOptions>();
-            app.ViewModel<ViewModels.AuthorizationViewModels.Login.LoginUserTypeOptionsViewModel>().SeafarerCommand.Execute();
-            app.WaitFor<Login>();
-            var login = app.ViewModel<LoginViewModel>();
-            login.Username = "maria.santos@mail.example";
-            login.Password = "Anchor#2024";
-            login.btnLoginCommand.Execute();
-            var menu = app.WaitFor<MainMenu>();
-            var tiles = StartedApp.VisualElements(menu).OfType<MenuGrid>().Single().ItemsSource.Cast<MenuItems>();
-            var payroll = tiles.First(m => m.Page == "Payroll");
-            payroll.NavigateCommand.Execute(payroll.Page);
-            app.WaitFor<Payroll>();
+            var app = SeafarerSession.SignIn();
+            SeafarerSession.OpenTile<Payroll>(app, "Payroll");
             return app;
         }
 
@@ -78,7 +51,7 @@ namespace MelviRix.Tests
             Tap(app, id);
             app.WaitFor<PINVerification>();
             var pin = app.ViewModel<PINVerificationViewModel>();
-            pin.Pin = Pin;
+            pin.Pin = SignInJobsTests.SeafarerPin;
             pin.PinSubmitCommand.Execute();
         }
 
@@ -97,7 +70,7 @@ namespace MelviRix.Tests
             app.WaitFor(p => pin.Pin == "", "the wrong PIN cleared");
             Assert.IsType<PINVerification>(app.CurrentPage);
 
-            pin.Pin = Pin;
+            pin.Pin = SignInJobsTests.SeafarerPin;
             pin.PinSubmitCommand.Execute();
             app.WaitFor<Views.Payroll.Payslip>();
         }
@@ -196,7 +169,7 @@ namespace MelviRix.Tests
             list.BackCommand.Execute();
             app.WaitFor<PINVerification>();
             var pin = app.ViewModel<PINVerificationViewModel>();
-            pin.Pin = Pin;
+            pin.Pin = SignInJobsTests.SeafarerPin;
             pin.PinSubmitCommand.Execute();
             app.WaitFor(p => p is HomeAllotmentView && p.BindingContext != list, "the allottees again");
             list = app.ViewModel<HomeAllotmentViewModel>();
@@ -473,7 +446,7 @@ namespace MelviRix.Tests
             app.WaitFor<PINVerification>();
             var pin = app.ViewModel<PINVerificationViewModel>();
             APIService.Base.ApiServiceBase.AccessToken = "expired-token";
-            pin.Pin = Pin;
+            pin.Pin = SignInJobsTests.SeafarerPin;
             pin.PinSubmitCommand.Execute();
 
             app.WaitFor<RememberedUser>();

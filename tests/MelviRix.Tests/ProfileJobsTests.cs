@@ -31,7 +31,7 @@ namespace MelviRix.Tests
         /// <summary>Signs Maria in, opens Personal Details from the main menu and taps an entry.</summary>
         static StartedApp OpenPersonalDetail(string title, string page)
         {
-            var app = MainMenuJobsTests.SignInToMainMenu();
+            var app = SeafarerSession.SignIn();
             MainMenuJobsTests.TapTile(app, "PersonalDetails");
             var details = Wait<PersonalDetailsViewModel>(app, "PersonalDetails");
             details.NavigateToSpecificPageCommand.Execute(details.PDList.First(i => i.Title == title));
@@ -236,7 +236,7 @@ namespace MelviRix.Tests
         [Fact]
         public void ChangeProfilePicture()
         {
-            var app = MainMenuJobsTests.SignInToMainMenu();
+            var app = SeafarerSession.SignIn();
             var menu = app.WaitFor(p => p.GetType().Name == "MainMenu", "MainMenu");
             MainMenuJobsTests.TapSideBar(app, "CHANGE PROFILE PICTURE");
             var change = Wait<ChangeProfilePictureViewModel>(app, "ChangeProfilePicture");

@@ -145,14 +145,11 @@ namespace MelviRix.Tests
         [Fact]
         public void UnlockWithPinAsApplicant()
         {
-            var first = StartedApp.Start();
-            Agree(first);
-            first.ViewModel<LoginUserTypeOptionsViewModel>().ApplicantCommand.Execute();
-            SignInAsApplicant(first);
+            var first = ApplicantJobsTests.SignInAsApplicant().App;
             var app = StartedApp.Start(first.DataFolder);
             app.WaitFor<RememberedUser>();
 
-            foreach (var digit in "852963")
+            foreach (var digit in ApplicantJobsTests.ApplicantPin)
                 Digit(app.ViewModel<RememberedUserViewModel>(), digit);
 
             app.WaitFor<ApplicantMainMenu>();
@@ -161,10 +158,7 @@ namespace MelviRix.Tests
         [Fact]
         public void LogOutAsApplicant()
         {
-            var app = StartedApp.Start();
-            Agree(app);
-            app.ViewModel<LoginUserTypeOptionsViewModel>().ApplicantCommand.Execute();
-            SignInAsApplicant(app);
+            var app = ApplicantJobsTests.SignInAsApplicant().App;
 
             TapSideBar(app, Message(app, "SIDE_BAR_ITEM_LABEL_002"));
 
@@ -506,8 +500,8 @@ namespace MelviRix.Tests
             app.WaitFor<UserPin>();
             var pin = app.ViewModel<UserPinViewModel>();
             Assert.True(pin.IsApplicantRegistered);
-            pin.Pin = "852963";
-            pin.RePin = "852963";
+            pin.Pin = ApplicantJobsTests.ApplicantPin;
+            pin.RePin = ApplicantJobsTests.ApplicantPin;
             pin.PinSubmitCommand.Execute();
             app.WaitFor<UpdateAccount>();
             var update = app.ViewModel<UpdateAccountViewModel>();
