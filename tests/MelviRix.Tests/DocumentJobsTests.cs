@@ -160,11 +160,7 @@ namespace MelviRix.Tests
             var app = StartedApp.Start();
             app.WaitFor<PrivacyStatement>();
             ((IPinStorage)app.Container.Resolve(typeof(IPinStorage))).SaveUser(userName, firstName, lastName, SignInJobsTests.SeafarerPin);
-            var privacy = app.ViewModel<PrivacyStatementViewModel>();
-            // The statement's web page has loaded, as its WebView reports (else its 15-second
-            // check reopens the statement over whatever is shown then).
-            privacy.WebViewNavigated.Execute();
-            privacy.AgreeCommand.Execute();
+            app.ViewModel<PrivacyStatementViewModel>().AgreeCommand.Execute();
 
             app.WaitFor<Views.Authorization.LoginViews.LoginUserTypeOptions>();
             app.ViewModel<LoginUserTypeOptionsViewModel>().SeafarerCommand.Execute();
