@@ -324,7 +324,14 @@ namespace MelviRix.Tests
             tax.NavigateToSSPPDF.Execute(rows.First(r => r.TaxReportId == 301));
 
             app.WaitFor<Views.Payroll.PDFViewer.PdfPage>();
-            Assert.Contains("taxreportid=301", app.ViewModel<PdfPageViewModel>().PDFURL, System.StringComparison.OrdinalIgnoreCase);
+            var pdf = app.ViewModel<PdfPageViewModel>();
+            Assert.Contains("taxreportid=301", pdf.PDFURL, System.StringComparison.OrdinalIgnoreCase);
+
+            pdf.BackCommand.Execute();
+
+            app.WaitFor<Views.Payroll.TaxReport.TaxReport>();
+            Assert.Same(tax, app.CurrentPage.BindingContext);
+            Assert.Contains(tax.TaxReportList, r => r.TaxReportId == 301);
         }
 
         [Fact]
@@ -400,26 +407,6 @@ namespace MelviRix.Tests
             }
             Assert.IsType<Payroll>(app.CurrentPage);
             Assert.DoesNotContain(app.ShownPages, p => p is Views.Inbox.AddConversation);
-        }
-
-        [Fact]
-        public void ViewPdfAndGoBack()
-        {
-            var app = OpenPayroll();
-            Tap(app, 6);
-            app.WaitFor<Views.Payroll.TaxReport.TaxReport>();
-            var tax = app.ViewModel<TaxReportViewModel>();
-            app.WaitFor(p => tax.TPListVisibility, "the tax reports");
-            tax.NavigateToSSPPDF.Execute(tax.TaxReportList.First(r => r.TaxReportId == 302));
-            app.WaitFor<Views.Payroll.PDFViewer.PdfPage>();
-            var pdf = app.ViewModel<PdfPageViewModel>();
-            Assert.Contains("taxreportid=302", pdf.PDFURL, System.StringComparison.OrdinalIgnoreCase);
-
-            pdf.BackCommand.Execute();
-
-            app.WaitFor<Views.Payroll.TaxReport.TaxReport>();
-            Assert.Same(tax, app.CurrentPage.BindingContext);
-            Assert.Contains(tax.TaxReportList, r => r.TaxReportId == 302);
         }
 
         [Fact]
