@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using MelviRix.Common.LocalStorage;
 using MelviRix.CustomControls.ButtonControl;
@@ -36,7 +35,7 @@ namespace MelviRix.Tests
             Assert.Equal(new[] { "CERTIFICATE", "MEDICAL", "PASSPORT", "SEAMAN'S BOOK" }, vm.GroupedDocumentStatuses.Select(g => g.LongName));
             var book = vm.GroupedDocumentStatuses.Single(g => g.ShortName == "SMB").Single();
             Assert.Equal("Seaman's book", book.DocumentTitle);
-            Assert.Equal(book.ValidityDateTo < DateTime.Today ? "EXPIRED" : "SOON TO EXPIRE", book.DocumentItemStatus);
+            Assert.Equal("SOON TO EXPIRE", book.DocumentItemStatus);
             Assert.Equal("COMPLIED", vm.GroupedDocumentStatuses.Single(g => g.ShortName == "PAS").Single().DocumentItemStatus);
         }
 
