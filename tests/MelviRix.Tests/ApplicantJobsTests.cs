@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using MelviRix.ViewModels;
@@ -16,7 +15,6 @@ using MelviRix.Views.Authorization.LoginViews;
 using MelviRix.Views.PopUp;
 using Prism.Navigation;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace MelviRix.Tests
@@ -28,6 +26,8 @@ namespace MelviRix.Tests
     /// </summary>
     public class ApplicantJobsTests
     {
+        internal const string ApplicantPin = "135790";
+
         /// <summary>The applicant signed in and on the main menu, with the home tab's view model.</summary>
         internal sealed class SignedIn
         {
@@ -65,30 +65,6 @@ namespace MelviRix.Tests
             }
         }
 
-        /// <summary>The messages of the alerts the app's pages have shown since the last sign-in.</summary>
-        internal static class ShownAlerts
-        {
-            static readonly List<string> Messages = new List<string>();
-
-            public static void Record()
-            {
-                lock (Messages)
-                    Messages.Clear();
-                MessagingCenter.Unsubscribe<Page, AlertArguments>(Messages, Page.AlertSignalName);
-                MessagingCenter.Subscribe<Page, AlertArguments>(Messages, Page.AlertSignalName, (page, alert) =>
-                {
-                    lock (Messages)
-                        Messages.Add(alert.Message);
-                });
-            }
-
-            public static bool Contains(string message)
-            {
-                lock (Messages)
-                    return Messages.Contains(message);
-            }
-        }
-
         internal static void Until(Func<bool> condition, string what = "condition") => StartedApp.Until(condition, what);
 
         /// <summary>
@@ -97,7 +73,6 @@ namespace MelviRix.Tests
         /// </summary>
         internal static SignedIn SignInAsApplicant()
         {
-            ShownAlerts.Record();
             var app = StartedApp.Start();
             app.WaitFor<PrivacyStatement>();
             app.ViewModel<PrivacyStatementViewModel>().AgreeCommand.Execute();
@@ -110,16 +85,13 @@ namespace MelviRix.Tests
             login.btnLoginCommand.Execute();
             app.WaitFor<UserPin>();
             var pin = app.ViewModel<UserPinViewModel>();
-            pin.Pin = "135790";
-            pin.RePin = "135790";
+            pin.Pin = ApplicantPin;
+            pin.RePin = ApplicantPin;
             pin.PinSubmitCommand.Execute();
             app.WaitFor<UpdateAccount>();
             var account = app.ViewModel<UpdateAccountViewModel>();
-            Until(() => !account.IsBusy, "contact details loaded");
-            if (string.IsNullOrEmpty(account.Dialcode))
-                account.Dialcode = "+63";
-            if (string.IsNullOrEmpty(account.MobileNumberLabel))
-                account.MobileNumberLabel = "9175550123";
+            Until(() => !account.IsBusy && account.Dialcode != null, "contact details loaded");
+            account.MobileNumberLabel = "9209876543";
             account.SubmitCommand.Execute();
             app.WaitFor<AccountActivationInfo>();
             app.ViewModel<AccountActivationInfoViewModel>().SubmitCommand.Execute();
@@ -203,7 +175,7 @@ namespace MelviRix.Tests
 
             Prism.Services.PageDialogService.QueuedAnswers.Enqueue("OK");
             detail.ApplyCommand.Execute();
-            Until(() => ShownAlerts.Contains("You have successfully sent an application"), "applied");
+            Alerts.WaitFor("You have successfully sent an application");
             s.App.WaitFor(p => !(p is JobDetail), "back from the job");
 
             var jobs = OpenJobs(s, 2);
@@ -218,7 +190,7 @@ namespace MelviRix.Tests
             Assert.True(detail.IsWithdrawButtonVisible);
 
             detail.WithdrawCommand.Execute();
-            Until(() => ShownAlerts.Contains("You have withdrawn your application"), "withdrawn");
+            Alerts.WaitFor("You have withdrawn your application");
             s.App.WaitFor(p => !(p is JobDetail), "back from the application");
 
             var jobs = OpenJobs(s, 2);
@@ -258,7 +230,7 @@ namespace MelviRix.Tests
             try
             {
                 s.Open<JobTabMenuViewModel>(s.Parameters(("JobTabIndex", 0)));
-                Until(() => ShownAlerts.Contains("Something went wrong. Please check your connection and try again."), "told");
+                Alerts.WaitFor("Something went wrong. Please check your connection and try again.");
             }
             finally
             {

@@ -1,8 +1,8 @@
-using System;
 using System.Linq;
 using MelviRix.Common.LocalStorage;
 using MelviRix.CustomControls.ButtonControl;
 using MelviRix.CustomControls.CustomGrid;
+using MelviRix.Managers.Notification;
 using MelviRix.ViewModels;
 using MelviRix.ViewModels.AuthorizationViewModels;
 using MelviRix.ViewModels.AuthorizationViewModels.Login;
@@ -35,7 +35,7 @@ namespace MelviRix.Tests
             Assert.Equal(new[] { "CERTIFICATE", "MEDICAL", "PASSPORT", "SEAMAN'S BOOK" }, vm.GroupedDocumentStatuses.Select(g => g.LongName));
             var book = vm.GroupedDocumentStatuses.Single(g => g.ShortName == "SMB").Single();
             Assert.Equal("Seaman's book", book.DocumentTitle);
-            Assert.Equal(book.ValidityDateTo < DateTime.Today ? "EXPIRED" : "SOON TO EXPIRE", book.DocumentItemStatus);
+            Assert.Equal("SOON TO EXPIRE", book.DocumentItemStatus);
             Assert.Equal("COMPLIED", vm.GroupedDocumentStatuses.Single(g => g.ShortName == "PAS").Single().DocumentItemStatus);
         }
 
@@ -119,12 +119,9 @@ namespace MelviRix.Tests
             var list = app.WaitFor<DocumentList>();
             SeafarerSession.Until(() => !vm.IsBusy && vm.GroupedDocumentStatuses.Any(g => g.ShortName == "CRS"), "the planned service's documents listed");
 
-            using (var dialogs = new AlertsShown())
-            {
-                var listView = StartedApp.VisualElements(list).OfType<ListView>().Single();
-                listView.NotifyRowTapped(vm.GroupedDocumentStatuses.IndexOf(vm.GroupedDocumentStatuses.Single(g => g.ShortName == "CRS")), 0);
-                dialogs.WaitFor("No Document Available.");
-            }
+            var listView = StartedApp.VisualElements(list).OfType<ListView>().Single();
+            listView.NotifyRowTapped(vm.GroupedDocumentStatuses.IndexOf(vm.GroupedDocumentStatuses.Single(g => g.ShortName == "CRS")), 0);
+            Alerts.WaitFor("No Document Available.");
             Assert.Same(list, app.CurrentPage);
         }
 
@@ -151,27 +148,33 @@ namespace MelviRix.Tests
     /// </summary>
     public static class SeafarerSession
     {
-        public const string UserName = "maria.santos@mail.example";
-        const string Password = "Anchor#2024";
+        public const string UserName = SignInJobsTests.Seafarer;
 
-        public static StartedApp SignIn()
+        /// <summary>
+        /// Signs the seafarer (Maria unless given) in and waits for the main menu; with
+        /// waitForAlerts, until the menu has loaded its alerts too.
+        /// </summary>
+        public static StartedApp SignIn(string userName = UserName, string password = SignInJobsTests.SeafarerPassword, string firstName = "Maria", string lastName = "Santos", bool waitForAlerts = false)
         {
             var app = StartedApp.Start();
             app.WaitFor<PrivacyStatement>();
-            ((IPinStorage)app.Container.Resolve(typeof(IPinStorage))).SaveUser(UserName, "Maria", "Santos", "1234");
-            var privacy = app.ViewModel<PrivacyStatementViewModel>();
-            // The statement's web page has loaded, as its WebView reports (else its 15-second
-            // check reopens the statement over whatever is shown then).
-            privacy.WebViewNavigated.Execute();
-            privacy.AgreeCommand.Execute();
+            ((IPinStorage)app.Container.Resolve(typeof(IPinStorage))).SaveUser(userName, firstName, lastName, SignInJobsTests.SeafarerPin);
+            app.ViewModel<PrivacyStatementViewModel>().AgreeCommand.Execute();
 
             app.WaitFor<Views.Authorization.LoginViews.LoginUserTypeOptions>();
             app.ViewModel<LoginUserTypeOptionsViewModel>().SeafarerCommand.Execute();
             var login = app.WaitFor<Login>();
             var vm = (LoginViewModel)login.BindingContext;
-            vm.Username = UserName;
-            vm.Password = Password;
+            var notifications = (INotificationManager)app.Container.Resolve(typeof(INotificationManager));
+            var before = notifications.NotificationListRescheduledAppointment;
+            vm.Username = userName;
+            vm.Password = password;
             vm.btnLoginCommand.Execute();
+            // The menu may open a popup over itself at once (the forced contact update).
+            app.WaitFor(p => app.ShownPages.Any(s => s is MainMenu), "MainMenu");
+            // The menu's alert checks set the rescheduled appointments' list just before their last alert.
+            if (waitForAlerts)
+                Until(() => notifications.NotificationListRescheduledAppointment != before, "the menu's alerts");
             return app;
         }
 
@@ -186,32 +189,6 @@ namespace MelviRix.Tests
             var tile = menu.MenuList.Single(m => m.Page == page);
             tile.NavigateCommand.Execute(tile.Page);
             return app.WaitFor<TPage>();
-        }
-    }
-
-    /// <summary>
-    /// The messages of the alerts pages show while it lives (the platform answers them).
-    /// </summary>
-    internal sealed class AlertsShown : System.IDisposable
-    {
-        readonly System.Collections.Concurrent.ConcurrentQueue<string> shown = new System.Collections.Concurrent.ConcurrentQueue<string>();
-
-        public AlertsShown()
-        {
-            Xamarin.Forms.MessagingCenter.Subscribe<Xamarin.Forms.Page, Xamarin.Forms.Internals.AlertArguments>(this, Xamarin.Forms.Page.AlertSignalName, (page, alert) =>
-            {
-                shown.Enqueue(alert.Message);
-            });
-        }
-
-        public void WaitFor(string message)
-        {
-            SeafarerSession.Until(() => shown.Contains(message), "the alert \"" + message + "\"");
-        }
-
-        public void Dispose()
-        {
-            Xamarin.Forms.MessagingCenter.Unsubscribe<Xamarin.Forms.Page, Xamarin.Forms.Internals.AlertArguments>(this, Xamarin.Forms.Page.AlertSignalName);
         }
     }
 }

@@ -31,7 +31,7 @@ namespace MelviRix.Tests
         /// <summary>Signs Maria in, opens Personal Details from the main menu and taps an entry.</summary>
         static StartedApp OpenPersonalDetail(string title, string page)
         {
-            var app = MainMenuJobsTests.SignInToMainMenu();
+            var app = SeafarerSession.SignIn();
             MainMenuJobsTests.TapTile(app, "PersonalDetails");
             var details = Wait<PersonalDetailsViewModel>(app, "PersonalDetails");
             details.NavigateToSpecificPageCommand.Execute(details.PDList.First(i => i.Title == title));
@@ -228,26 +228,15 @@ namespace MelviRix.Tests
             var sorting = Wait<NextOfKinSortingViewModel>(app, "NextOfKinSorting");
             app.WaitFor(p => sorting.NextOfKins?.Count > 1, "the list to sort");
             sorting.NextOfKins.Move(sorting.NextOfKins.Count - 1, 0);
-            var console = Console.Out;
-            var shown = new System.IO.StringWriter();
-            Console.SetOut(shown);
-            try
-            {
-                sorting.SaveSortingCommand.Execute();
-                WaitForNextOfKinList(app, l => l.NextOfKins.First().NextOfKinID == last);
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            var timeout = ((MelviRix.Helpers.IMessageHelper)app.Container.Resolve(typeof(MelviRix.Helpers.IMessageHelper))).GetMessage("MESSAGE_ERROR_011");
-            Assert.DoesNotContain(timeout, shown.ToString());
+            sorting.SaveSortingCommand.Execute();
+            WaitForNextOfKinList(app, l => l.NextOfKins.First().NextOfKinID == last);
+            Assert.DoesNotContain(Message(app, "MESSAGE_ERROR_011"), Alerts.Shown);
         }
     
         [Fact]
         public void ChangeProfilePicture()
         {
-            var app = MainMenuJobsTests.SignInToMainMenu();
+            var app = SeafarerSession.SignIn();
             var menu = app.WaitFor(p => p.GetType().Name == "MainMenu", "MainMenu");
             MainMenuJobsTests.TapSideBar(app, "CHANGE PROFILE PICTURE");
             var change = Wait<ChangeProfilePictureViewModel>(app, "ChangeProfilePicture");
@@ -325,14 +314,11 @@ namespace MelviRix.Tests
         {
             var app = OpenPersonalDetail("NEXT OF KIN", "NextOfKin");
             var list = WaitForNextOfKinList(app, l => l.NextOfKins.Count > 0);
-            using (var alerts = new ConversationJobsTests.ShownAlerts())
-            {
-                MelviRix.APIService.Base.ApiServiceBase.AccessToken = "ended-session";
-                list.NavigateToNextOfKinDetailedViewCommand.Execute(list.NextOfKins.First());
+            MelviRix.APIService.Base.ApiServiceBase.AccessToken = "ended-session";
+            list.NavigateToNextOfKinDetailedViewCommand.Execute(list.NextOfKins.First());
 
-                app.WaitFor(p => p.GetType().Name == "RememberedUser", "RememberedUser");
-                Assert.Contains(Message(app, "MESSAGE_ERROR_014"), alerts.Messages);
-            }
+            app.WaitFor(p => p.GetType().Name == "RememberedUser", "RememberedUser");
+            Assert.Contains(Message(app, "MESSAGE_ERROR_014"), Alerts.Shown);
         }
 
         [Fact]
