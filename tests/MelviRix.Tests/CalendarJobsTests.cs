@@ -27,6 +27,8 @@ namespace MelviRix.Tests
             var entries = vm.CalendarExperienceCollection;
             Assert.Contains(entries, e => e.Subject == "MV Nordic Tern - On board" && e.StartTime == TestServer.SeedDay(2026, 7, 4));
             Assert.Contains(entries, e => e.Subject == "Expired Document: [C1/D crew visa]" && e.StartTime == TestServer.SeedDay(2026, 5, 9));
+            // The office's internal booking (status 14, mode 8) from 10:00, shown from a minute before.
+            Assert.Contains(entries, e => e.Subject == "Contract signing" && e.StartTime == TestServer.SeedDay(2027, 1, 19).AddHours(10).AddMinutes(-1));
             var phoneCalendar = (ICalendarService)app.Container.Resolve(typeof(ICalendarService));
             var planned = TestServer.SeedDay(2027, 2, 10);
             Assert.False(phoneCalendar.EventExists(planned, planned, "MV Aurora Spirit - Planned"));
@@ -50,6 +52,16 @@ namespace MelviRix.Tests
             people.GetPerson.Execute(people.Persons.Single(p => p.FullName.StartsWith("Per")));
             app.WaitFor<CalendarAddAppointment>();
             SeafarerSession.Until(() => vm.CalendarTimeList?.Count > 1, "time slots offered");
+            // Per Olsen holds 09:00 to 09:20 on the seed's January 12th: the server refuses that slot.
+            var held = TestServer.SeedDay(2027, 1, 12);
+            vm.SelectedAppointmentDate = held;
+            vm.SelectedCalendarTime = vm.CalendarTimeList.Single(t => t.AppointmentTime == "09:00 AM - 09:30 AM");
+            vm.SaveCommand.Execute();
+
+            Alerts.WaitFor(Constants.APPOINTMENT_OVERLAPS_WITH_EXISTING);
+            var phoneCalendar = (ICalendarService)app.Container.Resolve(typeof(ICalendarService));
+            Assert.False(phoneCalendar.EventExists(held.AddHours(9), held.AddHours(9.5), "Contract signing"));
+            Assert.DoesNotContain("You have successfully booked an appointment.", Alerts.Shown);
             vm.SelectedAppointmentDate = day;
             vm.SelectedCalendarTime = vm.CalendarTimeList[0];
             vm.SaveCommand.Execute();
@@ -57,7 +69,6 @@ namespace MelviRix.Tests
             Alerts.WaitFor("You have successfully booked an appointment.");
             var booked = AppointmentsOfStatus(app, 3).Single(a => a.Date == day && a.TransactionName == "Contract signing");
             Assert.Equal("Manila", booked.Location);
-            var phoneCalendar = (ICalendarService)app.Container.Resolve(typeof(ICalendarService));
             Assert.True(phoneCalendar.EventExists(day.Add(booked.StartTime), day.Add(booked.EndTime), "Contract signing"));
         }
 
@@ -118,6 +129,8 @@ namespace MelviRix.Tests
             Assert.Equal(TestServer.SeedDay(2027, 1, 12).ToString("MMMM dd,yyyy"), reserved.ListDate);
             Assert.Equal("09:00 AM - 09:20 AM", reserved.ListTime);
             Assert.Equal("#46C846", reserved.StatusColor);
+            Assert.Equal(new[] { "Proposed", "Pending internal approval", "Pending external approval" },
+                new[] { 9, 10, 11 }.Select(id => vm.Appointments.Single(a => a.AppointmentID == id).StatusName));
         }
 
         [Fact]

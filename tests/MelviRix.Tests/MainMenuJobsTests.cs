@@ -78,6 +78,7 @@ namespace MelviRix.Tests
                 return DateTime.UtcNow - since > TimeSpan.FromMilliseconds(500);
             }, "the alerts");
             Assert.Contains(menu.Notifications, n => n.NotificationId == "ACT03" && n.Count > 0);
+            Assert.Contains(menu.Notifications, n => n.NotificationId == "ACT13" && n.Count == 1);
 
             menu.NotificationPopupCommand.Execute();
 

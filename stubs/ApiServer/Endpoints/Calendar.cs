@@ -122,7 +122,8 @@ namespace ApiServer
 
             // Body {AppointmentTransactionID, AppointmentContactID, UserID, Date "yyyy-MM-dd",
             // StartTime, EndTime "hh:mm:ss", OfficeID, TxnMode, LeadTimeInHours}: a new pending
-            // appointment of the token's user. 1 when the slot can't be had.
+            // appointment of the token's user. 1 when the slot can't be had, with the refusal texts
+            // the client compares (MelviRix.Constants).
             app.Serve(store, "api/SaveUsersAppointment", true, c =>
             {
                 var request = c.As<CalendarAppointmentCreationContract>();
@@ -157,11 +158,11 @@ namespace ApiServer
                 }
                 else if (date.Date + start < DateTime.Now.AddHours(transaction.LeadTimeInHours))
                 {
-                    problem = $"Appointments need {transaction.LeadTimeInHours} hours' notice";
+                    problem = "The appointment date is within the lead time of the transaction.";
                 }
                 else if (!transaction.IsOverlap && store.Appointments.Any(x => x.AppointmentContactID == request.AppointmentContactID && x.Date == date.Date && x.AppointmentStatusID != 1 && x.StartTime < end && start < x.EndTime))
                 {
-                    problem = "The slot is taken";
+                    problem = "The appointment overlaps with an existing appointment.";
                 }
                 else
                 {
