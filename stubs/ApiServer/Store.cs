@@ -41,7 +41,7 @@ namespace ApiServer
         public string MiddleName { get; set; }
         public string LastName { get; set; }
         public string Email { get; set; }
-        /// <summary>Digits with the dial code, no '+' (the form the login page sends).</summary>
+        /// <summary>Digits without the dial code of its country, as the contact and activation pages send and read it.</summary>
         public string MobileNumber { get; set; }
         public int? MobileNumberCountryId { get; set; }
         /// <summary>Nationality.</summary>
@@ -174,8 +174,8 @@ namespace ApiServer
         }
 
         /// <summary>
-        /// The user an identifier names: the user name, e-mail, mobile number (with or without
-        /// '+'), seafarer number or applicant number.
+        /// The user an identifier names: the user name, e-mail, mobile number (dial code first, as
+        /// the login page sends it, with or without '+'), seafarer number or applicant number.
         /// </summary>
         public User Find(string identifier)
         {
@@ -188,7 +188,7 @@ namespace ApiServer
             return Users.FirstOrDefault(u => string.Equals(u.Username, id, StringComparison.OrdinalIgnoreCase))
                 ?? Users.FirstOrDefault(u => string.Equals(u.Email, id, StringComparison.OrdinalIgnoreCase))
                 ?? Users.FirstOrDefault(u => u.SeafarerNo == id || (u.ApplicantNo.HasValue && u.ApplicantNo.ToString() == id))
-                ?? Users.FirstOrDefault(u => u.MobileNumber != null && u.MobileNumber.TrimStart('+') == digits);
+                ?? Users.FirstOrDefault(u => u.MobileNumber != null && Dialled(u) == digits);
         }
 
         public User UserOf(string token)
@@ -221,6 +221,9 @@ namespace ApiServer
 
         public CountryContract Country(int? countryId) => Countries.FirstOrDefault(c => c.CountryId == countryId);
 
+        /// <summary>A user's mobile as dialled: the dial code of its country, then the number as the app keeps it.</summary>
+        public string Dialled(User user) => Country(user.MobileNumberCountryId)?.DialCode + user.MobileNumber?.TrimStart('+');
+
         /// <summary>
         /// Sends a six-digit code to the user's mobile. The SMS gateway is a device this server
         /// can't reach, so the message goes to the console and the code is kept here.
@@ -229,7 +232,7 @@ namespace ApiServer
         {
             var code = Random.Next(0, 1000000).ToString("D6");
             SmsCodes[user.Username] = code;
-            Console.WriteLine($"SMS to +{user.MobileNumber?.TrimStart('+')}: your one-time code is {code}");
+            Console.WriteLine($"SMS to +{Dialled(user)}: your one-time code is {code}");
             return code;
         }
     }

@@ -69,6 +69,7 @@ namespace MelviRix.Tests
 
             app.WaitFor(p => contact.ContactInfo?.Email1 != null, "the contact information");
             Assert.Equal("maria.santos@mail.example", contact.ContactInfo.Email1);
+            Assert.Equal("+639171234567", contact.ContactInfo.MobilePhone1);
             contact.CopyPopUpMenuCommand.Execute(contact.ContactInfo.MobilePhone1);
             app.WaitFor(p => p.GetType().Name == "CopyMenuNumberPopUp", "the copy menu");
         }

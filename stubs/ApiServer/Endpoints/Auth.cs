@@ -122,7 +122,7 @@ namespace ApiServer
                 {
                     return new BaseEntity { Message = "OK", StatusCode = 100 };
                 }
-                return "+" + user.MobileNumber.TrimStart('+');
+                return "+" + store.Dialled(user);
             });
 
             // Body SeafarerInfoEntity: the number must be the named user's.
@@ -200,8 +200,8 @@ namespace ApiServer
             });
 
             // Body {userName, CountryId, userMobile, userEmail, Position}: the account gets its
-            // mobile (kept with the country's dial code) and e-mail and is activated; 10 when
-            // another user has that e-mail.
+            // mobile (kept as the page sends it, without the dial code of its country) and e-mail
+            // and is activated; 10 when another user has that e-mail.
             app.Serve(store, "api/activateuser", false, c =>
             {
                 var user = store.Find(c.Str("userName"));
@@ -215,12 +215,9 @@ namespace ApiServer
                 {
                     return new UserActivationResultEntity { StatusCode = 10, Message = "E-mail already in use" };
                 }
-                // The page sends the number without its dial code (the country apart), unless it
-                // showed the number as kept.
                 user.MobileNumberCountryId = c.Int("CountryId") ?? user.MobileNumberCountryId;
-                var dial = store.Country(user.MobileNumberCountryId)?.DialCode?.ToString() ?? string.Empty;
                 user.Email = email;
-                user.MobileNumber = mobile.StartsWith(dial) ? mobile : dial + mobile;
+                user.MobileNumber = mobile;
                 user.Activated = true;
                 return new UserActivationResultEntity { StatusCode = 0, Message = "OK" };
             });
