@@ -200,6 +200,16 @@ namespace MelviRix.Tests
 
             Assert.Same(detail, Wait<NextOfKinDetailedViewViewModel>(app, "NextOfKinDetailedView"));
             app.WaitFor(p => detail.City == "Roxas City", "the saved city");
+
+            // Opened again from the list, the stored mobile still has its dial code, so it saves again.
+            detail.BackCommand.Execute();
+            detail = OpenNextOfKin(app, name);
+            detail.EditCommand.Execute();
+            edit = Wait<NextOfKinEditingViewModel>(app, "NextOfKinEditing");
+            app.WaitFor(p => edit.City == "Roxas City" && edit.ListOfMobile?.Count > 1 && !edit.IsBusy, "the edit form again");
+            edit.City = "Iloilo City";
+            edit.SaveCommand.Execute();
+            app.WaitFor(p => detail.City == "Iloilo City" && detail.PhoneNumber == "639175550404", "the second save");
         }
 
         [Fact]
