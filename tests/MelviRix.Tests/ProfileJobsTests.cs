@@ -119,6 +119,27 @@ namespace MelviRix.Tests
             app.WaitFor(p => ids.PersonalIDs?.Count > 0, "the personal IDs");
             Assert.Contains(ids.PersonalIDs, i => i.IDNumber == "34-1234567-8" && !string.IsNullOrEmpty(i.IDTitle) && !string.IsNullOrEmpty(i.Country));
         }
+
+        [Fact]
+        public void EditPersonalId()
+        {
+            var app = OpenPersonalDetail("PERSONAL ID", "Personal_IDListView");
+            var ids = app.ViewModel<Personal_IDListViewModel>();
+            app.WaitFor(p => ids.PersonalIDs?.Count > 1, "the personal IDs");
+            var number = "123-456-" + new Random().Next(100, 999) + "-000";
+
+            ids.NavigateToPersonalIDDetailedViewCommand.Execute(ids.PersonalIDs.First(i => i.ID == 2));
+            var detail = Wait<Personal_IDDetailedViewModel>(app, "Personal_IDDetailedView");
+            app.WaitFor(p => detail.PersonalID?.IDNumber != null && !detail.IsBusy, "the personal ID");
+            detail.NavigateToEditCommand.Execute();
+            var edit = Wait<Personal_IDEditViewModel>(app, "Personal_IDEditView");
+            app.WaitFor(p => edit.PersonalID?.IDNumber == detail.PersonalID.IDNumber && !edit.IsBusy, "the edit form");
+            edit.PersonalID.IDNumber = number;
+            edit.SaveAddressCommand.Execute();
+
+            Assert.Same(detail, Wait<Personal_IDDetailedViewModel>(app, "Personal_IDDetailedView"));
+            app.WaitFor(p => detail.PersonalID?.IDNumber == number && !detail.IsBusy, "the saved number");
+        }
     
         /// <summary>
         /// Adds a next of kin of Maria's for one test alone (through the app's manager, with the

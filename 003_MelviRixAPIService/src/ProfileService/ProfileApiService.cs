@@ -486,20 +486,51 @@ namespace MelviRix.APIService.ProfileService
 	    
 		public async Task<PersonalIDContract> GetPersonalID(string Username, int ID)
 		{
-			var personalIDContract = new PersonalIDContract();
+			var personalIDContract 	= new PersonalIDContract();
+			var id                    	= string.Format("api/SeafarerPersonalId");
+			// The id is sent under the list's key for it, SeafarerIdNumberId.
+			var httpResponse          	= await PostRequestAsync(id, new { Username = Username, SeafarerIdNumberId = ID });
+
+			if (httpResponse != null)
+			{
+				try
+				{
+					var response = await httpResponse.ReadAsStringAsync();
+					var jsonSettings = new JsonSettings();
+					personalIDContract = JsonConvert.DeserializeObject<PersonalIDContract>(response, jsonSettings.jsonSerializerSettings());
+				}
+				catch
+				{
+					personalIDContract.StatusCode = (int)ResponseApiCodeStatus.Error;
+				}
+			}
 
 			return personalIDContract;
 		}
 	    
 		public async Task<UpdatePersonalIDResultContract> UpdatePersonalID(PersonalIDModel content)
 		{
-			var result = new UpdatePersonalIDResultContract();
+			var result 			= new UpdatePersonalIDResultContract();
+			var id                    	= string.Format("api/UpdateSeafarerPersonalId");
+			// The model is posted unchanged. The parsed reply replaces the default result, status
+			// included.
+			var httpResponse          	= await PostRequestAsync(id, content);
 
-			return new UpdatePersonalIDResultContract
+			if (httpResponse != null)
 			{
-				Message = "OK",
-				StatusCode = (int)ResponseApiCodeStatus.Ok
-			};
+				try
+				{
+					var response = await httpResponse.ReadAsStringAsync();
+					var jsonSettings = new JsonSettings();
+					result = JsonConvert.DeserializeObject<UpdatePersonalIDResultContract>(response, jsonSettings.jsonSerializerSettings());
+				}
+				catch
+				{
+					result.StatusCode = (int)ResponseApiCodeStatus.Error;
+				}
+			}
+
+			return result;
 		}
 		
 		public async Task<ForceUpdateContactAddressContract> CheckIfUserHasUpdatedContactAddressInformation()

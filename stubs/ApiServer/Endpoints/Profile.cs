@@ -15,6 +15,7 @@ using MelviRix.Entities;
 using MelviRix.Entities.Applicant.ApplicantProfile.ApplicantAddressInformation;
 using MelviRix.Entities.Applicant.ApplicantProfile.ApplicantContactInformation;
 using MelviRix.Entities.Applicant.ApplicantProfile.ApplicantOtherInformation;
+using MelviRix.Entities.Models.PersonalID;
 using MelviRix.Entities.SeafarerProfile;
 using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json.Linq;
@@ -259,6 +260,31 @@ namespace ApiServer
             });
 
             app.Serve(store, "api/SeafarerPersonalIdList", true, c => Api.Ok(new PersonalIDResultContract { PersonalIDs = c.User.PersonalIds }));
+
+            // Body {Username, SeafarerIdNumberId}: one personal ID; 4 (no record) when the token's
+            // user has none by that id.
+            app.Serve(store, "api/SeafarerPersonalId", true, c =>
+            {
+                var id = c.User.PersonalIds.FirstOrDefault(x => x.ID == c.Int("SeafarerIdNumberId"));
+                return id == null ? Api.Status(4, "No such personal ID") : Api.Ok(id);
+            });
+
+            // Body PersonalIDModel: the number of one personal ID; 4 when there is no such ID.
+            app.Serve(store, "api/UpdateSeafarerPersonalId", true, c =>
+            {
+                var update = c.As<PersonalIDModel>();
+                var id = c.User.PersonalIds.FirstOrDefault(x => x.ID == update.ID);
+                if (id == null)
+                {
+                    return Api.Status(4, "No such personal ID");
+                }
+                if (string.IsNullOrWhiteSpace(update.IDNumber))
+                {
+                    return Api.Status(1, "An ID number is needed");
+                }
+                id.IDNumber = update.IDNumber.Trim();
+                return Api.Ok(new UpdatePersonalIDResultContract());
+            });
 
             app.Serve(store, "api/GetApplicantContact", true, c => Api.Ok(new ApplicantContactContract
             {

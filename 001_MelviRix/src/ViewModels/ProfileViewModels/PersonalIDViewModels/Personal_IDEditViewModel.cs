@@ -1,5 +1,6 @@
 using Microsoft.AppCenter.Analytics;
 using MelviRix.Entities;
+using MelviRix.Entities.Models.PersonalID;
 using MelviRix.Entities.SeafarerProfile.PersonalID;
 using MelviRix.Helpers;
 using MelviRix.Managers.UserProfile;
@@ -168,6 +169,8 @@ namespace MelviRix.ViewModels.ProfileViewModels.PersonalIDViewModels
                 if (!IsPersonalIDNumberError)
                 {
                     IsBusy = true;
+                    var result = await _userProfileManager.UpdatePersonalID(new PersonalIDModel { Username = Username, ID = PersonalID_ID, IDNumber = PersonalID.IDNumber });
+                    HandleResult(result);
                 }
             }
             finally

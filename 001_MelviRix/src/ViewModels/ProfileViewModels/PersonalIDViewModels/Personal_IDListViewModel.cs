@@ -162,6 +162,25 @@ namespace MelviRix.ViewModels.ProfileViewModels.PersonalIDViewModels
 
             await NavigationService.GoBackAsync(keys);
         }
+
+        DelegateCommand<PersonalIDModel> _NavigateToPersonalIDDetailedViewCommand;
+        public DelegateCommand<PersonalIDModel> NavigateToPersonalIDDetailedViewCommand =>
+            _NavigateToPersonalIDDetailedViewCommand ?? (_NavigateToPersonalIDDetailedViewCommand = new DelegateCommand<PersonalIDModel>(ExecuteNavigateToPersonalIDDetailedViewCommand));
+
+        async void ExecuteNavigateToPersonalIDDetailedViewCommand(PersonalIDModel personalID)
+        {
+            // The detail page reads the same profile keys and "ID", the tapped record's id as an int.
+            var keys = new NavigationParameters {
+                {"SeafarerID", this.UserID},
+                {"DisplayedName", this.DisplayName},
+                {"UserName", this.Username},
+                {"ProfilePicture", this.ProfileImage},
+                {"CountryCode", this.CountryCode},
+                {"ID", personalID.ID},
+            };
+
+            await NavigationService.NavigateAsync("Personal_IDDetailedView", keys);
+        }
         #endregion
 
         #region -- Private helpers --
