@@ -69,6 +69,7 @@ namespace MelviRix.Tests
 
             app.WaitFor(p => contact.ContactInfo?.Email1 != null, "the contact information");
             Assert.Equal("maria.santos@mail.example", contact.ContactInfo.Email1);
+            Assert.Equal("+639171234567", contact.ContactInfo.MobilePhone1);
             contact.CopyPopUpMenuCommand.Execute(contact.ContactInfo.MobilePhone1);
             app.WaitFor(p => p.GetType().Name == "CopyMenuNumberPopUp", "the copy menu");
         }
@@ -117,6 +118,27 @@ namespace MelviRix.Tests
 
             app.WaitFor(p => ids.PersonalIDs?.Count > 0, "the personal IDs");
             Assert.Contains(ids.PersonalIDs, i => i.IDNumber == "34-1234567-8" && !string.IsNullOrEmpty(i.IDTitle) && !string.IsNullOrEmpty(i.Country));
+        }
+
+        [Fact]
+        public void EditPersonalId()
+        {
+            var app = OpenPersonalDetail("PERSONAL ID", "Personal_IDListView");
+            var ids = app.ViewModel<Personal_IDListViewModel>();
+            app.WaitFor(p => ids.PersonalIDs?.Count > 1, "the personal IDs");
+            var number = "123-456-" + new Random().Next(100, 999) + "-000";
+
+            ids.NavigateToPersonalIDDetailedViewCommand.Execute(ids.PersonalIDs.First(i => i.ID == 2));
+            var detail = Wait<Personal_IDDetailedViewModel>(app, "Personal_IDDetailedView");
+            app.WaitFor(p => detail.PersonalID?.IDNumber != null && !detail.IsBusy, "the personal ID");
+            detail.NavigateToEditCommand.Execute();
+            var edit = Wait<Personal_IDEditViewModel>(app, "Personal_IDEditView");
+            app.WaitFor(p => edit.PersonalID?.IDNumber == detail.PersonalID.IDNumber && !edit.IsBusy, "the edit form");
+            edit.PersonalID.IDNumber = number;
+            edit.SaveAddressCommand.Execute();
+
+            Assert.Same(detail, Wait<Personal_IDDetailedViewModel>(app, "Personal_IDDetailedView"));
+            app.WaitFor(p => detail.PersonalID?.IDNumber == number && !detail.IsBusy, "the saved number");
         }
     
         /// <summary>
@@ -199,6 +221,16 @@ namespace MelviRix.Tests
 
             Assert.Same(detail, Wait<NextOfKinDetailedViewViewModel>(app, "NextOfKinDetailedView"));
             app.WaitFor(p => detail.City == "Roxas City", "the saved city");
+
+            // Opened again from the list, the stored mobile still has its dial code, so it saves again.
+            detail.BackCommand.Execute();
+            detail = OpenNextOfKin(app, name);
+            detail.EditCommand.Execute();
+            edit = Wait<NextOfKinEditingViewModel>(app, "NextOfKinEditing");
+            app.WaitFor(p => edit.City == "Roxas City" && edit.ListOfMobile?.Count > 1 && !edit.IsBusy, "the edit form again");
+            edit.City = "Iloilo City";
+            edit.SaveCommand.Execute();
+            app.WaitFor(p => detail.City == "Iloilo City" && detail.PhoneNumber == "639175550404", "the second save");
         }
 
         [Fact]
