@@ -145,8 +145,8 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
 
         /// <summary>
         /// The picker-bound date. ServiceFrom holds the last accepted start date and is what gets
-        /// saved. While IsFirstLoad is true, the value is stored without the order check and is not
-        /// copied into ServiceFrom.
+        /// saved. While IsFirstLoad is true, the value is stored and copied into ServiceFrom without
+        /// the order check.
         /// </summary>
         public DateTime? ServiceFromPicker
         {
@@ -156,7 +156,8 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
                 if (value != null)
                 {
                     SetProperty(ref _ServiceFromPicker, value);
-                    if (!IsFirstLoad)
+                    if (IsFirstLoad) ServiceFrom = _ServiceFromPicker;
+                    else
                     {
                         // Only calendar days are compared, so a start and end on the same day are
                         // accepted.
@@ -203,7 +204,8 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
                 if (value != null)
                 {
                     SetProperty(ref _ServiceToPicker, value);
-                    if (!IsFirstLoad)
+                    if (IsFirstLoad) ServiceTo = _ServiceToPicker;
+                    else
                     {
                         if (_ServiceToPicker.Value.Date < ServiceFromPicker.Value.Date)
                         {
@@ -522,7 +524,7 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
                     Position = experienceResult.ApplicantOnShoreExperience.Position;
                     Company = experienceResult.ApplicantOnShoreExperience.Company;
                     // The pickers are set while IsFirstLoad is still true, so ServiceFrom and
-                    // ServiceTo are not updated from them here.
+                    // ServiceTo take the stored dates without the order check.
                     ServiceFromPicker = experienceResult.ApplicantOnShoreExperience.ServiceDateFrom;
                     ServiceToPicker = experienceResult.ApplicantOnShoreExperience.ServiceDateTo;
                     ServiceFromConst = experienceResult.ApplicantOnShoreExperience.ServiceDateFrom;

@@ -281,7 +281,8 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
                 {
 
                     SetProperty(ref _ServiceFromPicker, value);
-                    if (!IsFirstLoad)
+                    if (IsFirstLoad) ServiceFrom = _ServiceFromPicker;
+                    else
                     {
                         if (_ServiceFromPicker.Value.Date > ServiceToPicker.Value.Date)
                         {
@@ -321,7 +322,8 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
 
                     SetProperty(ref _ServiceToPicker, value);
 
-                    if (!IsFirstLoad)
+                    if (IsFirstLoad) ServiceTo = _ServiceToPicker;
+                    else
                     {
                         if (_ServiceToPicker.Value.Date < ServiceFromPicker.Value.Date)
                         {
