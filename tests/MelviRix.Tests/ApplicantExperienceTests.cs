@@ -75,7 +75,7 @@ namespace MelviRix.Tests
             form.GRT = "17000";
             form.Kilowatt = "7000";
             form.ServiceFromPicker = new DateTime(2023, 2, 1);
-            form.ServiceToPicker = new DateTime(2023, 9, 30);
+            form.ServiceToPicker = new DateTime(2023, 9, 12);
 
             form.SaveCommand.Execute();
             Alerts.WaitFor("Your changes have been saved.");
@@ -91,6 +91,7 @@ namespace MelviRix.Tests
 
             var detail = OpenSeaServiceDetail(s, "MV Cebu Star");
             Assert.Equal("Mindanao Bulk Carriers", detail.ApplicantSeaServiceDetailModel.CompanyName);
+            Assert.Equal((new DateTime(2023, 2, 1), new DateTime(2023, 9, 12)), (detail.ApplicantSeaServiceDetailModel.ServiceFrom?.Date, detail.ApplicantSeaServiceDetailModel.ServiceTo?.Date));
         }
 
         [Fact]
@@ -114,11 +115,14 @@ namespace MelviRix.Tests
             var form = Shown<EditApplicantSeaServiceDetail, EditApplicantSeaServiceDetailViewModel>(s);
             Until(() => !form.IsBusy && form.Company == "Mindanao Bulk Carriers", "the entry filled in");
             form.Company = "Iloilo Coastal Shipping";
+            form.ServiceToPicker = new DateTime(2023, 11, 5);
             form.SaveCommand.Execute();
 
             s.App.WaitFor<ApplicantSeaServiceDetail>();
             detail = (ApplicantSeaServiceDetailViewModel)s.App.CurrentPage.BindingContext;
             Until(() => detail.ApplicantSeaServiceDetailModel?.CompanyName == "Iloilo Coastal Shipping", "the new company shown");
+            // From left untouched stays; To is the day picked.
+            Assert.Equal((new DateTime(2023, 2, 1), new DateTime(2023, 11, 5)), (detail.ApplicantSeaServiceDetailModel.ServiceFrom?.Date, detail.ApplicantSeaServiceDetailModel.ServiceTo?.Date));
         }
 
         [Fact]
@@ -155,7 +159,7 @@ namespace MelviRix.Tests
             form.Company = "Cebu Drydock";
             form.SelectedCategory = form.Categories.First(c => c.OnShoreCategoryId != null);
             form.ServiceFromPicker = new DateTime(2020, 3, 1);
-            form.ServiceToPicker = new DateTime(2021, 6, 30);
+            form.ServiceToPicker = new DateTime(2021, 6, 12);
 
             form.SaveCommand.Execute();
             s.App.WaitFor<ApplicantOnShoreExperience>();
@@ -177,7 +181,9 @@ namespace MelviRix.Tests
 
             AddOnShore(s, "Welder");
 
-            Assert.Equal("Cebu Drydock", OpenOnShoreDetail(s, "Welder").OnShoreExperienceDetail.ApplicantOnShoreExperience.Company);
+            var saved = OpenOnShoreDetail(s, "Welder").OnShoreExperienceDetail.ApplicantOnShoreExperience;
+            Assert.Equal("Cebu Drydock", saved.Company);
+            Assert.Equal((new DateTime(2020, 3, 1), new DateTime(2021, 6, 12)), (saved.ServiceDateFrom?.Date, saved.ServiceDateTo?.Date));
         }
 
         [Fact]
@@ -202,11 +208,15 @@ namespace MelviRix.Tests
             var form = Shown<EditApplicantOnShoreExperience, EditApplicantOnShoreExperienceViewModel>(s);
             Until(() => !form.IsBusy && form.Company == "Cebu Drydock", "the entry filled in");
             form.Company = "Batangas Shipyard";
+            form.ServiceFromPicker = new DateTime(2020, 4, 7);
             form.SaveCommand.Execute();
 
             s.App.WaitFor<ApplicantOnShoreExperienceDetail>();
             detail = (ApplicantOnShoreExperienceDetailViewModel)s.App.CurrentPage.BindingContext;
             Until(() => detail.OnShoreExperienceDetail?.ApplicantOnShoreExperience?.Company == "Batangas Shipyard", "the new company shown");
+            // From is the day picked; To left untouched stays.
+            var saved = detail.OnShoreExperienceDetail.ApplicantOnShoreExperience;
+            Assert.Equal((new DateTime(2020, 4, 7), new DateTime(2021, 6, 12)), (saved.ServiceDateFrom?.Date, saved.ServiceDateTo?.Date));
         }
 
         [Fact]
