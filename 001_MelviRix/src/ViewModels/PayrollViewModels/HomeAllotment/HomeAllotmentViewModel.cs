@@ -417,6 +417,7 @@ namespace MelviRix.ViewModels.PayrollViewModels.HomeAllotment
             if (HomeAllotmentEntity == null || HomeAllotmentEntity.Count.Equals(flag))
             {
                 lblAddAllotee = MessageHelperService.GetMessage("HOME_ALLOTMENT_VIEW_LABEL_001");
+                AddAllotteeIsVisible = true;
                 IsPrimary = true;
                 HomeAllotments = new SmartObservableCollection<HomeAllotmentModel>();
                 NoRecordIsVisible = true;
@@ -430,6 +431,7 @@ namespace MelviRix.ViewModels.PayrollViewModels.HomeAllotment
                 {
                     HomeAllotmentIsVisible = true;
                     lblAddAllotee = MessageHelperService.GetMessage("HOME_ALLOTMENT_VIEW_LABEL_002");                            
+                    AddAllotteeIsVisible = true;
                 }
                 else
                 {
