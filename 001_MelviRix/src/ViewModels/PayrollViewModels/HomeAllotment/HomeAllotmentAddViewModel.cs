@@ -804,7 +804,6 @@ namespace MelviRix.ViewModels.PayrollViewModels.HomeAllotment
             else
             {
                 IsPhoneEnabled = false;
-                IsPhonePickerEnabled = false;
                 PhoneDialCodeColor = Color.LightGray;
                 lblPhoneCountryOptionsIconIsVisible = false;
             }
@@ -817,7 +816,6 @@ namespace MelviRix.ViewModels.PayrollViewModels.HomeAllotment
             else
             {
                 IsMobilePhoneEnabled = false;
-                IsMobilePhonePickerEnabled = false;
                 MobilePhoneDialCodeColor = Color.LightGray;
                 lblMobilePhoneCountryOptionsIconIsVisible = false;
             }
@@ -828,6 +826,8 @@ namespace MelviRix.ViewModels.PayrollViewModels.HomeAllotment
 
             IsRelationshipPickerEnabled = false;
 
+            IsPhonePickerEnabled = false;
+            IsMobilePhonePickerEnabled = false;
             IsCountryPickedEnabled = false;
             lblCountryOptionsIconIsVisible = false;
             lblCountryColor = Color.LightGray;
@@ -839,8 +839,8 @@ namespace MelviRix.ViewModels.PayrollViewModels.HomeAllotment
 
         }
         /// <summary>
-        /// Clears every field for a recipient other than the seafarer and unlocks the name, address
-        /// and relationship inputs.
+        /// Clears every field for a recipient other than the seafarer and unlocks the name, address,
+        /// relationship, dial code and country inputs.
         /// </summary>
         private void OrganizeIsNotSelfAlotteeItems()
         {
@@ -865,20 +865,18 @@ namespace MelviRix.ViewModels.PayrollViewModels.HomeAllotment
             entryAddressIsVisible = true;
 
             IsRelationshipPickerEnabled = true;
-            IsPhonePickerEnabled = false;
-            IsMobilePhonePickerEnabled = false;
+            IsPhonePickerEnabled = true;
+            IsMobilePhonePickerEnabled = true;
 
-            IsCountryPickedEnabled = false;
+            IsCountryPickedEnabled = true;
 
 
             IsMobilePhoneEnabled = true;
             IsPhoneEnabled = true;
             // The pre-filled profile numbers from OrganizeDialCodes are cleared, because they
-            // belong to the seafarer.
+            // belong to the seafarer. The dial codes keep the default the pickers show.
             entryPhone = string.Empty;
             entryMobilePhone = string.Empty;
-            PhoneDialCode = string.Empty;
-            MobilePhoneDialCode = string.Empty;
             PhoneDialCodeColor = Color.LightGray;
             lblPhoneCountryOptionsIconIsVisible = false;
             MobilePhoneDialCodeColor = Color.LightGray;
