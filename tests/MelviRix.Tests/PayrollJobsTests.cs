@@ -35,6 +35,7 @@ namespace MelviRix.Tests
             var payroll = app.ViewModel<PayrollViewModel>();
             app.WaitFor(p => ((PayrollViewModel)p.BindingContext).PayrollList.Count == 6, "the full payroll list");
             Assert.Equal(new[] { 1, 3, 4, 5, 6, 7 }, payroll.PayrollList.Select(i => i.Id));
+            Assert.Equal(new[] { "Payslips", "Bank Account", "Home Allotment", "Social Security Payments", "Tax Reports", "REMITTANCE STATUS" }, payroll.PayrollList.Select(i => i.Title));
         }
 
         /// <summary>Taps the payroll menu's item with the given Id.</summary>
@@ -225,17 +226,58 @@ namespace MelviRix.Tests
         [Fact]
         public void AddHomeAllottee()
         {
-            var app = OpenPayroll();
+            // Lucia has no allottee yet.
+            var app = SeafarerSession.SignIn("lucia.mendoza@mail.example", "Hull#4455", "Lucia", "Mendoza");
+            SeafarerSession.OpenTile<Payroll>(app, "Payroll");
             var list = OpenHomeAllotments(app);
+            Assert.Empty(list.HomeAllotments);
+            Assert.True(list.AddAllotteeIsVisible);
             list.AddAllotteeCommand.Execute();
             var page = app.WaitFor<HomeAllotmentAddView>();
             var add = app.ViewModel<HomeAllotmentAddViewModel>();
-            app.WaitFor(p => add.Currencies != null && add.HomeAllotmentAddFields != null, "the allottee form");
+            app.WaitFor(p => add.Currencies != null && add.HomeAllotmentAddFields != null && !add.IsBusy, "the allottee form");
 
+            // Her mother in Norway: the user picks from each picker she can tap, the landline's
+            // code being the one it shows.
+            void Choose(string picker, string item)
+            {
+                var choice = (Xamarin.Forms.Picker)page.FindByName(picker);
+                Assert.True(choice.IsEnabled, picker);
+                choice.SelectedIndex = choice.Items.IndexOf(item);
+            }
+            Choose("pickerRelationship", "Mother");
+            Choose("pickerPhoneDialCode", "(+63 Philippines)");
+            Choose("pickerMobilePhoneDialCode", "(+47 Norway)");
+            Choose("pickerCountry", "Norway");
+            add.HomeAllotmentAddFields.FirstName = "Elena";
+            add.HomeAllotmentAddFields.MiddleName = "Ramos";
+            add.HomeAllotmentAddFields.LastName = "Mendoza";
+            add.HomeAllotmentAddFields.StreetAddress = "3 Kongens gate";
+            add.HomeAllotmentAddFields.City = "Bergen";
+            add.HomeAllotmentAddFields.ZipCode = "5015";
+            add.entryMobilePhone = "41234567";
+            add.entryAccountNo = "60112233";
+            add.entryAmountBreakdown = "250";
+            add.SaveCommand.Execute();
+            app.WaitFor<HomeAllotmentView>();
+
+            list = ReopenHomeAllotments(app, list);
+            var mother = list.HomeAllotments.Single(a => a.Name == "Elena Mendoza" && a.Relation == "Mother" && a.Money == "USD 250.00");
+            Assert.True(list.AddAllotteeIsVisible);
+            var detail = OpenAllottee(app, list, mother);
+            Assert.Equal("Norway", detail.Country);
+            detail.BackCommand.Execute();
+            app.WaitFor<HomeAllotmentView>();
+
+            list.AddAllotteeCommand.Execute();
+            page = app.WaitFor<HomeAllotmentAddView>();
+            add = app.ViewModel<HomeAllotmentAddViewModel>();
+            app.WaitFor(p => add.Currencies != null && add.HomeAllotmentAddFields != null && !add.IsBusy, "the allottee form");
             StartedApp.VisualElements(page).OfType<Xamarin.Forms.Switch>().Single().IsToggled = true;
-            app.WaitFor(p => add.HomeAllotmentAddFields.FirstName == "Maria" && !add.IsBusy, "Maria's own details");
-            Assert.Equal("Reyes", add.HomeAllotmentAddFields.MiddleName);
-            Assert.Equal("12 Mabini Street", add.HomeAllotmentAddFields.StreetAddress);
+            app.WaitFor(p => add.HomeAllotmentAddFields.FirstName == "Lucia" && !add.IsBusy, "Lucia's own details");
+            Assert.Equal("Ramos", add.HomeAllotmentAddFields.MiddleName);
+            Assert.Equal("7 Luna Street", add.HomeAllotmentAddFields.StreetAddress);
+            Assert.False(((Xamarin.Forms.Picker)page.FindByName("pickerPhoneDialCode")).IsEnabled);
             add.entryAccountNo = "55512345";
             add.entryAmountBreakdown = "abc";
             add.SaveCommand.Execute();
@@ -246,7 +288,8 @@ namespace MelviRix.Tests
             app.WaitFor<HomeAllotmentView>();
 
             list = ReopenHomeAllotments(app, list);
-            Assert.Contains(list.HomeAllotments, a => a.Name == "Maria Santos" && a.Money == "USD 175.50" && a.Relation == "Self");
+            Assert.Contains(list.HomeAllotments, a => a.Name == "Lucia Mendoza" && a.Money == "USD 175.50" && a.Relation == "Self");
+            Assert.False(list.AddAllotteeIsVisible);
         }
 
         [Fact]
