@@ -165,6 +165,8 @@ namespace MelviRix.Tests
             Assert.False(string.IsNullOrEmpty(detail.JobDetail.Name));
             Assert.True(detail.IsApplyButtonVisible);
             Assert.NotNull(detail.ListOfJobRequiredDocuments);
+            Until(() => detail.IsCrewNationalityVisible, "the job's nationalities");
+            Assert.Equal(new[] { "Philippines", "Norway", "Ukraine" }, detail.formattedCountries.Select(c => c.Text.Trim('•', ' ', '\n')));
         }
 
         [Fact]

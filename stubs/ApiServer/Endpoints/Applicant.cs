@@ -33,6 +33,8 @@ namespace ApiServer
         public int? ExperienceId { get; set; }
         /// <summary>The crew nationality wanted.</summary>
         public int? CountryId { get; set; }
+        /// <summary>The crew nationalities the job takes.</summary>
+        public List<int> CountryIds { get; set; } = new List<int>();
         public List<int> RequiredDocumentIds { get; set; } = new List<int>();
     }
 
@@ -426,7 +428,7 @@ namespace ApiServer
             Experience = store.Experiences.FirstOrDefault(e => e.ExperienceId == j.ExperienceId)?.ExperienceName,
             CountryId = j.CountryId,
             CrewNationality = store.Country(j.CountryId)?.CountryName,
-            Countries = store.Countries,
+            Countries = store.Countries.Where(x => j.CountryIds.Contains(x.CountryId ?? 0)).ToList(),
             StatusId = application?.StatusId,
             Status = application == null ? null : store.JobStatuses.FirstOrDefault(s => s.StatusId == application.StatusId)?.Status
         });
