@@ -64,6 +64,8 @@ namespace MelviRix.Tests
         {
             var app = SeafarerSession.SignIn();
             var vm = OpenDocuments(app);
+            string[] Certificates() => vm.GroupedDocumentStatuses.Single(g => g.ShortName == "CER").Select(d => d.DocumentTitle).ToArray();
+            Assert.Equal(new[] { "Chief Mate (STCW II/2)", "GMDSS General Operator (STCW IV/2)" }, Certificates());
 
             vm.PopUpCommand.Execute("DocumentSortingPopup");
             var popup = app.WaitFor<DocumentSortingPopup>();
@@ -76,6 +78,7 @@ namespace MelviRix.Tests
             app.WaitFor<DocumentList>();
             SeafarerSession.Until(() => vm.SortNumber == 3 && vm.StackIsVisible && !vm.IsBusy, "the list sorted");
             Assert.Equal(4, vm.GroupedDocumentStatuses.Count);
+            Assert.Equal(new[] { "GMDSS General Operator (STCW IV/2)", "Chief Mate (STCW II/2)" }, Certificates());
         }
 
         [Fact]
