@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 
 namespace Realms
 {
@@ -12,6 +13,8 @@ namespace Realms
         /// <summary>
         /// Calls back at once with the current results and no changes, then after every write that
         /// changes the results or the values of their objects, with the changes. Dispose the returned token to stop.
+        /// As Realm does, the callbacks after a write come on the subscriber's thread: they are posted to its
+        /// SynchronizationContext (on the app's main thread, the main looper's).
         /// </summary>
         public static IDisposable SubscribeForNotifications<T>(this IQueryable<T> results, NotificationCallbackDelegate<T> callback)
         {
@@ -27,6 +30,7 @@ namespace Realms
             private readonly NotificationCallbackDelegate<T> _callback;
             private List<T> _last = new List<T>();
             private List<object[]> _lastValues = new List<object[]>();
+            private readonly SynchronizationContext _context = SynchronizationContext.Current;
 
             internal Subscription(IQueryable<T> results, NotificationCallbackDelegate<T> callback)
             {
@@ -43,8 +47,10 @@ namespace Realms
 
             public void Changed()
             {
-                lock (this)
-                    Report();
+                if (_context == null)
+                    lock (this) Report();
+                else
+                    _context.Post(_ => { lock (this) Report(); }, null);
             }
 
             private void Report()

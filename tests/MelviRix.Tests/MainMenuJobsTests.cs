@@ -84,6 +84,11 @@ namespace MelviRix.Tests
             var popup = (NotificationPopupViewModel)app.WaitFor(p => p.GetType().Name == "NotificationPopup", "NotificationPopup").BindingContext;
             popup.NavigateToDetailCommand.Execute(popup.Notifications.First(n => n.NotificationId == "ACT03"));
             app.WaitFor(p => p.GetType().Name == "DocumentList", "DocumentList");
+
+            // Jose's first sign-in on another device (a new data folder): his bell holds none of Maria's alerts.
+            var other = (MainMenuViewModel)SignInJobsTests.SignIn("jose.reyes@mail.example", "Keel#3003", "9175557788").ShownPages.OfType<MainMenu>().Last().BindingContext;
+            StartedApp.Until(() => other.Notifications.Count > 0, "his alerts");
+            Assert.DoesNotContain(other.Notifications, n => n.NotificationId == "ACT03");
         }
     
         [Fact]
