@@ -130,8 +130,10 @@ namespace MelviRix.Tests
             var jobs = OpenJobs(s, 0);
 
             Assert.True(jobs.AvailableJobs.Count >= 3);
-            jobs.NavigateToJobBoardDetailCommand.Execute(jobs.AvailableJobs.First());
-            s.App.WaitFor<JobDetail>();
+            jobs.NavigateToJobBoardDetailCommand.Execute(jobs.AvailableJobs.First(j => j.Title == "Able Seaman - bulk carrier"));
+            var detail = (JobDetailViewModel)s.App.WaitFor<JobDetail>().BindingContext;
+            Until(() => detail.IsCrewNationalityVisible, "the job's nationalities");
+            Assert.Equal(new[] { "Philippines", "India" }, detail.formattedCountries.Select(c => c.Text.Trim('•', ' ', '\n')));
         }
 
         [Fact]
@@ -165,8 +167,6 @@ namespace MelviRix.Tests
             Assert.False(string.IsNullOrEmpty(detail.JobDetail.Name));
             Assert.True(detail.IsApplyButtonVisible);
             Assert.NotNull(detail.ListOfJobRequiredDocuments);
-            Until(() => detail.IsCrewNationalityVisible, "the job's nationalities");
-            Assert.Equal(new[] { "Philippines", "Norway", "Ukraine" }, detail.formattedCountries.Select(c => c.Text.Trim('•', ' ', '\n')));
         }
 
         [Fact]
