@@ -344,10 +344,12 @@ namespace Android.Content.Res
     }
 
     /// <summary>
-    /// The app's assets; a headless device opens none.
+    /// The app's assets: its packaged Assets folder, found next to the app's assembly.
     /// </summary>
     public class AssetManager : Java.Lang.Object
     {
+        public Stream Open(string fileName) =>
+            File.OpenRead(Path.Combine(Path.GetDirectoryName(PackageManager.AppAssembly.Location), "Assets", fileName));
     }
 
     public class Resources : Java.Lang.Object

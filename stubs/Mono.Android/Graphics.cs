@@ -125,6 +125,10 @@ namespace Android.Graphics
         public void DrawRoundRect(RectF rect, float rx, float ry, Paint paint) { }
     }
 
+    public class Bitmap : Java.Lang.Object
+    {
+    }
+
     public class Typeface : Java.Lang.Object
     {
         Typeface(string name) { Name = name; }

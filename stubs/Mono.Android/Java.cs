@@ -1,4 +1,5 @@
-// Stand-in for Mono.Android's Java.Lang, Java.Util and Java.IO bindings: plain .NET objects.
+// Stand-in for Mono.Android's Java.Lang, Java.Util and Java.IO bindings: plain .NET objects; and
+// for Mono.Android.Export's Java.Interop.ExportAttribute.
 using System;
 using System.Collections.Generic;
 using Android.Runtime;
@@ -24,6 +25,20 @@ namespace Java.Lang
         }
 
         protected virtual void Dispose(bool disposing) { }
+    }
+}
+
+namespace Java.Interop
+{
+    /// <summary>
+    /// The name a method is seen by from Java (and from a web page's script).
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class ExportAttribute : Attribute
+    {
+        public ExportAttribute(string name) { Name = name; }
+
+        public string Name { get; }
     }
 }
 

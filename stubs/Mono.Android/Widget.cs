@@ -1,7 +1,13 @@
 // Stand-in for Mono.Android's Android.Widget and Android.Webkit: text views, edit texts, buttons,
-// lists, video and web views that keep the state set on them, a cookie manager that keeps no
-// cookie, and toasts written to the console.
+// lists, video and web views that keep the state set on them (a web view loads the app's packaged
+// assets and keeps the JavaScript interfaces added to it), a cookie manager that keeps no cookie,
+// and toasts written to the console.
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
 using Android.Content;
 using Android.Graphics;
 using Android.Runtime;
@@ -203,12 +209,46 @@ namespace Android.Webkit
         public void SetAppCacheEnabled(bool flag) { AppCacheEnabled = flag; }
     }
 
+    public enum ClientError
+    {
+        FileNotFound = -14
+    }
+
+    /// <summary>
+    /// Marks a method of an interface added with AddJavascriptInterface that the page's script
+    /// may call; the others are out of its reach.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class JavascriptInterfaceAttribute : Attribute { }
+
+    public interface IValueCallback
+    {
+    }
+
+    /// <summary>
+    /// Hears what the web view does with a page: started, an error, finished (also after an
+    /// error).
+    /// </summary>
+    public class WebViewClient : Java.Lang.Object
+    {
+        public virtual void OnPageStarted(WebView view, string url, Bitmap favicon) { }
+
+        public virtual void OnReceivedError(WebView view, ClientError errorCode, string description, string failingUrl) { }
+
+        public virtual void OnPageFinished(WebView view, string url) { }
+    }
+
     /// <summary>
     /// Loads nothing over the network: it keeps the address it was asked for and how often it
-    /// reloaded.
+    /// reloaded. A file:///android_asset/ address is read from the app's packaged assets.
     /// </summary>
     public class WebView : ViewGroup
     {
+        const string AssetAddress = "file:///android_asset/";
+
+        WebViewClient _client = new WebViewClient();
+        readonly Dictionary<string, Java.Lang.Object> _javascriptInterfaces = new Dictionary<string, Java.Lang.Object>();
+
         public WebView(Context context) : base(context) { }
 
         public WebSettings Settings { get; } = new WebSettings();
@@ -217,17 +257,67 @@ namespace Android.Webkit
 
         public int ReloadCount { get; private set; }
 
+        /// <summary>
+        /// The page shown: the HTML handed over or read from the assets.
+        /// </summary>
         public string Data { get; private set; }
 
-        public virtual void LoadUrl(string url) { Url = url; }
+        public void SetWebViewClient(WebViewClient client) { _client = client; }
+
+        /// <summary>
+        /// A missing asset gives Android's file-not-found error, and no page.
+        /// </summary>
+        public virtual void LoadUrl(string url)
+        {
+            Url = url;
+            Data = null;
+            _client.OnPageStarted(this, url, null);
+            if (url.StartsWith(AssetAddress))
+            {
+                try
+                {
+                    using (var reader = new StreamReader(Context.Assets.Open(url.Substring(AssetAddress.Length))))
+                        Data = reader.ReadToEnd();
+                }
+                catch (IOException)
+                {
+                    _client.OnReceivedError(this, ClientError.FileNotFound, "net::ERR_FILE_NOT_FOUND", url);
+                }
+            }
+            _client.OnPageFinished(this, url);
+        }
 
         public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl)
         {
             Url = baseUrl;
             Data = data;
+            _client.OnPageStarted(this, baseUrl, null);
+            _client.OnPageFinished(this, baseUrl);
         }
 
+        /// <summary>
+        /// A headless device has no JavaScript engine: the script is not run.
+        /// </summary>
+        public void EvaluateJavascript(string script, IValueCallback resultCallback) { }
+
         public void Reload() { ReloadCount++; }
+
+        public void AddJavascriptInterface(Java.Lang.Object obj, string name) { _javascriptInterfaces[name] = obj; }
+
+        /// <summary>
+        /// What the page's script does with name.method(args): calls the method exported as that
+        /// method and marked [JavascriptInterface] of the interface added as name, on a thread of
+        /// its own, as Android's bridge does; it needs JavaScript on.
+        /// </summary>
+        public object CallJavascriptInterface(string name, string method, params object[] args)
+        {
+            if (!Settings.JavaScriptEnabled)
+                throw new InvalidOperationException("JavaScript is off: the page's script does not run.");
+            var target = _javascriptInterfaces[name];
+            var member = target.GetType().GetMethods().Single(m => m.IsDefined(typeof(JavascriptInterfaceAttribute))
+                && m.GetCustomAttribute<Java.Interop.ExportAttribute>()?.Name == method);
+            return Task.Run(() => member.Invoke(target, args)).GetAwaiter().GetResult();
+        }
     }
 
     public class CookieManager : Java.Lang.Object

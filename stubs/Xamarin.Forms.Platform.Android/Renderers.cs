@@ -310,15 +310,21 @@ namespace Xamarin.Forms.Platform.Android
     }
 
     /// <summary>
-    /// Loads the element's source into the native web view; the headless web view keeps the address
-    /// and, as Android's web view client does when a page has loaded, tells the element it
-    /// navigated there.
+    /// Loads the element's source into the native web view, whose client (GetWebViewClient) tells
+    /// the element what the web view reports.
     /// </summary>
     public class WebViewRenderer : ViewRenderer<WebView, global::Android.Webkit.WebView>
     {
         public WebViewRenderer(Context context) : base(context) { }
 
-        protected override global::Android.Webkit.WebView CreateNativeControl() => new global::Android.Webkit.WebView(Context);
+        protected override global::Android.Webkit.WebView CreateNativeControl()
+        {
+            var webView = new global::Android.Webkit.WebView(Context);
+            webView.SetWebViewClient(GetWebViewClient());
+            return webView;
+        }
+
+        protected virtual global::Android.Webkit.WebViewClient GetWebViewClient() => new FormsWebViewClient(this);
 
         protected override void OnElementChanged(ElementChangedEventArgs<WebView> e)
         {
@@ -343,25 +349,44 @@ namespace Xamarin.Forms.Platform.Android
 
         void Load()
         {
-            string address;
             switch (Element.Source)
             {
                 case UrlWebViewSource url when !string.IsNullOrEmpty(url.Url):
-                    address = url.Url;
                     Control.LoadUrl(url.Url);
                     break;
                 case HtmlWebViewSource html:
-                    address = html.BaseUrl;
                     Control.LoadDataWithBaseURL(html.BaseUrl, html.Html, "text/html", "UTF-8", null);
                     break;
-                default:
-                    return;
             }
-            var controller = (IWebViewController)Element;
-            var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, Element.Source, address);
-            controller.SendNavigating(navigating);
-            if (!navigating.Cancel)
-                controller.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, Element.Source, address, WebNavigationResult.Success));
+        }
+    }
+
+    /// <summary>
+    /// Tells the element that the web view navigates when a page starts and that it navigated when
+    /// the page has finished: Failure after an error, Cancel when Navigating was cancelled.
+    /// </summary>
+    public class FormsWebViewClient : global::Android.Webkit.WebViewClient
+    {
+        readonly WebViewRenderer _renderer;
+        WebNavigationResult _result;
+
+        public FormsWebViewClient(WebViewRenderer renderer) { _renderer = renderer; }
+
+        public override void OnPageStarted(global::Android.Webkit.WebView view, string url, global::Android.Graphics.Bitmap favicon)
+        {
+            var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, _renderer.Element.Source, url);
+            ((IWebViewController)_renderer.Element).SendNavigating(navigating);
+            _result = navigating.Cancel ? WebNavigationResult.Cancel : WebNavigationResult.Success;
+        }
+
+        public override void OnReceivedError(global::Android.Webkit.WebView view, global::Android.Webkit.ClientError errorCode, string description, string failingUrl)
+        {
+            _result = WebNavigationResult.Failure;
+        }
+
+        public override void OnPageFinished(global::Android.Webkit.WebView view, string url)
+        {
+            ((IWebViewController)_renderer.Element).SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, _renderer.Element.Source, url, _result));
         }
     }
 
