@@ -54,8 +54,7 @@ namespace MelviRix.Tests
             OpenChat(app);
 
             var page = app.WaitFor<SidebarBotView>();
-            var bot = StartedApp.VisualElements(page).OfType<BotWebView>().Single();
-            Assert.Equal("file:///android_asset/WebView/SideMenuBot.html", ((BotWebViewRenderer)Platform.GetRenderer(bot)).Control.Url);
+            Assert.Contains("<title>Chat with us</title>", BotPage(page));
             var shown = Alerts.Shown.Count;
             // Leaving is asked first; CANCEL keeps the chat open.
             ((SidebarBotViewModel)page.BindingContext).BackCommand.Execute();
@@ -80,6 +79,10 @@ namespace MelviRix.Tests
             }
             Assert.Contains("Something went wrong. Please check your connection and try again.", Alerts.Shown);
         }
+
+        /// <summary>The page the bot's web view shows, read from the app's packaged assets.</summary>
+        internal static string BotPage(Xamarin.Forms.Page page) =>
+            ((BotWebViewRenderer)Platform.GetRenderer(StartedApp.VisualElements(page).OfType<BotWebView>().Single())).Control.Data;
 
         static void OpenChat(StartedApp app)
         {

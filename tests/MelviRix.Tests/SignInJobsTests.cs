@@ -299,7 +299,7 @@ namespace MelviRix.Tests
             var login = OpenLogin(app);
 
             login.ShowBotCommand.Execute();
-            app.WaitFor<BotViewer>();
+            Assert.Contains("<title>Help</title>", HelpJobsTests.BotPage(app.WaitFor<BotViewer>()));
 
             Prism.Services.PageDialogService.QueuedAnswers.Enqueue("OK");
             app.ViewModel<BotViewerViewModel>().BackCommand.Execute();
