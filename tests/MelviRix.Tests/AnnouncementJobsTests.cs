@@ -1,7 +1,12 @@
 using System.Linq;
+using System.Text.RegularExpressions;
+using MelviRix.CustomControls.WebView;
+using MelviRix.Droid.CustomRenderers.Webview;
 using MelviRix.Models;
 using MelviRix.ViewModels;
 using MelviRix.Views;
+using MelviRix.Views.Inbox;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 using static MelviRix.Tests.ConversationJobsTests;
 
@@ -19,7 +24,7 @@ namespace MelviRix.Tests
 
             var vm = OpenAnnouncements(app);
 
-            Assert.Equal(new[] { "Office hours over the holidays", "Refresher courses in January" }, vm.Announcements.Select(a => a.Subject));
+            Assert.Equal(new[] { "Lifeboat drill on video", "Office hours over the holidays", "Refresher courses in January" }, vm.Announcements.Select(a => a.Subject));
             Assert.False(vm.IsNoRecordVisible);
         }
 
@@ -29,13 +34,25 @@ namespace MelviRix.Tests
             var app = SeafarerSession.SignIn(waitForAlerts: true);
             var list = OpenAnnouncements(app);
 
-            list.NavigateToDetailPageCommand.Execute(list.Announcements.First(a => a.Subject == "Refresher courses in January"));
+            list.NavigateToDetailPageCommand.Execute(list.Announcements.First(a => a.Subject == "Lifeboat drill on video"));
 
-            var vm = (AnnouncementDetailViewModel)app.WaitFor<AnnouncementDetail>().BindingContext;
+            var page = app.WaitFor<AnnouncementDetail>();
+            var vm = (AnnouncementDetailViewModel)page.BindingContext;
             Until(() => !vm.IsBusy && vm.IsFromUrlNot);
-            Assert.Equal("Training department", vm.SenderName);
-            Assert.Equal("Seats are open for the basic safety refresher course starting 12 January in Manila. Book through your crewing officer.", vm.Html);
-            Until(() => list.Announcements.First(a => a.Subject == "Refresher courses in January").IsRead);
+            Assert.Equal("Safety department", vm.SenderName);
+            Until(() => list.Announcements.First(a => a.Subject == "Lifeboat drill on video").IsRead);
+
+            // A tap on the page's photo or video runs invokeCSharpAction(this.src), whose script
+            // calls the renderer's jsBridge.invokeAction with that address.
+            var web = ((HybridWebViewRenderer)Platform.GetRenderer(StartedApp.VisualElements(page).OfType<HybridWebView>().Single())).Control;
+            var media = Regex.Matches(web.Data, "src=\"([^\"]+)\" onclick=\"invokeCSharpAction\\(this.src\\)\"").Select(m => m.Groups[1].Value).ToList();
+            web.CallJavascriptInterface("jsBridge", "invokeAction", media[0]);
+            Assert.Equal(media[0], ((InboxPhotoPlaybackViewModel)app.WaitFor<InboxPhotoPlayback>().BindingContext).Url);
+            // The media host can't be had here: the viewer says the photo could not be loaded and
+            // goes back.
+            app.WaitFor<AnnouncementDetail>();
+            web.CallJavascriptInterface("jsBridge", "invokeAction", media[1]);
+            Assert.Equal(media[1], ((InboxVideoPlaybackNativeViewModel)app.WaitFor<InboxVideoPlaybackNative>().BindingContext).VideoPath);
         }
 
         /// <summary>Taps the side bar's announcements item and waits for the list to have synced.</summary>

@@ -57,6 +57,8 @@ namespace MelviRix.Tests
                 Environment.SetEnvironmentVariable("MELVIRIX_DATA", dataFolder);
 
             Looper.PrepareMainLooper();
+            // A new process has no media viewer of the app before to return to (a static flag).
+            MelviRix.Common.Common.AppSettings.NavigateToViewer = false;
             var app = new StartedApp(dataFolder);
             running = app;
             Platform.DialogAnswer = () => Prism.Services.PageDialogService.QueuedAnswers.TryDequeue(out var answer) ? answer : null;
