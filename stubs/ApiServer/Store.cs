@@ -124,6 +124,8 @@ namespace ApiServer
         public List<FamilyRelationshipContract> FamilyRelationships { get; set; } = new List<FamilyRelationshipContract>();
         public List<PersonalIDTypeContract> SeafarerIdTypes { get; set; } = new List<PersonalIDTypeContract>();
         public List<ExperienceContract> Experiences { get; set; } = new List<ExperienceContract>();
+        /// <summary>The announcements' photos and videos by file name (the bodies name them /media/NAME).</summary>
+        public Dictionary<string, byte[]> Media { get; set; } = new Dictionary<string, byte[]>();
 
         /// <summary>Tokens handed out, each with the user name it belongs to.</summary>
         [JsonIgnore]

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using MelviRix.CustomControls.WebView;
@@ -47,9 +48,12 @@ namespace MelviRix.Tests
             var web = ((HybridWebViewRenderer)Platform.GetRenderer(StartedApp.VisualElements(page).OfType<HybridWebView>().Single())).Control;
             var media = Regex.Matches(web.Data, "src=\"([^\"]+)\" onclick=\"invokeCSharpAction\\(this.src\\)\"").Select(m => m.Groups[1].Value).ToList();
             web.CallJavascriptInterface("jsBridge", "invokeAction", media[0]);
-            Assert.Equal(media[0], ((InboxPhotoPlaybackViewModel)app.WaitFor<InboxPhotoPlayback>().BindingContext).Url);
-            // The media host can't be had here: the viewer says the photo could not be loaded and
-            // goes back.
+            var photo = (InboxPhotoPlaybackViewModel)app.WaitFor<InboxPhotoPlayback>().BindingContext;
+            Assert.Equal(media[0], photo.Url);
+            // The viewer fetches the photo from the server; a failed fetch would say so and go back.
+            StartedApp.Idle(TimeSpan.FromSeconds(2));
+            Assert.DoesNotContain("The photo could not be loaded.", Alerts.Shown);
+            photo.BackCommand.Execute();
             app.WaitFor<AnnouncementDetail>();
             web.CallJavascriptInterface("jsBridge", "invokeAction", media[1]);
             Assert.Equal(media[1], ((InboxVideoPlaybackNativeViewModel)app.WaitFor<InboxVideoPlaybackNative>().BindingContext).VideoPath);

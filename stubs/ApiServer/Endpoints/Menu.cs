@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using MelviRix.APIService.Contracts;
 using Microsoft.AspNetCore.Builder;
+using Newtonsoft.Json.Linq;
 
 namespace ApiServer
 {
@@ -29,7 +30,19 @@ namespace ApiServer
                 {
                     return new AnnouncementContract { StatusCode = 102, Message = "No such announcement" };
                 }
-                return Api.Ok(announcement);
+                // The body's own media (/media/NAME) are addressed at this server, as the app reaches it.
+                var reply = JObject.FromObject(Api.Ok(announcement));
+                reply["Body"] = announcement.Body?.Replace("\"/media/", $"\"{c.Http.Request.Scheme}://{c.Http.Request.Host}/media/");
+                return reply;
+            });
+
+            // An announcement's photo or video.
+            app.Serve(store, "media/{name}", false, c =>
+            {
+                var name = (string)c.Http.Request.RouteValues["name"];
+                return store.Media.TryGetValue(name, out var bytes)
+                    ? new Raw { Bytes = bytes, ContentType = name.EndsWith(".mp4") ? "video/mp4" : "image/png" }
+                    : (object)Api.Status(102, "File not found");
             });
 
             // Body {ConfigurationKey}: who takes that kind of feedback, as a bare array.
