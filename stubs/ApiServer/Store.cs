@@ -224,7 +224,18 @@ namespace ApiServer
         public CountryContract Country(int? countryId) => Countries.FirstOrDefault(c => c.CountryId == countryId);
 
         /// <summary>A user's mobile as dialled: the dial code of its country, then the number as the app keeps it.</summary>
-        public string Dialled(User user) => Country(user.MobileNumberCountryId)?.DialCode + user.MobileNumber?.TrimStart('+');
+        public string Dialled(User user) => Dialled(user.MobileNumber, user.MobileNumberCountryId);
+
+        /// <summary>
+        /// A number as dialled: the dial code of the country followed by the digits, once (the next
+        /// of kin add page sends some numbers with the code, the edit page without).
+        /// </summary>
+        public string Dialled(string number, int? countryId)
+        {
+            var digits = number?.Trim().TrimStart('+');
+            var dial = Country(countryId)?.DialCode?.ToString() ?? string.Empty;
+            return string.IsNullOrEmpty(digits) || digits.StartsWith(dial) ? digits : dial + digits;
+        }
 
         /// <summary>
         /// Sends a six-digit code to the user's mobile. The SMS gateway is a device this server

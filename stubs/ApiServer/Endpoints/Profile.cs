@@ -211,8 +211,8 @@ namespace ApiServer
                     return Api.Status(1, "Name and relationship are needed");
                 }
                 n.Username = c.User.Username;
-                n.Mobile = Dialled(store, n.Mobile, n.UserPhoneNumberCountryId);
-                n.Phone = Dialled(store, n.Phone, n.UserTelephoneNumberCountryId);
+                n.Mobile = store.Dialled(n.Mobile, n.UserPhoneNumberCountryId);
+                n.Phone = store.Dialled(n.Phone, n.UserTelephoneNumberCountryId);
                 n.StatusCode = 0;
                 n.Message = null;
                 if (n.NextOfKinID == null || n.NextOfKinID == 0)
@@ -469,18 +469,6 @@ namespace ApiServer
             user.MaritalStatusId = update.MaritalStatusId;
             user.SocialSecurity = update.SocialSecurity;
             return Api.Ok(new GeneralInfoResultContract());
-        }
-
-        /// <summary>
-        /// A next of kin's number as the app reads it back: the dial code of the sent country
-        /// followed by the digits, once (the add page sends some with the code, the edit page
-        /// without).
-        /// </summary>
-        static string Dialled(Store store, string number, int? countryId)
-        {
-            var digits = number?.Trim().TrimStart('+');
-            var dial = store.Country(countryId)?.DialCode?.ToString() ?? string.Empty;
-            return string.IsNullOrEmpty(digits) || digits.StartsWith(dial) ? digits : dial + digits;
         }
 
         internal static bool EmailTaken(Store store, User user, string email) =>
