@@ -1,4 +1,5 @@
 using System.Linq;
+using MelviRix.CustomControls.ButtonControl;
 using MelviRix.ViewModels;
 using MelviRix.ViewModels.ChangePinPasswordViewModels;
 using MelviRix.ViewModels.PayrollViewModels.HomeAllotment;
@@ -231,8 +232,7 @@ namespace MelviRix.Tests
             SeafarerSession.OpenTile<Payroll>(app, "Payroll");
             var list = OpenHomeAllotments(app);
             Assert.Empty(list.HomeAllotments);
-            Assert.True(list.AddAllotteeIsVisible);
-            list.AddAllotteeCommand.Execute();
+            AddAllotteeButton(app, "Add Primary Allottee").Command.Execute(null);
             var page = app.WaitFor<HomeAllotmentAddView>();
             var add = app.ViewModel<HomeAllotmentAddViewModel>();
             app.WaitFor(p => add.Currencies != null && add.HomeAllotmentAddFields != null && !add.IsBusy, "the allottee form");
@@ -263,13 +263,13 @@ namespace MelviRix.Tests
 
             list = ReopenHomeAllotments(app, list);
             var mother = list.HomeAllotments.Single(a => a.Name == "Elena Mendoza" && a.Relation == "Mother" && a.Money == "USD 250.00");
-            Assert.True(list.AddAllotteeIsVisible);
+            var addSecond = AddAllotteeButton(app, "Add Secondary Allottee");
             var detail = OpenAllottee(app, list, mother);
             Assert.Equal("Norway", detail.Country);
             detail.BackCommand.Execute();
             app.WaitFor<HomeAllotmentView>();
 
-            list.AddAllotteeCommand.Execute();
+            addSecond.Command.Execute(null);
             page = app.WaitFor<HomeAllotmentAddView>();
             add = app.ViewModel<HomeAllotmentAddViewModel>();
             app.WaitFor(p => add.Currencies != null && add.HomeAllotmentAddFields != null && !add.IsBusy, "the allottee form");
@@ -290,6 +290,16 @@ namespace MelviRix.Tests
             list = ReopenHomeAllotments(app, list);
             Assert.Contains(list.HomeAllotments, a => a.Name == "Lucia Mendoza" && a.Money == "USD 175.50" && a.Relation == "Self");
             Assert.False(list.AddAllotteeIsVisible);
+        }
+
+        /// <summary>The add button in the allottee list's footer, which must show (the list and its footer) with the label.</summary>
+        static FloatingActionButton AddAllotteeButton(StartedApp app, string label)
+        {
+            var list = StartedApp.VisualElements(app.CurrentPage).OfType<Xamarin.Forms.ListView>().Single();
+            var footer = (Xamarin.Forms.View)list.Footer;
+            Assert.True(list.IsVisible && footer.IsVisible, "the list's footer with the add button");
+            Assert.Contains(StartedApp.VisualElements(footer).OfType<Xamarin.Forms.Label>(), l => l.Text == label);
+            return StartedApp.VisualElements(footer).OfType<FloatingActionButton>().Single();
         }
 
         [Fact]

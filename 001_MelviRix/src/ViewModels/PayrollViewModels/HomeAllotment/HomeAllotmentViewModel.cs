@@ -413,10 +413,12 @@ namespace MelviRix.ViewModels.PayrollViewModels.HomeAllotment
 
             // flag is 0, so this branch covers both a null result and an empty list. With no
             // allottees, IsPrimary is set to true, so the add page receives true and the first
-            // allottee added is treated as primary.
+            // allottee added is treated as primary. The empty list stays shown, since its footer
+            // holds the add button.
             if (HomeAllotmentEntity == null || HomeAllotmentEntity.Count.Equals(flag))
             {
                 lblAddAllotee = MessageHelperService.GetMessage("HOME_ALLOTMENT_VIEW_LABEL_001");
+                HomeAllotmentIsVisible = true;
                 AddAllotteeIsVisible = true;
                 IsPrimary = true;
                 HomeAllotments = new SmartObservableCollection<HomeAllotmentModel>();
