@@ -131,14 +131,25 @@ namespace MelviRix.Tests
             ids.NavigateToPersonalIDDetailedViewCommand.Execute(ids.PersonalIDs.First(i => i.ID == 2));
             var detail = Wait<Personal_IDDetailedViewModel>(app, "Personal_IDDetailedView");
             app.WaitFor(p => detail.PersonalID?.IDNumber != null && !detail.IsBusy, "the personal ID");
+            ShowsCountryAndType(app.CurrentPage);
             detail.NavigateToEditCommand.Execute();
             var edit = Wait<Personal_IDEditViewModel>(app, "Personal_IDEditView");
             app.WaitFor(p => edit.PersonalID?.IDNumber == detail.PersonalID.IDNumber && !edit.IsBusy, "the edit form");
+            ShowsCountryAndType(app.CurrentPage);
             edit.PersonalID.IDNumber = number;
             edit.SaveAddressCommand.Execute();
 
             Assert.Same(detail, Wait<Personal_IDDetailedViewModel>(app, "Personal_IDDetailedView"));
             app.WaitFor(p => detail.PersonalID?.IDNumber == number && !detail.IsBusy, "the saved number");
+            ShowsCountryAndType(app.CurrentPage);
+        }
+
+        /// <summary>The ID's page shows its country and type (ID 2: Maria's tax number, issued in the Philippines).</summary>
+        static void ShowsCountryAndType(Page page)
+        {
+            var shown = StartedApp.VisualElements(page).OfType<Label>().Where(l => l.IsVisible).Select(l => l.Text).ToList();
+            Assert.Contains("Philippines", shown);
+            Assert.Contains("Tax identification number", shown);
         }
     
         /// <summary>

@@ -5,9 +5,12 @@ using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
 
+using MelviRix.Common.CommonServices.Finder.CommonGenericFinder;
 using MelviRix.Helpers;
+using MelviRix.Managers.CommonService;
 using MelviRix.Managers.Notification;
 using MelviRix.Managers.UserProfile;
+using MelviRix.Entities.Models.PersonalID;
 using MelviRix.Entities.SeafarerProfile.PersonalID;
 using Microsoft.AppCenter.Analytics;
 
@@ -20,6 +23,8 @@ namespace MelviRix.ViewModels.ProfileViewModels.PersonalIDViewModels
     public class Personal_IDDetailedViewModel : BaseViewModel
     {
         IUserProfileManager _userProfileManager;
+        ICommonServiceManager _commonServiceManager;
+        ICommonFinder _commonFinder;
 
         #region Variables
 
@@ -28,7 +33,7 @@ namespace MelviRix.ViewModels.ProfileViewModels.PersonalIDViewModels
         string _ProfileImage;
         string _CountryCode;
         string _Username;
-        PersonalIDEntity _PersonalID;
+        PersonalIDModel _PersonalID;
         int _PersonalID_ID;
 
         bool _IsDetailVisible;
@@ -42,11 +47,15 @@ namespace MelviRix.ViewModels.ProfileViewModels.PersonalIDViewModels
                                             IPageDialogService pageDialogService,
                                             IMessageHelper messageHelperService,
                                             INotificationManager notificationManager,
-                                            IUserProfileManager userProfileManager)
+                                            IUserProfileManager userProfileManager,
+                                            ICommonServiceManager commonServiceManager,
+                                            ICommonFinder commonFinder)
                                             : base(navigationService, pageDialogService, messageHelperService, notificationManager)
         {
             Analytics.TrackEvent("Personal ID Detailed Page has been accessed");
             _userProfileManager = userProfileManager;
+            _commonServiceManager = commonServiceManager;
+            _commonFinder = commonFinder;
         }
         public string UserID
         {
@@ -74,7 +83,7 @@ namespace MelviRix.ViewModels.ProfileViewModels.PersonalIDViewModels
             set { SetProperty(ref _Username, value); }
         }
 
-        public PersonalIDEntity PersonalID
+        public PersonalIDModel PersonalID
         {
             get { return _PersonalID; }
             set { SetProperty(ref _PersonalID, value); }
@@ -171,7 +180,11 @@ namespace MelviRix.ViewModels.ProfileViewModels.PersonalIDViewModels
                 if (result.StatusCode == 0)
                 {
                     IsDetailVisible = true;
-                    PersonalID = result;
+                    // The type and country names come from the lookups, as the list shows them.
+                    var countries = await _commonServiceManager.GetCountries(String.Empty);
+                    var personalIDTypes = await _commonServiceManager.GetPersonalIDTypes();
+                    PersonalID = new PersonalIDModel { ID = result.ID, IDNumber = result.IDNumber, Country = _commonFinder.GetItemCountryItemWithIdIfNotNull(countries, result.CountryId),
+                        IDTitle = _commonFinder.GetItemPersonalIDTypeWithIdIfNotNull(personalIDTypes.SeafarerIdTypes, result.TypeID) };
                 }
                 else if (result.StatusCode == 4)
                 {

@@ -2,7 +2,9 @@ using Microsoft.AppCenter.Analytics;
 using MelviRix.Entities;
 using MelviRix.Entities.Models.PersonalID;
 using MelviRix.Entities.SeafarerProfile.PersonalID;
+using MelviRix.Common.CommonServices.Finder.CommonGenericFinder;
 using MelviRix.Helpers;
+using MelviRix.Managers.CommonService;
 using MelviRix.Managers.UserProfile;
 using MelviRix.Managers.Notification;
 using Prism.Commands;
@@ -19,14 +21,19 @@ namespace MelviRix.ViewModels.ProfileViewModels.PersonalIDViewModels
     public class Personal_IDEditViewModel : BaseViewModel
     {
         readonly IUserProfileManager _userProfileManager;        
+        readonly ICommonServiceManager _commonServiceManager;
+        readonly ICommonFinder _commonFinder;
 
         public Personal_IDEditViewModel(Prism.Navigation.INavigationService navigationService, Prism.Services.IPageDialogService pageDialogService,
-             IMessageHelper messageHelperService, INotificationManager notificationManager, IUserProfileManager userProfileManager)
+             IMessageHelper messageHelperService, INotificationManager notificationManager, IUserProfileManager userProfileManager,
+             ICommonServiceManager commonServiceManager, ICommonFinder commonFinder)
              : base(navigationService, pageDialogService, messageHelperService, notificationManager)
         {
             Analytics.TrackEvent("Personal ID Detailed Page has been accessed");
 
             this._userProfileManager = userProfileManager;
+            this._commonServiceManager = commonServiceManager;
+            this._commonFinder = commonFinder;
         }
 
         #region -- Public properties -- 
@@ -66,8 +73,8 @@ namespace MelviRix.ViewModels.ProfileViewModels.PersonalIDViewModels
             set { SetProperty(ref _Username, value); }
         }
 
-        PersonalIDEntity _PersonalID;
-        public PersonalIDEntity PersonalID
+        PersonalIDModel _PersonalID;
+        public PersonalIDModel PersonalID
         {
             get { return _PersonalID; }
             set { SetProperty(ref _PersonalID, value); }
@@ -249,9 +256,11 @@ namespace MelviRix.ViewModels.ProfileViewModels.PersonalIDViewModels
                 if(result.StatusCode == 0)
                 {
                     IsDetailVisible = true;
-                    // The returned entity itself becomes the bound record, so its StatusCode field
-                    // travels with it.
-                    PersonalID = result;
+                    // The type and country names come from the lookups, as the list shows them.
+                    var countries = await _commonServiceManager.GetCountries(String.Empty);
+                    var personalIDTypes = await _commonServiceManager.GetPersonalIDTypes();
+                    PersonalID = new PersonalIDModel { ID = result.ID, IDNumber = result.IDNumber, Country = _commonFinder.GetItemCountryItemWithIdIfNotNull(countries, result.CountryId),
+                        IDTitle = _commonFinder.GetItemPersonalIDTypeWithIdIfNotNull(personalIDTypes.SeafarerIdTypes, result.TypeID) };
                 }
                 else if(result.StatusCode == 4)
                 {
