@@ -45,9 +45,8 @@ namespace MelviRix.CustomControls.CustomCarousel
 		}
 		void CreateTabs()
 		{
-			// ItemsSource must be a List<TabItems>, because any other IList makes the as-cast null
-			// and the collection constructor throws.
-			Tab = new ObservableCollection<TabItems>(ItemsSource as List<TabItems>);
+			// ItemsSource items must be TabItems; any IList holding them is copied into Tab.
+			Tab = new ObservableCollection<TabItems>(ItemsSource.Cast<TabItems>());
 			if (Children != null && Children.Count > 0)
 				Children.Clear();
 
@@ -250,16 +249,16 @@ namespace MelviRix.CustomControls.CustomCarousel
 			if (selectedIndex > -1)
 				SelectTab(tabs[selectedIndex]);
 
-			// tabIcon is the last icon label built, so this needs an icon tab. Its text is
-			// restored from item 0, which assumes item 0 is that tab.
-			if (selectedIndex == 0)
+			// tabIcon is the last icon label built, and is left alone when there is no icon tab. Its
+			// text is restored from item 0, which assumes item 0 is that tab.
+			if (tabIcon != null && selectedIndex == 0)
 			{
 				tabIcon.RotateTo(-90, 250);
 				tabIcon.Text = "\uf191";
 			}
 
 
-			else
+			else if (tabIcon != null)
 			{
 				tabIcon.RotateTo(0, 250);
 				tabIcon.Text = Tab[0].Tab;
