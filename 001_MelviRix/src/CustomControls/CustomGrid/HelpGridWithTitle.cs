@@ -32,6 +32,7 @@ namespace MelviRix.CustomControls.CustomGrid
                 return;
 
             ColumnDefinitions.Clear();
+            RowDefinitions.Clear();
 
             foreach (var item in ItemsSource)
             {
