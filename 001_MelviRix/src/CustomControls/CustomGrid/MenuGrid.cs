@@ -159,6 +159,7 @@ namespace MelviRix.CustomControls.CustomGrid
 			}
 
 			ColumnDefinitions.Clear();
+			RowDefinitions.Clear();
 
 			foreach (var s in ItemsSource)
 			{
