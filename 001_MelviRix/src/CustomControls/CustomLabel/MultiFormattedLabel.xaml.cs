@@ -35,9 +35,12 @@ namespace MelviRix.CustomControls.CustomLabel
         {
             var source = (SmartObservableCollection<MultipleFormattedLabelModel>)newValue;
             var currentControl = (MultiFormattedLabel)bindable;
-            // A null or empty collection skips the rebuild, so the label keeps whatever text it
-            // showed before.
-            if (source != null && source.Count > 0)
+            // A null collection clears the label; an empty one rebuilds it with no lines.
+            if (source == null)
+            {
+                currentControl.lblMultiFormatted.FormattedText = new FormattedString();
+            }
+            else
             {
                 Label lbldesOne = new Label();
                 FormattedString formattedString = new FormattedString();
