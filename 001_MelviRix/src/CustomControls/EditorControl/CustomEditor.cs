@@ -49,9 +49,9 @@ namespace MelviRix.CustomControls.EditorControl
                 double newHeight;
                 // Blank lines are dropped before counting: "a\nb" and "a\n\nb" both split into 2
                 // parts, giving 1 and a height of 2 × lineHeight.
-                var numberOfLines = Text.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries).Length - 1;
+                var numberOfLines = (Text ?? string.Empty).Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries).Length - 1;
 
-                if (numberOfLines == 0)
+                if (numberOfLines <= 0)
                     newHeight = lineHeight;
                 else
                     newHeight = lineHeight * (numberOfLines + 1);
