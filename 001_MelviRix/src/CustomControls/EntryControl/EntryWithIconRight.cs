@@ -25,7 +25,7 @@ namespace MelviRix.CustomControls.EntryControl
 
         static void ImageStringPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            ((EntryWithIconRight)bindable).ImageString = newValue.ToString();
+            ((EntryWithIconRight)bindable).ImageString = newValue?.ToString();
         }
     }
 }
