@@ -12,9 +12,11 @@ namespace MelviRix.CustomControls.Picker
         }
 
         public static BindableProperty SelectedDateChangedProperty =
-          BindableProperty.Create(nameof(SelectedDateChangedProperty),
+          BindableProperty.Create(nameof(DateChosenCommand),
           typeof(ICommand),
           typeof(StandardDatePicker), null);
+
+        public static BindableProperty DateChosenCommandProperty = SelectedDateChangedProperty;
 
         public ICommand DateChosenCommand
         {
