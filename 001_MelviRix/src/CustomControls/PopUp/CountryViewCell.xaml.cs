@@ -14,9 +14,12 @@ namespace MelviRix.CustomControls.PopUp
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
-            // BindingContext must be a ContactInformationEditViewModel with Countries set. Each
-            // pass writes the same three labels.
-            foreach (var country in (this.BindingContext as ContactInformationEditViewModel).Countries)
+            // A BindingContext other than a ContactInformationEditViewModel with Countries set
+            // leaves the labels as they are. Each pass writes the same three labels.
+            var viewModel = this.BindingContext as ContactInformationEditViewModel;
+            if (viewModel?.Countries == null)
+                return;
+            foreach (var country in viewModel.Countries)
             {
                 CountryCode.Text = country.CountryCode;
                 CountryName.Text = country.CountryName;
