@@ -35,8 +35,8 @@ namespace MelviRix.Helpers.CountryCode
         /// </returns>
         public static ISOCountryCode FromAlpha2(string alpha2)
         {
-            // The same first-match rule applies to two-letter codes. FromAlpha2("AU") gives
-            // Australia, which is listed before Austria, and "BH" gives Bahamas before Bahrain.
+            // The same first-match rule applies to two-letter codes. FromAlpha2("AR") gives
+            // Argentina, which is listed before Armenia.
             return BuildCollection().FirstOrDefault(p => p.Alpha2 == alpha2);
         }
 
@@ -74,18 +74,18 @@ namespace MelviRix.Helpers.CountryCode
             // Codes such as "1-684" are calling code 1, a hyphen and a three-digit area prefix.
             // They are not plain numbers, so parsing one as an integer fails.
             list.Add(new ISOCountryCode("American Samoa", new string[] { "1-684" }, "AS", "AME"));
-            list.Add(new ISOCountryCode("Andorra", new string[] { "376" }, "AN", "AND"));
+            list.Add(new ISOCountryCode("Andorra", new string[] { "376" }, "AD", "AND"));
             list.Add(new ISOCountryCode("Angola", new string[] { "244" }, "AG", "ANG"));
             list.Add(new ISOCountryCode("Anguilla", new string[] { "1-264" }, "AI", "ANG"));
-            list.Add(new ISOCountryCode("Antarctica", new string[] { "672" }, "AT", "ANT"));
-            list.Add(new ISOCountryCode("Antigua and Barbuda", new string[] { "1-268" }, "AT", "ANT"));
+            list.Add(new ISOCountryCode("Antarctica", new string[] { "672" }, "AQ", "ANT"));
+            list.Add(new ISOCountryCode("Antigua and Barbuda", new string[] { "1-268" }, "AG", "ANT"));
             list.Add(new ISOCountryCode("Argentina", new string[] { "54" }, "AR", "ARG"));
             list.Add(new ISOCountryCode("Armenia", new string[] { "374" }, "AR", "ARM"));
             list.Add(new ISOCountryCode("Aruba", new string[] { "297" }, "AB", "ARU"));
             list.Add(new ISOCountryCode("Australia", new string[] { "61" }, "AU", "AUS"));
-            list.Add(new ISOCountryCode("Austria", new string[] { "43" }, "AU", "AUS"));
+            list.Add(new ISOCountryCode("Austria", new string[] { "43" }, "AT", "AUS"));
             list.Add(new ISOCountryCode("Azerbaijan", new string[] { "994" }, "AZ", "AZE"));
-            list.Add(new ISOCountryCode("Bahamas", new string[] { "1-242" }, "BH", "BAH"));
+            list.Add(new ISOCountryCode("Bahamas", new string[] { "1-242" }, "BS", "BAH"));
             list.Add(new ISOCountryCode("Bahrain", new string[] { "973" }, "BH", "BAH"));
             list.Add(new ISOCountryCode("Bangladesh", new string[] { "880" }, "BG", "BAN"));
             list.Add(new ISOCountryCode("Barbados", new string[] { "1-246" }, "BR", "BAR"));
@@ -115,8 +115,8 @@ namespace MelviRix.Helpers.CountryCode
             list.Add(new ISOCountryCode("Cayman Islands", new string[] { "1-345" }, "CY", "CAY"));
             list.Add(new ISOCountryCode("Central African Republic", new string[] { "236" }, "CA", "CEN"));
             list.Add(new ISOCountryCode("Chad", new string[] { "235" }, "TC", "CHA"));
-            list.Add(new ISOCountryCode("Chile", new string[] { "56" }, "CH", "CHI"));
-            list.Add(new ISOCountryCode("China", new string[] { "86" }, "CH", "CHI"));
+            list.Add(new ISOCountryCode("Chile", new string[] { "56" }, "CL", "CHI"));
+            list.Add(new ISOCountryCode("China", new string[] { "86" }, "CN", "CHI"));
             list.Add(new ISOCountryCode("Christmas Island", new string[] { "61" }, "CX", "CHR"));
             list.Add(new ISOCountryCode("Cocos Islands", new string[] { "61" }, "CC", "COC"));
             list.Add(new ISOCountryCode("Colombia", new string[] { "57" }, "CO", "COL"));
@@ -138,7 +138,7 @@ namespace MelviRix.Helpers.CountryCode
             list.Add(new ISOCountryCode("East Timor", new string[] { "670" }, "TL", "EAS"));
             list.Add(new ISOCountryCode("Ecuador", new string[] { "593" }, "EC", "ECU"));
             list.Add(new ISOCountryCode("Egypt", new string[] { "20" }, "EG", "EGY"));
-            list.Add(new ISOCountryCode("El Salvador", new string[] { "503" }, "SL", "EL "));
+            list.Add(new ISOCountryCode("El Salvador", new string[] { "503" }, "SV", "SLV"));
             list.Add(new ISOCountryCode("Equatorial Guinea", new string[] { "240" }, "GN", "EQU"));
             list.Add(new ISOCountryCode("Eritrea", new string[] { "291" }, "ER", "ERI"));
             list.Add(new ISOCountryCode("Estonia", new string[] { "372" }, "ES", "EST"));
@@ -227,9 +227,8 @@ namespace MelviRix.Helpers.CountryCode
             list.Add(new ISOCountryCode("Nauru", new string[] { "674" }, "NR", "NAU"));
             list.Add(new ISOCountryCode("Nepal", new string[] { "977" }, "NP", "NEP"));
             list.Add(new ISOCountryCode("Netherlands", new string[] { "31" }, "NL", "NET"));
-            // Netherlands Antilles and Curacao both use "599". Netherlands Antilles also shares
-            // Alpha2 "AN" with Andorra, which is listed first, so FromAlpha2("AN") returns
-            // Andorra.
+            // Netherlands Antilles and Curacao both use "599". FromAlpha2("AN") returns
+            // Netherlands Antilles.
             list.Add(new ISOCountryCode("Netherlands Antilles", new string[] { "599" }, "AN", "NET"));
             list.Add(new ISOCountryCode("New Caledonia", new string[] { "687" }, "NC", "NEW"));
             list.Add(new ISOCountryCode("New Zealand", new string[] { "64" }, "NZ", "NEW"));
@@ -237,7 +236,7 @@ namespace MelviRix.Helpers.CountryCode
             list.Add(new ISOCountryCode("Niger", new string[] { "227" }, "NE", "NIG"));
             list.Add(new ISOCountryCode("Nigeria", new string[] { "234" }, "NG", "NIG"));
             list.Add(new ISOCountryCode("Niue", new string[] { "683" }, "NI", "NIU"));
-            list.Add(new ISOCountryCode("North Korea", new string[] { "850" }, "PR", "NOR"));
+            list.Add(new ISOCountryCode("North Korea", new string[] { "850" }, "KP", "NOR"));
             list.Add(new ISOCountryCode("Northern Mariana Islands", new string[] { "1-670" }, "MN", "NOR"));
             list.Add(new ISOCountryCode("Norway", new string[] { "47" }, "NO", "NOR"));
             list.Add(new ISOCountryCode("Oman", new string[] { "968" }, "OM", "OMA"));
@@ -246,13 +245,13 @@ namespace MelviRix.Helpers.CountryCode
             list.Add(new ISOCountryCode("Palestine", new string[] { "970" }, "PS", "PAL"));
             list.Add(new ISOCountryCode("Panama", new string[] { "507" }, "PA", "PAN"));
             list.Add(new ISOCountryCode("Papua New Guinea", new string[] { "675" }, "PN", "PAP"));
-            list.Add(new ISOCountryCode("Paraguay", new string[] { "595" }, "PR", "PAR"));
+            list.Add(new ISOCountryCode("Paraguay", new string[] { "595" }, "PY", "PAR"));
             list.Add(new ISOCountryCode("Peru", new string[] { "51" }, "PE", "PER"));
             list.Add(new ISOCountryCode("Philippines", new string[] { "63" }, "PH", "PHI"));
             list.Add(new ISOCountryCode("Pitcairn", new string[] { "64" }, "PC", "PIT"));
             list.Add(new ISOCountryCode("Poland", new string[] { "48" }, "PO", "POL"));
-            list.Add(new ISOCountryCode("Portugal", new string[] { "351" }, "PR", "POR"));
-            list.Add(new ISOCountryCode("Puerto Rico", new string[] { "1-787", " 1-939" }, "PR", "PUE"));
+            list.Add(new ISOCountryCode("Portugal", new string[] { "351" }, "PT", "POR"));
+            list.Add(new ISOCountryCode("Puerto Rico", new string[] { "1-787", "1-939" }, "PR", "PUE"));
             list.Add(new ISOCountryCode("Qatar", new string[] { "974" }, "QA", "QAT"));
             list.Add(new ISOCountryCode("Republic of the Congo", new string[] { "242" }, "CO", "REP"));
             list.Add(new ISOCountryCode("Reunion", new string[] { "262" }, "RE", "REU"));
@@ -292,8 +291,7 @@ namespace MelviRix.Helpers.CountryCode
             list.Add(new ISOCountryCode("Svalbard and Jan Mayen", new string[] { "47" }, "SJ", "SVA"));
             list.Add(new ISOCountryCode("Swaziland", new string[] { "268" }, "SW", "SWA"));
             list.Add(new ISOCountryCode("Sweden", new string[] { "46" }, "SW", "SWE"));
-            // Chile already has Alpha2 "CH" earlier in the list, so FromAlpha2("CH") returns Chile
-            // and not Switzerland.
+            // No earlier entry has Alpha2 "CH", so FromAlpha2("CH") returns Switzerland.
             list.Add(new ISOCountryCode("Switzerland", new string[] { "41" }, "CH", "SWI"));
             list.Add(new ISOCountryCode("Syria", new string[] { "963" }, "SY", "SYR"));
             list.Add(new ISOCountryCode("Taiwan", new string[] { "886" }, "TW", "TAI"));
@@ -311,8 +309,8 @@ namespace MelviRix.Helpers.CountryCode
             list.Add(new ISOCountryCode("Tuvalu", new string[] { "688" }, "TU", "TUV"));
             list.Add(new ISOCountryCode("U.S. Virgin Islands", new string[] { "1-340" }, "VI", "U.S"));
             list.Add(new ISOCountryCode("Uganda", new string[] { "256" }, "UG", "UGA"));
-            list.Add(new ISOCountryCode("Ukraine", new string[] { "380" }, "UK", "UKR"));
-            list.Add(new ISOCountryCode("United Arab Emirates", new string[] { "971" }, "AR", "UNI"));
+            list.Add(new ISOCountryCode("Ukraine", new string[] { "380" }, "UA", "UKR"));
+            list.Add(new ISOCountryCode("United Arab Emirates", new string[] { "971" }, "AE", "UNI"));
             list.Add(new ISOCountryCode("United Kingdom", new string[] { "44" }, "GB", "UNI"));
             // "UNI" is shared by United Arab Emirates, United Kingdom and United States, so
             // FromAlpha3("UNI") returns United Arab Emirates. The name and the Alpha2 codes "GB"
