@@ -220,6 +220,7 @@ namespace MelviRix.ViewModels
             set
             {
                 SetProperty(ref _html, value, "Html");
+                HtmlWebViewSource.Html = value;
 
 
             }
