@@ -788,9 +788,9 @@ namespace MelviRix.ViewModels.ApplicantDocumentViewModels
                     {
                         var ok = MessageHelperService.GetMessage("MESSAGE_INFO_001");
                         IsBusy = false;
-                        // PreIssuedDate starts at DateTime.Now. The rollback can therefore reach
-                        // today's date before any date has been accepted.
-                        IssuedDate = PreIssuedDate;
+                        // PreIssuedDate starts at DateTime.Now. When it is itself after the expiry
+                        // date, the issue date is set to the expiry date instead.
+                        IssuedDate = PreIssuedDate?.Date <= ExpiryDate.Value.Date ? PreIssuedDate : ExpiryDate;
                         // The alert is not awaited, so the setter returns at once.
                         PageDialogService.DisplayAlertAsync(string.Empty, MessageHelperService.GetMessage("APPLICANT_DOCUMENTS_DATE_ERROR_000"), ok);
                         return;
