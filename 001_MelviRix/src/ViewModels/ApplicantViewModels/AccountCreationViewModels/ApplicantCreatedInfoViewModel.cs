@@ -76,10 +76,10 @@ namespace MelviRix.ViewModels.ApplicantViewModels.AccountCreationViewModels
             {
                 ApplicantCreatedContent = new ApplicantCreationModel();
                 ApplicantCreatedContent = (ApplicantCreationModel)parameters["ApplicantCreationModel"];
-                // The stored "SeafarerID" value is this whole sentence, not the bare ID; for ID
-                // 123 it is "Your ID is 123.".
+                // The displayed text is a whole sentence; for ID 123 it is "Your ID is 123.".
+                // The stored "SeafarerID" value is the bare ID.
                 ApplicantID = $"Your ID is {ApplicantCreatedContent.ApplicantID}.";
-                _settings.SetValue("SeafarerID",ApplicantID);
+                _settings.SetValue("SeafarerID", $"{ApplicantCreatedContent.ApplicantID}");
             }
         }
     }
