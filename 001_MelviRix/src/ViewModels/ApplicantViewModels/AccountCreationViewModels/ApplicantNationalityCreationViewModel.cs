@@ -115,8 +115,8 @@ namespace MelviRix.ViewModels.ApplicantViewModels.AccountCreationViewModels
             {                
                 SetProperty(ref _BirthDatePicker, value);
                 // Every picker change rewrites UserBirthDate as day.month.year, for example 5
-                // March 1990 becomes "05.03.1990". Because of this, UserBirthDate is never blank
-                // once the picker has been set.
+                // March 1990 becomes "05.03.1990". Setting the default date in OnNavigatedTo blanks
+                // it again, so no date counts as chosen until the user picks one.
                 UserBirthDate = _BirthDatePicker.ToString("dd.MM.yyyy");
             }
         }
@@ -127,8 +127,8 @@ namespace MelviRix.ViewModels.ApplicantViewModels.AccountCreationViewModels
             {
 
                 SetProperty(ref _UserBirthDate, value);
-                // The placeholder entry is shown only while no date text exists. After the first
-                // picker assignment it stays hidden.
+                // The placeholder entry is shown only while no date text exists. After the user
+                // picks a date it stays hidden.
                 IsEntryBirthDateVisible = string.IsNullOrWhiteSpace(_UserBirthDate);
                 NextCommand.RaiseCanExecuteChanged();
             }
@@ -333,6 +333,7 @@ namespace MelviRix.ViewModels.ApplicantViewModels.AccountCreationViewModels
                 Nationality = string.Empty;
 
                 BirthDatePicker = StandardConstants.StandardDateTime;
+                UserBirthDate = string.Empty;
 
                 if (parameters.ContainsKey("IsApplicant"))
                     IsApplicant = (bool)parameters["IsApplicant"];
@@ -418,6 +419,7 @@ namespace MelviRix.ViewModels.ApplicantViewModels.AccountCreationViewModels
                         Nationality = string.Empty;
 
                         BirthDatePicker = StandardConstants.StandardDateTime;
+                        UserBirthDate = string.Empty;
                     }
                 }
             }
