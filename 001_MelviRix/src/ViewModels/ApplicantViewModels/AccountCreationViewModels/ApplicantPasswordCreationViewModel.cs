@@ -244,8 +244,7 @@ namespace MelviRix.ViewModels.ApplicantViewModels.AccountCreationViewModels
                 CertificateDocumentId = HighestCertificateId
             };
 
-            // IsBusy is set before the call and not reset on any shown path, so after a failed
-            // save it stays true.
+            // IsBusy is set before the call and reset when the save returns a failure status.
             IsBusy = true;
             var response = await _applicantCreationManager.SaveApplicant(applicantCreationEntity);
 
@@ -286,6 +285,7 @@ namespace MelviRix.ViewModels.ApplicantViewModels.AccountCreationViewModels
             }
             else
             {
+                IsBusy = false;
                 if (response.StatusCode == 100)
                 {
                     await PageDialogService.DisplayAlertAsync(string.Empty, MessageHelperService.GetMessage("MESSAGE_ERROR_011"), "OK");
