@@ -382,6 +382,7 @@ namespace MelviRix.ViewModels.ApplicantViewModels.JobViewModels
                 IsBusy = false;
                 await PageDialogService.DisplayAlertAsync(string.Empty, MessageHelperService.GetMessage("MESSAGE_ERROR_010"), OK);
                 ExecuteBackCommand();
+                return;
             }
 
             // Cancelling the confirmation only clears the busy state and stays on this screen.
@@ -459,6 +460,7 @@ namespace MelviRix.ViewModels.ApplicantViewModels.JobViewModels
                 IsBusy = false;
                 await PageDialogService.DisplayAlertAsync(string.Empty, MessageHelperService.GetMessage("MESSAGE_ERROR_010"), OK);
                 ExecuteBackCommand();
+                return;
             }
 
             // Withdrawal uses the ID on the loaded JobDetail, not the navigation ID. A posting
@@ -624,6 +626,7 @@ namespace MelviRix.ViewModels.ApplicantViewModels.JobViewModels
                 IsBusy = false;
                 await PageDialogService.DisplayAlertAsync(string.Empty, MessageHelperService.GetMessage("MESSAGE_ERROR_010"), OK);
                 ExecuteBackCommand();
+                return;
             }
 
             #endregion
@@ -659,6 +662,8 @@ namespace MelviRix.ViewModels.ApplicantViewModels.JobViewModels
                 {
                     IsNoRecordVisible = true;
                     IsRecordVisible = false;
+                    IsBusy = false;
+                    return;
                 }
                 // The posting is shown only when both the detail call and the document call report
                 // OK.
@@ -977,7 +982,7 @@ namespace MelviRix.ViewModels.ApplicantViewModels.JobViewModels
             {
                 // An applicant without a first rank is marked red. A rank that differs from the
                 // job's RankId is also marked red.
-                if (ApplicantOtherInformation.SelectedRank1.RankId != null && ApplicantOtherInformation.SelectedRank1 != null)
+                if (ApplicantOtherInformation.SelectedRank1 != null && ApplicantOtherInformation.SelectedRank1.RankId != null)
                 {
                     RequirementMapping.RankId = ApplicantOtherInformation.SelectedRank1.RankId;
                     if (!RequirementMapping.RankId.Equals(JobDetail.RankId))
