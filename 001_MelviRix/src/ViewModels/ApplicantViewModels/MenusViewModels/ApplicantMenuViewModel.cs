@@ -520,8 +520,8 @@ namespace MelviRix.ViewModels.ApplicantViewModels.MenusViewModels
         #endregion
 
         /// <summary>
-        /// Loads profile strength first, then the three job counts. The whole tab is inside an
-        /// empty catch, so any failure is dropped without a message and IsBusy may stay true.
+        /// Loads profile strength first, then the three job counts. The whole tab is inside a
+        /// catch that clears IsBusy and shows a general error message.
         /// </summary>
         private async Task LoadDashboard()
         {
@@ -551,6 +551,8 @@ namespace MelviRix.ViewModels.ApplicantViewModels.MenusViewModels
             }
             catch (Exception)
             {
+                IsBusy = false;
+                await PageDialogService.DisplayAlertAsync(string.Empty, MessageHelperService.GetMessage("MESSAGE_ERROR_011"), OK);
             }
         }
 
@@ -705,8 +707,7 @@ namespace MelviRix.ViewModels.ApplicantViewModels.MenusViewModels
             if (result.StatusCode == 0)
             {
                 // The list is recreated on every load. ExecuteProfileOverviewHeaderCommand reads
-                // items.Count(), so it fails if the header is tapped before the first successful
-                // load.
+                // items.Count(), treating a list that is not loaded yet as empty.
                 items = new SmartObservableCollection<ProfileOverviewModel>();
 
                 var ProfileOverview1 = new ProfileOverviewModel()
@@ -1087,10 +1088,10 @@ namespace MelviRix.ViewModels.ApplicantViewModels.MenusViewModels
                 switch (Device.RuntimePlatform)
                 {
                     case Device.iOS:
-                        OrganizeLVHeight(items.Count(), 31, 25, true);
+                        OrganizeLVHeight(items?.Count() ?? 0, 31, 25, true);
                         break;
                     case Device.Android:
-                        OrganizeLVHeight(items.Count(), 29, 30, true);
+                        OrganizeLVHeight(items?.Count() ?? 0, 29, 30, true);
                         break;
                 }
             }
@@ -1225,7 +1226,7 @@ namespace MelviRix.ViewModels.ApplicantViewModels.MenusViewModels
         /// Needs a connection and a YES answer. The item's CurrentValue is replaced with a new
         /// ApplicantDocumentValue holding only the document name before the delete is sent. On
         /// success IsBusy is cleared before LoadDocuments sets it again, so two busy overlays do
-        /// not stack. Status codes not listed below leave IsBusy true with no message.
+        /// not stack. On 401 the user is logged out. Other codes clear IsBusy and show an error.
         /// </summary>
         async void ExecuteDeleteDocumentCommand(DocumentsAddModel item)
         {
@@ -1266,6 +1267,19 @@ namespace MelviRix.ViewModels.ApplicantViewModels.MenusViewModels
                     {
                         IsBusy = false;
                         await PageDialogService.DisplayAlertAsync(string.Empty, MessageHelperService.GetMessage("MESSAGE_ERROR_012"), OK);
+                    }
+                    else if (result.StatusCode == 401)
+                    {
+                        IsBusy = false;
+                        await PageDialogService.DisplayAlertAsync(string.Empty, MessageHelperService.GetMessage("MESSAGE_ERROR_014"), OK);
+                        await ExecuteLogOut();
+
+                        SetNotAuthorized();
+                    }
+                    else
+                    {
+                        IsBusy = false;
+                        await PageDialogService.DisplayAlertAsync(string.Empty, MessageHelperService.GetMessage("MESSAGE_ERROR_011"), OK);
                     }
                 }
                 else
