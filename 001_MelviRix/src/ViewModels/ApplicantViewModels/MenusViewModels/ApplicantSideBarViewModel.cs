@@ -414,6 +414,7 @@ namespace MelviRix.ViewModels.ApplicantViewModels.MenusViewModels
             if (userNameLocal == userID)
             {
                 var removalResult = false;
+                var localUserDeleted = false;
 
                 try
                 {
@@ -427,7 +428,8 @@ namespace MelviRix.ViewModels.ApplicantViewModels.MenusViewModels
                         // Local cleanup and navigation happen only when DeleteLocalUser returns
                         // true. On false the page stays as it is and only the busy state is
                         // cleared.
-                        if (PinStorage.DeleteLocalUser())
+                        localUserDeleted = PinStorage.DeleteLocalUser();
+                        if (localUserDeleted)
                         {
                             // If any cleanup step throws, the catch repeats the clearing, so the
                             // remaining data and settings are still reset before navigating.
@@ -491,9 +493,9 @@ namespace MelviRix.ViewModels.ApplicantViewModels.MenusViewModels
                 }
                 catch (Exception)
                 {
-                    // This runs only when the user had confirmed. Cleanup here runs only if
-                    // DeleteLocalUser, called again, returns true.
-                    if (removalResult && PinStorage.DeleteLocalUser())
+                    // This runs only when the user had confirmed. Cleanup here runs only if the
+                    // local user was already deleted, or DeleteLocalUser, called now, returns true.
+                    if (removalResult && (localUserDeleted || PinStorage.DeleteLocalUser()))
                     {
                         try
                         {
@@ -511,6 +513,7 @@ namespace MelviRix.ViewModels.ApplicantViewModels.MenusViewModels
                             IsBusy = false;
                         }
                         App.LoadSplashAnimation = false;
+                        await NavigationService.NavigateAsync("/LoginUserTypeOptions");
                     }
                     IsBusy = false;
                 }
