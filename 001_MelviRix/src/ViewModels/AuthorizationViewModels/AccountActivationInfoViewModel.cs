@@ -166,10 +166,15 @@ namespace MelviRix.ViewModels.AuthorizationViewModels
                 await _navigationService.NavigateAsync("/Walkthrough", parameters);
                 parameters = null;
             }
+            catch (Exception ex)
+            {
+                Analytics.TrackEvent("Account Activation: Submit failed.");
+                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Error", ex.Message, "OK");
+            }
             finally
             {
                 // This runs on success and on any exception, so the busy indicator is always
-                // cleared. An exception still leaves this async void method after this block.
+                // cleared. An exception is handled above and shown to the user.
                 IsBusy = false;
             }
         }
