@@ -565,8 +565,9 @@ namespace MelviRix.ViewModels.AuthorizationViewModels
                         string storedAcctId = _pinStorage.RetrieveUserID();
                         UserInformationEntity chosenAccountInformation = new UserInformationEntity();
 
-                        // The applicant flag in settings is only ever set here, never cleared, on
-                        // this success path. The not-activated path below clears it first.
+                        // The applicant flag in settings is cleared first, as on the not-activated
+                        // path below, and then set only for applicants.
+                        _settings.SetValue("IsApplicant", string.Empty);
                         if (result.Position.Equals("Applicant"))
                         {
                             _settings.SetValue("IsApplicant", "true");
@@ -580,7 +581,7 @@ namespace MelviRix.ViewModels.AuthorizationViewModels
                         UserNotLock = true;
 
                         // The session token is only replaced when no PIN account is stored on the
-                        // device, or when the stored one is this account. Another user logging in
+                        // device, or when the stored one is this account. Another crew user logging in
                         // does not overwrite the session that belongs to the stored PIN account.
                         if (string.IsNullOrEmpty(storedAcctId) || chosenAccountInformation.Username == storedAcctId)
                         {
@@ -737,6 +738,8 @@ namespace MelviRix.ViewModels.AuthorizationViewModels
                             }
                             else if (result.Position.Equals("Applicant"))
                             {
+                                _settings.SetValue("IsAuthorized", string.Empty);
+                                _settings.SetValue("AccessToken", result.Guid);
                                 await NavigationService.NavigateAsync("/ApplicantMainMenu", parameter);
                             }
                             else
@@ -1005,6 +1008,7 @@ namespace MelviRix.ViewModels.AuthorizationViewModels
                 Analytics.TrackEvent("Login Page: Network Connection error.");
                 await PageDialogService.DisplayAlertAsync(string.Empty, _messageHelper.GetMessage("MESSAGE_ERROR_010"), message_info_001);
                 retryCount = 0;
+                IsBusy = false;
                 return;
             }
 
