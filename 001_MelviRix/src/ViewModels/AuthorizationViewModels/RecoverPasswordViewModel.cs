@@ -140,8 +140,8 @@ namespace MelviRix.ViewModels.AuthorizationViewModels
 
             var response = await _userAuthenticationManager.UserChangePassword(Password1);
 
-            // Only status codes 0, 100, 2 and 5 are handled; any other code leaves IsBusy true and
-            // shows nothing.
+            // Status codes 0, 100, 2 and 5 are handled individually; any other code clears IsBusy
+            // and shows a general error.
             if (response.StatusCode == 0)
             {
                 IsBusy = false;
@@ -205,6 +205,11 @@ namespace MelviRix.ViewModels.AuthorizationViewModels
                 // After this alert the user is sent back to the login type selection and the
                 // entered password is not retried.
                 ExecuteCancelCommand();
+            }
+            else
+            {
+                IsBusy = false;
+                await PageDialogService.DisplayAlertAsync("", MessageHelperService.GetMessage("MESSAGE_ERROR_011"), tempAlertTitle);
             }
         }
 
