@@ -332,7 +332,7 @@ namespace MelviRix.ViewModels.AuthorizationViewModels
         /// <summary>
         /// Signs in in this order: connection, forced update, stored PIN compare, account active
         /// check, user info, navigation. Any exception, such as a bad applicant flag or a
-        /// non-numeric seafarer number, is caught and ignored.
+        /// non-numeric seafarer number, is caught and shown as an error.
         /// </summary>
         private async void CheckPin()
         {
@@ -536,7 +536,7 @@ namespace MelviRix.ViewModels.AuthorizationViewModels
                                             this._settings.SetValue("SeafarerID", userResult.SeafarerNo);
                                             // int.Parse throws on an empty or non-numeric seafarer
                                             // number, and the catch at the end of this method
-                                            // swallows it, so no navigation happens.
+                                            // shows an error, so no navigation happens.
                                             applicantModel.ApplicantID = int.Parse(userResult.SeafarerNo);
                                             CountryEntity nationality = new CountryEntity()
                                             {
@@ -816,6 +816,7 @@ namespace MelviRix.ViewModels.AuthorizationViewModels
                     {
 
                         Analytics.TrackEvent("PIN Login Page: Network Timeout.");
+                        IsBusy = false;
                         await _dialogService.DisplayAlertAsync(string.Empty, this._messageHelper.GetMessage("MESSAGE_ERROR_011"), LoginLabel);
                         UserPin = string.Empty;
                         return;
@@ -858,7 +859,9 @@ namespace MelviRix.ViewModels.AuthorizationViewModels
             }
             catch (Exception ex)
             {
-
+                IsBusy = false;
+                UserPin = string.Empty;
+                await _dialogService.DisplayAlertAsync(string.Empty, this._messageHelper.GetMessage("MESSAGE_ERROR_002"), LoginLabel);
             }
         }
 
