@@ -906,7 +906,10 @@ namespace MelviRix.ViewModels.AuthorizationViewModels
                     SelectedDialCode = DialCodes.Where(d => d.DialCode == defaultDialCode).FirstOrDefault();
                 }
 
-                Dialcode = "+" + SelectedDialCode.DialCode;
+                if (SelectedDialCode != null)
+                {
+                    Dialcode = "+" + SelectedDialCode.DialCode;
+                }
 
                 string country = string.Empty;
 
