@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using MelviRix.Common;
 using MelviRix.Common.CommonServices.ObservableCollectionService;
@@ -972,7 +973,7 @@ namespace MelviRix.ViewModels.CalendarViewModels
             // TxnMode equals the chosen mode. Plain face-to-face leaves ReminderDisplay empty.
             if (Convert.ToInt32(TransactionModeIdDisplay) == Convert.ToInt32(Common.Common.AppointmentDetails.AppointmentTxnMode.FaceToFaceEmail) || Convert.ToInt32(TransactionModeIdDisplay) == Convert.ToInt32(Common.Common.AppointmentDetails.AppointmentTxnMode.Remote))
             {
-                defaultVal = Reminders.Where(a => a.TxnMode == AppointmentTransactionModeID).FirstOrDefault().Reminders;
+                defaultVal = Reminders.Where(a => a.TxnMode == AppointmentTransactionModeID).FirstOrDefault()?.Reminders ?? string.Empty;
             }
 
             ReminderDisplay = defaultVal;
@@ -1048,7 +1049,8 @@ namespace MelviRix.ViewModels.CalendarViewModels
                 }
                 catch (Exception)
                 {
-
+                    IsBusy = false;
+                    await PageDialogService.DisplayAlertAsync(string.Empty, "Unable to retrieve transactions for the selected office.", Constants.COMMON_OK);
                 }
             }
             else
@@ -1146,6 +1148,7 @@ namespace MelviRix.ViewModels.CalendarViewModels
                     // tested. Example: start 08:00, interval 45 gives "08:00 AM - 08:45 AM", then
                     // 08:45-09:30 and so on, up to "05:00 PM - 05:45 PM". The slot from 17:45 to
                     // 18:30 would end past 18:00, so generation stops there.
+                    CalendarTimeList = new ObservableCollection<CalendarTimeEntity>();
                     CalendarTimeList.Add(new CalendarTimeEntity
                     {
                         AppointmentTime = $"{FormatTime(firstSlotEndTime)} - {FormatTime(slotEndTime)}"
@@ -1178,14 +1181,16 @@ namespace MelviRix.ViewModels.CalendarViewModels
         }
 
         /// <summary>
-        /// Output is 12-hour "hh:mm tt", e.g. 13:30 becomes "01:30 PM". Slot strings are split on
+        /// Output is 12-hour "hh:mm tt", e.g. 13:30 becomes "01:30 PM", or 24-hour "HH:mm" when the
+        /// current culture has no AM/PM designators. Slot strings are split on
         /// '-', so this text must never contain that character, and it must parse back with
         /// DateTime.Parse.
         /// </summary>
         private string FormatTime(TimeSpan tempTime)
         {
             DateTime tempDate = DateTime.Today.Add(tempTime);
-            string sendDateTime = tempDate.ToString("hh:mm tt");
+            DateTimeFormatInfo dateTimeFormat = CultureInfo.CurrentCulture.DateTimeFormat;
+            string sendDateTime = (string.IsNullOrEmpty(dateTimeFormat.AMDesignator) || string.IsNullOrEmpty(dateTimeFormat.PMDesignator)) ? tempDate.ToString("HH:mm") : tempDate.ToString("hh:mm tt");
 
             return sendDateTime;
         }
