@@ -239,10 +239,19 @@ namespace MelviRix.ViewModels.CalendarViewModels
             ObservableCollection<CalendarAppointmentUserEntity> result;
 
             // IsBusy is cleared only after the list or the message has been chosen. If the
-            // retrieval throws, the exception escapes this async void method and IsBusy stays
-            // true.
+            // retrieval throws, the message is shown and IsBusy is cleared.
             IsBusy = true;
-            result = await _calendarAppointmentManager.RetrieveAppointmentsPerUser(UserID, statuses);
+            try
+            {
+                result = await _calendarAppointmentManager.RetrieveAppointmentsPerUser(UserID, statuses);
+            }
+            catch (Exception)
+            {
+                MessageVisibility = true;
+                AppointmentListVisibility = false;
+                IsBusy = false;
+                return;
+            }
 
 
             // An empty result shows the message and hides the list. Appointments is left as it
