@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using MelviRix.Common.Common;
 using MelviRix.Common.FileServices;
 using MelviRix.Common.LocalStorage;
@@ -614,6 +615,7 @@ namespace MelviRix.ViewModels.CalendarViewModels
             // The permission result arrives through a callback; when access is denied, the alert
             // and navigation are marshalled to the UI thread because the callback may run
             // elsewhere.
+            var permissionSource = new TaskCompletionSource<bool>();
             _calendarService.CheckForPermission((result) =>
             {
                 if (!result)
@@ -626,7 +628,11 @@ namespace MelviRix.ViewModels.CalendarViewModels
                         return;
                     });
                 }
+                permissionSource.TrySetResult(result);
             });
+
+            if (!await permissionSource.Task)
+                return;
 
 
 
