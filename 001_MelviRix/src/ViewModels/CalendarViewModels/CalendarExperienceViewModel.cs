@@ -49,6 +49,10 @@ namespace MelviRix.ViewModels.CalendarViewModels
         /// must set both.
         /// </summary>
         string Username = string.Empty;
+        /// <summary>
+        /// Completed by OnNavigatingTo once it has finished reading the parameters.
+        /// </summary>
+        private TaskCompletionSource<bool> _parametersRead = new TaskCompletionSource<bool>();
         public CalendarExperienceViewModel(INavigationService navigationService,
                                     IPageDialogService pageDialogService,
                                     IMessageHelper messageHelperService,
@@ -360,7 +364,7 @@ namespace MelviRix.ViewModels.CalendarViewModels
                 {
                     if (item.ValidityDateTo.HasValue)
                     {
-                        SyncCalendarStartDate(string.Format("Course: [{0}]", item.DocumentName), item.CourseEndDate, item.CourseEndDate, "#fef45a");
+                        SyncCalendarStartDate(string.Format("Course: [{0}]", item.DocumentName), item.ValidityDateTo, item.ValidityDateTo, "#fef45a");
                     }
                 }
 
@@ -691,6 +695,7 @@ namespace MelviRix.ViewModels.CalendarViewModels
             IsBusy = true;
             try
             {
+                await _parametersRead.Task;
                 await LoadCalendarEntries();
             }
             catch (Exception)
@@ -717,6 +722,8 @@ namespace MelviRix.ViewModels.CalendarViewModels
         public override async void OnNavigatingTo(NavigationParameters parameters)
         {
             var semaphore = new SemaphoreSlim(1, 1);
+            var parametersRead = new TaskCompletionSource<bool>();
+            _parametersRead = parametersRead;
             string messageTitle = MessageHelperService.GetMessage("MESSAGE_INFO_001");
             string messageInfo = MessageHelperService.GetMessage("MESSAGE_INFO_002");
             if (!_networkConnectivity.CheckConnection())
@@ -724,6 +731,7 @@ namespace MelviRix.ViewModels.CalendarViewModels
                 IsBusy = false;
                 await PageDialogService.DisplayAlertAsync(messageInfo, MessageHelperService.GetMessage("MESSAGE_ERROR_010"), messageTitle);
                 await NavigationService.GoBackAsync(null);
+                parametersRead.TrySetResult(true);
                 return;
             }
             try
@@ -794,6 +802,7 @@ namespace MelviRix.ViewModels.CalendarViewModels
             {
                 IsBusy = false;
                 semaphore.Release();
+                parametersRead.TrySetResult(true);
             }
         }
         public override void OnNavigatedFrom(NavigationParameters parameters)
