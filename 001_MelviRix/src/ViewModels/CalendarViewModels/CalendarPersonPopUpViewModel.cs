@@ -46,6 +46,8 @@ namespace MelviRix.ViewModels.CalendarViewModels
             set { SetProperty(ref _tempPersons, value); }
         }
 
+        private CalendarPersonEntity[] _allPersons = new CalendarPersonEntity[0];
+
         private string _SearchItem;
         public string SearchItem
         {
@@ -67,15 +69,14 @@ namespace MelviRix.ViewModels.CalendarViewModels
             {
                 // A new collection is assigned rather than sorting in place, so SetProperty raises
                 // a change and the bound list redraws.
-                var sorted = TempPersons.OrderBy(x => x.FullName).ToList();
+                var sorted = _allPersons.OrderBy(x => x.FullName).ToList();
                 TempPersons = new ObservableCollection<CalendarPersonEntity>(sorted);
             }
             else
             {
-                // The filter reads TempPersons, which already holds the previous result. A second
-                // search can therefore only narrow the list, and clearing the text re-sorts what
-                // is left.
-                var sorted = TempPersons.OrderBy(x => x.FullName).Where(x => x.FullName.ToLower().Contains(SearchItem.ToLower())).ToList();
+                // The filter reads the full set of copies, so each search starts from every entry
+                // and clearing the text brings all of them back.
+                var sorted = _allPersons.OrderBy(x => x.FullName).Where(x => x.FullName.ToLower().Contains(SearchItem.ToLower())).ToList();
                 TempPersons = new ObservableCollection<CalendarPersonEntity>(sorted);
             }
         }
@@ -143,6 +144,7 @@ namespace MelviRix.ViewModels.CalendarViewModels
                     }
                 }
             }
+            _allPersons = TempPersons.ToArray();
         }
     }
 }
