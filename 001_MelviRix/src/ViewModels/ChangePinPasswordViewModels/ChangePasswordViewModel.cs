@@ -235,9 +235,9 @@ namespace MelviRix.ViewModels.ChangePinPasswordViewModels
 
                     if (_Password1.Length > StandardLengthPassword)
                     {
-                        // This assigns the backing field directly, after SetProperty has already
-                        // run, so the shortened value raises no further change notification.
-                        _Password1 = _Password1.Substring(0, 6);
+                        // The shortened value goes through SetProperty so the screen shows what
+                        // is stored.
+                        SetProperty(ref _Password1, _Password1.Substring(0, 6));
                     }
                 }
 
