@@ -85,7 +85,7 @@ namespace MelviRix.ViewModels.ChangeProfilePictureViewModels
 
         /// <summary>
         /// Runs as async void from a command, so exceptions thrown by the upload or the picker are
-        /// not caught here. Every exit path has to clear IsBusy itself.
+        /// caught here. Every exit path has to clear IsBusy itself.
         /// </summary>
         private async void SelectPhotoExecute()
         {
@@ -111,6 +111,8 @@ namespace MelviRix.ViewModels.ChangeProfilePictureViewModels
                 // the flow, with only IsBusy cleared.
                 if (permissionStatus.Equals(PermissionStatus.Granted))
                 {
+                    try
+                    {
                     var photoByte = await _picturePicker.GetPhotoByte();
 
                     // A null byte array is treated as the user cancelling the picker, and nothing
@@ -142,6 +144,11 @@ namespace MelviRix.ViewModels.ChangeProfilePictureViewModels
                         }
                     }
                     else
+                    {
+                        this.IsBusy = false;
+                    }
+                    }
+                    catch (Exception)
                     {
                         this.IsBusy = false;
                     }
