@@ -285,6 +285,7 @@ namespace MelviRix.ViewModels
         void GetLocalConversations()
         {
             var data = _conversationManager.GetLocalConversations();
+            Token?.Dispose();
             // The callback rebuilds the whole list from the current query results on every change
             // rather than applying the individual changes. Because of this, the list always
             // matches the store.
@@ -327,7 +328,6 @@ namespace MelviRix.ViewModels
 
         async void LoadConversations(NavigationParameters parameters)
         {
-            IsApplicant = false;
             // A new collection is created on every load so that rows from an earlier visit are not
             // kept. The subscription made next fills this new instance.
             Conversations = new ObservableRangeCollection<ConversationDto>();
@@ -350,6 +350,7 @@ namespace MelviRix.ViewModels
                 }
             }
 
+            IsApplicant = false;
             IsBusy = true;
             // This flag marks navigations away from here as coming from the conversation list.
             // ExecuteBackCommand clears it.
