@@ -220,6 +220,7 @@ namespace MelviRix.ViewModels
 		//Perform Search
 		public async Task SearchReceipts()
 		{
+			bool countReduced = false;
 			try
 			{
 				IsSearching = true;
@@ -240,6 +241,7 @@ namespace MelviRix.ViewModels
 
 				// reduce count
 				CurrentSearchCount -= 1;
+				countReduced = true;
 
 				// ignore result if count is not yet zero, this shows that there are other search running
 				if (CurrentSearchCount > 0)
@@ -263,9 +265,16 @@ namespace MelviRix.ViewModels
 			}
 			catch (Exception e)
 			{
-				// An exception skips the count decrement and leaves IsSearching true, so later
-				// searches never bring the count back to zero.
+				// An exception still reduces the count once, and the last running search clears IsSearching.
 				Debug.WriteLine($"{GetType().FullName}.SearchReceipts() EXCEPTION: {e.Message}");
+				if (!countReduced)
+				{
+					CurrentSearchCount -= 1;
+				}
+				if (CurrentSearchCount <= 0)
+				{
+					IsSearching = false;
+				}
 			}
 		}
 		#endregion
