@@ -229,11 +229,12 @@ namespace MelviRix.ViewModels
 
             try
             {
-                // When offline, this returns early before the lines that set CanTapped back to
-                // true, so CanTapped stays false after the alert.
+                // When offline, this returns early after setting CanTapped back to true, so the
+                // send control is usable again after the alert.
                 if (!_networkConnectivity.CheckConnection())
                 {
                     IsBusy = false;
+                    CanTapped = true;
                     await PageDialogService.DisplayAlertAsync(systemErrorTitle, MessageHelperService.GetMessage("MESSAGE_ERROR_010"), messageErrorTitle);
                     return;
                 }
