@@ -990,6 +990,8 @@ namespace MelviRix.ViewModels.DocumentViewModels
         /// </summary>
         public void SetStatusType()
         {
+            typeFilterctr = 0;
+
             if (ServiceCurrentSelected)
             {
                 SetCurrentService();
@@ -1032,7 +1034,7 @@ namespace MelviRix.ViewModels.DocumentViewModels
             if (TypeMedicalEnabled)
             {
                 documentFilterType.Add(new DocumentsFilterTypesModel()
-                    { Title = "MED", IsSelected = TypeMedicalEnabled });
+                    { Title = "MED", IsSelected = TypeMedicalSelected });
             }
             if (TypePassportEnabled)
             {
@@ -1074,6 +1076,8 @@ namespace MelviRix.ViewModels.DocumentViewModels
                 documentFilterType.Add(new DocumentsFilterTypesModel()
                     { Title = "CBT", IsSelected = TypeCBTSelected });
             }
+
+            typeFilterctr = documentFilterType.FindAll(t => t.IsSelected).Count;
         }
 
         /// <summary>
