@@ -519,6 +519,7 @@ namespace MelviRix.ViewModels.MainMenuViewModels
             }
 
             bool isConfirmMessageBoxSelected = false;
+            bool isLocalUserDeleted = false;
             try
             {
                 isConfirmMessageBoxSelected = await _dialogService.DisplayAlertAsync(string.Empty, _messageHelper.GetMessage("MENU_DETAIL_LABEL_001"), _messageHelper.GetMessage(
@@ -528,7 +529,7 @@ namespace MelviRix.ViewModels.MainMenuViewModels
                 // DeleteLocalUser runs only after the user confirms, because && short-circuits. If
                 // it returns false, no data is cleared, no navigation happens, and only the busy
                 // flag is reset.
-                if (isConfirmMessageBoxSelected && _pinStorage.DeleteLocalUser())
+                if (isConfirmMessageBoxSelected && (isLocalUserDeleted = _pinStorage.DeleteLocalUser()))
                 {
                     _settings.SetValue("SeafarerID", string.Empty);
 
@@ -597,11 +598,10 @@ namespace MelviRix.ViewModels.MainMenuViewModels
             }
             catch (Exception e)
             {
-                // A failure after the dialog lands here. With && this calls DeleteLocalUser a
-                // second time, and the cleanup below runs only if that second call also returns
-                // true. This handler clears a smaller set of settings than the main path and does
-                // not navigate away.
-                if (isConfirmMessageBoxSelected && _pinStorage.DeleteLocalUser())
+                // A failure after the dialog lands here. The cleanup below runs only if the local
+                // user was already deleted. This handler clears a smaller set of settings than the
+                // main path and then navigates to the login-type page.
+                if (isLocalUserDeleted)
                 {
                     try
                     {
@@ -620,6 +620,13 @@ namespace MelviRix.ViewModels.MainMenuViewModels
                     }
 
                     App.LoadSplashAnimation = false;
+                    try
+                    {
+                        await _navigationService.NavigateAsync("/LoginUserTypeOptions", null, null, true);
+                    }
+                    catch
+                    {
+                    }
 
                 }
                 IsBusy = false;
