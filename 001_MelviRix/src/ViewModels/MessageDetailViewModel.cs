@@ -340,9 +340,9 @@ namespace MelviRix.ViewModels
             if (parameters.ContainsKey("__NavigationMode") && (NavigationMode)parameters["__NavigationMode"] == NavigationMode.New)
             {
                 IsBusy = true;
-                // IsBusy is never reset here, so whatever binds to it must clear it, or the
-                // indicator stays on.
+                // IsBusy is cleared again once the delay has passed.
                 await Task.Delay(1000);
+                IsBusy = false;
             }
         }
 
