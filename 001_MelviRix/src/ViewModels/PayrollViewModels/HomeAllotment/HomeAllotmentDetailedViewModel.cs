@@ -470,7 +470,7 @@ namespace MelviRix.ViewModels.PayrollViewModels.HomeAllotment
                         // When IsSelfAllotee has a value it is shown as yes or no. A single space
                         // is used instead of an empty string, most likely so the label keeps its
                         // height.
-                        this.lblSelfAllotment = _valueHelper.IsBoolNullOrDefault(this.HomeAllotmentDetailedEntity.IsSelfAllotee) ? _valueHelper.IsYesOrNoNullable(this.HomeAllotmentDetailedEntity.IsSelfAllotee) : " ";
+                        this.lblSelfAllotment = this.HomeAllotmentDetailedEntity.IsSelfAllotee == null ? " " : _valueHelper.IsYesOrNoNullable(this.HomeAllotmentDetailedEntity.IsSelfAllotee);
                         // A missing or default amount shows as a single space. Otherwise it is
                         // formatted with decimal places, and .Value is only read on that branch.
                         this.AmountBreakdown = _valueHelper.IsNullOrDefault(this.HomeAllotmentDetailedEntity.AmountBreakdown) ? " " : _stringFormatterHelper.FormatWithDecimalPlaces(this.HomeAllotmentDetailedEntity.AmountBreakdown.Value);
