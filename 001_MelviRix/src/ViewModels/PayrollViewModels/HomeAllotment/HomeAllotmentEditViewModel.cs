@@ -730,9 +730,9 @@ namespace MelviRix.ViewModels.PayrollViewModels.HomeAllotment
                     IsZipCodeEnabled = string.IsNullOrWhiteSpace(selfDetailedEntity.ZipCode),
                 };
 
-                // This checks the street address of the loaded payee, not the profile address
-                // placed in the form. The address entry is shown only when the payee had none.
-                if (_valueHelper.IsStringEmpty(detailedEntity.StreetAddress))
+                // This checks the profile street address placed in the form. The address entry is
+                // shown only when the profile has none.
+                if (_valueHelper.IsStringEmpty(HomeAllotmentAddFields.StreetAddress))
                 {
                     lblStreetAddressIsVisible = false;
                     HomeAllotmentAddFields.IsAddressEnabled = true;
