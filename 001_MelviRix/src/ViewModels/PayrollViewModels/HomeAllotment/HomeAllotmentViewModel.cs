@@ -234,7 +234,7 @@ namespace MelviRix.ViewModels.PayrollViewModels.HomeAllotment
                         {"Subject",conversationTypeModel.Subject },
                         {"MessageBody",conversationTypeModel.MessageBody },
                         {"SeafarerID", UserID},
-                        {"UserName", UserNameLocal},
+                        {"UserName", Username},
                         {"DisplayedName", DisplayName},
                         {"FirstName", FirstName},
                         {"LastName", LastName },
@@ -277,12 +277,12 @@ namespace MelviRix.ViewModels.PayrollViewModels.HomeAllotment
             {
                 IsBusy = true;
                 // The primary allottee is whichever entry comes first in the list returned by the
-                // service. IsPrimary is true only when the tapped row has the same ID as that
+                // service. isPrimary is true only when the tapped row has the same ID as that
                 // first entry. The rows are built in the same order, so row position and entity
                 // order agree.
                 var summary = HomeAllotmentEntity.Where(ha => ha.ID == homeAllotment.ID).FirstOrDefault();
                 var firstHomeAllotment = HomeAllotmentEntity.FirstOrDefault();
-                IsPrimary = (summary.ID == firstHomeAllotment.ID);
+                bool isPrimary = (summary.ID == firstHomeAllotment.ID);
 
                 var parameters = new NavigationParameters
                     {
@@ -292,7 +292,7 @@ namespace MelviRix.ViewModels.PayrollViewModels.HomeAllotment
                         { "ProfilePicture",ProfileImage },
                         { "CountryCode",CountryCode },
                         { "HomeAllotmentID", summary.ID },
-                        { "IsPrimary", IsPrimary },
+                        { "IsPrimary", isPrimary },
                         { "DisplayID",DisplayID },
                         { "FirstName", FirstName },
                         { "LastName", LastName },
@@ -311,7 +311,7 @@ namespace MelviRix.ViewModels.PayrollViewModels.HomeAllotment
         public DelegateCommand AddAllotteeCommand => _AddAllotteeCommand ?? (_AddAllotteeCommand = new DelegateCommand(ExecuteAddAllotteeCommand));
 
         /// <summary>
-        /// IsPrimary is whatever was set by the last load or row tap. After an empty load it is
+        /// IsPrimary is whatever was set by the last load. After an empty load it is
         /// true, so the new allottee is created as primary.
         /// </summary>
         async void ExecuteAddAllotteeCommand()
