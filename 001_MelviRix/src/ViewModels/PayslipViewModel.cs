@@ -520,7 +520,7 @@ namespace MelviRix.ViewModels
                         { "Subject", conversationTypeModel.Subject },
                         { "MessageBody", conversationTypeModel.MessageBody },
                         { "SeafarerID", UserID },
-                        { "UserName", UserNameLocal },
+                        { "UserName", userNameLocal },
                         { "DisplayedName", DisplayName },
                         { "FirstName", FirstName },
                         { "LastName", LastName },
