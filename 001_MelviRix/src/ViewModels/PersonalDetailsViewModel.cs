@@ -261,7 +261,7 @@ namespace MelviRix.ViewModels
             } else if (obj.Title == PERSONAL_DETAILS_TITLE_004)
             {
                 nextPage = "NextOfKin";
-            } else if (obj.Title == "PERSONAL ID")
+            } else if (obj.Title == PERSONAL_DETAILS_TITLE_006)
             {
                 nextPage = "Personal_IDListView";
             } else if(obj.Title == "OTHER INFORMATION")
