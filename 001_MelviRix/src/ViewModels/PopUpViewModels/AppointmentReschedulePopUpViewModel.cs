@@ -23,6 +23,7 @@ using MelviRix.Common.PageTimeoutService;
 using MelviRix.Common.FileServices;
 using MelviRix.Common.Network;
 using MelviRix.Common.Settings;
+using System.Globalization;
 
 namespace MelviRix.ViewModels.PopUpViewModels
 {
@@ -258,6 +259,8 @@ namespace MelviRix.ViewModels.PopUpViewModels
                         AppointmentDisplay = string.Format("{0}, {1} {2}, {3}", _selectedAppointmentDate.DayOfWeek.ToString().Substring(0, 3), _selectedAppointmentDate.ToString("MMMM"),
                                                                                 _selectedAppointmentDate.ToString("dd"), _selectedAppointmentDate.ToString("yyyy"));
                         SelectedTempAppointmentDate = _selectedAppointmentDate;
+                        if (SelectedCalendarTime != null)
+                            SelectedCalendarTime = SelectedCalendarTime;
                     }
                 }
             }
@@ -295,10 +298,10 @@ namespace MelviRix.ViewModels.PopUpViewModels
 
                     TimeSpan tempStartTime = new TimeSpan();
                     // Only the start half of the slot text is used for validation.
-                    tempStartTime = DateTime.Parse(time[0].Trim()).TimeOfDay;
-                    // SelectedAppointmentDate may carry a time of day from DateTime.Now, which
-                    // would be added to the slot start here.
-                    var tempAppointmentDate = SelectedAppointmentDate.Add(tempStartTime);
+                    tempStartTime = DateTime.Parse(time[0].Trim(), CultureInfo.InvariantCulture).TimeOfDay;
+                    // SelectedAppointmentDate may carry a time of day from DateTime.Now, so only
+                    // its date part is combined with the slot start here.
+                    var tempAppointmentDate = SelectedAppointmentDate.Date.Add(tempStartTime);
                     // A start equal to the current moment counts as past.
                     if (tempAppointmentDate <= DateTime.Now)
                     {
@@ -470,10 +473,10 @@ namespace MelviRix.ViewModels.PopUpViewModels
             string[] time = SelectedCalendarTime.AppointmentTime.Split('-');
             TimeSpan startTime = new TimeSpan();
             TimeSpan endTime = new TimeSpan();
-            startTime = DateTime.Parse(time[0].Trim()).TimeOfDay;
+            startTime = DateTime.Parse(time[0].Trim(), CultureInfo.InvariantCulture).TimeOfDay;
             // The end half of the slot text is sent as EndTime. Only the date part of
             // SelectedAppointmentDate is sent.
-            endTime = DateTime.Parse(time[1].Trim()).TimeOfDay;
+            endTime = DateTime.Parse(time[1].Trim(), CultureInfo.InvariantCulture).TimeOfDay;
             
             CalendarAppointmentStatusEntity result =  await _calendarAppointmentManager.UpdateAppointmentStatus(new CalendarAppointmentStatusEntity()
             {
@@ -564,7 +567,7 @@ namespace MelviRix.ViewModels.PopUpViewModels
         string FormatTime(TimeSpan tempTime)
         {
             DateTime t2 = DateTime.Today.Add(tempTime);
-            return t2.ToString("hh:mm tt");
+            return t2.ToString("hh:mm tt", CultureInfo.InvariantCulture);
         }
 
         /// <summary>
