@@ -203,7 +203,9 @@ namespace MelviRix.ViewModels
                 ShowMessage(string.Empty, "Looks like you have unstable network at the moment, please try again.", "Ok", async () =>
                 {
                     await NavigationService.PopupGoBackAsync(null, true);
-                    await NavigationService.PushPopupPageAsync("PrivacyStatement", null, false);
+                    var navParams = new NavigationParameters();
+                    navParams.Add("IsApplicant", IsApplicant);
+                    await NavigationService.PushPopupPageAsync("PrivacyStatement", navParams, false);
                 });
                 IsBusy = true;
 
