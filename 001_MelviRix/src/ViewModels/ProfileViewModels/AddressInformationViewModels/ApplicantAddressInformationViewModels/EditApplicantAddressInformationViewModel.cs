@@ -874,7 +874,7 @@ namespace MelviRix.ViewModels.ProfileViewModels.AddressInformationViewModels.App
                         // gets 3 entries plus "None", so 4 in total.
                         if (SelectedCountry == null)
                         {
-                            AlternateAirports = AddressInformation.AlternateAirports.Where(x => x.CountryId == AddressInformation.HomeCountry.CountryId).ToList();
+                            AlternateAirports = new List<ApplicantAirportEntity>();
                         }
                         else
                         {
@@ -882,7 +882,7 @@ namespace MelviRix.ViewModels.ProfileViewModels.AddressInformationViewModels.App
                         }
                         if (SelectedCountry == null)
                         {
-                            ClosestAirports = AddressInformation.ClosestAirports.Where(x => x.CountryId == AddressInformation.HomeCountry.CountryId).ToList();
+                            ClosestAirports = new List<ApplicantAirportEntity>();
                         }
                         else
                         {
@@ -913,15 +913,15 @@ namespace MelviRix.ViewModels.ProfileViewModels.AddressInformationViewModels.App
                         }
 
                         // This snapshot is built only after the airport fallbacks above, so a
-                        // missing airport is logged as "None". SelectedCountry must be non-null at
-                        // this point.
+                        // missing airport is logged as "None". A missing country is logged as
+                        // null.
                         PreviousValue =
                             new ApplicantAddressInformationValue()
                             {
                                 StreetAddress = StreetAddress,
                                 City = City,
                                 ZipCode = ZipCode,
-                                CountryName = SelectedCountry.CountryName,
+                                CountryName = SelectedCountry?.CountryName,
                                 AirportName = SelectedClosestAirport.AirportName,
                                 AlternateAirportName = SelectedAlternateAirport.AirportName
                             };
