@@ -617,6 +617,8 @@ namespace MelviRix.ViewModels.ProfileViewModels.BasicInformationViewModels
             }
             catch (Exception ex)
             {
+                IsBusy = false;
+                await PageDialogService.DisplayAlertAsync(MSG002, "Unable to save user information. Try again later", MSG001);
             }
             finally
             {
