@@ -223,9 +223,10 @@ namespace MelviRix.ViewModels.ProfileViewModels
             var noKItem = NextOfKinList.NextOfKins.Where(nok => nok.NextOfKinID == nextOfKinItem.NextOfKinID).FirstOrDefault();
 
             // Sex is rewritten in place on the entity held in NextOfKinList, from its code to the
-            // matching SexName. It becomes null when no option matches. The detail page receives
-            // this same object.
-            noKItem.Sex = NextOfKinList.SexOptions.Where(s => s.Sex == noKItem.Sex).Select(sn => sn.SexName).FirstOrDefault();
+            // matching SexName, unless it already holds a SexName. It becomes null when no option
+            // matches. The detail page receives this same object.
+            if (!NextOfKinList.SexOptions.Any(s => s.SexName == noKItem.Sex))
+                noKItem.Sex = NextOfKinList.SexOptions.Where(s => s.Sex == noKItem.Sex).Select(sn => sn.SexName).FirstOrDefault();
 
             // The relationship and country are resolved to display names here, so the detail page
             // receives text rather than IDs. Either one is null when no option matches.
