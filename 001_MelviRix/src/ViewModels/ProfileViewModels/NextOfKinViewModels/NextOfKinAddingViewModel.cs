@@ -253,8 +253,6 @@ namespace MelviRix.ViewModels.ProfileViewModels.NextOfKinViewModels
                 PhoneDisplay = $"+{_selectedCountry.DialCode.ToString()}";
                 MobileDisplay = $"+{_selectedCountry.DialCode.ToString()}";
 
-                // The digits without "+" are kept separately because save prepends them to the
-                // typed numbers.
                 PhoneDisplayOnly = _selectedCountry.DialCode.ToString();
                 MobileDisplayOnly = _selectedCountry.DialCode.ToString();
 
@@ -533,13 +531,15 @@ namespace MelviRix.ViewModels.ProfileViewModels.NextOfKinViewModels
                 entity.IsPensionBeneficiary = PensionFund;
                 entity.Lastname = LastName;
                 entity.Middlename = MiddleName;
+                entity.UserPhoneNumberCountryId = _listOfMobile[_selectedMobileIndex].ListCountryId;
+                entity.UserTelephoneNumberCountryId = _listOfPhone[_selectedPhoneIndex].ListCountryId;
                 
-                // With a birth date, both numbers are sent as the selected country's dial code
-                // digits followed by the typed digits, without a plus sign; dial code 44 and entry
+                // With a birth date, each number is sent as the dial code digits chosen in its own
+                // picker followed by the typed digits, without a plus sign; dial code 44 and entry
                 // 7700900123 give "447700900123". An empty entry is sent as an empty string, not
                 // as the bare dial code.
-                entity.Mobile = !string.IsNullOrEmpty(MobileEntry) ? $"{MobileDisplayOnly}{MobileEntry}" : string.Empty;
-                entity.Phone = !string.IsNullOrEmpty(PhoneEntry) ? $"{PhoneDisplayOnly}{PhoneEntry}" : string.Empty;
+                entity.Mobile = !string.IsNullOrEmpty(MobileEntry) ? $"{_listOfCountry[_selectedMobileIndex].DialCode}{MobileEntry}" : string.Empty;
+                entity.Phone = !string.IsNullOrEmpty(PhoneEntry) ? $"{_listOfCountry[_selectedPhoneIndex].DialCode}{PhoneEntry}" : string.Empty;
                 entity.NexOfKinID = null;
                 entity.Order = null;
                 entity.PostOffice = PostalOffice;
