@@ -701,6 +701,7 @@ namespace MelviRix.ViewModels.ProfileViewModels.NextOfKinViewModels
             nextOfKinForUpdate.StreetAddress = this.StreetAddress;
             // Sex is sent as its first letter only. The editor maps it back by comparing first
             // letters without regard to case.
+            if (string.IsNullOrEmpty(this.SelectedSex)) return;
             nextOfKinForUpdate.Sex = this.SelectedSex.Substring(0, 1);
             nextOfKinForUpdate.ZipCode = this.ZipCode;
             nextOfKinForUpdate.MaidenName = this.MaidenName;
@@ -1074,11 +1075,12 @@ namespace MelviRix.ViewModels.ProfileViewModels.NextOfKinViewModels
             }
             catch
             {
+                this.IsBusy = false;
+                await this.PageDialogService.DisplayAlertAsync(string.Empty, this.MessageHelperService.GetMessage(MessageResourceKeys.MESSAGE_ERROR_011), this.MessageHelperService.GetMessage(MessageResourceKeys.MESSAGE_INFO_001));
             }
             finally
             {
-                // Busy is cleared on every path, including when an exception is caught and ignored
-                // above.
+                // Busy is cleared on every path, including when an exception is caught above.
                 this.IsBusy = false;
             }
         }
