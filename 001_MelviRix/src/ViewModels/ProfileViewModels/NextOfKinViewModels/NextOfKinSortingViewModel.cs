@@ -138,7 +138,7 @@ namespace MelviRix.ViewModels.ProfileViewModels.NextOfKinViewModels
                 ObservableCollection<NextOfKinSortingEntity> NOKList = new ObservableCollection<NextOfKinSortingEntity>();
                 // Order is 1-based and follows the current position in NextOfKins, so the first
                 // row gets 1 and a list of three rows gets 1, 2, 3. If no list was passed in,
-                // NextOfKins is null and this loop throws, and the catch below swallows it.
+                // NextOfKins is null and this loop throws, and the catch below shows an error.
                 for (int i = 0; i < NextOfKins.Count(); i++)
                 {
                     NOKList.Add(new NextOfKinSortingEntity
@@ -174,6 +174,8 @@ namespace MelviRix.ViewModels.ProfileViewModels.NextOfKinViewModels
             }
             catch (Exception ex)
             {
+                IsBusy = false;
+                await PageDialogService.DisplayAlertAsync(string.Empty, MessageHelperService.GetMessage("MESSAGE_ERROR_011"), MessageHelperService.GetMessage("MESSAGE_INFO_001"));
             }
         }
 
