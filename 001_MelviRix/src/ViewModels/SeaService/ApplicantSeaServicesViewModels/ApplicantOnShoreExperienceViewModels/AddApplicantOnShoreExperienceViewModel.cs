@@ -369,7 +369,8 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
 
             if (IsPositionError
                  || IsCompanyError
-                 || IsCategoryError)
+                 || IsCategoryError
+                 || SelectedCategory == null)
             { return; }
             IsBusy = true;
             if (_networkConnectivity.CheckConnection())
