@@ -345,14 +345,15 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
         }
 
         /// <summary>
-        /// Fetches one page and routes on its status. Both the list and the no-record notice are
-        /// hidden first, so each call starts from a state where neither shows. Each branch below
+        /// Fetches one page and routes on its status. The no-record notice is hidden first, and the
+        /// list too on a first load, so a first load starts from a state where neither shows. Each branch below
         /// then decides which, if either, becomes visible.
         /// </summary>
         private async Task OrganizeList()
         {
             string messageSorry = MessageHelperService.GetMessage("MESSAGE_INFO_001");
-            IsListVisible = false;
+            if (IsFirstLoad)
+                IsListVisible = false;
             NoRecordIsVisible = false;
 
             var res = await _applicantOnShoreExperienceManager.GetApplicantOnShoreExperiences(RowId, RecordCount);
@@ -384,9 +385,9 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
                         }
                         this.IsListVisible = true;
                         this.ApplicantOnShoreExperiences.AddRangeListCollection(OrganizeResult(res.OnShoreExperiences));
-                        // RowId takes the size of the batch just received, not a running total.
-                        // With RecordCount 10 and a first batch of 10, RowId becomes 10.
-                        this.RowId = res.OnShoreExperiences.Count;
+                        // RowId advances past the batch just received, a running total from 1.
+                        // With RecordCount 10 and a first batch of 10, RowId becomes 11.
+                        this.RowId += res.OnShoreExperiences.Count;
                         this.IsFirstLoad = false;
                     }
                     else
@@ -397,7 +398,7 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
                             return;
 
                         this.ApplicantOnShoreExperiences.AddRangeListCollection(OrganizeResult(res.OnShoreExperiences));
-                        this.RowId = res.OnShoreExperiences.Count;
+                        this.RowId += res.OnShoreExperiences.Count;
                         this.IsFirstLoad = false;
                     }
                 }
