@@ -224,7 +224,7 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
                     // the order holds.
                     if (_ServiceFromPicker.Value.Date > ServiceToPicker.Value.Date)
                     {
-                        _ServiceFromPicker = ServiceFrom;
+                        SetProperty(ref _ServiceFromPicker, ServiceFrom);
                         // This alert is not awaited, so the setter returns while the dialog is
                         // still open.
                         PageDialogService.DisplayAlertAsync(string.Empty, "'Service From' should be earlier than 'Service To'", "OK");
@@ -255,7 +255,7 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
                     // ServiceFrom. The two are equal whenever the last From pick was accepted.
                     if (_ServiceToPicker.Value.Date < ServiceFromPicker.Value.Date)
                     {
-                        _ServiceToPicker = ServiceTo;
+                        SetProperty(ref _ServiceToPicker, ServiceTo);
                         PageDialogService.DisplayAlertAsync(string.Empty, "'Service From' should be earlier than 'Service To'", "OK");
                     }
                     else
@@ -877,7 +877,7 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
                 EngineTypes = resultVesselEngine;
             }
             else if (resultRank.StatusCode == ResultCodes.NoResult
-                || resultVesselType.StatusCode == ResultCodes.Success
+                || resultVesselType.StatusCode == ResultCodes.NoResult
                 || resultFlag.StatusCode == ResultCodes.NoResult
                 || resultVesselEngine.StatusCode == ResultCodes.NoResult)
             {
@@ -885,7 +885,7 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
                 return;
             }
             else if (resultRank.StatusCode == ResultCodes.Busy
-                || resultVesselType.StatusCode == ResultCodes.Success
+                || resultVesselType.StatusCode == ResultCodes.Busy
                 || resultFlag.StatusCode == ResultCodes.Busy
                 || resultVesselEngine.StatusCode == ResultCodes.Busy)
             {
@@ -895,7 +895,7 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
                 ExecuteBackNavigation();
             }
             else if (resultRank.StatusCode == ResultCodes.AuthenticationError
-                || resultVesselType.StatusCode == ResultCodes.Success
+                || resultVesselType.StatusCode == ResultCodes.AuthenticationError
                 || resultFlag.StatusCode == ResultCodes.AuthenticationError
                 || resultVesselEngine.StatusCode == ResultCodes.AuthenticationError)
             {
@@ -907,7 +907,7 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
                 return;
             }
             else if (resultRank.StatusCode == ResultCodes.Failed
-                || resultVesselType.StatusCode == ResultCodes.Success
+                || resultVesselType.StatusCode == ResultCodes.Failed
                 || resultFlag.StatusCode == ResultCodes.Failed
                 || resultVesselEngine.StatusCode == ResultCodes.Failed)
             {
