@@ -247,6 +247,11 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
             string _MESSAGE_INFO_001 = MessageHelperService.GetMessage("MESSAGE_INFO_001");
             string _MESSAGE_INFO_002 = MessageHelperService.GetMessage("MESSAGE_INFO_002");
 
+            if (ApplicantSeaServiceDetailModel == null)
+            {
+                return;
+            }
+
             var verifyIfSaveChanges = await PageDialogService.DisplayAlertAsync(string.Empty, "Are you sure you want to delete this record?", "YES", "NO");
 
             if (verifyIfSaveChanges)
@@ -550,7 +555,7 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
                                 // built from, so its fields must match what
                                 // DeleteApplicantSeaService expects. ServiceFrom and ServiceTo are
                                 // unwrapped with .Value here, so a record without both dates
-                                // throws, and the catch below only logs it.
+                                // throws, and the catch below logs it and shows the no-record view.
                                 ApplicantSeaServiceDetailModel = new ApplicantSeaServiceDetailModel()
                                 {
                                     VesselName = appllicantSeaServiceDetail.applicantService.VesselName,
@@ -607,6 +612,8 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
             catch (Exception ex)
             {
                 Debug.WriteLine("{0} Error: {1}", GetType().FullName, ex.Message);
+                SeaServiceDetailIsVisible = false;
+                IsNoRecordVisible = true;
             }
             finally
             {
