@@ -385,16 +385,17 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
 
                         ApplicantSeaServices.AddRangeListCollection(OrganizeResult(result.SeaServices));
 
-                        // RowId is set to the number of items in this page, not advanced past
-                        // them, so the next load-more request starts from that count each time.
-                        // With a page size of 10, the first load leaves RowId at 10, and every
-                        // later full page also sets it back to 10.
-                        RowId = result.SeaServices.Count;
+                        // RowId advances by the items in this page, and each later load-more
+                        // advances it by the items that page returned.
+                        // With a page size of 10, the first load leaves RowId at 11, and every
+                        // later full page moves it on by 10.
+                        RowId += result.SeaServices.Count;
                         IsFirstLoad = false;
                     }
                 }
                 else
                 {
+                    IsListVisible = true;
                     // Checks the page total against only this page's item count, not against what
                     // the list already holds, so a later page is appended only while the total
                     // exceeds the size of the page just fetched.
@@ -402,7 +403,7 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
                     {
                         ApplicantSeaServices.AddRangeListCollection(OrganizeResult(result.SeaServices));
 
-                        RowId = result.SeaServices.Count;
+                        RowId += result.SeaServices.Count;
                         IsFirstLoad = false;
                     }
                 }
