@@ -94,6 +94,7 @@ namespace MelviRix.ViewModels.SeaService
         int countItemSeaServices = 1;
         int flagCtr = 1;
         int itemLoaded = 10;
+        private bool _isLoadingMore;
         private int _ctrFlag;
         private int ctrFlag
         {
@@ -293,7 +294,11 @@ namespace MelviRix.ViewModels.SeaService
                 // async void call is not awaited. The flag clears before the page arrives.
                 IsRefreshing = true;
 
+                if (_isLoadingMore)
+                    return;
+
                 countItemSeaServices = SeaServices.Count + flagCtr;
+                _isLoadingMore = true;
                 LoadServices();
 
                 return;
@@ -308,9 +313,9 @@ namespace MelviRix.ViewModels.SeaService
             {
                 var errMsg = MessageHelperService.GetMessage("MESSAGE_INFO_001");
 
-                // The current item count is the offset for the next page of itemLoaded (10)
-                // records. Appending therefore continues from where the list ends.
-                SeaServicesRootEntity result = await _seafarerSeaServiceManager.GetSeaServices(Username, SeaServiceType, SeaServices.Count, itemLoaded);
+                // The 1-based start index one past the current item count begins the next page of
+                // itemLoaded (10) records. Appending therefore continues from where the list ends.
+                SeaServicesRootEntity result = await _seafarerSeaServiceManager.GetSeaServices(Username, SeaServiceType, countItemSeaServices, itemLoaded);
 
                 // No further records leaves the list as it is, with no message.
                 if (result.StatusCode == StatusCodes.NoRecordFound)
@@ -349,6 +354,7 @@ namespace MelviRix.ViewModels.SeaService
 
             }
             catch { IsBusy = false; }
+            finally { _isLoadingMore = false; }
         }
 
 
