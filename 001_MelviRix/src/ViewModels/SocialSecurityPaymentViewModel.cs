@@ -366,7 +366,7 @@ namespace MelviRix.ViewModels
             {
                 // Each value is copied only when its key is present, so a missing key leaves the
                 // earlier value in place. The cast throws if a value is not a string, and the
-                // catch below swallows that.
+                // catch below shows an error.
                 if (parameters.ContainsKey("SeafarerID"))
                 {
                     UserID = (string)parameters["SeafarerID"];
@@ -470,6 +470,7 @@ namespace MelviRix.ViewModels
             }
             catch (Exception e)
             {
+                await PageDialogService.DisplayAlertAsync(string.Empty, MessageHelperService.GetMessage("MESSAGE_ERROR_010"), MessageHelperService.GetMessage("MESSAGE_INFO_001"));
                 
             }
             finally
