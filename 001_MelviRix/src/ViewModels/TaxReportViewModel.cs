@@ -196,10 +196,8 @@ namespace MelviRix.ViewModels
                     parameter.Add("Subject", conversationTypeModel.Subject);
                     parameter.Add("MessageBody", conversationTypeModel.MessageBody);
                     parameter.Add("SeafarerID", UserID);
-                    // This page passes UserNameLocal here, not Username as in the other
-                    // navigations, so the message page gets whatever UserNameLocal holds at this
-                    // point.
-                    parameter.Add("UserName", UserNameLocal);
+                    // This page passes Username here, as in the other navigations.
+                    parameter.Add("UserName", Username);
                     parameter.Add("DisplayedName", DisplayName);
                     parameter.Add("FirstName", FirstName);
                     parameter.Add("LastName", LastName);
@@ -330,6 +328,9 @@ namespace MelviRix.ViewModels
                 if (parameters.ContainsKey("UserName")) Username = (string)parameters["UserName"];
                 if (parameters.ContainsKey("ProfilePicture")) ProfileImage = (string)parameters["ProfilePicture"];
                 if (parameters.ContainsKey("DisplayID")) DisplayID = (string)parameters["DisplayID"];
+                if (parameters.ContainsKey("FirstName")) FirstName = (string)parameters["FirstName"];
+                if (parameters.ContainsKey("LastName")) LastName = (string)parameters["LastName"];
+                if (parameters.ContainsKey("CountryCode")) CountryCode = (string)parameters["CountryCode"];
                 #endregion
 
 
@@ -339,10 +340,12 @@ namespace MelviRix.ViewModels
                 if (parameters.ContainsKey("__NavigationMode") && parameters["__NavigationMode"].ToString().Equals("New"))
                 {
                     TaxReport = await _taxReportManager.GetTaxReportList(Username);
-                    // An empty or null list shows the message and skips both the connectivity
-                    // check and the status checks, so an error or expired session that comes back
-                    // with no list ends up here too.
-                    if (TaxReport.TaxReportList == null || TaxReport.TaxReportList.Count == 0)
+                    // An empty or null list shows the message only when connected and the status
+                    // is neither an error nor an expired session; those are handled below.
+                    if (_networkConnectivity.CheckConnection()
+                        && TaxReport.StatusCode != StatusCode.Error
+                        && TaxReport.StatusCode != StatusCode.SessionExpired
+                        && (TaxReport.TaxReportList == null || TaxReport.TaxReportList.Count == 0))
                     {
                         MessageVisibility = true;
                     }
