@@ -25,6 +25,7 @@ namespace MelviRix.ViewModels.WalkthoughViewModels
         private string _videoPath;
         private int _tabIndex;
         private string _countryCode;
+        private NavigationParameters _walkthroughParameters;
         
         public WalkthroughVideoPlaybackNativeViewModel(INavigationService navigationService, ISettings settings)
         {
@@ -50,6 +51,13 @@ namespace MelviRix.ViewModels.WalkthoughViewModels
             // Convert.ToInt32((string)...), so both sides must keep the same type.
             parameters.Add("WalkthroughPosition", TabIndex.ToString());
             parameters.Add("CountryCode", CountryCode);
+            // A new applicant's flag and creation model go back too, so that closing the
+            // walkthrough still leads to the applicant menu with that model.
+            if (_walkthroughParameters.ContainsKey("IsNewApplicant"))
+            {
+                parameters.Add("IsNewApplicant", _walkthroughParameters["IsNewApplicant"]);
+                parameters.Add("ApplicantCreationModel", _walkthroughParameters["ApplicantCreationModel"]);
+            }
             // The leading slash makes this an absolute navigation, so the walkthrough page starts
             // a new stack instead of being popped back to.
             await _navigationService.NavigateAsync($"/Walkthrough", parameters);
@@ -118,6 +126,7 @@ namespace MelviRix.ViewModels.WalkthoughViewModels
 
         public override void OnNavigatedTo(NavigationParameters parameters)
         {
+            _walkthroughParameters = parameters;
             // Each key is read only if present, so a missing key keeps the earlier value. The keys
             // match the ones ExecuteBackCommand sends.
             if (parameters.ContainsKey("UserName"))

@@ -212,6 +212,7 @@ namespace MelviRix.ViewModels.WalkthoughViewModels
             if (IsNewApplicant)
             {
                 parameters.Add("IsNewApplicant", IsNewApplicant);
+                parameters.Add("ApplicantCreationModel", ApplicantCreationModel);
             }
 
             if (IsApplicant)
