@@ -17,8 +17,8 @@ namespace MelviRix.Views.Applicant.Menus.TabItems
 
         public double IsNoRecordVisible
         {
-            get { return (double)GetValue(IsNoRecordVisibleProperty); }
-            set { SetValue(IsNoRecordVisibleProperty, value); }
+            get { return (bool)GetValue(IsNoRecordVisibleProperty) ? 1.0 : 0.0; }
+            set { SetValue(IsNoRecordVisibleProperty, value != 0); }
         }
 
         public static BindableProperty IsContainerVisibleProperty = BindableProperty.Create("IsContainerVisible", typeof(bool), typeof(ConversationTab), true, BindingMode.OneWay, propertyChanged: (bindable, oldValue, newValue) =>
@@ -28,8 +28,8 @@ namespace MelviRix.Views.Applicant.Menus.TabItems
 
         public double IsContainerVisible
         {
-            get { return (double)GetValue(IsContainerVisibleProperty); }
-            set { SetValue(IsContainerVisibleProperty, value); }
+            get { return (bool)GetValue(IsContainerVisibleProperty) ? 1.0 : 0.0; }
+            set { SetValue(IsContainerVisibleProperty, value != 0); }
         }
 
         public static BindableProperty LVConversationItemSourceProperty = BindableProperty.Create("LVConversationItemSource", typeof(ObservableRangeCollection<ConversationDto>), typeof(ConversationTab), null, BindingMode.OneWay, propertyChanged:
