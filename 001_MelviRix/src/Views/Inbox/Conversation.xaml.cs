@@ -1,3 +1,4 @@
+using System.Collections.Specialized;
 using MelviRix.ViewModels;
 using Prism.Navigation;
 using Xamarin.Forms;
@@ -9,6 +10,8 @@ namespace MelviRix.Views.Inbox
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Conversation : ContentPage
     {
+        private INotifyCollectionChanged subscribedMessages;
+        private NotifyCollectionChangedEventHandler messagesChangedHandler;
         #region Constructor
         /// <summary>
         /// Initializes a new instance of the <see cref="Conversation"/> class.
@@ -39,9 +42,8 @@ namespace MelviRix.Views.Inbox
 
             ConversationViewModel conversationVM = BindingContext as ConversationViewModel;
 
-            // The handler is attached on every appearance and never removed, so returning to this
-            // page adds another scroll handler each time.
-            conversationVM.Messages.CollectionChanged += (s, e) =>
+            // The handler is attached on every appearance and removed when the page disappears.
+            messagesChangedHandler = (s, e) =>
             {
                 // Clearing the list raises CollectionChanged with zero items; the guard avoids
                 // indexing at -1.
@@ -51,10 +53,17 @@ namespace MelviRix.Views.Inbox
                     listView.ScrollTo(lastItem, ScrollToPosition.End, true);
                 }
             };
+            subscribedMessages = conversationVM.Messages;
+            subscribedMessages.CollectionChanged += messagesChangedHandler;
         }
 
         protected override void OnDisappearing()
         {
+            if (subscribedMessages != null)
+            {
+                subscribedMessages.CollectionChanged -= messagesChangedHandler;
+                subscribedMessages = null;
+            }
             ConversationViewModel conversationVM = BindingContext as ConversationViewModel;
             // Only a back navigation drops the binding context; going forward keeps it so the page
             // still shows its conversation on return.
