@@ -51,10 +51,9 @@ namespace MelviRix.Views.Walkthrough
                 return;
             }
             var idx = viewModel.SaveTabIndex;
-            // With 4 pages, a saved index of 2 shows the third page, while 3 or more closes the
-            // introduction, so the last page is never restored and an out-of-range index never
-            // reaches Children.
-            if (idx < Children.Count - 1)
+            // With 4 pages, a saved index of 3 shows the last page, while 4 or more closes the
+            // introduction, so an out-of-range index never reaches Children.
+            if (idx < Children.Count)
             {
                 var newIdx = idx;
                 CurrentPage = Children[newIdx];
