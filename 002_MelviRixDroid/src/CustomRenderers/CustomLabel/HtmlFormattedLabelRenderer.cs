@@ -29,11 +29,11 @@ namespace MelviRix.Droid.CustomRenderers.CustomLabel
             if (Build.VERSION.SdkInt >= BuildVersionCodes.N)
             {
                 // Text is parsed only when the element is attached, not on later Text changes.
-                Control.SetText(Html.FromHtml((Label.Text).ToString(), FromHtmlOptions.ModeLegacy), TextView.BufferType.Spannable);
+                Control.SetText(Html.FromHtml((Label.Text ?? string.Empty).ToString(), FromHtmlOptions.ModeLegacy), TextView.BufferType.Spannable);
             }
             else
             {
-                Control.SetText(Html.FromHtml((Label.Text).ToString()), TextView.BufferType.Spannable);
+                Control.SetText(Html.FromHtml((Label.Text ?? string.Empty).ToString()), TextView.BufferType.Spannable);
             }
         }
     }
