@@ -28,7 +28,7 @@ namespace MelviRix.Droid.CustomRenderers.Entry
             // kept.
             Control.SetPadding(0, 0, Control.PaddingRight, 0);
             Control.BackgroundTintList = ColorStateList.ValueOf(Android.Graphics.Color.Black);
-            Control.InputType = InputTypes.TextVariationEmailAddress;
+            Control.InputType = InputTypes.ClassText | InputTypes.TextVariationEmailAddress;
             Control?.SetBackgroundColor(Android.Graphics.Color.Transparent);
 
         }
