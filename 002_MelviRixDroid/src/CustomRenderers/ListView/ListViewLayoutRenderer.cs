@@ -29,6 +29,20 @@ namespace MelviRix.Droid.CustomRenderers.ListView
         {
         }
 
+        protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.ListView> e)
+        {
+            base.OnElementChanged(e);
+
+            // Registers a source that was already bound when the renderer was attached.
+            if (e.NewElement != null && Control != null && Element.ItemsSource != null)
+            {
+                Control.OnItemLongClickListener = this;
+                Control.SetOnDragListener(this);
+                Control.Id = Control.GetHashCode();
+                ListMap[Control.Id.ToString()] = (System.Collections.IList)Element.ItemsSource;
+            }
+        }
+
         protected override void OnElementPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             base.OnElementPropertyChanged(sender, e);
