@@ -27,7 +27,7 @@ namespace MelviRix.Droid.CustomRenderers
         {
             base.OnElementChanged(e);
 
-            if (Control != null)
+            if (Control != null && e.NewElement != null)
             {
                 Control.SetTextColor(Android.Graphics.Color.ParseColor("#BCBCBC"));
 
