@@ -33,9 +33,9 @@ namespace MelviRix.Droid.CustomRenderers.Webview
             BotWebView botWeb = Element as BotWebView;
             if(botWeb != null)
             {
-                // Set before LoadUrl so the local page loads with scripts allowed to reach other
-                // origins.
-                Control.Settings.AllowUniversalAccessFromFileURLs = true;
+                // Set before LoadUrl so the local page loads without universal access from file
+                // URLs.
+                Control.Settings.AllowUniversalAccessFromFileURLs = false;
                 // Any other Page value loads nothing and leaves the view transparent and empty.
                 switch (botWeb.Page)
                 {
