@@ -58,14 +58,18 @@ namespace MelviRix.Droid.CustomRenderers.Webview
                 // {{0}} in an interpolated string yields a literal {0}, which string.Format fills
                 // later.
                 var viewerUrl = $"https://docstore.example/assets/pdfjs/web/viewer.html?file={{0}}";
-                // "?id=1&token=t" gives id=1 and token=t. A part without '=' or a repeated key
-                // throws, and a value is cut at its second '='.
+                // "?id=1&token=t" gives id=1 and token=t. A part without '=' is skipped, a repeated
+                // key keeps its last value, and a value is cut at its second '='.
                 var splits = url.Query.Replace("?", "").Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries).Select(s => s.Split('='));
                 Dictionary<string, string> pairs = new Dictionary<string, string>();
 
                 foreach (var s in splits)
                 {
-                    pairs.Add(s[0], s[1]);
+                    if (s.Length < 2)
+                    {
+                        continue;
+                    }
+                    pairs[s[0]] = s[1];
                 }
 
                 if (pairs.ContainsKey("token"))
