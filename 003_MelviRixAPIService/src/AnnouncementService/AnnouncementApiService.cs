@@ -62,6 +62,7 @@ namespace MelviRix.APIService.AnnouncementService {
                     }
 
                 } catch (Exception) {
+                    result = result ?? new AnnouncementContract();
                     result.StatusCode = -1;
                 }
             }
