@@ -62,10 +62,13 @@ namespace MelviRix.APIService.ApplicantService.ApplicantCreationService
             }
 
             //set token from api to all project
-            ApiServiceBase.AccessToken = result.GUID;
-            // Both token holders are set even when the call failed or returned nothing, so a
-            // failed save overwrites any earlier token with result.GUID.
-            BaseService.AccessToken = result.GUID;
+            if (result != null && result.GUID != null)
+            {
+                ApiServiceBase.AccessToken = result.GUID;
+                // Both token holders are set only when the reply carries a token, so an earlier
+                // token is kept when the save fails or returns nothing.
+                BaseService.AccessToken = result.GUID;
+            }
 
             return result;
         }
