@@ -424,9 +424,12 @@ namespace MelviRix.APIService.CalendarAppointmentService
                     }
                     catch (Exception ex)
                     {
-                        // This writes through cleanContent.response. If the reply was deserialized
-                        // without one, this line throws and the exception leaves the method.
-                        cleanContent.response.StatusCode = -1;
+                        // This writes through cleanContent.response only when the reply carried
+                        // one; a null body falls back to a fresh contract.
+                        if (cleanContent == null)
+                            cleanContent = new AppointmentCountContract();
+                        if (cleanContent.response != null)
+                            cleanContent.response.StatusCode = -1;
                     }
 
                 }
