@@ -203,6 +203,7 @@ namespace MelviRix.APIService.CommonApiServices
                 }
                 catch
                 {
+                    result = result ?? new PersonalIDTypesContract();
                     result.StatusCode = -1;
                 }
             }
@@ -324,6 +325,7 @@ namespace MelviRix.APIService.CommonApiServices
                 }
                 catch
                 {
+                    result = result ?? new ProfilePictureContract();
                     result.StatusCode = -1;
                 }
             }
@@ -350,6 +352,7 @@ namespace MelviRix.APIService.CommonApiServices
                 }
                 catch
                 {
+                    result = result ?? new ProfilePictureContract();
                     result.StatusCode = -1;
                 }
             }
