@@ -39,7 +39,7 @@ namespace MelviRix.APIService.DocumentService
                         response = JsonConvert.DeserializeObject<SeafarerDocumentContract>(registrationResult);
 
                         // Every calls are passed by status code 0 when successful
-                        if (registrationResult.Contains("StatusCode"))
+                        if (!registrationResult.Contains("StatusCode"))
                             response.StatusCode = 0;
                     }
                     catch (Exception)
@@ -52,6 +52,7 @@ namespace MelviRix.APIService.DocumentService
             }
             catch (Exception)
             {
+                response.StatusCode = -1;
             }
             return response;
         }
@@ -90,7 +91,7 @@ namespace MelviRix.APIService.DocumentService
                         response = JsonConvert.DeserializeObject<SeafarerDocumentContract>(registrationResult);
 
                         // Every calls are passed by status code 0 when successful
-                        if (registrationResult.Contains("StatusCode"))
+                        if (!registrationResult.Contains("StatusCode"))
                             response.StatusCode = 0;
                     }
                     catch (Exception)
@@ -101,7 +102,7 @@ namespace MelviRix.APIService.DocumentService
             }
             catch (Exception)
             {
-
+                response.StatusCode = -1;
             }
 
             return response;
@@ -304,7 +305,7 @@ namespace MelviRix.APIService.DocumentService
             }
             catch (Exception)
             {
-
+                response.StatusCode = -1;
             }
             return response;
         }
@@ -356,7 +357,7 @@ namespace MelviRix.APIService.DocumentService
             }
             catch (Exception)
             {
-
+                response.StatusCode = -1;
             }
             return response;
         }
@@ -439,7 +440,7 @@ namespace MelviRix.APIService.DocumentService
                 string uri = string.Format("api/DeleteDocument");
 
                 // An anonymous object keeps the body to the id and CurrentValue. model must not be
-                // null, or the resulting exception is swallowed and an empty contract is returned.
+                // null, or the resulting exception yields a contract with StatusCode -1.
                 var OBJ = new { ApplicantDocumentId = ApplicantDocumentId, CurrentValue = model.CurrentValue };
 
                 var httpWebRequest = await PostRequestAsync(uri, OBJ);
@@ -459,7 +460,7 @@ namespace MelviRix.APIService.DocumentService
             }
             catch (Exception)
             {
-
+                response.StatusCode = -1;
             }
             return response;
         }
