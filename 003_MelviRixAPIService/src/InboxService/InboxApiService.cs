@@ -5,6 +5,7 @@ using MelviRix.APIService.Base;
 using MelviRix.APIService.Contracts;
 using Newtonsoft.Json;
 using System.Net.Http.Headers;
+using System.Globalization;
 
 namespace MelviRix.APIService.InboxService
 {
@@ -42,7 +43,7 @@ namespace MelviRix.APIService.InboxService
             // must parse that exact pattern and messages within the same minute may come back
             // again.
             if (lastUpdate.HasValue)
-                url = $"api/GetLatestMessage?userID={email}&lastSync={lastUpdate.Value.ToString("MM/dd/yyyy hh:mm tt")}";
+                url = $"api/GetLatestMessage?userID={email}&lastSync={lastUpdate.Value.ToString("MM/dd/yyyy hh:mm tt", CultureInfo.InvariantCulture)}";
             else
                 url = $"api/GetLatestMessage?userID={email}";
             
