@@ -39,6 +39,7 @@ namespace MelviRix.APIService.PayrollService
             catch
             {
                 resultPayslipCheck.payslipCheck = false;
+                return resultPayslipCheck;
             }
 
             //statuscode 0 to download the payslip
