@@ -91,6 +91,7 @@ namespace MelviRix.APIService.ProfileService
 				}
 				catch (Exception ex)
 				{
+					generalInfoEntityContract = generalInfoEntityContract ?? new GeneralInfoContract();
 					generalInfoEntityContract.StatusCode = (int) ResponseApiCodeStatus.Error;
 				}
 			}
