@@ -29,13 +29,12 @@ namespace MelviRix.APIService.ProvidentFundService
             }
             catch
             {
-                // On any failure the fresh contract is kept, so its default status code still
-                // decides the flag below.
+                // On any failure the fresh contract is returned with the flag cleared.
                 result.CheckDocumentAvailability = false;
+                return result;
             }
 
-            // A status code of 0 is the only value that marks the document as available, and this
-            // check overrides the flag set in the catch block.
+            // A status code of 0 is the only value that marks the document as available.
             if (result.StatusCode == 0)
             {
                 result.CheckDocumentAvailability = true;
