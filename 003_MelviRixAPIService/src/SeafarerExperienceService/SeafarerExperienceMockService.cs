@@ -87,8 +87,8 @@ namespace MelviRix.APIService.SeafarerExperienceService
         }
 
         /// <summary>
-        /// DateTime.Parse uses the current culture, which must accept the day.month.year strings
-        /// below, or construction throws.
+        /// The dates below are built from year, month and day values, so construction does not
+        /// depend on the current culture.
         /// </summary>
         public SeafarerExperienceMockService()
         {
@@ -104,8 +104,8 @@ namespace MelviRix.APIService.SeafarerExperienceService
                 ServiceId = 1,
                 Vessel = "TestVessel_1",
                 Rank = "TestRank_1",
-                ServiceFrom = DateTime.Parse("15.1.2017"),
-                ServiceTo = DateTime.Parse("20.1.2017"),
+                ServiceFrom = new DateTime(2017, 1, 15),
+                ServiceTo = new DateTime(2017, 1, 20),
                 ServiceStatusCode = "ACT",
                 ServiceStatusColor = "#0000FF"
             });
@@ -115,8 +115,8 @@ namespace MelviRix.APIService.SeafarerExperienceService
                 ServiceId = 2,
                 Vessel = "TestVessel_2",
                 Rank = "TestRank_2",
-                ServiceFrom = DateTime.Parse("15.1.2017"),
-                ServiceTo = DateTime.Parse("20.1.2017"),
+                ServiceFrom = new DateTime(2017, 1, 15),
+                ServiceTo = new DateTime(2017, 1, 20),
                 ServiceStatusCode = "TEST",
                 ServiceStatusColor = "#00005F"
             });
@@ -125,8 +125,8 @@ namespace MelviRix.APIService.SeafarerExperienceService
                 ServiceId = 3,
                 Vessel = "TestVessel_3",
                 Rank = "TestRank_3",
-                ServiceFrom = DateTime.Parse("15.1.2017"),
-                ServiceTo = DateTime.Parse("20.1.2017"),
+                ServiceFrom = new DateTime(2017, 1, 15),
+                ServiceTo = new DateTime(2017, 1, 20),
                 ServiceStatusCode = "TEST3",
                 ServiceStatusColor = "#00006F"
             });
@@ -139,8 +139,8 @@ namespace MelviRix.APIService.SeafarerExperienceService
                 ServiceType = "H",
                 VesselName = "TestVessel",
                 Rank = "2nd Officer",
-                ServiceFrom = DateTime.Parse("15.1.2017"),
-                ServiceTo = DateTime.Parse("20.1.2017"),
+                ServiceFrom = new DateTime(2017, 1, 15),
+                ServiceTo = new DateTime(2017, 1, 20),
                 ServiceStatus = "Course",
                 Department = "Finland",
                 LengthOfService = 5
