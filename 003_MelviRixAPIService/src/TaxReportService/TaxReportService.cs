@@ -27,6 +27,7 @@ namespace MelviRix.APIService.TaxReportService
             var checkTaxReportAvailabilityResponse = new CheckTaxReportAvailabilityContract();
 
             var tmpUrl = string.Format(url);
+            var requestSucceeded = false;
             try
             {
                 var response = await this.GetRequestAsync(tmpUrl);
@@ -36,9 +37,13 @@ namespace MelviRix.APIService.TaxReportService
                 {
                     jsonString = await response.ReadAsStringAsync();
 
-                    // This replaces the object created above. A JSON body of "null" would make it
-                    // null, and the status check below would then throw.
-                    checkTaxReportAvailabilityResponse = JsonConvert.DeserializeObject<CheckTaxReportAvailabilityContract>(jsonString);
+                    // This replaces the object created above only when the body parses to an object.
+                    var parsedResponse = JsonConvert.DeserializeObject<CheckTaxReportAvailabilityContract>(jsonString);
+                    if (parsedResponse != null)
+                    {
+                        checkTaxReportAvailabilityResponse = parsedResponse;
+                        requestSucceeded = true;
+                    }
                 }
             }
             catch
@@ -46,10 +51,9 @@ namespace MelviRix.APIService.TaxReportService
                 checkTaxReportAvailabilityResponse.CheckTaxReportAvailability = false;
             }
 
-            // This runs after the try/catch, so the status code alone decides availability. A
-            // failed request leaves StatusCode at its default, which is 0 for an int, and that
-            // would still report the report as available.
-            if (checkTaxReportAvailabilityResponse.StatusCode == 0)
+            // This runs after the try/catch. A failed request leaves StatusCode at its default,
+            // which is 0 for an int, so availability also requires a parsed reply.
+            if (requestSucceeded && checkTaxReportAvailabilityResponse.StatusCode == 0)
             {
                 checkTaxReportAvailabilityResponse.CheckTaxReportAvailability = true;
             }
