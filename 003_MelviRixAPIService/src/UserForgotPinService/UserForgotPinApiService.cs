@@ -148,6 +148,8 @@ namespace MelviRix.APIService.UserForgotPinService
                 }
                 catch
                 {
+                    if (result == null)
+                        result = new UserOTPResultEntity();
                     result.StatusCode = (int)StatusCode.EmptyResultSet;
                 }
             }
