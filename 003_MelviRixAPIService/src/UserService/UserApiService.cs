@@ -40,7 +40,7 @@ namespace MelviRix.APIService.UserService
 				    try
 				    {
 					    var strResult = await httpContentPost.ReadAsStringAsync();
-					    loginResult = JsonConvert.DeserializeObject<LoginResultEntity>(strResult);
+					    loginResult = JsonConvert.DeserializeObject<LoginResultEntity>(strResult) ?? new LoginResultEntity { StatusCode = -2 };
 
 				    }
 				    catch(Exception ex)
