@@ -43,9 +43,8 @@ namespace MelviRix.Common.CommonServices.Finder.Rank
                 {
                     var selectRank = ranks.Ranks.Where(x => x.RankId.Equals(jobItem)).FirstOrDefault();
 
-                    // A job rank id absent from the list leaves selectRank null; the exception is
-                    // caught below and the whole result becomes null.
-                    if (selectRank.RankId != null)
+                    // A job rank id absent from the list leaves selectRank null and is skipped.
+                    if (selectRank != null && selectRank.RankId != null)
                     {
                         rankList.Add(new RankEntity()
                         {
@@ -79,9 +78,8 @@ namespace MelviRix.Common.CommonServices.Finder.Rank
                 {
                     var selectRank = ranks.Ranks.Where(x => x.RankId.Equals(jobItem.RankId)).FirstOrDefault();
 
-                    // An unknown rank id makes selectRank null, which ends in the catch and a null
-                    // result.
-                    if (selectRank.RankId != null)
+                    // An unknown rank id makes selectRank null, and that job is skipped.
+                    if (selectRank != null && selectRank.RankId != null)
                     {
                         rankList.Add(new RankEntity()
                         {
