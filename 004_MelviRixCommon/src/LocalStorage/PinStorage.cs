@@ -26,7 +26,9 @@ namespace MelviRix.Common.LocalStorage
                 return null;
             }
 
-            return account.Properties["FirstName"];
+            string firstName;
+            account.Properties.TryGetValue("FirstName", out firstName);
+            return firstName;
         }
         public string RetrieveLastName()
         {
@@ -37,7 +39,9 @@ namespace MelviRix.Common.LocalStorage
                 return null;
             }
 
-            return account.Properties["LastName"];
+            string lastName;
+            account.Properties.TryGetValue("LastName", out lastName);
+            return lastName;
         }
 
         public string RetrieveUserID()
@@ -138,7 +142,9 @@ namespace MelviRix.Common.LocalStorage
                 return null;
             }
 
-            return account.Properties["IsNewApplicant"];
+            string applicantStatus;
+            account.Properties.TryGetValue("IsNewApplicant", out applicantStatus);
+            return applicantStatus;
         }
     }
 }
