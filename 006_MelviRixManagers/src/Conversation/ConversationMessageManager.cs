@@ -58,12 +58,12 @@ namespace MelviRix.Managers.Conversation
 
         /// <summary>
         /// Returns null both when the conversation is missing locally and when it has no messages.
-        /// The returned object belongs to a Realm that is disposed on exit, so callers should read
-        /// its fields right away rather than hold onto it.
+        /// The returned object is live, and the Realm it came from is left open here so that its
+        /// fields stay readable, as with GetLocalConversationMessages.
         /// </summary>
         public ConversationMessageDto GetLatestConversationMessage(int conversationId)
         {
-            using (var realm = _conversationMessageRepository.GetRealm())
+            var realm = _conversationMessageRepository.GetRealm();
             {
                 var conversation = realm
                     .All<ConversationDto>()
