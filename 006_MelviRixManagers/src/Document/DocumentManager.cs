@@ -69,8 +69,9 @@ namespace MelviRix.Managers.Document
             catch (Exception)
             {
                 // Any exception from the service call or the mapping gives 101; the entity
-                // returned then is the one built before the failure, or the fresh empty one if the
-                // call threw before mapping.
+                // returned then is the one built before the failure, or a fresh empty one if the
+                // call threw before mapping or the mapping gave none.
+                entity = entity ?? new SeafarerDocumentEntity();
                 entity.StatusCode = 101;
             }
             return entity;
