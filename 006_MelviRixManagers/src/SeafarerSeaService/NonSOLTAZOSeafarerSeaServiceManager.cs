@@ -86,6 +86,13 @@ namespace MelviRix.Managers.SeafarerSeaService
                         returnContractValue.TotalServices = 0;
                     }
                     returnValue = Mapper.Map<NonSOLTAZOSeaServicesRootEntity>(returnContractValue);
+                    // Guards against the mapper returning null; that case is reported as error 3.
+                    if (returnValue == null)
+                    {
+                        returnValue = new NonSOLTAZOSeaServicesRootEntity();
+                        returnValue.StatusCode = 3;
+                        return returnValue;
+                    }
 
                     // Any code other than 401 or 100 is folded into 0, so callers only see 100,
                     // 401, 0, or the local codes 2 and 3. The message is always cleared on a
@@ -103,12 +110,6 @@ namespace MelviRix.Managers.SeafarerSeaService
                 else
                 {
                     returnValue.StatusCode = 2;
-                }
-                // Guards against the mapper returning null; that case is reported as error 3.
-                if (returnValue == null)
-                {
-                    returnValue = new NonSOLTAZOSeaServicesRootEntity();
-                    returnValue.StatusCode = 3;
                 }
             }
             catch (Exception ex)
