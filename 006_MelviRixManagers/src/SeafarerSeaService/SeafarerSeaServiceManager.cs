@@ -29,7 +29,8 @@ namespace MelviRix.Managers.SeafarerSeaService
 
         /// <summary>
         /// Returns the detail of one sea service for the given user and ServiceID. The outcome is
-        /// encoded in StatusCode: OK, Pending, Logout, MappingError or BadRequest when offline.
+        /// encoded in StatusCode: OK, Pending, Logout, MappingError, BadRequest when offline or
+        /// CommonAPIDisable when the call or the mapping throws.
         /// </summary>
         public async Task<SeaServiceDetailEntity> GetSeaServiceDetail(string Username, int ServiceID)
 		{
@@ -72,6 +73,7 @@ namespace MelviRix.Managers.SeafarerSeaService
 			}
 			catch (Exception)
 			{
+				SeaServiceDetailEntity.StatusCode = (int)Constants.RequestStatus.CommonAPIDisable;
 			}
 			return SeaServiceDetailEntity;
 		}
