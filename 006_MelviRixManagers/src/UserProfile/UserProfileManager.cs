@@ -408,8 +408,8 @@ namespace MelviRix.Managers.UserProfile
         }
 
         /// <summary>
-        /// As with GetPersonalID, a result that is not null is forced to OK, overwriting the status
-        /// code from the API. Only a null mapping gives NOTFOUND.
+        /// A result that is not null keeps the status code from the API, and is marked OK only when
+        /// no status code was set. Only a null mapping gives NOTFOUND.
         /// </summary>
         public async Task<UpdatePersonalIDResultEntity> UpdatePersonalID(PersonalIDModel content)
         {
@@ -427,7 +427,7 @@ namespace MelviRix.Managers.UserProfile
                     result = new UpdatePersonalIDResultEntity();
                     result.StatusCode = (int)ApiServiceResponseEnum.NOTFOUND;
                 }
-                else
+                else if (result.StatusCode == 0)
                     result.StatusCode = (int)ApiServiceResponseEnum.OK;
             }
             else
