@@ -797,7 +797,7 @@ namespace UXDivers.Artina.Shared
             // While OnSelectedItemChanged runs, _triggerTabChange is false, so an index set from
             // there selects nothing. An index past the last header is stored but selects nothing
             // here; Draw and OnManualTabsCollectionChanged apply it once enough headers exist.
-            if (control._triggerTabChange && index < control._tabStrip.Children.Count)
+            if (control._triggerTabChange && index >= 0 && index < control._tabStrip.Children.Count)
             {
                 // Every header carries its item or TabItem as BindingContext, so the header at the
                 // index gives the item to select.
@@ -841,9 +841,9 @@ namespace UXDivers.Artina.Shared
             // again, so the two properties do not keep updating each other.
             control.SelectedIndex = control._tabStrip.Children.IndexOf(tabView);
 
-            // On the first selection the previous value is null, and only then is there no view to
-            // hide.
-            var oldView = oldValue != null ? control._views[oldValue] : null;
+            // On the first selection the previous value is null, and after a redraw it may no
+            // longer have a view; in both cases there is no view to hide.
+            var oldView = oldValue != null && control._views.ContainsKey(oldValue) ? control._views[oldValue] : null;
 
             var animate = control.AnimateTransition;
             if (animate)
@@ -1053,7 +1053,7 @@ namespace UXDivers.Artina.Shared
 
                 // SelectedIndex may have been set before any items existed. It is applied here
                 // once the list is long enough.
-                if (SelectedIndex < list.Count)
+                if (SelectedIndex >= 0 && SelectedIndex < list.Count)
                 {
                     var selectedItem = list[SelectedIndex];
                     SelectedItem = selectedItem;
@@ -1069,7 +1069,7 @@ namespace UXDivers.Artina.Shared
                     DrawManualTab(tab);
                 }
 
-                if (SelectedIndex < _tabStrip.Children.Count())
+                if (SelectedIndex >= 0 && SelectedIndex < _tabStrip.Children.Count())
                 {
                     SelectDefaultManualTab();
                 }
