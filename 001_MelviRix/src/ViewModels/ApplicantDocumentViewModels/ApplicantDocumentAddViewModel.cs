@@ -933,8 +933,9 @@ namespace MelviRix.ViewModels.ApplicantDocumentViewModels
                         var ok = MessageHelperService.GetMessage("MESSAGE_INFO_001");
                         IsBusy = false;
                         // Re-enters this setter with the last accepted expiry, which starts as
-                        // DateTime.Now.
-                        ExpiryDate = PreExpiryDate;
+                        // DateTime.Now. When it is itself before the issue date, the expiry date is
+                        // set to the issue date instead.
+                        ExpiryDate = PreExpiryDate?.Date >= IssuedDate.Value.Date ? PreExpiryDate : IssuedDate;
                         PageDialogService.DisplayAlertAsync(string.Empty, MessageHelperService.GetMessage("APPLICANT_DOCUMENTS_DATE_ERROR_000"), ok);
                         return;
                     }
