@@ -178,6 +178,7 @@ namespace MelviRix.ViewModels.ApplicantDocumentViewModels
                 await PageDialogService.DisplayAlertAsync(string.Empty, MessageHelperService.GetMessage("MESSAGE_ERROR_010"), OK);
 
                 BackToPreviousPage();
+                return;
             }
 
             DocumentsAddModel _DocumentsAddModel = new DocumentsAddModel();
