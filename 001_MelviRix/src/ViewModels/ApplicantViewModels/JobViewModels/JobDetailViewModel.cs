@@ -872,6 +872,7 @@ namespace MelviRix.ViewModels.ApplicantViewModels.JobViewModels
                 IsBusy = false;
                 await PageDialogService.DisplayAlertAsync(string.Empty, MessageHelperService.GetMessage("MESSAGE_ERROR_010"), OK);
                 ExecuteBackCommand();
+                return;
             }
 
             ApplicantOtherInformationEntity ApplicantOtherInformation = await _userProfileManager.GetApplicantOtherInformation();
