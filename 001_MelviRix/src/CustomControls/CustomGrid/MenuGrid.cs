@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows.Input;
 using Xamarin.Forms;
 using Color = Xamarin.Forms.Color;
@@ -43,9 +43,9 @@ namespace MelviRix.CustomControls.CustomGrid
 		private void CreateMenu()
 
 		{
-			// ItemsSource must be a List<MenuItems>. The tiles read icon, title, description and
+			// ItemsSource items must be MenuItems. The tiles read icon, title, description and
 			// command from this copy by position.
-			MenuList = new ObservableCollection<MenuItems>(ItemsSource as List<MenuItems>);
+			MenuList = new ObservableCollection<MenuItems>(ItemsSource.Cast<MenuItems>());
 
 			if (this.Children != null && this.Children.Count > 0)
 				this.Children.Clear();
