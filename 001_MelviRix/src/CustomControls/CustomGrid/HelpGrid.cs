@@ -33,6 +33,7 @@ namespace MelviRix.CustomControls.CustomGrid
                 return;
 
             ColumnDefinitions.Clear();
+            RowDefinitions.Clear();
 
             foreach (var item in ItemsSource)
             {
