@@ -32,9 +32,10 @@ namespace MelviRix.CustomControls.CustomLabel
 
         private void ItemsSourceChanged()
         {
-            // A null source leaves the previously built children on screen.
+            // A null source clears the previously built children.
             if (ItemsSource == null)
             {
+                Children.Clear();
                 return;
             }
 
