@@ -262,6 +262,8 @@ namespace MelviRix.ViewModels
             if (!_networkConnectivity.CheckConnection())
             {
                 IsBusy = false;
+                CanTapped = true;
+                CanSendMessage = true;
                 await PageDialogService.DisplayAlertAsync(bodyMessage, MessageHelperService.GetMessage("MESSAGE_ERROR_010"), headerMessage);
                 return;
             }
