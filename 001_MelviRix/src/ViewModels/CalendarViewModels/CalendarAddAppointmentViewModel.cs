@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
+using System.Threading.Tasks;
 using MelviRix.Common;
 using MelviRix.Common.CommonServices.ObservableCollectionService;
 using MelviRix.Common.FileServices;
@@ -829,9 +830,9 @@ namespace MelviRix.ViewModels.CalendarViewModels
                         IsBusy = false;
                         return;
                     }
-                    // The permission callback acts only on denial: it shows the settings message
-                    // and navigates back on the main thread. AddEvent below is called without
-                    // waiting for this callback.
+                    // On denial the permission callback shows the settings message and navigates
+                    // back on the main thread, and AddEvent below is not called.
+                    var permissionSource = new TaskCompletionSource<bool>();
                     _calendarService.CheckForPermission(isGranted =>
                     {
                         if (!isGranted)
@@ -841,7 +842,11 @@ namespace MelviRix.ViewModels.CalendarViewModels
                                 await PageDialogService.DisplayAlertAsync(string.Empty, "Need to enable access to Calendar Application in Settings Menu", Constants.COMMON_OK);
                                 NavigateToPreviousPage();
                             });
+                        permissionSource.TrySetResult(isGranted);
                     });
+
+                    if (!await permissionSource.Task)
+                        return;
 
                     // The event title is the transaction name. The AddEvent result is ignored, so
                     // the success message follows whatever the calendar write does.
@@ -896,6 +901,7 @@ namespace MelviRix.ViewModels.CalendarViewModels
                     }
                     // Same permission handling as the face-to-face path, though no event is
                     // written afterwards.
+                    var permissionSource = new TaskCompletionSource<bool>();
                     _calendarService.CheckForPermission(isGranted =>
                     {
                         if (!isGranted)
@@ -905,7 +911,11 @@ namespace MelviRix.ViewModels.CalendarViewModels
                                 await PageDialogService.DisplayAlertAsync(string.Empty, "Need to enable access to Calendar Application in Settings Menu", Constants.COMMON_OK);
                                 NavigateToPreviousPage();
                             });
+                        permissionSource.TrySetResult(isGranted);
                     });
+
+                    if (!await permissionSource.Task)
+                        return;
                     IsBusy = false;
 
                     NavigateToPreviousPage();
