@@ -286,7 +286,7 @@ namespace MelviRix.ViewModels.ChangePinPasswordViewModels
 
                     if (_Password2.Length > StandardLengthPassword)
                     {
-                        _Password2 = _Password2.Substring(0, 6);
+                        SetProperty(ref _Password2, _Password2.Substring(0, 6));
                     }
                 }
                 // Confirm-password edits also gate the submit command, which needs both fields to
