@@ -1218,6 +1218,7 @@ namespace MelviRix.ViewModels.AuthorizationViewModels
                 string yes = this._messageHelper.GetMessage("MENU_DETAIL_LABEL_004");
 
                 bool isExit = false;
+                bool localUserDeleted = false;
 
                 try
                 {
@@ -1228,8 +1229,8 @@ namespace MelviRix.ViewModels.AuthorizationViewModels
                         // SeafarerID is cleared before the stored user is deleted, even if the
                         // user record cannot be removed.
                         this._settings.SetValue("SeafarerID", string.Empty);
-                        var result = this._pinStorage.DeleteLocalUser();
-                        if (result)
+                        localUserDeleted = this._pinStorage.DeleteLocalUser();
+                        if (localUserDeleted)
                         {
                             try
                             {
@@ -1289,7 +1290,7 @@ namespace MelviRix.ViewModels.AuthorizationViewModels
                 }
                 catch
                 {
-                    if (isExit && this._pinStorage.DeleteLocalUser())
+                    if (isExit && (localUserDeleted || this._pinStorage.DeleteLocalUser()))
                     {
                         try
                         {
