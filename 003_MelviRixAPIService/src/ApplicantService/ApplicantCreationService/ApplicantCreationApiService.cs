@@ -110,7 +110,8 @@ namespace MelviRix.APIService.ApplicantService.ApplicantCreationService
                 }
 
                 //set token from api to all project
-                ApiServiceBase.AccessToken = result.GUID;
+                if (result != null && result.GUID != null)
+                    ApiServiceBase.AccessToken = result.GUID;
             }
             return result;
         }
