@@ -61,8 +61,7 @@ namespace MelviRix.APIService.ConversionService
                 {
                     var response = await httpcontent.ReadAsStringAsync();
                     // Deserialization replaces the fresh instance, so a literal JSON null response
-                    // makes result null and the catch block then throws on the StatusCode
-                    // assignment.
+                    // makes result null; the catch block then starts from a fresh contract.
                     result = JsonConvert.DeserializeObject<AddConversationResultContract>(response);
                     // A body that carries its own StatusCode keeps the server's value; any other
                     // parsed body counts as success.
@@ -73,6 +72,7 @@ namespace MelviRix.APIService.ConversionService
                 }
                 catch (Exception)
                 {
+                    result = result ?? new AddConversationResultContract();
                     result.StatusCode = -1;
                 }
             }
@@ -140,6 +140,7 @@ namespace MelviRix.APIService.ConversionService
                 }
                 catch (Exception)
                 {
+                    result = result ?? new ConversationMessagesContract();
                     result.StatusCode = -1;
                 }
             }
@@ -168,6 +169,7 @@ namespace MelviRix.APIService.ConversionService
                 }
                 catch (Exception)
                 {
+                    result = result ?? new ReplyMessageResultContract();
                     result.StatusCode = -1;
                 }
             }
