@@ -142,6 +142,7 @@ namespace MelviRix.APIService.SeafarerExperienceService
                 }
                 catch (Exception)
                 {
+                    model = model ?? new SeaServiceDetailContract();
                     model.StatusCode = (int)HttpStatusCodes.UnknownError;
                 }
             }
