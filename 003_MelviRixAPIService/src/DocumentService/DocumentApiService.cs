@@ -142,11 +142,10 @@ namespace MelviRix.APIService.DocumentService
             catch
             {
                 response.SeafarerDocumentAvailability = false;
+                return response;
             }
 
-            // The outcome rests only on StatusCode: a failed request leaves the contract's default
-            // StatusCode, and if that default is 0 the document is reported available even though
-            // nothing was read.
+            // A read reply's StatusCode decides: 0 marks the document as available.
             if (response.StatusCode == 0)
                 response.SeafarerDocumentAvailability = true;
             else
@@ -491,10 +490,10 @@ namespace MelviRix.APIService.DocumentService
             catch
             {
                 response.ApplicantDocumentAvailability = false;
+                return response;
             }
 
-            // Same rule as the seafarer check: availability follows StatusCode alone, so the value
-            // set in the catch block is always overwritten here.
+            // Same rule as the seafarer check: a read reply's StatusCode decides.
             if (response.StatusCode == 0)
                 response.ApplicantDocumentAvailability = true;
             else
