@@ -131,7 +131,7 @@ namespace MelviRix.APIService.UserService
                     try
                     {
                         var strResult = await httpContentPost.ReadAsStringAsync();
-                        contentResult = JsonConvert.DeserializeObject<TokenRenewEntity>(strResult);
+                        contentResult = JsonConvert.DeserializeObject<TokenRenewEntity>(strResult) ?? new TokenRenewEntity();
                         // A reply that parses but has a null or empty token counts as failure
                         // (-1), whatever status the server put in it.
                         if(!string.IsNullOrEmpty(contentResult.token))
