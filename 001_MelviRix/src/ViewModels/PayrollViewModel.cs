@@ -265,7 +265,7 @@ namespace MelviRix.ViewModels
                     parameters.Add("Subject", conversationParam.Subject);
                     parameters.Add("MessageBody", conversationParam.MessageBody);
                     parameters.Add("SeafarerID", UserID);
-                    parameters.Add("UserName", UserNameLocal);
+                    parameters.Add("UserName", userNameLocal);
                     parameters.Add("DisplayedName", DisplayName);
                     parameters.Add("FirstName", FirstName);
                     parameters.Add("LastName", LastName);
