@@ -230,8 +230,6 @@ namespace MelviRix.ViewModels
                             );
                         }
 
-                        // UserNameLocal is sent as UserName here, while the other navigations send
-                        // Username.
                         NavigationParameters messageparams = new NavigationParameters
                             {
                             { "MessageType", convo.MessageType },
@@ -239,7 +237,7 @@ namespace MelviRix.ViewModels
                             { "Subject", convo.Subject },
                             { "MessageBody", convo.MessageBody },
                             { "SeafarerID", UserID },
-                            { "UserName", UserNameLocal},
+                            { "UserName", Username},
                             { "DisplayedName", DisplayName},
                             { "FirstName", FirstName},
                             { "LastName", LastName},
