@@ -316,6 +316,8 @@ namespace MelviRix.ViewModels.CalendarViewModels
                         IslblDateErrorVisible = false;
                         AppointmentDisplay = $"{_selectedAppointmentDate.DayOfWeek.ToString().Substring(0, 3)}, {_selectedAppointmentDate.ToString("MMMM")} {_selectedAppointmentDate.ToString("dd")}, {_selectedAppointmentDate.ToString("yyyy")}";
                         SelectedTempAppointmentDate = _selectedAppointmentDate;
+                        if (SelectedCalendarTime != null)
+                            SelectedCalendarTime = SelectedCalendarTime;
                     }
                 }
             }
@@ -504,7 +506,7 @@ namespace MelviRix.ViewModels.CalendarViewModels
                     string[] tempTime = SelectedCalendarTime.AppointmentTime.Split(new char[] { '-' });
                     TimeSpan tempST = new TimeSpan();
                     tempST = DateTime.Parse(tempTime[0].Trim()).TimeOfDay;
-                    DateTime tempAppointmentStart = SelectedAppointmentDate.Add(tempST);
+                    DateTime tempAppointmentStart = SelectedAppointmentDate.Date.Add(tempST);
 
                     // A rejected slot resets TimeDisplay to the placeholder, which is what
                     // ExecuteSaveCommand checks. SelectedCalendarTime itself keeps the rejected
@@ -788,8 +790,8 @@ namespace MelviRix.ViewModels.CalendarViewModels
                     DateTime tempAppointmentEnd = DateTime.Now;
                     tempST = DateTime.Parse(tempTime[0].Trim()).TimeOfDay;
                     tempET = DateTime.Parse(tempTime[1].Trim()).TimeOfDay;
-                    tempAppointmentStart = SelectedAppointmentDate.Add(tempST);
-                    tempAppointmentEnd = SelectedAppointmentDate.Add(tempET);
+                    tempAppointmentStart = SelectedAppointmentDate.Date.Add(tempST);
+                    tempAppointmentEnd = SelectedAppointmentDate.Date.Add(tempET);
                     // The date is sent as "yyyy-MM-dd" and the times as TimeSpan strings such as
                     // "08:30:00", with the lead time sent along.
                     var result = await _calendarAppointmentManager.AddAppointment(new CalendarAppointmentCreationEntity
