@@ -210,9 +210,20 @@ namespace MelviRix.Tests
         {
             var app = OpenPayroll();
             var list = OpenHomeAllotments(app);
+            string AllotteeType()
+            {
+                var shown = StartedApp.VisualElements(app.CurrentPage).OfType<Xamarin.Forms.Label>().Where(l => l.IsVisible).Select(l => l.Text).ToList();
+                return shown[shown.IndexOf("Allottee Type") + 1];
+            }
+
+            var maria = OpenAllottee(app, list, list.HomeAllotments.First(a => a.Name == "Maria Santos"));
+            Assert.Equal("Yes", AllotteeType());
+            maria.BackCommand.Execute();
+            app.WaitFor<HomeAllotmentView>();
 
             var detail = OpenAllottee(app, list, list.HomeAllotments.First(a => a.Name == "Carlos Santos"));
 
+            Assert.Equal("No", AllotteeType());
             Assert.Equal("Manila Harbour Bank", detail.Bank);
             Assert.Equal("Philippines", detail.Country);
             Assert.Equal("+639175550101", detail.HomeAllotmentDetailedEntity.MobileNumber);
