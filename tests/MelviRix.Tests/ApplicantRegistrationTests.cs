@@ -66,6 +66,10 @@ namespace MelviRix.Tests
         public void RegisterAsNewApplicant()
         {
             var (app, nationality) = StartRegistration("Rosa", "Villanueva");
+            var page = app.CurrentPage;
+            Assert.Equal("", page.FindByName<Label>("lblBirthDate").Text);
+            Assert.Contains(StartedApp.VisualElements(page).OfType<Entry>(), e => e.Placeholder == "dd.mm.yyyy" && e.IsVisible);
+            Assert.False(StartedApp.VisualElements(page).OfType<Button>().Single(b => b.Text == "Next").IsEnabled);
             nationality.BirthDatePicker = new DateTime(1998, 4, 17);
             Until(() => nationality.NextCommand.CanExecute(), "nationality and birth date given");
             nationality.NextCommand.Execute();
