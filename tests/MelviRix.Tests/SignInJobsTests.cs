@@ -10,6 +10,7 @@ using MelviRix.Common.Settings;
 using MelviRix.Helpers;
 using MelviRix.Models;
 using MelviRix.ViewModels;
+using MelviRix.ViewModels.ApplicantViewModels.MenusViewModels;
 using MelviRix.ViewModels.AuthorizationViewModels;
 using MelviRix.ViewModels.AuthorizationViewModels.Login;
 using MelviRix.ViewModels.OTPViewModels;
@@ -488,7 +489,7 @@ namespace MelviRix.Tests
             return app;
         }
 
-        /// <summary>From the applicant's login page on a new device to the applicant main menu.</summary>
+        /// <summary>From the applicant's login page on a new device, the walkthrough's video played and left, to the applicant main menu.</summary>
         static void SignInAsApplicant(StartedApp app)
         {
             app.WaitFor<Login>();
@@ -511,8 +512,10 @@ namespace MelviRix.Tests
             var info = app.ViewModel<AccountActivationInfoViewModel>();
             Until(() => info.MobileInfo != null);
             info.SubmitCommand.Execute();
+            WaitForWalkthrough(app).PlayVideoCommand.Execute();
+            ((WalkthroughVideoPlaybackNativeViewModel)app.WaitFor<Views.Walkthrough.WalkthroughVideoPlaybackNative>().BindingContext).BackCommand.Execute();
             WaitForWalkthrough(app).CloseCommand.Execute();
-            app.WaitFor<ApplicantMainMenu>();
+            Assert.Equal("Ana Cruz", ((ApplicantMainMenuViewModel)app.WaitFor<ApplicantMainMenu>().BindingContext).DisplayName);
         }
 
         static UserPinViewModel LogIn(StartedApp app, string user = Seafarer, string password = SeafarerPassword)
