@@ -62,6 +62,14 @@ namespace MelviRix.Tests
             var phoneCalendar = (ICalendarService)app.Container.Resolve(typeof(ICalendarService));
             Assert.False(phoneCalendar.EventExists(held.AddHours(9), held.AddHours(9.5), "Contract signing"));
             Assert.DoesNotContain("You have successfully booked an appointment.", Alerts.Shown);
+            vm.PopUpPersonCommand.Execute();
+            people = (CalendarPersonPopUpViewModel)app.WaitFor<CalendarPersonPopUp>().BindingContext;
+            people.GetPerson.Execute(people.Persons.Single(p => p.FullName.StartsWith("Per")));
+            var page = app.WaitFor<CalendarAddAppointment>();
+            SeafarerSession.Until(() => ((Xamarin.Forms.Label)page.FindByName("lblTime")).Text == "Select Time", "the time cleared for the person chosen again");
+            var slots = ((Xamarin.Forms.Picker)page.FindByName("TimeAppointmentPicker")).Items;
+            Assert.Single(slots, s => s == "09:00 AM - 09:30 AM");
+            Assert.Equal(slots.Distinct().Count(), slots.Count);
             vm.SelectedAppointmentDate = day;
             vm.SelectedCalendarTime = vm.CalendarTimeList[0];
             vm.SaveCommand.Execute();
