@@ -136,6 +136,12 @@ namespace MelviRix.Tests
             var edit = Wait<Personal_IDEditViewModel>(app, "Personal_IDEditView");
             app.WaitFor(p => edit.PersonalID?.IDNumber == detail.PersonalID.IDNumber && !edit.IsBusy, "the edit form");
             ShowsCountryAndType(app.CurrentPage);
+            var alerts = Alerts.Shown.Count;
+            edit.PersonalID.IDNumber = string.Empty;
+            edit.SaveAddressCommand.Execute();
+            Alerts.WaitFor(alerts + 1);
+            Assert.Equal("Information not saved. Try again later.", Alerts.Shown.Last());
+            Assert.Same(edit, app.ViewModel<Personal_IDEditViewModel>());
             edit.PersonalID.IDNumber = number;
             edit.SaveAddressCommand.Execute();
 
