@@ -385,6 +385,18 @@ namespace MelviRix.ViewModels
                 {
                     DisplayID = (string)parameters["DisplayID"];
                 }
+                if (parameters.ContainsKey("FirstName"))
+                {
+                    FirstName = (string)parameters["FirstName"];
+                }
+                if (parameters.ContainsKey("LastName"))
+                {
+                    LastName = (string)parameters["LastName"];
+                }
+                if (parameters.ContainsKey("CountryCode"))
+                {
+                    CountryCode = (string)parameters["CountryCode"];
+                }
 
                 // Only a fresh navigation loads the list. When this page is returned to, the list
                 // and flags already set are kept and no request is sent.
