@@ -286,10 +286,9 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
                     {
                         if (_ServiceFromPicker.Value.Date > ServiceToPicker.Value.Date)
                         {
-                            // Writes the field directly so no change notification fires and no
-                            // check runs again. Because of this, the bound picker may keep showing
-                            // the rejected date.
-                            _ServiceFromPicker = ServiceFrom;
+                            // Writes the field with a change notification but without running
+                            // the check again, so the bound picker shows the accepted date.
+                            SetProperty(ref _ServiceFromPicker, ServiceFrom);
                             // Not awaited. The setter returns at once and the alert shows on its
                             // own.
                             PageDialogService.DisplayAlertAsync(string.Empty, "Service From cannot be greater than Service To", "OK");
@@ -328,7 +327,7 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
                         if (_ServiceToPicker.Value.Date < ServiceFromPicker.Value.Date)
                         {
 
-                            _ServiceToPicker = ServiceTo;
+                            SetProperty(ref _ServiceToPicker, ServiceTo);
                             PageDialogService.DisplayAlertAsync(string.Empty, "'Service From' should be earlier than 'Service To'", "OK");
                             return;
                         }
