@@ -196,7 +196,7 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
                     {
                         // The picker's backing field is set back to the last accepted start date,
                         // so ServiceFrom keeps its previous value.
-                        _ServiceFromPicker = ServiceFrom;
+                        SetProperty(ref _ServiceFromPicker, ServiceFrom);
                         PageDialogService.DisplayAlertAsync(string.Empty, "'Service From' should be earlier than 'Service To'", "OK");
                         return;
                     }
@@ -225,7 +225,7 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
                     SetProperty(ref _ServiceToPicker, value);
                     if (ServiceToPicker.Value.Date < ServiceFromPicker.Value.Date)
                     {
-                        _ServiceToPicker = ServiceTo;
+                        SetProperty(ref _ServiceToPicker, ServiceTo);
                         PageDialogService.DisplayAlertAsync(string.Empty, "'Service From' should be earlier than 'Service To'", "OK");
                         return;
                     }
