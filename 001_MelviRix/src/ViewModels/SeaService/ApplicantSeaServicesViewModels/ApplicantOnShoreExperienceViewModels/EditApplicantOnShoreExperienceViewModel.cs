@@ -164,9 +164,9 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
                         if (_ServiceFromPicker.Value.Date > ServiceToPicker.Value.Date)
                         {
                             // On a rejected pick, the backing field is reset to the last accepted
-                            // date directly, so SetProperty raises no change notification for the
-                            // reset. The alert is not awaited.
-                            _ServiceFromPicker = ServiceFrom;
+                            // date with a change notification, so the picker shows it again. The
+                            // alert is not awaited.
+                            SetProperty(ref _ServiceFromPicker, ServiceFrom);
                             PageDialogService.DisplayAlertAsync(string.Empty, "\'Service From\' should be earlier than \'Service To\'", "OK");
                         }
                         else
@@ -209,9 +209,9 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
                     {
                         if (_ServiceToPicker.Value.Date < ServiceFromPicker.Value.Date)
                         {
-                            // Reverted through the backing field without a change notification, as
+                            // Reverted through the backing field with a change notification, as
                             // for the start date.
-                            _ServiceToPicker = ServiceTo;
+                            SetProperty(ref _ServiceToPicker, ServiceTo);
                             PageDialogService.DisplayAlertAsync(string.Empty, "\'Service From\' should be earlier than \'Service To\'", "OK");
                         }
                         else
