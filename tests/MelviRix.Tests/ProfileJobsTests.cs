@@ -210,13 +210,18 @@ namespace MelviRix.Tests
             add.StreetAddress = "3 Luna Street";
             add.City = "Iloilo City";
             add.SelectedCountryIndex = 0;
-            add.SelectedMobileIndex = 1;
-            add.MobileEntry = "639175550303";
-            add.SelectedPhoneIndex = 1;
-            add.PhoneEntry = "63335550303";
+            add.BirthDate = new DateTime(1990, 3, 5);
+            add.SelectedMobileIndex = add.ListOfMobile.IndexOf(add.ListOfMobile.First(c => c.ListCountry == "Philippines"));
+            add.MobileEntry = "9175550303";
+            add.SelectedPhoneIndex = add.ListOfPhone.IndexOf(add.ListOfPhone.First(c => c.ListCountry == "Norway"));
+            add.PhoneEntry = "22334455";
             add.SaveCommand.Execute();
 
             WaitForNextOfKinList(app, l => l.NextOfKins.Any(k => k.Name == name + " Santos"));
+            OpenNextOfKin(app, name);
+            var shown = StartedApp.VisualElements(app.CurrentPage).OfType<Label>().Where(l => l.IsVisible).Select(l => l.Text).ToList();
+            Assert.Contains("639175550303", shown);
+            Assert.Contains("4722334455", shown);
         }
 
         [Fact]
