@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using MelviRix.Entities.Applicant.ApplicantExperience.ApplicantOnShoreExperience;
+using MelviRix.Managers.Applicant.ApplicantExperience.ApplicantOnShoreExperience;
 using MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.ApplicantOnShoreExperienceViewModels;
 using MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.ApplicantSeaServiceViewModels;
 using MelviRix.Views.Applicant.Menus;
@@ -143,9 +145,26 @@ namespace MelviRix.Tests
         public void ViewMyOnShoreExperience()
         {
             var s = SignInAsApplicant();
+            var manager = (IApplicantOnShoreExperienceManager)s.App.Container.Resolve(typeof(IApplicantOnShoreExperienceManager));
+            foreach (var i in Enumerable.Range(1, 12))
+                Assert.Equal(0, StartedApp.Result(manager.AddApplicantOnShoreExperience(new ApplicantModifyOnShoreExperienceEntity
+                {
+                    Position = "Storeman " + i, Company = "Cebu Drydock", OnShoreCategoryId = 1,
+                    ServiceDateFrom = new DateTime(2005 + i, 1, 1), ServiceDateTo = new DateTime(2005 + i, 6, 1)
+                })).StatusCode);
             var list = OpenOnShore(s);
+            while (list.LoadMoreCommand.CanExecute())
+            {
+                list.LoadMoreCommand.Execute();
+                Until(() => !list.IsRefreshing, "more onshore experience");
+            }
 
             Assert.Contains(list.ApplicantOnShoreExperiences, x => x.Position == "Rigger" && x.Company == "Davao Ship Repair Yard");
+            var view = StartedApp.VisualElements(s.App.CurrentPage).OfType<ListView>().Single();
+            var shown = StartedApp.VisualElements(view).OfType<Label>().Select(l => l.Text).ToList();
+            Assert.Equal(Enumerable.Range(1, 12).Reverse().Select(i => "Storeman " + i), shown.Where(t => t?.StartsWith("Storeman ") == true));
+            Assert.Single(shown, "Rigger");
+            Assert.True(view.IsVisible);
         }
 
         static void AddOnShore(SignedIn s, string position)
