@@ -11,17 +11,15 @@ namespace MelviRix.CustomControls.Picker
             DateSelected += DatePicker_Selected;
         }
 
-        public static BindableProperty SelectedDateChangedProperty =
+        public static BindableProperty DateChosenCommandProperty =
           BindableProperty.Create(nameof(DateChosenCommand),
           typeof(ICommand),
           typeof(StandardDatePicker), null);
 
-        public static BindableProperty DateChosenCommandProperty = SelectedDateChangedProperty;
-
         public ICommand DateChosenCommand
         {
-            get { return (ICommand)GetValue(SelectedDateChangedProperty); }
-            set { SetValue(SelectedDateChangedProperty, value); }
+            get { return (ICommand)GetValue(DateChosenCommandProperty); }
+            set { SetValue(DateChosenCommandProperty, value); }
         }
 
         void DatePicker_Selected(object sender, DateChangedEventArgs e)
