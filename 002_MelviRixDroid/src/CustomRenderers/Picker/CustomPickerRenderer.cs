@@ -6,9 +6,9 @@ using Android.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using MelviRix.Droid.CustomRenderers.Picker;
-using PickerExtension = MelviRix.CustomControls.Picker.CustomPicker;
+using CustomPicker = MelviRix.CustomControls.Picker.CustomPicker;
 
-[assembly: ExportRenderer(typeof(PickerExtension), typeof(CustomPickerRenderer))]
+[assembly: ExportRenderer(typeof(CustomPicker), typeof(CustomPickerRenderer))]
 
 namespace MelviRix.Droid.CustomRenderers.Picker
 {

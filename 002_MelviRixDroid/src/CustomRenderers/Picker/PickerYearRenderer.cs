@@ -1,9 +1,9 @@
 using Android.Content;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
-using PickerExtentsion = MelviRix.CustomControls.Picker.PickerYear;
+using PickerYear = MelviRix.CustomControls.Picker.PickerYear;
 
-[assembly: ExportRenderer(typeof(PickerExtentsion), typeof(MelviRix.Droid.CustomRenderers.Picker.PickerYearRenderer))]
+[assembly: ExportRenderer(typeof(PickerYear), typeof(MelviRix.Droid.CustomRenderers.Picker.PickerYearRenderer))]
 namespace MelviRix.Droid.CustomRenderers.Picker
 {
     /// <summary>
