@@ -70,10 +70,10 @@ namespace Xamarin.Forms.Platform.Android
                     {
                         // Xamarin.Forms keeps the element type as the attribute's HandlerType and
                         // the renderer as its TargetType (ExportRenderer(typeof(View), typeof(Renderer))).
-                        var target = (Type)typeof(HandlerAttribute).GetProperty("HandlerType", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(attribute);
-                        var handler = (Type)typeof(HandlerAttribute).GetProperty("TargetType", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(attribute);
+                        var elementType = (Type)typeof(HandlerAttribute).GetProperty("HandlerType", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(attribute);
+                        var rendererType = (Type)typeof(HandlerAttribute).GetProperty("TargetType", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(attribute);
                         // A later registration for the same type replaces an earlier one.
-                        Handlers[target] = handler;
+                        Handlers[elementType] = rendererType;
                     }
                 }
             }
