@@ -5,19 +5,18 @@ namespace MelviRix.CustomControls.EntryControl
     public class EntryWithIconRight : Entry
     {
         /// <summary>
-        /// Backed by ImageProperty, which is registered under the name "ImageString", so bindings
-        /// use that name.
+        /// Backed by ImageStringProperty.
         /// </summary>
         public string ImageString
         {
-            get { return (string)GetValue(ImageProperty); }
-            set { SetValue(ImageProperty, value); }
+            get { return (string)GetValue(ImageStringProperty); }
+            set { SetValue(ImageStringProperty, value); }
         }
 
         /// <summary>
         /// Two-way by default, so changes made on the control flow back to the bound source.
         /// </summary>
-        public static BindableProperty ImageProperty = BindableProperty.Create("ImageString", typeof(string), typeof(EntryWithIconRight), default(string), BindingMode.TwoWay, propertyChanged: ImageStringPropertyChanged);
+        public static BindableProperty ImageStringProperty = BindableProperty.Create("ImageString", typeof(string), typeof(EntryWithIconRight), default(string), BindingMode.TwoWay, propertyChanged: ImageStringPropertyChanged);
 
         public EntryWithIconRight()
         {
