@@ -14,7 +14,7 @@ using static MelviRix.Tests.ConversationJobsTests;
 namespace MelviRix.Tests
 {
     /// <summary>
-    /// Jobs O1-O2: the seafarer's announcements (news feed) from the side bar, and one read in full.
+    /// The seafarer's announcements (news feed) from the side bar, and one read in full.
     /// </summary>
     public class AnnouncementJobsTests
     {

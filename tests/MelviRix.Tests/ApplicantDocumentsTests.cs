@@ -15,7 +15,7 @@ using static MelviRix.Tests.ApplicantJobsTests;
 namespace MelviRix.Tests
 {
     /// <summary>
-    /// The applicant's documents (jobs H1-H5) on the Documents tab of the (refused) ApplicantMenu,
+    /// The applicant's documents on the Documents tab of the (refused) ApplicantMenu,
     /// whose view model is driven as its tab would drive it; the pages it opens are the app's own.
     /// </summary>
     public class ApplicantDocumentsTests

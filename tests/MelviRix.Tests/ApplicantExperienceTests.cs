@@ -15,7 +15,7 @@ using static MelviRix.Tests.ApplicantJobsTests;
 namespace MelviRix.Tests
 {
     /// <summary>
-    /// The applicant's experience (jobs L1-L10), opened from the Experience tab of the (refused)
+    /// The applicant's experience, opened from the Experience tab of the (refused)
     /// ApplicantMenu, whose view model is driven as its tab would drive it.
     /// </summary>
     public class ApplicantExperienceTests

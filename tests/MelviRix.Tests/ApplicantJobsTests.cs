@@ -20,7 +20,7 @@ using Xunit;
 namespace MelviRix.Tests
 {
     /// <summary>
-    /// The applicant's home and job board (jobs E1, F1-F6), from the app's own applicant sign-in.
+    /// The applicant's home and job board, from the app's own applicant sign-in.
     /// ApplicantMenu and JobTabMenu hold TabControl, whose licence check refuses, so their view
     /// models are resolved from the app's container and driven as their tabs would drive them.
     /// </summary>

@@ -12,7 +12,7 @@ using static MelviRix.Tests.ApplicantJobsTests;
 namespace MelviRix.Tests
 {
     /// <summary>
-    /// The applicant's address and other information (jobs J8, J9, J18, J19), opened from the
+    /// The applicant's address and other information, opened from the
     /// Personal tab of the (refused) ApplicantMenu, whose view model is driven as its tab would.
     /// </summary>
     public class ApplicantProfileTests

@@ -17,7 +17,7 @@ using static MelviRix.Tests.ApplicantJobsTests;
 
 namespace MelviRix.Tests
 {
-    /// <summary>Job C1: a new applicant registers through the wizard and reaches the applicant main menu.</summary>
+    /// <summary>A new applicant registers through the wizard and reaches the applicant main menu.</summary>
     public class ApplicantRegistrationTests
     {
         static T Shown<TPage, T>(StartedApp app) where TPage : Page => (T)app.WaitFor<TPage>().BindingContext;

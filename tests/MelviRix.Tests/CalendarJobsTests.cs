@@ -12,7 +12,7 @@ using Xunit;
 namespace MelviRix.Tests
 {
     /// <summary>
-    /// Jobs M1-M8, the seafarer's calendar and appointments. No menu entry opens the calendar, so
+    /// The seafarer's calendar and appointments. No menu entry opens the calendar, so
     /// each test opens it by its registered name from the main menu, through the command the
     /// menu's tiles run with their page's name.
     /// </summary>

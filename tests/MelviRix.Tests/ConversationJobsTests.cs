@@ -18,9 +18,9 @@ using Xunit;
 namespace MelviRix.Tests
 {
     /// <summary>
-    /// Jobs N1-N6: the seafarer's inbox (list and search, read, reply, new message and its
+    /// The seafarer's inbox (list and search, read, reply, new message and its
     /// recipients) and the applicant's conversations tab, with the offline and ended-session
-    /// paths. N7, the legacy inbox, has nothing that loads its list and no entry in the app.
+    /// paths. The legacy inbox has nothing that loads its list and no entry in the app.
     /// </summary>
     public class ConversationJobsTests
     {

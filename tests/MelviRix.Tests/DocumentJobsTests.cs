@@ -18,7 +18,7 @@ using Xunit;
 namespace MelviRix.Tests
 {
     /// <summary>
-    /// Jobs G1-G5, the seafarer's documents: the list from the main menu tile, the filter and
+    /// The seafarer's documents: the list from the main menu tile, the filter and
     /// sort popups, a document's PDF and the documents help.
     /// </summary>
     public class DocumentJobsTests

@@ -20,7 +20,7 @@ using static MelviRix.Tests.ConversationJobsTests;
 namespace MelviRix.Tests
 {
     /// <summary>
-    /// Jobs R1-R2: a page's context help, and the side bar's chat with the support bot.
+    /// A page's context help, and the side bar's chat with the support bot.
     /// </summary>
     public class HelpJobsTests
     {

@@ -12,7 +12,7 @@ using Xunit;
 namespace MelviRix.Tests
 {
     /// <summary>
-    /// Jobs D1-D4: the seafarer's main menu, its notifications, the forced contact update and
+    /// The seafarer's main menu, its notifications, the forced contact update and
     /// feedback to support.
     /// </summary>
     public class MainMenuJobsTests

@@ -14,7 +14,7 @@ using Xunit;
 namespace MelviRix.Tests
 {
     /// <summary>
-    /// Jobs I1-I16, the payroll pages of a signed-in seafarer: the payroll menu, the PIN asked
+    /// The payroll pages of a signed-in seafarer: the payroll menu, the PIN asked
     /// again, payslips, bank account, home allotment, social security, tax reports, remittance
     /// status, provident fund, the payroll inquiry and the PDF viewer.
     /// </summary>

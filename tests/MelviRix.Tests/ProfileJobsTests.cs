@@ -17,7 +17,7 @@ using Xunit;
 namespace MelviRix.Tests
 {
     /// <summary>
-    /// Jobs J1-J7, J10-J17 and J20 for the seafarer: personal details, basic, contact and address
+    /// The seafarer's profile: personal details, basic, contact and address
     /// information, next of kin, personal IDs and the profile picture.
     /// </summary>
     public class ProfileJobsTests

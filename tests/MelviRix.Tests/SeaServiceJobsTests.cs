@@ -11,7 +11,7 @@ using Xunit;
 namespace MelviRix.Tests
 {
     /// <summary>
-    /// Jobs K1-K5, the seafarer's sea service: the menu from the main menu tile, the company's
+    /// The seafarer's sea service: the menu from the main menu tile, the company's
     /// services by tab and their details, and services with other companies and their details.
     /// </summary>
     public class SeaServiceJobsTests

@@ -27,7 +27,7 @@ using Xunit;
 namespace MelviRix.Tests
 {
     /// <summary>
-    /// Jobs A2-A4 and B (sign-in, PIN, activation, one-time codes, logout), driven through the
+    /// Sign-in, PIN, activation, one-time codes and logout, driven through the
     /// pages' view models as the user taps, against the server stand-in.
     /// </summary>
     public class SignInJobsTests

@@ -8,7 +8,7 @@ using Xunit;
 namespace MelviRix.Tests
 {
     /// <summary>
-    /// Job A1, the cold start: MainActivity -> App -> SplashScreen -> LoginUserTypeOptions for a
+    /// The cold start: MainActivity -> App -> SplashScreen -> LoginUserTypeOptions for a
     /// new user (with the privacy statement on first start), RememberedUser for a remembered one.
     /// </summary>
     public class StartTheAppTests
