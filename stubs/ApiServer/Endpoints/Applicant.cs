@@ -1,4 +1,4 @@
-// Stands in for the company's back end: applicant sign-in and creation, job board, experience and profile strength (api.md 5.1 #7, 5.20-5.23).
+// Stands in for the company's back end: applicant sign-in and creation, job board, experience and profile strength.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Stands in for the company's back end: sign-in, tokens, activation and one-time codes (api.md 5.1-5.3, 5.18).
+// Stands in for the company's back end: sign-in, tokens, activation and one-time codes.
 using System;
 using System.Linq;
 using MelviRix.APIService.Contracts.Authentication;

@@ -1,4 +1,4 @@
-// Stands in for the company's back end: appointments at the offices, their transactions, contacts and comments (api.md 5.13).
+// Stands in for the company's back end: appointments at the offices, their transactions, contacts and comments.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

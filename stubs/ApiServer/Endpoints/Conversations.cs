@@ -1,4 +1,4 @@
-// Stands in for the company's back end: conversations between a user and the offices, and their messages (api.md 5.14).
+// Stands in for the company's back end: conversations between a user and the offices, and their messages.
 using System;
 using System.Collections.Generic;
 using System.Linq;

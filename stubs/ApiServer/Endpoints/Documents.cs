@@ -1,4 +1,4 @@
-// Stands in for the company's back end: the seafarer's documents and those a service needs, the applicant's documents, and their files (api.md 5.5).
+// Stands in for the company's back end: the seafarer's documents and those a service needs, the applicant's documents, and their files.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Stands in for the company's back end: the common lookup lists (api.md 5.19, with airports, offices and document types).
+// Stands in for the company's back end: the common lookup lists, with airports, offices and document types.
 using System.Linq;
 using MelviRix.APIService.Contracts;
 using MelviRix.APIService.Contracts.CommonContracts.PersonalIDTypes;

@@ -1,4 +1,4 @@
-// Stands in for the company's back end: the main menu's announcements and feedback recipients (api.md 5.16, 5.17).
+// Stands in for the company's back end: the main menu's announcements and feedback recipients.
 using System;
 using System.Collections.Generic;
 using System.Linq;

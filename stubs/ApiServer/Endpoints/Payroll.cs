@@ -1,4 +1,4 @@
-// Stands in for the company's back end: payslips, home allotment, provident fund, social security, tax reports, bank account and remittance status (api.md 5.6-5.11, 5.24).
+// Stands in for the company's back end: payslips, home allotment, provident fund, social security, tax reports, bank account and remittance status.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,4 +1,4 @@
-// Stands in for the company's back end: the seafarer's and applicant's profile, contacts, address, next of kin, personal IDs and picture (api.md 5.4, 5.19 #10-11).
+// Stands in for the company's back end: the seafarer's and applicant's profile, contacts, address, next of kin, personal IDs and picture.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Stands in for the company's back end: the seafarer's sea services with the company and elsewhere, and the main menu's counts of new ones (api.md 5.12).
+// Stands in for the company's back end: the seafarer's sea services with the company and elsewhere, and the main menu's counts of new ones.
 using System;
 using System.Collections.Generic;
 using System.Linq;
