@@ -98,7 +98,7 @@ namespace MelviRix.Tests
             var step = app.WaitFor(p => p.Parent is MelviRix.Views.Walkthrough.Walkthrough, "Walkthrough");
             // The home tab's view model, as the (refused) ApplicantMenu would have made it with the main menu.
             var menu = (ApplicantMenuViewModel)app.Container.Resolve(typeof(ApplicantMenuViewModel));
-            ((WalkthroughViewModel)((Page)step.Parent).BindingContext).CloseCommand.Execute();
+            ((WalkthroughViewModel)step.Parent.BindingContext).CloseCommand.Execute();
             var main = app.WaitFor<ApplicantMainMenu>();
             Until(() => menu.UserName != null, "home tab given the applicant");
             return new SignedIn { App = app, Main = (ApplicantMainMenuViewModel)main.BindingContext, Menu = menu };

@@ -109,7 +109,7 @@ namespace MelviRix.Tests
             Assert.Equal("Rosa", created.ApplicantCreatedContent.ApplicantFirstName);
             created.SubmitCommand.Execute();
             var step = app.WaitFor(p => p.Parent is MelviRix.Views.Walkthrough.Walkthrough, "Walkthrough");
-            ((WalkthroughViewModel)((Page)step.Parent).BindingContext).CloseCommand.Execute();
+            ((WalkthroughViewModel)step.Parent.BindingContext).CloseCommand.Execute();
             var main = app.WaitFor<ApplicantMainMenu>();
             Assert.Equal("Rosa Villanueva", ((MelviRix.ViewModels.ApplicantViewModels.MenusViewModels.ApplicantMainMenuViewModel)main.BindingContext).DisplayName);
         }

@@ -36,7 +36,7 @@ namespace MelviRix.Tests
             {
                 try
                 {
-                    var page = (Page)app.Container.Resolve(typeof(object), (object)name);
+                    var page = (Page)app.Container.Resolve(typeof(object), name);
                     if (RefusedByLicence.Contains(name))
                     {
                         // A page that catches the refusal itself stays without its tab control.

@@ -21,7 +21,7 @@ namespace Prism.Ioc
         {
             if (!container.IsRegistered(typeof(object), name))
                 throw new NavigationException($"No page is registered for navigation under the name \"{name}\".");
-            var page = container.Resolve(typeof(object), (object)name) as Page;
+            var page = container.Resolve(typeof(object), name) as Page;
             if (page == null)
                 throw new NavigationException($"The type registered for navigation under \"{name}\" is not a page.");
             return page;
