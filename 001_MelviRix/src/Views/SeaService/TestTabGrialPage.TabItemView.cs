@@ -1,16 +1,9 @@
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace MelviRix.Views.SeaService
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class TestTabGrialPage : ContentPage
 	{
-		public TestTabGrialPage()
-		{
-			InitializeComponent();
-		}
-
 		private View CreateTabItemView()
 		{
 			var tabItem = new Grid
