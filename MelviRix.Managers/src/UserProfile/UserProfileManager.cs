@@ -408,8 +408,8 @@ namespace MelviRix.Managers.UserProfile
         }
 
         /// <summary>
-        /// A result that is not null keeps the status code from the API, and is marked OK only when
-        /// no status code was set. Only a null mapping gives NOTFOUND.
+        /// A result that is not null keeps the status code from the API. Only a null mapping gives
+        /// NOTFOUND.
         /// </summary>
         public async Task<UpdatePersonalIDResultEntity> UpdatePersonalID(PersonalIDModel content)
         {
@@ -427,8 +427,6 @@ namespace MelviRix.Managers.UserProfile
                     result = new UpdatePersonalIDResultEntity();
                     result.StatusCode = (int)ApiServiceResponseEnum.NOTFOUND;
                 }
-                else if (result.StatusCode == 0)
-                    result.StatusCode = (int)ApiServiceResponseEnum.OK;
             }
             else
                 result.StatusCode = -1;
