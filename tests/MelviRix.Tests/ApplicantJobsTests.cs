@@ -232,7 +232,11 @@ namespace MelviRix.Tests
             try
             {
                 s.Open<JobTabMenuViewModel>(s.Parameters(("JobTabIndex", 0)));
-                Alerts.WaitFor("Something went wrong. Please check your connection and try again.");
+                const string offline = "Something went wrong. Please check your connection and try again.";
+                Alerts.WaitFor(offline);
+                // The page goes back once: no tab loads after the alert to say it again.
+                StartedApp.Idle(TimeSpan.FromSeconds(1));
+                Assert.Single(Alerts.Shown, m => m == offline);
             }
             finally
             {

@@ -428,13 +428,13 @@ namespace MelviRix.ViewModels.ApplicantViewModels.JobViewModels
             if (parameters.ContainsKey(nameof(ApplicantMainMenuTabIndex))) ApplicantMainMenuTabIndex = (int)parameters[nameof(ApplicantMainMenuTabIndex)];
             #endregion
 
-            // Going offline on arrival shows an alert and navigates back. The tab assignment below
-            // still runs afterwards.
+            // Going offline on arrival shows an alert and navigates back, and no tab is loaded.
             if (!_networkConnectivity.CheckConnection())
             {
                 IsBusy = false;
                 await PageDialogService.DisplayAlertAsync(string.Empty, MessageHelperService.GetMessage("MESSAGE_ERROR_010"), OK);
                 ExecuteBackCommand();
+                return;
             }
 
             // A caller may choose the starting tab with "JobTabIndex". Otherwise the board (0)
