@@ -205,6 +205,8 @@ namespace MelviRix.Tests
             var s = SignInAsApplicant();
             var jobs = OpenJobs(s, 0);
             var all = jobs.AvailableJobs.Count;
+            // The deck cadet's rank is missing from the rank list, so that job shows no position.
+            Assert.Contains(jobs.AvailableJobs, j => j.Title == "Deck Cadet - general cargo" && j.Position == null);
 
             jobs.SearchCommand.Execute();
             var search = (ApplicantSearchJobPopUpViewModel)s.App.WaitFor<ApplicantSearchJobPopUp>().BindingContext;

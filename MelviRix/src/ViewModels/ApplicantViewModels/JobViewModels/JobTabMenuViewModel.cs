@@ -476,8 +476,9 @@ namespace MelviRix.ViewModels.ApplicantViewModels.JobViewModels
                         // A rank with no RankId stands for "all ranks" and restores the full list.
                         // Otherwise the match is a case-insensitive substring of RankName in
                         // Position. For example, "mate" keeps both "Chief Mate" and "Second Mate".
+                        // A job whose rank is not in the rank list has no Position and matches none.
                         AvailableJobs = SelectedRank.RankId.HasValue ?
-                            new SmartObservableCollection<AvailableJobModel>(AvailableJobsContainer.Where(x => x.Position.ToLower().Contains(SelectedRank.RankName.ToLower())).ToList()) :
+                            new SmartObservableCollection<AvailableJobModel>(AvailableJobsContainer.Where(x => x.Position != null && x.Position.ToLower().Contains(SelectedRank.RankName.ToLower())).ToList()) :
                             new SmartObservableCollection<AvailableJobModel>(AvailableJobsContainer);
                     }
                     else AvailableJobs = new SmartObservableCollection<AvailableJobModel>(AvailableJobsContainer);
