@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using MelviRix.Common.CommonServices.Finder.Rank;
+using MelviRix.Entities.Applicant.ApplicantJob;
+using MelviRix.Entities.CommonEntities.Ranks;
 using MelviRix.ViewModels;
 using MelviRix.ViewModels.ApplicantViewModels.JobViewModels;
 using MelviRix.ViewModels.ApplicantViewModels.MenusViewModels;
@@ -146,6 +150,13 @@ namespace MelviRix.Tests
             jobs.TabIndex = 2;
             Until(() => !jobs.IsBusy && jobs.AppliedJobs.Count > 0, "applications");
             Assert.Contains(jobs.AppliedJobs, j => j.Title == "Ordinary Seaman - car carrier" && j.ApplicationStatus == "Application Sent");
+
+            // Two recommended jobs of one rank narrow the rank list to that rank once.
+            var job = new JobSummaryEntity { RankId = 4 };
+            var narrowed = s.Resolve<IRankFinder>().GetAvailableListRankForRecommendedJobs(
+                new RecommendedJobListBoardEntity { ListJobSummary = new List<JobSummaryEntity> { job, job } },
+                new RanksEntity { Ranks = new List<RankEntity> { new RankEntity { RankId = 4, RankName = "Third Officer" } } });
+            Assert.Single(narrowed.Ranks);
         }
 
         JobDetailViewModel OpenDetail(SignedIn s, Action<JobTabMenuViewModel> choose, int tab)

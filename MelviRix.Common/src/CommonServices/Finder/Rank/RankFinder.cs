@@ -63,8 +63,7 @@ namespace MelviRix.Common.CommonServices.Finder.Rank
         }
 
         /// <summary>
-        /// Unlike the posted-jobs version, job rank ids are not de-duplicated, so a rank appears
-        /// once per job that uses it.
+        /// As the posted-jobs version: one entry per distinct job RankId, in first-seen order.
         /// </summary>
         public RanksEntity GetAvailableListRankForRecommendedJobs(RecommendedJobListBoardEntity jobListSummary, RanksEntity ranklist)
         {
@@ -74,11 +73,11 @@ namespace MelviRix.Common.CommonServices.Finder.Rank
             ranks = ranklist;
             try
             {
-                foreach (var jobItem in jobListSummary.ListJobSummary)
+                foreach (var jobItem in jobListSummary.ListJobSummary.Select(x => x.RankId).Distinct())
                 {
-                    var selectRank = ranks.Ranks.Where(x => x.RankId.Equals(jobItem.RankId)).FirstOrDefault();
+                    var selectRank = ranks.Ranks.Where(x => x.RankId.Equals(jobItem)).FirstOrDefault();
 
-                    // An unknown rank id makes selectRank null, and that job is skipped.
+                    // An unknown rank id makes selectRank null, and that id is skipped.
                     if (selectRank != null && selectRank.RankId != null)
                     {
                         rankList.Add(new RankEntity()
