@@ -391,6 +391,24 @@ namespace MelviRix.Tests
         }
 
         [Fact]
+        public void OneTimePasswordOpenedWithoutRecoveryGoesOnToThePin()
+        {
+            var app = StartedApp.Start();
+            OpenLogin(app).RecoverAccountCommand.Execute();
+            app.WaitFor<SeafarerID_OTP>();
+            var id = app.ViewModel<SeafarerID_OTPViewModel>();
+            id.SeafarerID = "100234";
+            id.SubmitCommand.Execute();
+
+            var otp = ConfirmMobileAndEnterCode(app);
+            // The page as opened with RecoverAccount set to false.
+            otp.OnNavigatedTo(new Prism.Navigation.NavigationParameters { { "RecoverAccount", false } });
+            otp.SubmitCommand.Execute();
+
+            app.WaitFor<UserPin>();
+        }
+
+        [Fact]
         public void RecoverPasswordWithSmsCode()
         {
             var app = StartedApp.Start();

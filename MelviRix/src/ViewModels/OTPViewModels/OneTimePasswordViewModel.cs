@@ -318,9 +318,8 @@ namespace MelviRix.ViewModels.OTPViewModels
                         if (string.IsNullOrEmpty(_pinStorage.RetrieveUserID()))
                             _settings.SetValue("AccessToken", result.Guid);
 
-                        // A non-null IsFromRecoverAccount always ends here. True goes to
-                        // RecoverPassword. False returns without navigating, and the user stays on
-                        // this page.
+                        // True goes to RecoverPassword. False, like a value never supplied, goes on
+                        // to the PIN page below.
                         if (IsFromRecoverAccount.HasValue)
                         {
                             if (IsFromRecoverAccount.Value)
@@ -329,10 +328,10 @@ namespace MelviRix.ViewModels.OTPViewModels
                                 navrParams.Add("RecoverAccount", IsFromRecoverAccount);
                                 navrParams.Add("MobileNumber", MobileNumber);
                                 await _navigationService.NavigateAsync("/RecoverPassword", navrParams);
+                                return;
                             }
-                            return;
                         }
-                        // Reached only when IsFromRecoverAccount was never supplied.
+                        // Reached when IsFromRecoverAccount is false or was never supplied.
                         await _navigationService.NavigateAsync("/UserPin", navrParams);
                         return;
                     }
