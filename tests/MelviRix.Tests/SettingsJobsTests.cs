@@ -86,6 +86,19 @@ namespace MelviRix.Tests
         }
 
         [Fact]
+        public void ChangePinInTheDeviceAccountStoreKeepsTheUser()
+        {
+            TestServer.NewDataFolder();
+            var storage = new PinStorage();
+            storage.SaveUserApplicant("True", Seafarer, "Maria", "Santos", SeafarerPin);
+
+            Assert.True(storage.SavePin(Seafarer, "963852"));
+
+            Assert.Equal(new[] { Seafarer, "963852", "Maria", "Santos", "True" },
+                new[] { storage.RetrieveUserID(), storage.RetrievePIN(), storage.RetrieveFirstName(), storage.RetrieveLastName(), storage.RetrieveApplicantStatus() });
+        }
+
+        [Fact]
         public void ChangePassword()
         {
             var app = SignIn("pedro.reyes@mail.example", "Mast#3344", "9175553344");

@@ -84,11 +84,11 @@ namespace MelviRix.Common.LocalStorage
 
             if (!string.IsNullOrEmpty(userID) && !string.IsNullOrEmpty(userPIN))
             {
-                var account = new Account();
+                var account = AccountStore.Create().FindAccountsForService("SOLTAZOSeafarerMobileApp").FirstOrDefault() ?? new Account();
 
                 account.Username = userID;
 
-                account.Properties.Add("UserPin", userPIN);
+                account.Properties["UserPin"] = userPIN;
                 
                 AccountStore.Create().Save(account, "SOLTAZOSeafarerMobileApp");
                 result = true;
