@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
+using MelviRix.CustomControls.VideoPlayer;
 using MelviRix.CustomControls.WebView;
 using MelviRix.Droid.CustomRenderers.Webview;
 using MelviRix.Models;
@@ -57,6 +58,15 @@ namespace MelviRix.Tests
             app.WaitFor<AnnouncementDetail>();
             web.CallJavascriptInterface("jsBridge", "invokeAction", media[1]);
             Assert.Equal(media[1], ((InboxVideoPlaybackNativeViewModel)app.WaitFor<InboxVideoPlaybackNative>().BindingContext).VideoPath);
+
+            // The screen goes off and on: the same video page disappears and appears, and plays
+            // again (the player's play/pause is the renderer's, played here by a counter).
+            var video = (InboxVideoPlaybackNative)app.CurrentPage;
+            var plays = 0;
+            StartedApp.VisualElements(video).OfType<VideoPlayer>().Single().TogglePlay = () => plays++;
+            ((Xamarin.Forms.IPageController)video).SendDisappearing();
+            ((Xamarin.Forms.IPageController)video).SendAppearing();
+            Assert.Equal(1, plays);
         }
 
         /// <summary>Taps the side bar's announcements item and waits for the list to have synced.</summary>

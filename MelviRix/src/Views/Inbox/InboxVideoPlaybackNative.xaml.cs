@@ -72,6 +72,8 @@ namespace MelviRix.Views.Inbox
             base.OnAppearing();
             try
             {
+                // OnDisappearing lets go of the player; a page shown again takes it back by its name.
+                videoPlayer = videoPlayer ?? this.FindByName<CustomControls.VideoPlayer.VideoPlayer>("videoPlayer");
                 videoPlayer.TogglePlay?.Invoke();
                 if (this.BindingContext is InboxVideoPlaybackNativeViewModel viewModel)
                 {
@@ -88,9 +90,7 @@ namespace MelviRix.Views.Inbox
             try
             {
                 videoPlayer.Stop?.Invoke();
-                // Clearing the field means a second OnAppearing on this instance throws on
-                // videoPlayer; the empty catch swallows it, so playback and the layout hook are
-                // skipped.
+                // OnAppearing takes the player back, so the same page shown again plays again.
                 videoPlayer = null;
             }
             catch { }
