@@ -114,8 +114,10 @@ namespace MelviRix
                 Container.Resolve<IOrientationService>().SetOrientation("Portrait");
 
                 // Goes back to the previous page and hands it these parameters instead of pushing
-                // a new page.
-                await NavigationService.GoBackAsync(parameters);
+                // a new page. An App made anew (the activity created again while the process and
+                // this flag lived on) has no page to go back to, so it then starts as a cold start.
+                if (!(await NavigationService.GoBackAsync(parameters)).Success)
+                    await NavigationService.NavigateAsync("/SplashScreen", new NavigationParameters { { "FirstLoad", true } }, null, true);
 
             }
 

@@ -67,6 +67,16 @@ namespace MelviRix.Tests
             ((Xamarin.Forms.IPageController)video).SendDisappearing();
             ((Xamarin.Forms.IPageController)video).SendAppearing();
             Assert.Equal(1, plays);
+
+            // Left with back and opened again while the process lives on, the app starts anew.
+            ((InboxVideoPlaybackNativeViewModel)video.BindingContext).BackCommand.Execute();
+            app.WaitFor<AnnouncementDetail>();
+            var host = new Android.App.Instrumentation();
+            var activity = new MelviRix.Droid.MainActivity();
+            host.CallActivityOnCreate(activity, null);
+            host.CallActivityOnStart(activity);
+            host.CallActivityOnResume(activity);
+            app.WaitFor<Views.Authorization.RememberedUser>();
         }
 
         /// <summary>Taps the side bar's announcements item and waits for the list to have synced.</summary>
