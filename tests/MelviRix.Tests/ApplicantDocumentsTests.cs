@@ -77,6 +77,44 @@ namespace MelviRix.Tests
             s.App.WaitFor<PdfPage>();
         }
 
+        /// <summary>The document list page, which no page of the app opens, reached through the main menu's navigation.</summary>
+        static ApplicantDocumentListViewModel OpenDocumentList(SignedIn s)
+        {
+            var navigation = (Prism.Navigation.INavigationService)typeof(ViewModels.BaseViewModel)
+                .GetField("NavigationService", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(s.Main);
+            navigation.NavigateAsync("ApplicantDocumentList", s.Parameters());
+            var list = (ApplicantDocumentListViewModel)s.App.WaitFor<ApplicantDocumentList>().BindingContext;
+            Until(() => list.GroupedDocuments != null, "documents");
+            return list;
+        }
+
+        [Fact]
+        public void OpenADocumentFromTheDocumentList()
+        {
+            var s = SignInAsApplicant();
+            var list = OpenDocumentList(s);
+
+            list.NavigateToViewDocumentCommand.Execute(list.GroupedDocuments.SelectMany(g => g).First(d => d.DocumentType == "Passport"));
+
+            s.App.WaitFor<PdfPage>();
+            StartedApp.Idle(System.TimeSpan.FromSeconds(1));
+            Assert.IsType<PdfPage>(s.App.CurrentPage);
+            Assert.DoesNotContain("Something went wrong. Please check your connection and try again.", Alerts.Shown);
+        }
+
+        [Fact]
+        public void TapADocumentOnTheDocumentListWithAnExpiredSessionLogsOut()
+        {
+            var s = SignInAsApplicant();
+            var list = OpenDocumentList(s);
+            MelviRix.APIService.Base.ApiServiceBase.AccessToken = "expired-token";
+
+            list.NavigateToViewDocumentCommand.Execute(list.GroupedDocuments.SelectMany(g => g).First());
+
+            Alerts.WaitFor("Your session has expired. Please log in again.");
+            s.App.WaitFor(p => p is MelviRix.Views.Authorization.RememberedUser || p is MelviRix.Views.Authorization.LoginViews.LoginUserTypeOptions, "logged out");
+        }
+
         [Fact]
         public void UploadANewDocument()
         {

@@ -273,7 +273,7 @@ namespace MelviRix.ViewModels.ApplicantDocumentViewModels
                 MelviRix.Entities.Document.DocumentEntity DocumentInfoContainer = await _documentManager.GetApplicantDocument(model);
                 // Code 28 is read from response.StatusCode here, not from the top-level
                 // StatusCode. It shows the document name with a fixed, non-localized message.
-                if (DocumentInfoContainer.response.StatusCode == 28)
+                if (DocumentInfoContainer.response?.StatusCode == 28)
                 {
                     IsBusy = false;
                     await PageDialogService.DisplayAlertAsync(model.DocumentName, "No Document Available.", "OK");
@@ -295,15 +295,16 @@ namespace MelviRix.ViewModels.ApplicantDocumentViewModels
                     SetNotAuthorized();
                     return;
                 }
-                else
+                else if (DocumentInfoContainer.StatusCode != 0)
                 {
                     IsBusy = false;
                     await PageDialogService.DisplayAlertAsync(string.Empty, MessageHelperService.GetMessage("MESSAGE_ERROR_010"), ALERT_INFO);
 
                     BackToPreviousPage();
+                    return;
                 }
 
-                if (DocumentInfoContainer.Status.Equals(0))
+                if (DocumentInfoContainer.StatusCode.Equals(0))
                 {
                     // This call is synchronous. Its own StatusCode must be 0 before the PDF page
                     // is opened.
