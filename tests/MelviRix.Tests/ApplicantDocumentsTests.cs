@@ -116,6 +116,32 @@ namespace MelviRix.Tests
         }
 
         [Fact]
+        public void DeleteTheLastDocumentFromTheDocumentList()
+        {
+            var s = SignInAsApplicant();
+            var list = OpenDocumentList(s);
+            var manager = s.Resolve<MelviRix.Managers.Document.IDocumentManager>();
+            var kept = list.GroupedDocuments.SelectMany(g => g).Select(d => StartedApp.Result(manager.GetApplicantDocument(d))).ToList();
+            try
+            {
+                foreach (var document in list.GroupedDocuments.SelectMany(g => g).ToList())
+                {
+                    Prism.Services.PageDialogService.QueuedAnswers.Enqueue("YES");
+                    list.NavigateToDeleteDocumentCommand.Execute(document);
+                    Until(() => !list.IsBusy, "the delete");
+                }
+
+                Assert.Empty(((Xamarin.Forms.ListView)s.App.CurrentPage.FindByName("ApplicantDocumentListView")).ItemsSource.Cast<object>());
+            }
+            finally
+            {
+                // The other tests share the server: the applicant's documents are saved again.
+                foreach (var d in kept)
+                    StartedApp.Result(manager.SaveDocument(new DocumentsAddModel { DocumentTypeID = d.DocumentTypeId, DocumentID = d.DocumentId, DocumentCountryId = d.CountryId, Filename = d.Filename, FileData = d.FileData, ValidityDateFrom = d.ValidityDateFrom, ValidityDateTo = d.ValidityDateTo, IdentificationNumber = d.IdentificationNumber, InstitutionID = d.InstitutionID }));
+            }
+        }
+
+        [Fact]
         public void UploadANewDocument()
         {
             var s = SignInAsApplicant();

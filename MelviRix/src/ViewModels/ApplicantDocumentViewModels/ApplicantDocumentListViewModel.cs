@@ -189,12 +189,12 @@ namespace MelviRix.ViewModels.ApplicantDocumentViewModels
             // again. Reordering them or switching fields changes which branch a reply lands in.
             if (DocumentsContainer.StatusCode == 28)
             {
+                GroupedDocuments = new SmartObservableCollection<GroupingService<string, DocumentsAddModel>>();
             }
             else if (DocumentsContainer.response.StatusCode == 0)
             {
 
-                // GroupedDocuments is only reassigned when the server returns at least one
-                // document.
+                // With no document, the list is emptied, as for code 28.
                 if (DocumentsContainer.results.Count > 0)
                 {
                     foreach (MelviRix.Entities.Document.DocumentEntity data in DocumentsContainer.results)
@@ -226,6 +226,10 @@ namespace MelviRix.ViewModels.ApplicantDocumentViewModels
                     // The grouped list is rebuilt as a new collection rather than changed in
                     // place. The view is notified once, through SetProperty.
                     GroupedDocuments = new SmartObservableCollection<GroupingService<string, DocumentsAddModel>>(_GroupedResults);
+                }
+                else
+                {
+                    GroupedDocuments = new SmartObservableCollection<GroupingService<string, DocumentsAddModel>>();
                 }
             }
             else if (DocumentsContainer.StatusCode == 100)
