@@ -239,6 +239,33 @@ namespace MelviRix.Tests
         }
 
         [Fact]
+        public void EditOnShoreExperienceNotLoadedSavesNothing()
+        {
+            var s = SignInAsApplicant();
+            var detail = OpenOnShoreDetail(s, "Rigger");
+            Plugin.Connectivity.CrossConnectivity.SetConnected(false);
+            try
+            {
+                detail.EditCommand.Execute();
+                // Offline alert, then "discard unsaved changes?" answered NO: the empty form stays.
+                Alerts.WaitFor("Are you sure you want to discard unsaved changes?");
+            }
+            finally
+            {
+                Plugin.Connectivity.CrossConnectivity.SetConnected(true);
+            }
+            var form = Shown<EditApplicantOnShoreExperience, EditApplicantOnShoreExperienceViewModel>(s);
+            StartedApp.Idle(TimeSpan.FromMilliseconds(200));
+            var alerts = Alerts.Shown.Count;
+
+            form.SaveCommand.Execute();
+            StartedApp.Idle(TimeSpan.FromMilliseconds(500));
+
+            Assert.IsType<EditApplicantOnShoreExperience>(s.App.CurrentPage);
+            Assert.Equal(alerts, Alerts.Shown.Count);
+        }
+
+        [Fact]
         public void DeleteOnShoreExperience()
         {
             var s = SignInAsApplicant();

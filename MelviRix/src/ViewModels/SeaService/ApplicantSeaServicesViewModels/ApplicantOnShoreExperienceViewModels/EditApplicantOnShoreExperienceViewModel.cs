@@ -349,8 +349,8 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
             _SaveCommand ?? (_SaveCommand = new DelegateCommand(ExecuteSaveCommand));
 
         /// <summary>
-        /// Each error flag is checked first. If any one is set, the method returns without a
-        /// message and without a network call.
+        /// Each error flag is checked first. If any one is set, or no category was loaded, the
+        /// method returns without a message and without a network call.
         /// </summary>
         async void ExecuteSaveCommand()
         {
@@ -358,7 +358,7 @@ namespace MelviRix.ViewModels.SeaService.ApplicantSeaServicesViewModels.Applican
             {
                 if (!IsCompanyError)
                 {
-                    if (!IsCategoryError)
+                    if (!IsCategoryError && SelectedCategory != null)
                     {
                         IsBusy = true;
                         //check network connection
