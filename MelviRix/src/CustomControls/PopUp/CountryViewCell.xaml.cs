@@ -1,4 +1,4 @@
-using MelviRix.ViewModels.ProfileViewModels.ContactInformationViewModels;
+using MelviRix.Entities.SeafarerProfile;
 using Xamarin.Forms.Xaml;
 
 namespace MelviRix.CustomControls.PopUp
@@ -14,12 +14,10 @@ namespace MelviRix.CustomControls.PopUp
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
-            // A BindingContext other than a ContactInformationEditViewModel with Countries set
-            // leaves the labels as they are. Each pass writes the same three labels.
-            var viewModel = this.BindingContext as ContactInformationEditViewModel;
-            if (viewModel?.Countries == null)
-                return;
-            foreach (var country in viewModel.Countries)
+            // A list gives each cell its own country as BindingContext. Any other BindingContext
+            // leaves the labels as they are.
+            var country = this.BindingContext as CountryEntity;
+            if (country != null)
             {
                 CountryCode.Text = country.CountryCode;
                 CountryName.Text = country.CountryName;
