@@ -87,6 +87,10 @@ namespace MelviRix.Tests
             var app = SeafarerSession.SignIn();
             var vm = OpenDocuments(app);
             var list = app.CurrentPage;
+            // The command run without an item opens nothing and leaves the list as it is.
+            vm.NavigateToDetail.Execute(null);
+            StartedApp.Idle(System.TimeSpan.FromMilliseconds(200));
+            Assert.Same(list, app.CurrentPage);
 
             var listView = StartedApp.VisualElements(list).OfType<ListView>().Single();
             listView.NotifyRowTapped(vm.GroupedDocumentStatuses.IndexOf(vm.GroupedDocumentStatuses.Single(g => g.ShortName == "PAS")), 0);

@@ -983,7 +983,7 @@ namespace MelviRix.ViewModels.DocumentViewModels
 					await PageDialogService.DisplayAlertAsync(obj.DocumentName, "No Document Available.", "Ok");
 					return;
 				}
-				else
+				else if (obj != null)
 				{
 					var fileSource = _documentManager.GetDocumentPDF(UserNameLocal, obj.SeafarerDocumentId.ToString(), false);
 					SeafarerDocumentAvailabilityEntity documentAvailability =
@@ -1092,9 +1092,9 @@ namespace MelviRix.ViewModels.DocumentViewModels
 				IsBusy = false;
 			}
 
-			// Runs only when the method falls through, after navigating or after the final "No
-			// Document Available" alert. The early returns and any exception skip it, so the
-			// selection stays set on those paths.
+			// Runs only when the method falls through: after navigating, after the final "No
+			// Document Available" alert, or when there is no item. The early returns and any
+			// exception skip it, so the selection stays set on those paths.
 			SelectedDocumentStatus = null;
 		}
 
