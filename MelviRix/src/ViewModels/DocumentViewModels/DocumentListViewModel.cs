@@ -2087,6 +2087,7 @@ namespace MelviRix.ViewModels.DocumentViewModels
                     }
                     else if (Document.StatusCode == 102)
                     {
+                        IsBusy = false;
                         NoRecordVisible = true;
                     }
                     //Valid Seaferer Profile not found
