@@ -1029,7 +1029,7 @@ namespace MelviRix.ViewModels.DocumentViewModels
             if (TypeInternalDocumentsEnabled)
             {
                 documentFilterType.Add(new DocumentsFilterTypesModel()
-                    { Title = "EMP", IsSelected = TypeInternalDocumentsSelected });
+                    { Title = "INT", IsSelected = TypeInternalDocumentsSelected });
             }
             if (TypeMedicalEnabled)
             {
