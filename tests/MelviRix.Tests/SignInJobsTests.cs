@@ -382,29 +382,18 @@ namespace MelviRix.Tests
             id.SubmitCommand.Execute();
 
             var otp = ConfirmMobileAndEnterCode(app);
-            otp.OneTimePassword = otp.OneTimePassword == "000000" ? "000001" : "000000";
+            var code = otp.OneTimePassword;
+            otp.OneTimePassword = code == "000000" ? "000001" : "000000";
             otp.SubmitCommand.Execute();
 
             Alerts.WaitFor(1);
             Assert.Equal(Message(app, "OTP_INPUT_ERROR_001"), Alerts.Shown[0]);
             Assert.IsType<OneTimePassword>(app.CurrentPage);
-        }
 
-        [Fact]
-        public void OneTimePasswordOpenedWithoutRecoveryGoesOnToThePin()
-        {
-            var app = StartedApp.Start();
-            OpenLogin(app).RecoverAccountCommand.Execute();
-            app.WaitFor<SeafarerID_OTP>();
-            var id = app.ViewModel<SeafarerID_OTPViewModel>();
-            id.SeafarerID = "100234";
-            id.SubmitCommand.Execute();
-
-            var otp = ConfirmMobileAndEnterCode(app);
-            // The page as opened with RecoverAccount set to false.
+            // The page as opened with RecoverAccount set to false: the right code goes on to the PIN.
             otp.OnNavigatedTo(new Prism.Navigation.NavigationParameters { { "RecoverAccount", false } });
+            otp.OneTimePassword = code;
             otp.SubmitCommand.Execute();
-
             app.WaitFor<UserPin>();
         }
 
